@@ -1,0 +1,14 @@
+using System.Timers;
+using P31;
+using UnityEngine;
+namespace PNet
+{
+	/// <summary>
+	/// Gives the cost for a given number of times, such as a price tied to each purchase count.
+	/// </summary>
+	public struct CostInfo
+	{
+        public short times;
+        public int cost_value;
+	};
+}

@@ -1,0 +1,9 @@
+using System.Security.Cryptography;
+using UnityEngine;
+
+/// <summary>
+/// Declares no members or native calls.
+/// </summary>
+public class TBWrapper
+{
+}

@@ -1,0 +1,1147 @@
+using System;
+using System.Collections.Generic;
+using HSGameEngine;
+using UnityEngine;
+
+internal class BulletController : FixedUpdateLimitBehaviour
+{
+    public UnityEngine.GameObject m_Owner;
+
+    private UnityEngine.GameObject m_Target;
+
+    private Vector3 m_LastTargetPosition = Vector3.zero;
+
+    private int m_iOwnerID;
+
+    private SoldierSkillTemplate m_Jn;
+
+    private Point m_TargetPoint = new Point(0, 0);
+
+    private int m_Speed;
+
+    private float m_BuffAddGudingzhi;
+
+    public bool m_isUsingDandao;
+
+    private Vector3 m_OriPosition = Vector3.zero;
+
+    private float m_yV0;
+
+    private float m_t;
+
+    private int m_iParty = -1;
+
+    private int m_iSeat = -1;
+
+    private Vector3 m_deltaVect = new Vector3(0f, 1f, 0f);
+
+    public int m_flyTime = 40;
+
+    public float m_ViewFlyTime = 40f;
+
+    public float m_hV0 = 10f;
+
+    private float m_G = 9f;
+
+    private Vector3 m_Dir = Vector3.zero;
+
+    private int m_MingzhongRandom;
+
+    private int m_BaojiRandom;
+
+    private int m_onEndEffectID = -1;
+
+    public Vector3 m_vecInitTransPos = default(Vector3);
+
+    private UnityEngine.GameObject m_efObject;
+
+    private AttackType m_gongjileixing;
+
+    private Transform m_Transform;
+
+    private bool m_isDisposed;
+
+    private SoldierController m_tempmysc;
+
+    private float m_fAttackValue;
+
+    private int m_MaxHP = 0;
+
+    private AttackType m_Gjlx;
+
+    private bool m_bTStarted = false;
+
+    private BulletController()
+    {
+    }
+
+    public Transform myTransform
+    {
+        get
+        {
+            if (this.m_Transform == null)
+            {
+                this.m_Transform = base.gameObject.transform;
+                return this.m_Transform;
+            }
+
+            return this.m_Transform;
+        }
+    }
+
+    public bool IsForView { get; set; }
+
+    /// <summary>
+    /// Assigning the effect makes the bullet take over the effect's world pose. The effect is then
+    /// re-parented with an identity local transform so that it follows the bullet. Its world
+    /// position is kept as the launch point.
+    /// </summary>
+    public UnityEngine.GameObject EffectObject
+    {
+        get { return this.m_efObject; }
+        set
+        {
+            this.m_efObject = value;
+            this.myTransform.position = this.m_efObject.transform.position;
+            this.myTransform.rotation = this.m_efObject.transform.rotation;
+            this.myTransform.localScale = this.m_efObject.transform.localScale;
+            this.m_efObject.transform.parent = this.myTransform;
+            this.m_efObject.transform.localPosition = Vector3.zero;
+            this.m_efObject.transform.localRotation = Quaternion.Euler(new Vector3(0f, 0f, 0f));
+            this.m_efObject.transform.localScale = new Vector3(1f, 1f, 1f);
+            this.m_vecInitTransPos = this.m_efObject.transform.position;
+            if (this.m_Target != null)
+            {
+                Vector3 position = this.m_Target.transform.position;
+                Vector3 position2 = this.myTransform.position;
+                Vector3 dVec3 = position - position2;
+                // The bullet turns to face the target only when it is more than 0.01 away, so a
+                // zero-length forward vector is never assigned.
+                if (Vector3.Magnitude(dVec3) > 0.01f)
+                    this.myTransform.forward = dVec3;
+            }
+        }
+    }
+
+    public UnityEngine.GameObject Owner
+    {
+        get { return this.m_Owner; }
+        set { this.m_Owner = value; }
+    }
+
+    public UnityEngine.GameObject TargetObject
+    {
+        get { return this.m_Target; }
+        // Setting the target re-aims the bullet only when an effect is already attached. Otherwise
+        // the EffectObject setter handles aiming later.
+        set
+        {
+            this.m_Target = value;
+            if (this.m_efObject != null)
+            {
+                Vector3 position = this.m_Target.transform.position;
+                Vector3 position2 = this.myTransform.position;
+                Vector3 dVec3 = position - position2;
+                if (Vector3.Magnitude(dVec3) > 0.01f)
+                    this.myTransform.forward = dVec3;
+            }
+        }
+    }
+
+    public int EndEffectID
+    {
+        get { return this.m_onEndEffectID; }
+        set { this.m_onEndEffectID = value; }
+    }
+
+    public SoldierSkillTemplate JiNeng
+    {
+        get { return this.m_Jn; }
+        set { this.m_Jn = value; }
+    }
+
+    public int Speed
+    {
+        get { return this.m_Speed; }
+        set { this.m_Speed = value; }
+    }
+
+    public float HvSpeed
+    {
+        get { return this.m_hV0; }
+        set { this.m_hV0 = value; }
+    }
+
+    public override void Awake()
+    {
+        base.Awake();
+    }
+
+    public override void OnDestroy()
+    {
+        base.OnDestroy();
+    }
+
+    /// <summary>
+    /// This method records the owner's stats once at launch, so later changes to the owner, or its
+    /// death, do not change this bullet's power, hit or critical rates. It then computes the flight
+    /// time and, for arcs, the launch velocity.
+    /// </summary>
+    public override void TStart()
+    {
+        this.m_bTStarted = true;
+        TotemTools.ProfilerBeginSample("Bullet Start");
+        if (this.IsForView == false)
+        {
+            SoldierController comp = this.m_Owner.GetComponent<SoldierController>();
+            // Without an owner controller, a skill or a target the bullet removes itself at once
+            // and never reaches arrival.
+            if (comp == null || this.m_Jn == null || this.m_Target == null)
+            {
+                this.m_isDisposed = true;
+                this.OnDestroy();
+                UnityEngine.Object.Destroy(this);
+                TotemTools.ProfilerEndSample();
+                return;
+            }
+
+            this.m_tempmysc = comp;
+            this.m_iParty = comp.Party;
+            this.m_iSeat = comp.Seat;
+            this.m_iOwnerID = comp.ID;
+            this.m_fAttackValue = GeneralAttackTrack.CalculatePower(comp, this.m_Jn.attack_type);
+            this.m_MaxHP = comp.MaxHP;
+            this.m_Gjlx = comp.Attribute.attack_type;
+            this.m_MingzhongRandom = GameConf.Instance.GetMingzhonglv(comp);
+            // The base hit rate is scaled by the owner's own hit multiplier. The critical rate
+            // gets no such scaling.
+            this.m_MingzhongRandom = (int)((float)this.m_MingzhongRandom * comp.selfMingzhonglv);
+            this.m_BaojiRandom = GameConf.Instance.GetBaojilv(comp);
+        }
+
+        // This is the default aim point. Arc shots replace it with the grid point the target
+        // stands on.
+        this.m_LastTargetPosition = this.m_Target.transform.position;
+        float num = 0f;
+        if (this.IsForView == false)
+        {
+            SoldierController component = this.Owner.GetComponent<SoldierController>();
+            SoldierController component2 = this.TargetObject.GetComponent<SoldierController>();
+            SeekPathController seekPathController = null;
+            SeekPathController seekPathController2 = null;
+            if (component != null)
+            {
+                seekPathController = component.mySeekPathController;
+            }
+
+            this.m_gongjileixing = this.m_Jn.attack_type;
+            if (component2 != null)
+            {
+                seekPathController2 = component2.mySeekPathController;
+            }
+
+            if (seekPathController2 != null)
+            {
+                // Distance is measured in grid crossing units between the owner's and the target's
+                // path positions. It does not use world space.
+                num = Mathf.Sqrt(TotemTools.Sqr(seekPathController.PreCrossLine.x - seekPathController2.PreCrossLine.x) +
+                    TotemTools.Sqr(seekPathController.PreCrossLine.y - seekPathController2.PreCrossLine.y));
+                if (this.m_isUsingDandao == true)
+                {
+                    this.m_TargetPoint = seekPathController2.PreCrossLine;
+                    this.m_LastTargetPosition = GirdManager.Mgr.GetCrossLinePos(seekPathController2.PreCrossLine.x, seekPathController2.PreCrossLine.y);
+                }
+            }
+            else
+            {
+                HeadquarterController component3 = this.m_Target.GetComponent<HeadquarterController>();
+                num = Mathf.Sqrt(TotemTools.Sqr(seekPathController.PreCrossLine.x - component3.CurrentCrossLineX) +
+                    TotemTools.Sqr(seekPathController.PreCrossLine.y - component3.CurrentCrossLineZ));
+                if (this.m_isUsingDandao == true)
+                {
+                    this.m_TargetPoint = new Point(component3.CurrentCrossLineX, component3.CurrentCrossLineZ);
+                    this.m_LastTargetPosition = GirdManager.Mgr.GetCrossLinePos(component3.CurrentCrossLineX, component3.CurrentCrossLineZ);
+                }
+            }
+        }
+        else
+        {
+            if (GirdManager.Mgr != null)
+            {
+                // Preview mode has no battle grid data, so it converts world distance to cells
+                // with the grid's cell width, or with 0.5 when no grid manager exists.
+                num = Vector3.Distance(this.TargetObject.transform.position, this.Owner.transform.position) / GirdManager.Mgr.cellWidth;
+            }
+            else
+            {
+                num = Vector3.Distance(this.TargetObject.transform.position, this.Owner.transform.position) / 0.5f;
+            }
+        }
+
+        // Flight time in milliseconds is half a second per grid cell at speed 1, divided by Speed.
+        // For example, 4 cells at Speed 10 gives 4 * 1000 * 0.5 / 10 = 200 ms.
+        this.m_flyTime = Mathf.RoundToInt(num * 1000f * 0.5f / (float)this.Speed);
+        if (this.m_isUsingDandao == true)
+        {
+            this.m_OriPosition = this.m_vecInitTransPos;
+            // Arc shots time the flight with the horizontal speed m_hV0 instead of Speed, so the
+            // tick countdown and the arc's length agree.
+            this.m_flyTime = Mathf.RoundToInt(num * 1000f * 0.5f / this.m_hV0);
+            Vector3 a = this.m_LastTargetPosition - this.m_OriPosition;
+            a.y = 0f;
+            // This is the horizontal travel time T: ground distance over horizontal speed, with
+            // height left out of the distance.
+            float divisor = a.magnitude / this.m_hV0;
+            // The vertical start speed solves yTarget = y0 + v*T - G*T*T/2 for v, which gives v =
+            // (T - 2*(y0 - yTarget)/(G*T)) * G/2.
+            float num2 = 2f * (this.m_OriPosition.y - this.m_LastTargetPosition.y) / this.m_G;
+            // For example, a ground distance of 20 with hV0 = 10 gives T = 2. With y0 = 1, yTarget
+            // = 0 and G = 9, num2 = 2/9 and v = (2 - 0.111) * 4.5 ≈ 8.5. At T the height is 1 + 17
+            // - 18 = 0, so the arc lands on the target.
+            this.m_yV0 = (divisor - num2 / divisor) * this.m_G / 2f;
+            this.m_Dir = a.normalized;
+        }
+
+        this.m_ViewFlyTime = (float)this.m_flyTime;
+        TotemTools.ProfilerEndSample();
+    }
+
+    public bool IsWulishanghai()
+    {
+        if (this.m_Jn.attack_type != AttackType.MagicAttack)
+        {
+            return true;
+        }
+
+        return false;
+    }
+
+    public bool IsMofashanghai()
+    {
+        if (this.m_Jn.attack_type == AttackType.MagicAttack)
+        {
+            return true;
+        }
+
+        return false;
+    }
+
+    private void UpdateUsingDandao()
+    {
+        if (this.m_bTStarted == false)
+        {
+            // Before TStart has run, the bullet is held at its launch point.
+            this.myTransform.position = this.m_vecInitTransPos;
+            return;
+        }
+
+        TotemTools.ProfilerBeginSample("bullet update dandao");
+        Vector3 vector = this.myTransform.position;
+        // Before the first move the transform may still sit at the world origin. In that case the
+        // arc origin stands in for the previous position, so the first heading points along the
+        // arc.
+        if (vector.sqrMagnitude < float.Epsilon)
+        {
+            vector = this.m_OriPosition;
+        }
+
+        // This is the closed-form arc position at elapsed time m_t. Height follows the vertical
+        // start speed and gravity, and the ground position moves along m_Dir at m_hV0.
+        Vector3 a = new Vector3(0f, this.m_OriPosition.y + this.m_yV0 * this.m_t - 0.5f * this.m_G * this.m_t * this.m_t, 0f);
+        float d = this.m_hV0 * this.m_t;
+        Vector3 b = this.m_Dir * d;
+        a.x = b.x + this.m_OriPosition.x;
+        a.z = b.z + this.m_OriPosition.z;
+        vector = a - vector;
+        this.myTransform.position = a;
+        // The heading changes only when the bullet actually moved, so a zero-length forward vector
+        // is never assigned.
+        if (vector.sqrMagnitude > TMath.Epsilon)
+            this.myTransform.forward = vector;
+        TotemTools.ProfilerEndSample();
+    }
+
+    private void UpdateUsingLine()
+    {
+        if (this.m_bTStarted == false)
+        {
+            this.myTransform.position = this.m_vecInitTransPos;
+            return;
+        }
+
+        TotemTools.ProfilerBeginSample("bullet update line");
+        Vector3 vector = this.m_LastTargetPosition - this.myTransform.position;
+        // Within 0.01 of the target the bullet stops moving and turning, which avoids dividing by
+        // a near-zero distance and a zero forward vector.
+        if (Vector3.Magnitude(vector) > 0.01f)
+        {
+            this.myTransform.forward = vector;
+            Vector3 position = this.myTransform.position;
+            // This is the share of the remaining distance covered this frame. For example, Speed 5
+            // and dt 0.02 cover 0.1 units, which is 0.05 of a 2-unit gap. Clamping to 1 keeps the
+            // bullet from passing the target.
+            float num = (float)this.m_Speed * Time.deltaTime / Vector3.Distance(position, this.m_LastTargetPosition);
+            position = Vector3.Lerp(position, this.m_LastTargetPosition, Mathf.Min(num, 1f));
+            this.myTransform.position = position;
+        }
+
+        TotemTools.ProfilerEndSample();
+    }
+
+    private void Update()
+    {
+        if (FixedUpdateLimitBehaviour.Paused == true) return;
+        if (this.m_ViewFlyTime > 0f)
+        {
+            if (this.m_isUsingDandao == true)
+            {
+                this.UpdateUsingDandao();
+            }
+            else
+            {
+                this.UpdateUsingLine();
+            }
+
+            this.m_t += Time.deltaTime;
+            // m_ViewFlyTime, in milliseconds, drives only the visible motion per rendered frame.
+            // Damage is triggered by the m_flyTime countdown in TFixedUpdate, so the bullet can
+            // stop moving before or after the hit resolves.
+            this.m_ViewFlyTime -= Time.deltaTime * 1000f;
+        }
+    }
+
+    /// <summary>
+    /// This method resolves a single-target arc shot. A positive AMParams turns it into a splash
+    /// around the landing cell. Otherwise only the locked target is hit.
+    /// </summary>
+    private void OnFlyEndUsingDandaoDanTi(SoldierSkillStatisticItem item)
+    {
+        int num = 0;
+        TotemTools.ProfilerBeginSample("Bullet arrived dandao danti");
+        List<UnityEngine.GameObject> list = new List<UnityEngine.GameObject>();
+        HeadquarterController headquarterController = null;
+        if (this.m_Jn.AMParams > 0)
+        {
+            // The splash radius is AMParams / 100 in grid units. For example, 150 gives 1.5, and a
+            // unit is hit when its edge is within 1.55.
+            float num2 = (float)this.m_Jn.AMParams / 100f;
+            int party;
+            // Only the opposing party's headquarters and soldiers are scanned. Party 0 attacks
+            // party 1 and every other party attacks party 0.
+            if (this.m_iParty == 0)
+            {
+                party = 1;
+            }
+            else
+            {
+                party = 0;
+            }
+
+            List<HeadquarterController> headerquarters = GameController.Instance.GetHeaderquarters(party);
+            foreach (HeadquarterController headquarterController2 in headerquarters)
+            {
+                if (headquarterController2)
+                {
+                    foreach (SoldierController soldierController in headquarterController2.Soldiers)
+                    {
+                        if (soldierController == null)
+                        {
+                            continue;
+                        }
+
+                        SeekPathController mySeekPathController = soldierController.mySeekPathController;
+                        if (EyeController.Distance(this.m_TargetPoint, 0, mySeekPathController.PreCrossLine, soldierController.Attribute.width_body / 2) < num2 + 0.05f)
+                        {
+                            list.Add(soldierController.gameObject);
+                        }
+                    }
+
+                    if (EyeController.Distance(this.m_TargetPoint, 0, new Point(headquarterController2.CurrentCrossLineX, headquarterController2.CurrentCrossLineZ), headquarterController2.width / 2) < num2 + 0.05f)
+                    {
+                        // When several headquarters are in range, only the last one scanned is
+                        // kept.
+                        headquarterController = headquarterController2;
+                    }
+                }
+            }
+        }
+
+        if (this.m_Jn.AMParams <= 0 && this.m_Jn.Range == JnRangeType.danTi && this.m_Target != null)
+        {
+            SoldierController component = this.m_Target.GetComponent<SoldierController>();
+            if (component != null)
+            {
+                list.Add(this.m_Target);
+            }
+            else
+            {
+                headquarterController = this.m_Target.GetComponent<HeadquarterController>();
+            }
+        }
+
+        bool flag = false;
+        // The base power num3 is shared across the whole target loop and is not reset per target.
+        // A critical on one target therefore carries its doubling into later targets until the
+        // value is reset after the loop.
+        float num3 = this.m_fAttackValue;
+        foreach (UnityEngine.GameObject gameObject in list)
+        {
+            num = 0;
+            if (this.m_Jn.isMingzhong() == false)
+            {
+
+            }
+            else
+            {
+                SoldierController component2 = gameObject.GetComponent<SoldierController>();
+                foreach (SoldierSkillTemplate.JnEffect jnEffect in this.m_Jn.Effects)
+                {
+                    switch (jnEffect.Type)
+                    {
+                        case JnEffectType.buff:
+                            if (jnEffect.CanEffectInRandom())
+                            {
+                                component2.PushBuff(jnEffect.ParamsValue[0], this.m_Owner, this.m_Jn.skill_id, this.m_iParty, this.m_iSeat, this.m_Jn.attack_type, this.m_tempmysc);
+                            }
+
+                            break;
+                        case JnEffectType.trap:
+                            TotemTools.ProfilerBeginSample("Trick OnAttack 8");
+                            AttackTrap.CreateAttackTrap(jnEffect.ParamsValue[0], component2, this.m_iParty, this.m_iSeat, this.m_tempmysc);
+                            TotemTools.ProfilerEndSample();
+                            break;
+                        case JnEffectType.shangHai:
+                            if (jnEffect.CanEffectInRandom())
+                            {
+                                num += jnEffect.ParamsValue[0];
+                            }
+
+                            break;
+                        case JnEffectType.wulizhiliao:
+                            break;
+                        case JnEffectType.mofazhiliao:
+                            break;
+                        case JnEffectType.tizhizhiliao:
+                            break;
+                        case JnEffectType.wulizishenzhiliao:
+                            break;
+                        case JnEffectType.mofazhishenzhiliao:
+                            break;
+                        case JnEffectType.tizhizishenzhiliao:
+                            break;
+                        case JnEffectType.beishuwulishanghai:
+                            break;
+                        case JnEffectType.beishumofashanghai:
+                            break;
+                    }
+                }
+
+                bool flag2 = false;
+                if (this.m_Jn.TypeHost == GongjiType.putonggongji)
+                {
+                    int num4 = this.m_MingzhongRandom;
+                    if (component2 != null)
+                    {
+                        int num5 = component2.selfShanbilv + GameConf.Instance.GetShanbilv(component2);
+                        num4 -= num5;
+                    }
+
+                    // Dodge is the target's own dodge plus its configured dodge. A result below
+                    // zero ends the loop, so the remaining splash targets get no hit at all.
+                    if (num4 >= 0)
+                    {
+                        bool flag3 = GameConf.Instance.isMingzhong(num4);
+                        if (!flag3)
+                        {
+                            // On a failed roll this target is skipped with no statistics. Buffs
+                            // and traps from the effect loop above have already been applied to
+                            // it.
+                            continue;
+                        }
+
+                        flag = true;
+                    }
+                    else
+                    {
+                        break;
+                    }
+
+                    flag2 = GameConf.Instance.isBaoji(this.m_BaojiRandom);
+                }
+                else
+                {
+                    // Attacks that are not normal attacks always land, never crit and use zero
+                    // base power, so only the fixed skill damage applies.
+                    flag = true;
+                    flag2 = false;
+                    num3 = 0f;
+                }
+
+                item.m_iMingZhongTimes++;
+                float num6 = (float)num;
+                if (flag2)
+                {
+                    num3 *= 2f;
+                    item.m_iCriticalTimes++;
+                }
+
+                num6 += this.m_BuffAddGudingzhi;
+                float num7 = component2.Soldier_OnJinengAttackWithXiangkeType(num3, num6, this.m_Owner, this.m_Jn, this.m_iParty, this.m_iSeat, this.m_gongjileixing, flag2, this.m_iOwnerID, component2);
+                if (this.m_Jn.TypeHost == GongjiType.putonggongji && num3 > float.Epsilon && this.m_tempmysc != null && this.m_tempmysc.IsRealDie == false)
+                {
+                    // Life steal equals the power dealt times the life-steal buff value minus 1.
+                    // For example, a value of 1.2 with power 100 heals floor(20) = 20. It applies
+                    // only to a living owner after a normal attack.
+                    int num8 = Mathf.FloorToInt(num3 * (this.m_tempmysc.BuffMgr.caculateValue(JnBuffEffectType.puGongXiXue, JnBuffEffectType.unknown, ParamDataType.BaiFenBi) - 1f));
+                    this.m_tempmysc.Soldier_OnGetHp(num8, true);
+                }
+
+                item.m_iTotalHurt += (int)num7;
+            }
+        }
+
+        // Power is reset before the headquarters is resolved, so soldier criticals do not carry
+        // over into it.
+        num3 = this.m_fAttackValue;
+        if (headquarterController != null)
+        {
+            if (this.m_Jn.isMingzhong() == false)
+            {
+                return;
+            }
+
+            num = 0;
+            using (List<SoldierSkillTemplate.JnEffect>.Enumerator enumerator2 = this.m_Jn.Effects.GetEnumerator())
+            {
+                while (enumerator2.MoveNext())
+                {
+                    JnEffectType type = enumerator2.Current.Type;
+                    if (type == JnEffectType.shangHai)
+                    {
+                        if (enumerator2.Current.CanEffectInRandom())
+                        {
+                            num += enumerator2.Current.ParamsValue[0];
+                        }
+                    }
+                }
+            }
+
+            bool flag4 = false;
+            if (this.m_Jn.TypeHost == GongjiType.putonggongji)
+            {
+                // The headquarters roll uses the owner's raw hit rate with no dodge subtracted. A
+                // miss marks the bullet disposed, which also suppresses the impact effect.
+                bool flag5 = GameConf.Instance.isMingzhong(this.m_MingzhongRandom);
+                if (!flag5)
+                {
+                    this.m_isDisposed = true;
+                    this.OnDestroy();
+                    TotemTools.ProfilerEndSample();
+                    return;
+                }
+
+                flag = true;
+                flag4 = GameConf.Instance.isBaoji(this.m_BaojiRandom);
+            }
+            else
+            {
+                flag = true;
+            }
+
+            item.m_iMingZhongTimes++;
+            float num9 = (float)num;
+            if (flag4)
+            {
+                item.m_iCriticalTimes++;
+                num3 *= 2f;
+            }
+
+            num9 += this.m_BuffAddGudingzhi;
+            // For headquarters, the statistics count the fixed damage passed in, not a returned
+            // damage value.
+            item.m_iTotalHurt += (int)num9;
+            headquarterController.OnAttack(num3, num9, this.m_Owner, this.m_Jn, this.m_iParty, this.m_iSeat, flag4);
+        }
+
+        // When nothing landed, the owner shows a status text.
+        if (!flag && this.m_tempmysc != null)
+        {
+            this.m_tempmysc.AddCoroutineId(this.m_tempmysc.myStartCoroutine(this.m_tempmysc.addStatus(this.m_tempmysc, new TotemString(36000055).GetSystemString(), this.m_tempmysc.Party)));
+        }
+
+        TotemTools.ProfilerEndSample();
+    }
+
+    /// <summary>
+    /// This method resolves an area-type skill against only the locked target. It applies buffs,
+    /// traps, damage and constitution self-heal on that target.
+    /// </summary>
+    private void OnFlyEndUsingQunTi(SoldierSkillStatisticItem item)
+    {
+        int num = 0;
+        List<UnityEngine.GameObject> list = new List<UnityEngine.GameObject>();
+        HeadquarterController headquarterController = null;
+        if (this.m_Target != null)
+        {
+            SoldierController component = this.m_Target.GetComponent<SoldierController>();
+            if (component != null)
+            {
+                list.Add(this.m_Target);
+            }
+            else
+            {
+                headquarterController = this.m_Target.GetComponent<HeadquarterController>();
+            }
+        }
+        else
+        {
+            HLog.LogWarning(new TotemString(this.m_Jn.skill_name_ID).GetSystemString() + "m_Target == null");
+        }
+
+        bool flag = false;
+        float num2 = this.m_fAttackValue;
+        foreach (UnityEngine.GameObject gameObject in list)
+        {
+            num = 0;
+            if (this.m_Jn.isMingzhong() == false)
+            {
+            }
+            else
+            {
+                SoldierController component2 = gameObject.GetComponent<SoldierController>();
+                foreach (SoldierSkillTemplate.JnEffect jnEffect in this.m_Jn.Effects)
+                {
+                    HLog.Log("effect.Type:" + jnEffect.Type);
+                    switch (jnEffect.Type)
+                    {
+                        case JnEffectType.buff:
+                            if (jnEffect.CanEffectInRandom())
+                            {
+                                component2.PushBuff(jnEffect.ParamsValue[0], this.m_Owner, this.m_Jn.skill_id, this.m_iParty, this.m_iSeat, this.m_Jn.attack_type, this.m_tempmysc);
+                            }
+
+                            break;
+                        case JnEffectType.shangHai:
+                            if (jnEffect.CanEffectInRandom())
+                            {
+                                num += jnEffect.ParamsValue[0];
+                            }
+
+                            break;
+                        case JnEffectType.trap:
+                            AttackTrap.CreateAttackTrap(jnEffect.ParamsValue[0], component2, this.m_iParty, this.m_iSeat, this.m_tempmysc);
+                            break;
+                        case JnEffectType.wulizhiliao:
+                            break;
+                        case JnEffectType.mofazhiliao:
+                            break;
+                        case JnEffectType.tizhizhiliao:
+                            break;
+                        case JnEffectType.wulizishenzhiliao:
+                            break;
+                        case JnEffectType.mofazhishenzhiliao:
+                            break;
+                        case JnEffectType.tizhizishenzhiliao:
+                            GeneralAttackTrack.OnAttackTizhizishenzhiliao(component2, jnEffect, this.m_MaxHP);
+                            break;
+                        case JnEffectType.beishuwulishanghai:
+                            break;
+                        case JnEffectType.beishumofashanghai:
+                            break;
+                    }
+                }
+
+                bool flag2 = false;
+                if (this.m_Jn.TypeHost == GongjiType.putonggongji)
+                {
+                    int num3 = this.m_MingzhongRandom;
+                    if (component2 != null)
+                    {
+                        int num4 = component2.selfShanbilv + GameConf.Instance.GetShanbilv(component2);
+                        num3 -= num4;
+                    }
+
+                    if (num3 >= 0)
+                    {
+                        bool flag3 = GameConf.Instance.isMingzhong(num3);
+                        if (!flag3)
+                        {
+                            continue;
+                        }
+
+                        flag = true;
+                    }
+                    else
+                    {
+                        // On a negative hit rate the target shows a status text with party -1 and
+                        // the loop ends.
+                        component2.AddCoroutineId(component2.myStartCoroutine(component2.addStatus(component2, new TotemString(36000056).GetSystemString(), -1)));
+                        break;
+                    }
+
+                    flag2 = GameConf.Instance.isBaoji(this.m_BaojiRandom);
+                }
+                else
+                {
+                    flag2 = false;
+                    num2 = 0f;
+                }
+
+                item.m_iMingZhongTimes++;
+                float num5 = (float)num;
+                if (flag2)
+                {
+                    num2 *= 2f;
+                    item.m_iCriticalTimes++;
+                }
+
+                num5 += this.m_BuffAddGudingzhi;
+                float num6 = component2.Soldier_OnJinengAttackWithXiangkeType(num2, num5, this.m_Owner, this.m_Jn, this.m_iParty, this.m_iSeat, this.m_gongjileixing, flag2, this.m_iOwnerID, component2);
+                if (this.m_Jn.TypeHost == GongjiType.putonggongji && num2 > float.Epsilon && this.m_tempmysc != null && this.m_tempmysc.IsRealDie == false)
+                {
+                    int num7 = Mathf.FloorToInt(num2 * (this.m_tempmysc.BuffMgr.caculateValue(JnBuffEffectType.puGongXiXue, JnBuffEffectType.unknown, ParamDataType.BaiFenBi) - 1f));
+                    this.m_tempmysc.Soldier_OnGetHp(num7, true);
+                }
+
+                item.m_iTotalHurt += (int)num6;
+            }
+        }
+
+        // Power is reset so that a critical on the soldier does not double the headquarters hit.
+        num2 = this.m_fAttackValue;
+        if (headquarterController != null)
+        {
+            if (this.m_Jn.isMingzhong() == false)
+            {
+                return;
+            }
+
+            num = 0;
+            using (List<SoldierSkillTemplate.JnEffect>.Enumerator enumerator2 = this.m_Jn.Effects.GetEnumerator())
+            {
+                while (enumerator2.MoveNext())
+                {
+                    JnEffectType type = enumerator2.Current.Type;
+                    if (type == JnEffectType.shangHai)
+                    {
+                        if (enumerator2.Current.CanEffectInRandom())
+                        {
+                            num += enumerator2.Current.ParamsValue[0];
+                        }
+                    }
+                }
+            }
+
+            bool flag4 = false;
+            if (this.m_Jn.TypeHost == GongjiType.putonggongji)
+            {
+                bool flag5 = GameConf.Instance.isMingzhong(this.m_MingzhongRandom);
+                if (!flag5)
+                {
+                    this.m_isDisposed = true;
+                    this.OnDestroy();
+                    TotemTools.ProfilerEndSample();
+                    return;
+                }
+
+                flag = true;
+                flag4 = GameConf.Instance.isBaoji(this.m_BaojiRandom);
+            }
+            else
+            {
+                num2 = 0f;
+            }
+
+            item.m_iMingZhongTimes++;
+            float num8 = (float)num;
+            if (flag4)
+            {
+                item.m_iCriticalTimes++;
+                num2 *= 2f;
+            }
+
+            num8 += this.m_BuffAddGudingzhi;
+            item.m_iTotalHurt += (int)num8;
+            headquarterController.OnAttack(num2, num8, this.m_Owner, this.m_Jn, this.m_iParty, this.m_iSeat, flag4);
+        }
+
+        // Unlike the other paths, this call does not check for a missing owner controller.
+        if (!flag)
+        {
+            this.m_tempmysc.AddCoroutineId(this.m_tempmysc.myStartCoroutine(this.m_tempmysc.addStatus(this.m_tempmysc, new TotemString(36000055).GetSystemString(), this.m_tempmysc.Party)));
+        }
+    }
+
+    /// <summary>
+    /// Single-target arc shots may splash. All other ranges go through the area path, which hits
+    /// only the locked target.
+    /// </summary>
+    private void OnFlyEndUsingDandao(SoldierSkillStatisticItem item)
+    {
+        if (this.m_Jn.Range == JnRangeType.danTi)
+        {
+            this.OnFlyEndUsingDandaoDanTi(item);
+            return;
+        }
+
+        this.OnFlyEndUsingQunTi(item);
+    }
+
+    /// <summary>
+    /// This method resolves a straight shot against the target it tracked. A missing target
+    /// resolves nothing.
+    /// </summary>
+    public void OnFlyEndUsingLine(SoldierSkillStatisticItem item)
+    {
+        int num = 0;
+        TotemTools.ProfilerBeginSample("Bullet arrived line");
+        if (this.m_Target != null)
+        {
+            SoldierController component = this.m_Target.GetComponent<SoldierController>();
+            // The skill-level hit check comes first. A failure shows the owner's status text and
+            // ends with no effects and no statistics.
+            bool flag = this.m_Jn.isMingzhong();
+            if (!flag && this.m_tempmysc != null)
+            {
+                this.m_tempmysc.AddCoroutineId(this.m_tempmysc.myStartCoroutine(this.m_tempmysc.addStatus(this.m_tempmysc, new TotemString(36000055).GetSystemString(), this.m_tempmysc.Party)));
+                return;
+            }
+
+            if (this.m_Jn.TypeHost == GongjiType.putonggongji)
+            {
+                int num2 = this.m_MingzhongRandom;
+                if (component != null)
+                {
+                    num2 = this.m_MingzhongRandom - (component.selfShanbilv + GameConf.Instance.GetShanbilv(component));
+                }
+
+                // A dodge-adjusted rate below zero skips the roll, so the attack lands.
+                if (num2 >= 0)
+                {
+                    flag = GameConf.Instance.isMingzhong(num2);
+                    if (!flag)
+                    {
+                        if (this.m_tempmysc != null)
+                        {
+                            this.m_tempmysc.AddCoroutineId(this.m_tempmysc.myStartCoroutine(this.m_tempmysc.addStatus(this.m_tempmysc, new TotemString(36000055).GetSystemString(), this.m_tempmysc.Party)));
+                        }
+
+                        // A miss on this path marks the bullet disposed, so no impact effect
+                        // plays.
+                        this.m_isDisposed = true;
+                        this.OnDestroy();
+                        TotemTools.ProfilerEndSample();
+                        return;
+                    }
+                }
+                else
+                {
+                }
+            }
+
+            float num3 = this.m_fAttackValue;
+            if (component != null)
+            {
+                num = 0;
+                foreach (SoldierSkillTemplate.JnEffect jnEffect in this.m_Jn.Effects)
+                {
+                    switch (jnEffect.Type)
+                    {
+                        case JnEffectType.buff:
+                            if (jnEffect.CanEffectInRandom())
+                            {
+                                component.PushBuff(jnEffect.ParamsValue[0], this.m_Owner, this.m_Jn.skill_id, this.m_iParty, this.m_iSeat, this.m_Jn.attack_type, this.m_tempmysc);
+                            }
+
+                            break;
+                        case JnEffectType.trap:
+                            AttackTrap.CreateAttackTrap(jnEffect.ParamsValue[0], component, this.m_iParty, this.m_iSeat, this.m_tempmysc);
+                            break;
+                        case JnEffectType.shangHai:
+                            if (jnEffect.CanEffectInRandom())
+                            {
+                                num += jnEffect.ParamsValue[0];
+                            }
+
+                            break;
+                        case JnEffectType.zhiLiao:
+                            if (jnEffect.CanEffectInRandom())
+                            {
+                                if (jnEffect.ParamType == ParamDataType.guDingZhi)
+                                {
+                                    component.Soldier_OnGetHp(jnEffect.ParamsValue[0], true);
+                                }
+                                else
+                                {
+                                    // A percentage heal takes that percent of the target's max HP,
+                                    // truncated. For example, 20 on 500 max HP heals 100.
+                                    component.Soldier_OnGetHp((int)((float)component.MaxHP * ((float)jnEffect.ParamsValue[0] / 100f)), true);
+                                }
+                            }
+
+                            break;
+                        case JnEffectType.wulizhiliao:
+                            break;
+                        case JnEffectType.mofazhiliao:
+                            break;
+                        case JnEffectType.tizhizhiliao:
+                            GeneralAttackTrack.OnAttackTizhizhiliao(component, jnEffect, this.m_MaxHP);
+                            break;
+                        case JnEffectType.wulizishenzhiliao:
+                            break;
+                        case JnEffectType.mofazhishenzhiliao:
+                            break;
+                        case JnEffectType.tizhizishenzhiliao:
+                            GeneralAttackTrack.OnAttackTizhizishenzhiliao(component, jnEffect, this.m_MaxHP);
+                            break;
+                        case JnEffectType.beishuwulishanghai:
+                            break;
+                        case JnEffectType.beishumofashanghai:
+                            break;
+                    }
+                }
+
+                // Skills aimed at friendly units apply only their effects. They deal no damage and
+                // record no hit statistics.
+                if (this.m_Jn.TargetObject != TargetObjectType.youShanTarget)
+                {
+                    bool flag2 = false;
+                    if (this.m_Jn.TypeHost == GongjiType.putonggongji)
+                    {
+                        flag2 = GameConf.Instance.isBaoji(this.m_BaojiRandom);
+                    }
+                    else
+                    {
+                        flag2 = false;
+                        num3 = 0f;
+                    }
+
+                    item.m_iMingZhongTimes++;
+                    float num6 = (float)num;
+                    if (flag2)
+                    {
+                        item.m_iCriticalTimes++;
+                        num3 *= 2f;
+                    }
+
+                    num6 += this.m_BuffAddGudingzhi;
+                    float num7 = component.Soldier_OnJinengAttackWithXiangkeType(num3, num6, this.m_Owner, this.m_Jn, this.m_iParty, this.m_iSeat, this.m_gongjileixing, flag2, this.m_iOwnerID, component);
+                    item.m_iTotalHurt += (int)num7;
+                    if (this.m_Jn.TypeHost == GongjiType.putonggongji && num3 > float.Epsilon && this.m_tempmysc != null && this.m_tempmysc.IsRealDie == false)
+                    {
+                        int num8 = Mathf.FloorToInt(num3 * (this.m_tempmysc.BuffMgr.caculateValue(JnBuffEffectType.puGongXiXue, JnBuffEffectType.unknown, ParamDataType.BaiFenBi) - 1f));
+                        this.m_tempmysc.Soldier_OnGetHp(num8, true);
+                    }
+                }
+            }
+            else
+            {
+                num3 = this.m_fAttackValue;
+                // A target without a soldier controller is treated as a headquarters. Only fixed
+                // damage counts into the statistics.
+                HeadquarterController component2 = this.m_Target.GetComponent<HeadquarterController>();
+                bool flag3 = false;
+                if (this.m_Jn.TypeHost == GongjiType.putonggongji)
+                {
+                    flag3 = GameConf.Instance.isBaoji(this.m_BaojiRandom);
+                }
+                else
+                {
+                    flag3 = false;
+                    num3 = 0f;
+                }
+
+                item.m_iMingZhongTimes++;
+                float num9 = (float)num;
+                if (flag3)
+                {
+                    item.m_iCriticalTimes++;
+                    num3 *= 2f;
+                }
+
+                num9 += this.m_BuffAddGudingzhi;
+                item.m_iTotalHurt += (int)num9;
+                component2.OnAttack(num3, num9, this.m_Owner, this.m_Jn, this.m_iParty, this.m_iSeat, flag3);
+            }
+        }
+
+        TotemTools.ProfilerEndSample();
+    }
+
+    public void OnFlyEnd()
+    {
+        if (this.IsForView == false)
+        {
+            // Hit, critical and damage totals are counted into the owner's per-skill statistics
+            // entry.
+            SoldierSkillStatisticItem soldierSkillStatistics = GameController.Instance.GetSoldierSkillStatistics(this.m_iOwnerID, this.m_Jn.skill_id);
+            if (this.m_isUsingDandao == true)
+            {
+                this.OnFlyEndUsingDandao(soldierSkillStatistics);
+            }
+            else
+            {
+                this.OnFlyEndUsingLine(soldierSkillStatistics);
+            }
+        }
+
+        // The impact effect plays only for a positive effect id and only when resolution did not
+        // mark the bullet disposed. A headquarters miss, for example, skips the effect.
+        if (this.m_onEndEffectID > 0 && !this.m_isDisposed)
+        {
+            TotemTools.ProfilerBeginSample("bullet arrived EndEffect");
+            Vector3 position = this.myTransform.position;
+            if (this.IsForView == false)
+            {
+                IndependentJnShow.CreateIndependetJnShow(this.m_onEndEffectID, position);
+            }
+            else
+            {
+                IndependentJnShow.CreateEditorViewIndependetJnShow(this.m_onEndEffectID, position);
+            }
+
+            TotemTools.ProfilerEndSample();
+        }
+    }
+
+    public override void TFixedUpdate(float delta)
+    {
+        // After arrival or an early bail-out the bullet does no more work, even if Unity has not
+        // destroyed it yet.
+        if (this.m_isDisposed)
+        {
+            return;
+        }
+
+        if (!base.TryFixedUpdate())
+        {
+            return;
+        }
+
+        TotemTools.ProfilerBeginSample("Bullet FixedUpdate 1");
+        if (this.m_Target != null && this.m_isUsingDandao == false)
+        {
+            // Straight shots chase the target's current position, raised by m_deltaVect (one unit
+            // up). Arc shots keep the landing point fixed in TStart.
+            this.m_LastTargetPosition = this.m_Target.transform.position + this.m_deltaVect;
+        }
+
+        TotemTools.ProfilerEndSample();
+        // Arrival fires once m_flyTime drops below zero, which is one fixed tick after it first
+        // reaches zero.
+        if (this.m_flyTime < 0)
+        {
+            // Hits resolve before OnDestroy and before the disposed flag is set, because OnFlyEnd
+            // checks m_isDisposed to decide whether to play the impact effect.
+            this.OnFlyEnd();
+            this.OnDestroy();
+            this.m_isDisposed = true;
+            UnityEngine.Object.Destroy(base.gameObject);
+            return;
+        }
+
+        // The countdown falls by one fixed step in milliseconds, rounded. Fly times that are not a
+        // multiple of the step finish on the next whole tick.
+        this.m_flyTime -= Mathf.RoundToInt(GlobalDef.UerFixedDeltaTime * 1000f);
+    }
+}

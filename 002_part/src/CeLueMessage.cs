@@ -1,0 +1,14 @@
+/// <summary>
+/// Carries only a numeric message ID and has no behaviour of its own.
+/// </summary>
+public class CeLueMessage	
+{
+
+	public int m_iCeLueMessageID;
+
+	public CeLueMessage( int iCeLueMessageID )
+	{
+		m_iCeLueMessageID = iCeLueMessageID;
+	}
+
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty subclass; resource-point scene objects get all their behaviour from LordarixBehaviour.
+/// </summary>
+public class SourcePointController : LordarixBehaviour {
+	
+}

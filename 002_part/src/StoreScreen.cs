@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class StoreScreen : MonoBehaviour {
+	void OnEnable() {
+    }
+
+    void OnClick()
+    {
+    }
+}
