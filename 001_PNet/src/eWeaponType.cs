@@ -17,4 +17,5 @@ public enum eWeaponType : int
     eWT_YaCHi,
     eWT_DanGong,//弹弓
     eWT_NotValid = -1,
+    undefined = eWT_NotValid,
 }

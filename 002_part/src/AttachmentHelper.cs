@@ -1,12 +1,9 @@
 using System;
 using System.Collections.Generic;
-using AssetBundles;
 using UnityEngine;
 using Object = UnityEngine.Object;
 using System.Net.NetworkInformation;
 using System.Runtime.Serialization.Formatters.Binary;
-using Engine;
-using Engine.Utility;
 
 /// <summary>
 /// 辅助helper,总代理Attachment

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using TSocial;
 
 /// <summary>
 /// Virtualised list: only rows m_firstIndex .. m_firstIndex + m_initItemCount - 1 exist as

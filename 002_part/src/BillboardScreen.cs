@@ -1,5 +1,4 @@
 using UnityEngine;
-using TSocial;
 using System.Collections.Generic;
 
 class BillboardScreen : EventMonoBehavior

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using HSGameEngine;
 using UnityEngine;
 
 internal class BulletController : FixedUpdateLimitBehaviour
@@ -611,7 +610,7 @@ internal class BulletController : FixedUpdateLimitBehaviour
             }
 
             num = 0;
-            using (List<SoldierSkillTemplate.JnEffect>.Enumerator enumerator2 = this.m_Jn.Effects.GetEnumerator())
+            using (IEnumerator<SoldierSkillTemplate.JnEffect> enumerator2 = ((IEnumerable<SoldierSkillTemplate.JnEffect>)this.m_Jn.Effects).GetEnumerator())
             {
                 while (enumerator2.MoveNext())
                 {
@@ -817,7 +816,7 @@ internal class BulletController : FixedUpdateLimitBehaviour
             }
 
             num = 0;
-            using (List<SoldierSkillTemplate.JnEffect>.Enumerator enumerator2 = this.m_Jn.Effects.GetEnumerator())
+            using (IEnumerator<SoldierSkillTemplate.JnEffect> enumerator2 = ((IEnumerable<SoldierSkillTemplate.JnEffect>)this.m_Jn.Effects).GetEnumerator())
             {
                 while (enumerator2.MoveNext())
                 {

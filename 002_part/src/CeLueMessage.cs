@@ -11,4 +11,17 @@ public class CeLueMessage
 		m_iCeLueMessageID = iCeLueMessageID;
 	}
 
+	public enum EMessageID
+	{
+		OnPerishing = 20,
+	}
+
+	public CeLueMessage( CeLueMessageType type ) : this( (int)type )
+	{
+	}
+
+	public CeLueMessage( EMessageID id ) : this( (int)id )
+	{
+	}
+
 }

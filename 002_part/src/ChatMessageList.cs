@@ -5,16 +5,6 @@ using UnityEngine;
 using PNet;
 
 /// <summary>
-/// Tab filter for the chat list; the three values match tag_0, tag_1 and tag_2 in that order.
-/// </summary>
-enum ChatMessageType
-{
-    mAllMsg,
-    mPlayerMsg,
-    mSystemMsg,
-}
-
-/// <summary>
 /// Chat list view. It keeps messages in the shared uiChatBoxMgr paragraph list and rebuilds its
 /// rows from that list on every refresh. The player card's slide-in and slide-out are driven from
 /// Update.

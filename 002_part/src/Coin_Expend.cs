@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using PNet;
 using UnityEngine;
-using com.dalnorex.totem;
-using Totem;
 
 /// <summary>
 /// 点击坚果屏幕后的UI

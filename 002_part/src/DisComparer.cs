@@ -2,10 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Security.Cryptography;
 using System.Timers;
-using mygame;
-using Thoose.DB.SQLite;
 using System.Collections.Generic;
-using ExitGames.Client.Photon;
 
 /// <summary>
 /// Orders units by distance from a reference unit's eye controller, nearest first, with nulls

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using HiccupPlayer;
+using static HiccupPlayer;
 
 public class EliteInstanceSoldierConf : EventMonoBehavior
 {

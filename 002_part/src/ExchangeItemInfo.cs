@@ -4,7 +4,6 @@ using System.Text;
 using System.Security;
 using System.Security.Cryptography;
 using PNet;
-using com.quareno.config;
 
 /// <summary>
 /// 道具、士兵、礼包、装备的详细信息挂载组件。

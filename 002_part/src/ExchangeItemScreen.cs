@@ -2,8 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using PNet;
-using PCustomDataType;
-using PCounter;
 
 public class ExchangeItemScreen : EventMonoBehavior
 {

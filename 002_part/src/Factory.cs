@@ -2,7 +2,6 @@
 using UnityEngine;
 
 
-using LitJson;
 #endregion
 
 using System.Collections.Generic;

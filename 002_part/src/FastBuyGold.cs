@@ -1,5 +1,4 @@
 using UnityEngine;
-using pbmsg;
 using PNet;
 
 internal class FastBuyGold : EventMonoBehavior

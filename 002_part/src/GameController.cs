@@ -1473,7 +1473,7 @@ public class GameController : FixedUpdateLimitBehaviour
         if (gamePlayMode != GamePlayMode.eGPM_Snipe 
             && gamePlayMode != GamePlayMode.eGPM_OfflineChallenge 
             && Instance.gamePlayMode != GamePlayMode.eGPM_Qualifying
-            && Instance.m_JuQingMode != GameController.JuQingMode.yes_JuQing
+            && Instance.m_JuQingMode != JuQingMode.yes_JuQing
             && Instance.gamePlayMode != GamePlayMode.eGPM_FuBen
             && gamePlayMode != GamePlayMode.eGPM_WorldBoss)
         {
@@ -1504,7 +1504,7 @@ public class GameController : FixedUpdateLimitBehaviour
                     NetEventManager.Instance.SendNetEvent(new NetEventEndPlaying());
                     if (Instance.isRobotGame)
                     {
-                        NetEventManager.Instance.SendNetEvent(new NetEventEndPlaying(),true);
+                        NetEventManager.Instance.SendNetEvent(new NetEventEndPlaying(), null, true);
                     }
                 }
                 if (PNet.pNet.Instance.IsHost())
@@ -1833,7 +1833,7 @@ public class GameController : FixedUpdateLimitBehaviour
             {
                 HLog.Log("~~~~~~~~~~~~~~~~GamePlayMode.eGPM_Normal~~~~~~lose~~~~~~~~");
                 TalkingDataController.OnTalkingDataFailed("PVE_" + Instance.LocalPlayer.CurrentLevelId, (new TotemString(36000062)).GetSystemString());
-                pNet.Instance.SendPVEEndGameRequest(LocalPlayer.CurrentLevelId, PVE_RESULT_TYPE.PVE_RESULT_TYPE_LOSE, 0, 0, 0);
+                pNet.Instance.SendPVEEndGameRequest(LocalPlayer.CurrentLevelId, PNet.PVE_RESULT_TYPE.PVE_RESULT_TYPE_LOSE, 0, 0, 0);
             }
             else if (gamePlayMode == GamePlayMode.eGPM_FuBen)
             {
@@ -2251,13 +2251,13 @@ public class GameController : FixedUpdateLimitBehaviour
                 hq.Coins += 1000;
                 hq.RealCoin += 1000;
             HeadquarterController hqEnemy = GetHeaderquarter((LocalPlayer.Party + 1) % 2, (LocalPlayer.Seat + 1) % 2);
-            hqEnemy.OnAttack(0f, 200000, null, null, 0, 0);
+            hqEnemy.OnAttack(0f, 200000, null, null, 0, 0, false);
 
         }
         if (clickB)
         {
             HeadquarterController hq = GetHeaderquarter(this.LocalPlayer.Party, this.LocalPlayer.Seat);
-            hq.OnAttack(0f, 200000, null, null, 0, 0);
+            hq.OnAttack(0f, 200000, null, null, 0, 0, false);
         }
         if (clickK && IsSinglePlayer)
         {
@@ -2271,7 +2271,7 @@ public class GameController : FixedUpdateLimitBehaviour
             {
                 foreach (SoldierController sol in hq.Soldiers)
                 {
-                    sol.OnHurt(sol.HP, null, false);
+                    sol.OnHurt(sol.HP, null, false, false);
                     sol.OnKillDie(LocalPlayer.Party, LocalPlayer.Seat, false, 0);
                 }
             }
@@ -2283,7 +2283,7 @@ public class GameController : FixedUpdateLimitBehaviour
             {
                 foreach (SoldierController sol in hq.Soldiers)
                 {
-                    sol.OnHurt(sol.HP, null, false);
+                    sol.OnHurt(sol.HP, null, false, false);
                     sol.OnKillDie(LocalPlayer.Party, LocalPlayer.Seat, false, 0);
                 }
             }
@@ -2532,11 +2532,6 @@ public class GameController : FixedUpdateLimitBehaviour
     public short m_try_login_times = 1;
     private GameMode m_GameMode = GameMode.eGM_SinglePlayer;
     private GamePlayMode m_GamePlayMode = GamePlayMode.eGPM_Normal;
-    public enum JuQingMode
-    {
-        no_JuQing,
-        yes_JuQing
-    }
     public JuQingMode m_JuQingMode = JuQingMode.no_JuQing;
 
     public enum InstanceType
@@ -2546,6 +2541,19 @@ public class GameController : FixedUpdateLimitBehaviour
         HERO
     }
     public InstanceType m_InstanceType = InstanceType.ELITE;
+
+    public enum PVE_RESULT_TYPE
+    {
+        PVE_RESULT_TYPE_LOSE = 0,
+        PVE_RESULT_TYPE_VICTORY = 1,
+    }
+
+    public enum GAME_RESULT
+    {
+        GAME_RESULT_LOST = 0,
+        GAME_RESULT_WIN = 1,
+        GAME_RESULT_EVENEVED = 2,
+    }
 
     private MatchGameInfo m_MatchGameInfo = new MatchGameInfo();
 

@@ -325,7 +325,7 @@ internal class HUD_MagicUI : EventMonoBehavior
                     GameObject trailObject = new GameObject();
                     PlayerSkillController trail = (PlayerSkillController)trailObject.AddComponent(typeof(PlayerSkillController));
                     GameController gameController = GameController.Instance;
-                    trail.Init(m_magicTemplate, gameController.LocalPlayer.Party, gameController.LocalPlayer.Seat, m_magic_index, true);
+                    trail.Init(m_magicTemplate, gameController.LocalPlayer.Party, gameController.LocalPlayer.Seat, m_magic_index, true, null);
 
                     if (CursorInfo.Instance.PickUpSkill(trail) == false)
                     {

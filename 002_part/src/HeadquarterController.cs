@@ -3,9 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Assets.Scripts.Game;
-using Assets.Scripts.UI_Logic.UI_Hiccup;
-using Assets.scripts.unity2dSpriteUi;
 
 
 public class HeadquarterController : LordarixBehaviour
@@ -527,7 +524,7 @@ public class HeadquarterController : LordarixBehaviour
             string assetName = ResManager.NAME_HERO_HORSE[m_iParty];
             if (Math.Abs(SystemInfo.systemMemorySize) < 512)
             {
-                go = ResManager.Instance.LoadPrefab(assetName);
+                go = ResManager.Instance.LoadPrefab(assetName, string.Empty);
             }
             else
             {
@@ -544,7 +541,7 @@ public class HeadquarterController : LordarixBehaviour
             assetName = ResManager.NAME_HERO_HORSE_CRASH[m_iParty];
             if (Math.Abs(SystemInfo.systemMemorySize) > 512)
             {
-                m_crashGameObject = ResManager.Instance.LoadPrefab(assetName);
+                m_crashGameObject = ResManager.Instance.LoadPrefab(assetName, string.Empty);
             }
             if (m_crashGameObject != null)
             {

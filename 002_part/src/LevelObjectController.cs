@@ -1,5 +1,4 @@
 using UnityEngine;
-using Datas;
 
 public class LevelObjectController : MonoBehaviour {
     private IPlacementInfo m_placeInfo = null;

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using PNet;
-using TotemRpcBaiduAndroid;
 using UnityEngine;
 
 public class MainUIScreen : EventMonoBehavior

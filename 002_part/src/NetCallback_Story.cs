@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Net.Sockets;
 
 using UnityEngine;
-using Ionic.Zip;
 
 using PNet;
 
@@ -10,7 +9,7 @@ using PNet;
 /// Receives server replies for story end and head picture change and forwards every action to the
 /// base handler afterwards.
 /// </summary>
-internal class NetCallback_Story : PNet.PNetCallback
+internal class NetCallback_Story : PNetCallback
 {
 	StoryScreen m_story_screen = null;
 

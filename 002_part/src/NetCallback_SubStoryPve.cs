@@ -1,7 +1,6 @@
 using System.Net.Sockets;
 
 using UnityEngine;
-using Ionic.Zip;
 
 using PNet;
 using System.Runtime.CompilerServices;
@@ -10,7 +9,7 @@ using System.Runtime.CompilerServices;
 /// Sends the battle start request and handles its reply; any StartPVE reply ends the step, even a
 /// failed one.
 /// </summary>
-internal class NetCallback_SubStoryPve : PNet.PNetCallback
+internal class NetCallback_SubStoryPve : PNetCallback
 {
     private SubStoryPve m_sub_story;
     private int m_pve_id;

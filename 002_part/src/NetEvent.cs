@@ -19,6 +19,11 @@ public class NetEvent : pNetMessage
 
     public delegate bool EventHandler(NetEvent evt);
 
+    public enum NetEventType
+    {
+        SoldierKill = (int)NetEventIDs.ID_SOLIDER_KILL,
+    }
+
     /// <summary>
     /// Reads the id as a short and widens it through ushort, so ids above 32767 come back positive:
     /// 40000 goes out as -25536 and returns as 40000.

@@ -1,7 +1,5 @@
 using UnityEngine;
 using PNet;
-using ExitGames.Client.GUI;
-using ExitGames.Client.Photon;
 
 /// <summary>
 /// Sends a single player score. A value of -1 marks it as unset.

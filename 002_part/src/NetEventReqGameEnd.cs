@@ -1,7 +1,5 @@
 using UnityEngine;
 using PNet;
-using ExitGames.Client.GUI;
-using ExitGames.Client.Photon;
 
 /// <summary>
 /// Game-end request with no payload. Only the base header goes on the wire.

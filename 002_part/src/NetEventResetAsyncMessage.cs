@@ -1,6 +1,4 @@
 using UnityEngine;
-using ExitGames.Client.GUI;
-using ExitGames.Client.Photon;
 using System;
 
 

@@ -1,10 +1,6 @@
 using UnityEngine;
-using BestHTTP;
-using MiniJSON;
 using PNet;
 using System.IO;
-using ExitGames.Client.GUI;
-using ExitGames.Client.Photon;
 using System;
 
 /// <summary>

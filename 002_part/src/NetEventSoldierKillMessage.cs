@@ -1,7 +1,5 @@
 using UnityEngine;
 using PNet;
-using ExitGames.Client.GUI;
-using ExitGames.Client.Photon;
 
 /// <summary>
 /// Reports that the unit with the given id was killed. A single int is carried.

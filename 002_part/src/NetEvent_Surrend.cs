@@ -1,7 +1,5 @@
 using UnityEngine;
 using PNet;
-using ExitGames.Client.GUI;
-using ExitGames.Client.Photon;
 
 /// <summary>
 /// Asks to surrender on behalf of a seat and party. The four surrender messages share the

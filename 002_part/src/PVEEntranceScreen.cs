@@ -1,10 +1,6 @@
 using System;
 using System.Collections.Generic;
-using MonsterLove.StateMachine;
-using Spine;
-using Spine.Unity;
 using UnityEngine;
-using pbmsg;
 using PNet;
 
 //

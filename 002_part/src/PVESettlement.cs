@@ -1,4 +1,3 @@
-using Res_json;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -1,13 +1,12 @@
 using UnityEngine;
 using PNet;
 using System.Collections.Generic;
-using TUnityEngine;
 
 /// <summary>
 /// Receives server results for the settlement screen and forwards them to the PVESettlement screen
 /// it was built with.
 /// </summary>
-class PVESettlementCallback : PNet.PNetCallback
+class PVESettlementCallback : PNetCallback
 {
     PVESettlement m_pveScreen;
 

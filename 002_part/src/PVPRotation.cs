@@ -1,17 +1,4 @@
 using UnityEngine;
-using Facebook;
-using Slock;
-using Slock.SPNet;
-using Facebook.MiniJSON;
-using SDS;
-using HD;
-using DataLocal;
-using Chargeable.Shop;
-using Remote;
-using iGUI;
-using iFactory;
-using AssembleStyle;
-using Chargeable;
 
 
 /// <summary>

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using System.Collections;
-using CompleteProject;
-using CombatCore;
 
 public class PlayerSkillController : LordarixBehaviour
 {
@@ -468,7 +466,7 @@ public class PlayerSkillController : LordarixBehaviour
                     {
                         SeekPathController seek = attackTarget.mySeekPathController;
                         float fDistance = EyeController.Distance(seek.PreCrossLine,
-                            attackTarget.Attribute.width_body, m_GridPos);
+                            attackTarget.Attribute.width_body, m_GridPos, 0);
 
                         // A unit that leaves the radius goes back to the trigger list, so
                         // TFixedUpdate can move it in again when it returns within range.
@@ -532,7 +530,7 @@ public class PlayerSkillController : LordarixBehaviour
                         SeekPathController seek = attackTarget.mySeekPathController;
 
                         float fDistance = EyeController.Distance(seek.PreCrossLine,
-                        attackTarget.Attribute.width_body, m_GridPos);
+                        attackTarget.Attribute.width_body, m_GridPos, 0);
 
                         // Strictly less than the radius moves a unit in, while FixedUpdateQuYu
                         // moves it out only when strictly greater, so a unit at exactly the radius
@@ -764,7 +762,7 @@ public class PlayerSkillController : LordarixBehaviour
                                     continue;
                                 SeekPathController seek = sol.mySeekPathController;
                                 if (EyeController.Distance(seek.PreCrossLine,
-                                    sol.Attribute.width_body, m_GridPos) < m_radius)
+                                    sol.Attribute.width_body, m_GridPos, 0) < m_radius)
                                 {
 
                                     m_arrInRangeMonster.Add(sol);
@@ -1138,7 +1136,7 @@ public class PlayerSkillController : LordarixBehaviour
                         SoldierController echoSoldier = m_arrInRangeMonster[a];
                         if (echoSoldier != null)
                         {
-                            AttackTrap.CreateAttackTrap(m_jnTemplate.jnEffects[i].iParam[0], echoSoldier, m_iPlayerParty, m_iPlayerSeat);
+                            AttackTrap.CreateAttackTrap(m_jnTemplate.jnEffects[i].iParam[0], echoSoldier, m_iPlayerParty, m_iPlayerSeat, null);
                             if (m_jnTemplate.Showjibiaoxian > 0)
                                 echoSoldier.PlayOnJnAttackedEffect(m_jnTemplate.Showjibiaoxian, echoSoldier);
                         }
@@ -1147,7 +1145,7 @@ public class PlayerSkillController : LordarixBehaviour
             }
             else if (traptmpl.TargetPoint == ShifangdianType.zhidingDian)
             {
-                AttackTrap.CreateAttackTrap(m_jnTemplate.jnEffects[i].iParam[0], m_GridPos, m_iPlayerParty, m_iPlayerSeat);
+                AttackTrap.CreateAttackTrap(m_jnTemplate.jnEffects[i].iParam[0], m_GridPos, m_iPlayerParty, m_iPlayerSeat, null);
             }
             else
             {
@@ -1162,7 +1160,7 @@ public class PlayerSkillController : LordarixBehaviour
         {
             if (sol == null)
                 continue;
-            sol.PushBuff(m_jnTemplate.jnEffects[i].iParam[0], null, m_iPlayerParty, m_iPlayerSeat, m_jnTemplate.attackType);
+            sol.PushBuff(m_jnTemplate.jnEffects[i].iParam[0], null, m_iPlayerParty, m_iPlayerSeat, m_jnTemplate.attackType, null);
         }
     }
 

@@ -1,7 +1,5 @@
 using UnityEngine;
 using PNet;
-using JaldeLio.Table;
-using TotemGame;
 
 internal class PowerSpringScreen : MonoBehaviour
 {

@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using WWUtils.Audio;
-using GameDefine;
 using PNet;
 
 /// <summary>

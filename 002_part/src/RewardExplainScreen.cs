@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameDefine;
 
 /// <summary>
 /// Popup that explains the rewards. Closing it disables it, and disabling destroys it, so each

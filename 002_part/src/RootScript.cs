@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using com.tencent;
 using PNet;
 using Object = UnityEngine.Object;
-using Totem;
-using PToClientBoss222;
 
 /**
  * This is a singe scene

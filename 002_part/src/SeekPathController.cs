@@ -194,6 +194,64 @@ public class SeekPathController : MonoBehaviour
 	}
 
     /// <summary>
+    /// The walking direction for this tick and, in target, the point walked to. Between cells it
+    /// is the way from the current cell to the reserved one. At a cell it starts the next step of
+    /// the path: the head point is reserved (footprint moved to it) and the step timed. With no
+    /// step to take it returns a direction with negative y, the "no path" signal.
+    /// </summary>
+    public Vector3 RefreshCurrentMoveDirection2(out Vector3 target)
+    {
+        if (m_girdMgr == null)
+        {
+            m_girdMgr = GirdManager.Mgr;
+        }
+        if (m_girdMgr == null || m_currentCrossLine == null || m_lockUpdate)
+        {
+            target = this.transform.position;
+            return new Vector3(0, -1, 0);
+        }
+        if (AtCross)
+        {
+            // The reserved cell was reached, so it becomes the current one.
+            if (m_currentCrossLine != m_preCrossLine)
+            {
+                CastToCrossLine(m_preCrossLine);
+            }
+            while (m_currentCrossLinePath.Count > 0 && (Point)m_currentCrossLinePath[0] == m_preCrossLine)
+            {
+                m_currentCrossLinePath.RemoveAt(0);
+            }
+            if (m_currentCrossLinePath.Count > 0)
+            {
+                Point next = (Point)m_currentCrossLinePath[0];
+                if (canMoveOnCrossLine(next.x, next.y, m_Attribute.width_body / 2))
+                {
+                    RemoveInfoFromGird2();
+                    m_preCrossLine = next;
+                    AtCross = false;
+                    CastInfoToGird2();
+                    SoldierController _SC = this.gameObject.GetComponent<SoldierController>();
+                    _SC.RefreshMoveTime();
+                }
+                else
+                {
+                    m_currentCrossLinePath.Clear();
+                }
+            }
+            if (AtCross)
+            {
+                target = m_girdMgr.GetCrossLinePos(m_currentCrossLine.x, m_currentCrossLine.y);
+                return new Vector3(0, -1, 0);
+            }
+        }
+        Vector3 from = m_girdMgr.GetCrossLinePos(m_currentCrossLine.x, m_currentCrossLine.y);
+        target = m_girdMgr.GetCrossLinePos(m_preCrossLine.x, m_preCrossLine.y);
+        Vector3 direction = target - from;
+        direction.y = 0;
+        return direction.normalized;
+    }
+
+    /// <summary>
     /// The unit's own footprint is lifted while the grid is queried, so its own cells do not count
     /// as blocked. It is put back at m_preCrossLine whatever the result.
     /// </summary>

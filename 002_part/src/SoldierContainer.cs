@@ -3,7 +3,6 @@ using UnityEngine;
 using System.Security;
 using System.Security.Cryptography;
 using PNet;
-using com.quareno.config;
 
 /// <summary>
 /// Holds one soldier slot's values in a string-keyed bag. The bag only exists after Start runs, so

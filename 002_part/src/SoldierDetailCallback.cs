@@ -1,4 +1,3 @@
-using Hiccup;
 using PNet;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using PNetPacket;
 using PNet;
 using UnityEngine;
 
@@ -370,12 +369,12 @@ internal class SoldierDetailScreen : EventMonoBehavior
         m_TenCards.transform.FindChild("Btn").gameObject.SetActive(false);
     }
 
-    public void InitTenCardDetail( List<PNet.SoldierBaseInfo> soldiers )
+    public void InitTenCardDetail( List<SoldierBaseInfo> soldiers )
     {
         if (null == m_TenCards)
             return;
 
-        List<PNet.SoldierBaseInfo> temps = new List<SoldierBaseInfo>();        
+        List<SoldierBaseInfo> temps = new List<SoldierBaseInfo>();        
         List<int> randoms = new List<int>();            
         // Draws distinct slot numbers from 0 to 9 until there is one per soldier, which puts the
         // summoned cards in a random order. The loop can only finish when soldiers holds at most

@@ -3,9 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using TotemTools;
 
-using ConfigData;
 
 using Random = UnityEngine.Random;
 

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using ClientServerCommon;
 
 /// <summary>
 /// Menu button that swaps screens once its module is unlocked; the base class supplies IsLocked,

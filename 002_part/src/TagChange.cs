@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameDefine;
 
 /// <summary>
 /// 按钮标签切换脚本,挂在TagParent结点.

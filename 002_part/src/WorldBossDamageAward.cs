@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using PNet;
-using BestHTTP;
 
 /// <summary>
 /// Reward list for damage milestones. Each row is cloned from the "ItemDemo" template. Rewards

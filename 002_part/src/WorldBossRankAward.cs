@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using PNet;
-using BestHTTP;
 
 /// <summary>
 /// Reward list by final ranking. Entries give the last rank of each band, and each row shows either

@@ -103,6 +103,7 @@ public enum AttackType
     NearAttack = 1,
     MagicAttack = 2,
     FarAttack = 3,
+    melee = -1,     //任意攻击类型
 }
 
 public enum BuffRelationType
@@ -196,6 +197,10 @@ public enum CeLueMessageType
     mtCeLueEnd = 0,
     mtBeiJi = 1,
     mtOnDie = 2,
+    mtExecuteCeLue = 3,
+    clmKill = 10,
+    clmNoNearestKill = 11,
+    clmNoNearestHQKill = 12,
     mtUnkown = -1,
 }
 
@@ -208,6 +213,7 @@ public enum CeLueStateType
     stTalking = 4,
     stAttackHQ = 5,
     stAnyState = 6,
+    stBeiJi = 7,
     stUnkown = -1,
 }
 
@@ -233,6 +239,7 @@ public enum ConfLevelPlayType
     eCLPT_Only_Offline_PVP = 3,
     eCLPT_PVE_MXD = 4,
     eCLPT_Unknown = -1,
+    eCLPT_Common = eCLPT_Any,
 }
 
 public enum CuresorShowState
@@ -718,6 +725,7 @@ public enum JnShowEventType
     CameraShake = 2,
     OnSpecialEffect = 3,
     Invisible = 4,
+    ResultOK = 5,
 }
 
 public enum JnShowLayerType
@@ -1175,6 +1183,7 @@ public enum SoldierSoundType
     SST_Death = 1,
     SST_Move = 2,
     SST_OnAttack = 3,
+    SST_None = 4,
     SST_NotValid = -1,
 }
 

@@ -1,6 +1,5 @@
 using UnityEngine;
 using PNet;
-using Games.LogicObj;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -3286,7 +3285,7 @@ public class SoldierController : ActorController
         public void PlaySoldierCreateSound()
         {
             HLog.LogError("[CTX]--------- PlaySoldierCreateSound  m_soldierCreateSoundName: " + m_soldierCreateSoundName);
-            AudioManager.Instance.PlaySound(myBodyGameObject, "soundpackage_1", m_soldierCreateSoundName);
+            AudioManager.Instance.PlaySound(myBodyGameObject, "soundpackage_1", m_soldierCreateSoundName, false);
         }
         private string m_soldierCreateSoundName = string.Empty;
         public void PlaySoldierSound(SoldierSoundType soundType)
@@ -3312,7 +3311,7 @@ public class SoldierController : ActorController
                     return;
                 }
 
-                AudioManager.Instance.PlaySound(this.gameObject, currSoundName);
+                AudioManager.Instance.PlaySound(this.gameObject, currSoundName, false);
             }
 
 
@@ -3332,7 +3331,7 @@ public class SoldierController : ActorController
                 if (name.Length > 0)
                 {
                     HLog.LogError("PlayOnAttackSound: " + attackerSC.WeaponType + "<->" + this.ArmorType + " snd:" + name);
-                    AudioManager.Instance.PlaySound(this.gameObject, "onAttackSound", name.ToLower());
+                    AudioManager.Instance.PlaySound(this.gameObject, "onAttackSound", name.ToLower(), false);
                 }
             }
         }

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using PNet;
-using HANDLE_RET_ERROR = PNet.HANDLE_RET_ERROR;
 
 public class uiQuestMgr :  IUnlockMoudleUnit
 {

@@ -1,5 +1,4 @@
 using System.Timers;
-using P31;
 using UnityEngine;
 namespace PNet
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Timers;
-using P31;
 using UnityEngine;
 namespace PNet
 {

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using System.Security.Cryptography;
 using UnityEngine;
-using HLib;
-using WXP.COD4;
 
 
 namespace PNet {

@@ -67,7 +67,28 @@ namespace PNet
         /// <summary>
         /// UNKNOWN is fixed at 103 and must stay above every real source value.
         /// </summary>
-        UNKNOWN = 103
+        UNKNOWN = 103,
+
+        // Names the login code uses for the sources above, and further sources it names.
+        LOGIN_FROM_FB = LOGIN_FROM_FACEBOOK,
+        LOGIN_FROM_GP = LOGIN_FROM_GOOGLE,
+        LFT_FACEBOOK_USER = LOGIN_FROM_FACEBOOK,
+        LFT_GOOGLE_USER = LOGIN_FROM_GOOGLE,
+        LFT_SINA_USER = LOGIN_FROM_SINA,
+        LFT_TENTACLE_USER = LOGIN_FROM_TENCENT,
+        LFT_PP_USER = LOGIN_FROM_PPA,
+        LFT_DEVICE_USER = LOGIN_FROM_MOBILE_DEVICE,
+        LOGIN_FROM_TAPJOY = 20,
+        LFT_DEVICE_USER_PASSWORD,
+        LFT_ANDROID_USER,
+        LFT_BAIDU_USER,
+        LFT_JAPAN_USER,
+        LFT_KOREA_USER,
+        LFT_QQ_USER,
+        LFT_TEST_USER,
+        LFT_WECHAT_USER,
+        LFT_XIAOMI_USER,
+        LFT_YY_USER
     };
     public enum NoticeType : byte
     {
@@ -85,6 +106,16 @@ namespace PNet
         /// No value 10 is defined, so a received 10 does not match any named member.
         /// </summary>
         eKillWorldBoss = 11,//击杀武道会boss
+        // Names the client's notice table (ConfNotice) uses.
+        eRaidAllWinVipLevel = eRaidLevel,
+        eLevelUp = ePlayerReachLevel,
+        eSoldierLvUp = eSoldierReachLevel,
+        eGainItem = eGetBattleBox,
+        eGainEquip = eRandomGetEquip,
+        eEquipLvUpEx = eUpgradeEquip,
+        eGainSkill = 12,
+        eICanFullWin = 13,
+        eDecomposeEquipEx = 14,
     }
     /// <summary>
     /// 公告消息信息
@@ -240,7 +271,8 @@ namespace PNet
         /// <summary>
         /// Without an explicit value UNKNOWN becomes 3, one past SURREND.
         /// </summary>
-        UNKNOWN
+        UNKNOWN,
+        PVE_RESULT_UNKNOWN = UNKNOWN
     }
     public enum PVP_MATCH_TYPE : short
     {

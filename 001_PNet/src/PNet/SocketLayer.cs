@@ -48,7 +48,7 @@ namespace PNet
 			{
 				// Error 10035 is "would block" on a non-blocking socket: the connect is still in
 				// progress, so it counts as success (0).
-				if(e.ErrorCode == 10035)
+				if(e.ErrorCode == 10035 || e.SocketErrorCode == System.Net.Sockets.SocketError.WouldBlock || e.SocketErrorCode == System.Net.Sockets.SocketError.InProgress)
 				{
 					result = 0;
 				}

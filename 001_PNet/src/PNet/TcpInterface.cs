@@ -3,9 +3,7 @@ using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using System.Collections.Generic;
-using P31SystemUtil;
 using UnityEngine;
-using P31;
 
 namespace PNet
 {

@@ -185,7 +185,7 @@ namespace PNet
 			byte[] tcp_pack_header = new byte[16];
 			byte[] sendBuffer = new byte[8192];
 			
-			if (GlobalDef.pNetInstance.GetState() < ConnectStatus.CONNECTED)
+			if (GlobalDef.pNetInstance.GetState() < pNetState.PNET_STATE_CONNECTED)
 			{
 				return;
 			}

@@ -2,10 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using P31RestKit.PNet;
-using pmsg;
-using NewResourceSolution;
-using Newbie;
 
 
 namespace PNet

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using TFW;
 using UnityEngine;
-using TRS.RestKit;
 
 /////////////////////////////////////////////////////////////////////
 namespace PNet

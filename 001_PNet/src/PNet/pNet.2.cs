@@ -1149,7 +1149,7 @@ namespace PNet
         /// </summary>
         public void TransformNoticeToChat(Notice_Message_Info notice,string text)
         {
-            Chat_Message_Info tmp = null;
+            Chat_Message_Info tmp = default(Chat_Message_Info);
             tmp = new Chat_Message_Info();
             tmp.chat_msg = text;
             tmp.chat_length = (short)text.Length;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using P31;
 using UnityEngine;
 using System;
 using PNet;
@@ -711,7 +710,7 @@ namespace PNet
 			if (null != Callback)
 			{
 				// The item notice comes before the action result carrying the box contents.
-				Callback.NotifyUseItem(ItemType.BOX, msg.itemId, 0);
+				Callback.NotifyUseItem((int)ItemType.IT_Box, msg.itemId, 0);
 			}
 			if (null != Callback)
 			{

@@ -91,7 +91,7 @@ namespace PNet
                             userItemInfo.itemId = rewardinfo.reward_id;
                             userItemInfo.itemPos = rewardinfo.item_pos;
                             userItemInfo.itemCount = rewardinfo.reward_count;
-                            userItemInfo.itemExpireTime = (ulong)rewardinfo.item_expire_time;
+                            userItemInfo.itemExpireTime = (uint)rewardinfo.item_expire_time;
                             m_curLocalPlayer.ModifyItemData(userItemInfo);
                             listItemDatas.Add(userItemInfo);
 
@@ -178,7 +178,7 @@ namespace PNet
                                 userItemInfo.itemId = rewardinfo.reward_id;
                                 userItemInfo.itemPos = rewardinfo.item_pos;
                                 userItemInfo.itemCount = rewardinfo.reward_count;
-                                userItemInfo.itemExpireTime = (ulong)rewardinfo.item_expire_time;
+                                userItemInfo.itemExpireTime = (uint)rewardinfo.item_expire_time;
                                 m_curLocalPlayer.ModifyItemData(userItemInfo);
 
                                 rewardinfo.item_offset = offsetNum;
@@ -773,7 +773,7 @@ namespace PNet
             if (result == 0)
             {
                 UserEquipmentInfo equipmentInfo = m_curLocalPlayer.GetEquipmentInfoByPos(msg.pos);
-                equipmentInfo.equip_level = (int)msg.level;
+                equipmentInfo.equip_level = (short)msg.level;
                 equipmentInfo.equip_id = (int)msg.equip_id;
                 m_curLocalPlayer.ModifyUserEquipmentInfo(equipmentInfo);
 
@@ -873,7 +873,7 @@ namespace PNet
                             userItemInfo.itemPos = item.item_pos;
                             userItemInfo.itemType = item.item_type;
                             userItemInfo.itemCount = item.reward_count;
-                            userItemInfo.itemExpireTime = (ulong)item.item_expire_time;
+                            userItemInfo.itemExpireTime = (uint)item.item_expire_time;
                             m_curLocalPlayer.ModifyItemData(userItemInfo);
                         }
                     }

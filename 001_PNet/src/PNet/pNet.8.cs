@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using SdkManager;
 using UnityEngine;
 
 namespace PNet

@@ -1013,12 +1013,9 @@ namespace PNet
         int m_SnipeType;
         OfflineChallengePlayInfo m_snipePlayerInfo = default(OfflineChallengePlayInfo);
 
-        byte m_iDailyChallengeCount;
 
         
-        short m_iQualifyingTimesCost;
         
-        int m_iMaxQualifyingPlayers;
                 
         bool m_bGetUserLogininfo = false;
         bool m_bGetErrorCode = false;

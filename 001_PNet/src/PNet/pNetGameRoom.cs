@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using P31;
 using System.Collections.Generic;
 
 namespace PNet

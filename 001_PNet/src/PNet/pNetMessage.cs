@@ -9,6 +9,12 @@ namespace PNet
    /// </summary>
    public class pNetMessage
     {
+        // Buffer sizes of the quest and nick strings of the messages.
+        public const int MAX_QUEST_COMPLETE_TYPE_BUFFER_LENTH = 64;
+        public const int MAX_QUEST_COMPLETE_OBJ_ID_BUFFER_LENTH = 64;
+        public const int MAX_QUEST_COMPLETE_VALUE_BUFFER_LENTH = 64;
+        public const int MAX_USER_NICK_BUFFER_LENTH = 20;
+
         /// <summary>
         /// Holds the 16-bit message ID. It is set by FromBytes and written by ToBytes, and it stays
         /// 0 on a message made by GetFromMsgId until FromBytes runs.

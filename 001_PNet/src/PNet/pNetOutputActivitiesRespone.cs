@@ -103,7 +103,7 @@ namespace PNet
 
 						uint priority = System.BitConverter.ToUInt16 (data, index);
 						index += 2;
-						item.priority = priority;
+						item.priority = (int)priority;
 
 						int buffLength = System.BitConverter.ToUInt16 (data, index);
 						index += 2;

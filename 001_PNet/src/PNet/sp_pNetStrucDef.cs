@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 
-using CaldeRex.X5;
 
 namespace PNet
 {

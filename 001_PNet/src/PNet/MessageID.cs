@@ -1,0 +1,37 @@
+namespace PNet
+{
+    /// <summary>
+    /// Message ids as the quest, sign, daily-reward, story, tutorial, friend and VIP messages name them; the values are those of DefaultMessageIDs.
+    /// </summary>
+    public enum MessageID
+    {
+        CMSG_RETRIEVE_QUEST = 10501,
+        SMSG_RETIEVE_QUEST_RESP = 10502,
+        CMSG_COMPLETE_QUEST = 10503,
+        SMSG_NOTIFY_ON_QUEST_COMPLETE_RESP = 10504,
+        CMSG_UPDATE_QUEST = 10505,
+        SMSG_UPDATE_QUEST_RESP = 10506,
+        CMSG_ACCEPT_QUEST = 10507,
+        SMSG_NOTIFY_ON_QUEST_ACCEPT_RESP = 10508,
+        CMSG_GET_DAILY_LOGIN_REWARD = 10096,
+        SMSG_NOTIFY_DAILY_LOGIN_REWARD_SUCCEED = 10097,
+        CMSG_STORY_STEP = 10201,
+        SMSG_STORY_STEP_RESP = 10202,
+        SMSG_NOTIFY_VIP_LEVEL_UP = 10410,
+        CMSG_VISIT_FRIEND_INFO = 13035,
+        SMSG_VISIT_FRIEND_RESP = 13036,
+        SMSG_FRIEND_DETAILED_INFO = 13080,
+        CMSG_FRIENDS_RECOMMEND = 13081,
+        SMSG_FRIENDS_RECOMMEND_INFO = 13082,
+        CMSG_TUTORIAL_STEP = 13161,
+        SMSG_TUTORIAL_STEP_RESP = 13162,
+        SMSG_OUTPUT_ACTIVITIES_INFO = 13166,
+        CMSG_NOTIFY_SIGN = 15001,
+        SMSG_NOTIFY_SIGN_FAILED_RESP = 15002,
+        CMSG_DAILY_LOGIN_REWARD_LIST = 15003,
+        SMSG_DAILY_LOGIN_REWARD_LIST = 15004,
+        CMSG_SIGN_REWARD_LIST = 15005,
+        SMSG_SIGN_REWARD_LIST = 15006,
+        CMSG_NOTIFY_PVP_GAME_END = 16009
+    }
+}

@@ -1,0 +1,1728 @@
+using System.Collections.Generic;
+
+namespace PNet
+{
+    /// <summary>
+    /// Reply handlers registered in InitMessageProcessorG: each decodes its reply, keeps what the
+    /// player store needs and hands the reply to the callback as an action (ActionData = the
+    /// result, or the list the callers read; AppendData = the reply).
+    /// </summary>
+    public partial class pNet
+    {
+        void OnAcceptQuestRespone(Packet pack)
+        {
+            pNetMsgAcceptQuestRespone msg = (pNetMsgAcceptQuestRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_ACCEPT_QUEST;
+            action.ActionData = msg.result;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnAppStoreAsynVerifyRespone(Packet pack)
+        {
+            pNetMsgAppStoreAsynVerifyRespone msg = (pNetMsgAppStoreAsynVerifyRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_APPSTORE_ASYN_VERIFY;
+            action.ActionData = msg.result;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnAppStoreVerifyRespone(Packet pack)
+        {
+            pNetMsgAppStoreVerifyRespone msg = (pNetMsgAppStoreVerifyRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_APPSTORE_VERIFY;
+            action.ActionData = msg.result;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnApplySocialRelationNoyify(Packet pack)
+        {
+            pNetMsgSubmitSocialApplyNotify msg = (pNetMsgSubmitSocialApplyNotify)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_APPLY_SOCIAL_NOTIFY;
+            action.ActionData = msg;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnApplySocialRelationRepone(Packet pack)
+        {
+            pNetMsgSubmitSocialApplyRespone msg = (pNetMsgSubmitSocialApplyRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_APPLY_SOCIAL_RELATION;
+            action.ActionData = msg.result;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnBarrierInfoRespone(Packet pack)
+        {
+            pNetMsgBarrierInfoRespone msg = (pNetMsgBarrierInfoRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_QUERYBARRIERINFO;
+            action.ActionData = msg;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnBroadcastChatMsgReponse(Packet pack)
+        {
+            pNetMsgBroadcastChatMsgReponse msg = (pNetMsgBroadcastChatMsgReponse)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_RECV_BROADCAST;
+            action.ActionData = msg;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnBuyBarrierChallengeRespone(Packet pack)
+        {
+            pNetMsgBuyBarrierRespone msg = (pNetMsgBuyBarrierRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_BUYBARRIERCHALLENGE;
+            action.ActionData = msg.result;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnBuyTavernInfoRespon(Packet pack)
+        {
+            pNetMsgBuyTavernItemRespone msg = (pNetMsgBuyTavernItemRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_BUY_TAVERN_ITEM;
+            action.ActionData = msg.result;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnChallengeRankRespone(Packet pack)
+        {
+            pNetChallengeRankRespone msg = (pNetChallengeRankRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_CHALLENGE;
+            action.ActionData = msg;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnChatRespone(Packet pack)
+        {
+            pNetMsgChatRespone msg = (pNetMsgChatRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_CLIENT_SEND_MSG;
+            action.ActionData = msg;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnChatServerBrokenRespone(Packet pack)
+        {
+            pNetMsgChatBroken msg = (pNetMsgChatBroken)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_CHAT_BROKEN;
+            action.ActionData = msg.result;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnChatStatesChangeReponse(Packet pack)
+        {
+            pNetMsgChangeChatStateResponse msg = (pNetMsgChangeChatStateResponse)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_CANNOTCHAT;
+            action.ActionData = msg;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnCheckHeroName(Packet pack)
+        {
+            pNetMsgCheckHeroNameRespone msg = (pNetMsgCheckHeroNameRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_CHECKHERONAME;
+            action.ActionData = msg.result;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnChestRelationshipRespone(Packet pack)
+        {
+            pNetMsgChestRelationshipRespone msg = (pNetMsgChestRelationshipRespone)Packet.GetMessage(pack);
+
+            m_curLocalPlayer.GetChestRelationshipList().Clear();
+            m_curLocalPlayer.GetChestRelationshipList().AddRange(msg.relationship_list);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_CHEST_KEY_RELATIONSHIP;
+            action.ActionData = msg.relationship_list;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnCompleteQuestRespone(Packet pack)
+        {
+            pNetMsgCompleteQuestRespone msg = (pNetMsgCompleteQuestRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_COMPLETE_QUEST;
+            action.ActionData = msg.result;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnConnectBrokenRespone(Packet pack)
+        {
+            pNetMsgConnectionBroken msg = (pNetMsgConnectionBroken)Packet.GetMessage(pack);
+
+            if (null != Callback)
+            {
+                Callback.NotifyConnectionBroken();
+            }
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_CONNECT_BROKEN;
+            action.ActionData = msg.result;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnConsumeGiftInfoRespone(Packet pack)
+        {
+            pNetMsgConsumeGiftInfoRespone msg = (pNetMsgConsumeGiftInfoRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_CONSUME_GIFT_INFO_MESSAGE;
+            action.ActionData = msg;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnConsumeInfoRespone(Packet pack)
+        {
+            pNetMsgConsumeInfoRespone msg = (pNetMsgConsumeInfoRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_CONSUME_INFO_MESSAGE;
+            action.ActionData = msg;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnContinousWinRewardRespone(Packet pack)
+        {
+            pNetMsgContinuousWinRewardRespone msg = (pNetMsgContinuousWinRewardRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_CONTINOUS_WIN_REWAED;
+            action.ActionData = msg.result;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnCooldownTimeRespone(Packet pack)
+        {
+            pNetMsgCooldownTimeRespone msg = (pNetMsgCooldownTimeRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_CLEARCDTIME;
+            action.ActionData = msg;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnCreateHeroRespone(Packet pack)
+        {
+            pNetMsgCreateHeroRespone msg = (pNetMsgCreateHeroRespone)Packet.GetMessage(pack);
+
+            if (msg.result == 0)
+            {
+                m_curLocalPlayer.SetHeroType(msg.hero_type);
+                m_curLocalPlayer.SetPlayerName(msg.nick);
+                m_curLocalPlayer.SetHeadPic(msg.head_icon);
+                m_curLocalPlayer.SetHasHero(true);
+            }
+            if (null != Callback)
+            {
+                Callback.NotifyNewHero(msg.result == 0 ? pNetResult.PNET_S_OK : pNetResult.PNET_E_FAILED);
+            }
+        }
+
+        void OnCreditAddByAPPIDNotify(Packet pack)
+        {
+            pNetMsgCreditAddAPPIDNotify msg = (pNetMsgCreditAddAPPIDNotify)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_CREDITADD_NOTIFY_BY_APPID;
+            action.ActionData = msg;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnCreditAddNotify(Packet pack)
+        {
+            pNetMsgCreditAddNotify msg = (pNetMsgCreditAddNotify)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_CREDITADD_NOTIFY;
+            action.ActionData = msg;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnDailyLoginRewardListRespone(Packet pack)
+        {
+            pNetMsgDailyLoginRewardListRespone msg = (pNetMsgDailyLoginRewardListRespone)Packet.GetMessage(pack);
+
+            m_curLocalPlayer.m_DailyRewardList = msg.rewards;
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_DAILY_LOGIN_REWARD_LIST;
+            action.ActionData = msg.rewards;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnDeleteSocialRelationRepone(Packet pack)
+        {
+            pNetMsgDeleteSocialRelationRespone msg = (pNetMsgDeleteSocialRelationRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_DELETE_SOCIAL_RELATION;
+            action.ActionData = msg.result;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnEndBarrierRespone(Packet pack)
+        {
+            pNetMsgBarrierResultRespone msg = (pNetMsgBarrierResultRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_ENDBARRIER;
+            action.ActionData = msg.result;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnFriendInterRespone(Packet pack)
+        {
+            pNetMsgFriendInterRespone msg = (pNetMsgFriendInterRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_FRIEND_INTER;
+            action.ActionData = msg.result;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnFriendMsgRespone(Packet pack)
+        {
+            pNetMsgFriendMessageRespone msg = (pNetMsgFriendMessageRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_FRIEND_MESSAGE;
+            action.ActionData = msg.result;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnFriendRecommendRespone(Packet pack)
+        {
+            pNetMsgFriendRecommendRespone msg = (pNetMsgFriendRecommendRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_FRIEND_RECOMMEND;
+            action.ActionData = msg;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnGSPVPGameResultRespone(Packet pack)
+        {
+            pNetMsgGSPVPGameEndRespone msg = (pNetMsgGSPVPGameEndRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_PVP_GAME_RESULT;
+            action.ActionData = msg.result;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnGetConsumeGiftRespone(Packet pack)
+        {
+            pNetMsgGetConsumeGiftRespone msg = (pNetMsgGetConsumeGiftRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_GET_CONSUME_GIFT_MESSAGE;
+            action.ActionData = msg.result;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnGetDailyLoginRewardRespone(Packet pack)
+        {
+            pNetMsgGetDailyRewardRespone msg = (pNetMsgGetDailyRewardRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_DAILY_LOGIN_REWARD;
+            action.ActionData = msg.result;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnGetMatchRankResponse(Packet pack)
+        {
+            pNetMsgMatchRankResponse msg = (pNetMsgMatchRankResponse)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_SCORE_BILLBOARD;
+            action.ActionData = msg;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnGetPVERankResponse(Packet pack)
+        {
+            pNetMsgPVERankResponse msg = (pNetMsgPVERankResponse)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_PVE_BILLBOARD;
+            action.ActionData = msg;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnGetRewardRespone(Packet pack)
+        {
+            pNetMsgGetRewardRespone msg = (pNetMsgGetRewardRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_GETREWARD;
+            action.ActionData = msg;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnGetTQRankResponse(Packet pack)
+        {
+            pNetMsgTQRankResponse msg = (pNetMsgTQRankResponse)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_SCORE_BILLBOARD;
+            action.ActionData = msg;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnGetTavernInfoRespon(Packet pack)
+        {
+            pNetMsgGetTavernInfoRespone msg = (pNetMsgGetTavernInfoRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_GET_TAVERN_INFO;
+            action.ActionData = msg;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnGiftListRespone(Packet pack)
+        {
+            pNetMsgGiftListRespone msg = (pNetMsgGiftListRespone)Packet.GetMessage(pack);
+
+            m_have_got_user_gift_list = true;
+            m_curLocalPlayer.GetPlayerGifts().Clear();
+            foreach (PlayerGiftInfo gift in msg.gift_list)
+            {
+                m_curLocalPlayer.GetPlayerGifts()[gift.id] = gift;
+            }
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_GET_MAGIC_LIST;
+            action.ActionData = msg.gift_list;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnGiftUpgradeRespone(Packet pack)
+        {
+            pNetMsgGiftUpgradeRespone msg = (pNetMsgGiftUpgradeRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_GIFT_UPGRADE;
+            action.ActionData = msg.result;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnGooglePlayAsynVerifyRespone(Packet pack)
+        {
+            pNetMsgGooglePlayAsynVerifyRespone msg = (pNetMsgGooglePlayAsynVerifyRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_GOOGLEPLAY_VERIFY;
+            action.ActionData = msg.result;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnHandleSocialApplyRepone(Packet pack)
+        {
+            pNetMsgHandleSocialApplyRespone msg = (pNetMsgHandleSocialApplyRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_HANDLE_SOCIAL_APPLY;
+            action.ActionData = msg.result;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnHeroinfoRespone(Packet pack)
+        {
+            pNetMsgHeroinfoRespone msg = (pNetMsgHeroinfoRespone)Packet.GetMessage(pack);
+
+            m_curLocalPlayer.HasGotHeroInfo = true;
+            m_curLocalPlayer.SetHeroType(msg.hero_type);
+            m_curLocalPlayer.SetPlayerName(msg.nick);
+            m_curLocalPlayer.SetPlayerLevel(msg.hero_level);
+            m_curLocalPlayer.SetExp(msg.hero_exp);
+            m_curLocalPlayer.SetHeadPic(msg.head_icon);
+        }
+
+        void OnInstanceDetialInfoRespone(Packet pack)
+        {
+            pNetMsgInstanceDetialInfoRespone msg = (pNetMsgInstanceDetialInfoRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_INSTANCE_DETIAL_INFO;
+            action.ActionData = msg;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnInstanceInfoRespone(Packet pack)
+        {
+            pNetMsgInstanceInfoRespone msg = (pNetMsgInstanceInfoRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_INSTANCE_INFO;
+            action.ActionData = msg;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnInstanceResultRespone(Packet pack)
+        {
+            pNetMsgInstanceResultRespone msg = (pNetMsgInstanceResultRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_INSTANCE_RESULT;
+            action.ActionData = msg.result;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnInstanceSetBattleArrayRespone(Packet pack)
+        {
+            pNetMsgInstanceSetBattleArrayRespone msg = (pNetMsgInstanceSetBattleArrayRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_INSTANCE_SET_BATTLE_ARRAY;
+            action.ActionData = msg.result;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnInstanceStartRespone(Packet pack)
+        {
+            pNetMsgInstanceStartRespone msg = (pNetMsgInstanceStartRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_INSTANCE_START;
+            action.ActionData = msg.result;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnInviteFriendByCode(Packet pack)
+        {
+            pNetMsgCodeInviteRespone msg = (pNetMsgCodeInviteRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_INVITE_CODE;
+            action.ActionData = msg.result;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnLevelUpRespone(Packet pack)
+        {
+            pNetMsgPlayerLevelUpRespone msg = (pNetMsgPlayerLevelUpRespone)Packet.GetMessage(pack);
+
+            m_curLocalPlayer.SetLevelupData(msg.hero_level);
+            m_curLocalPlayer.SetExp(msg.hero_exp);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_LEVELUP;
+            action.ActionData = (int)msg.hero_exp;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnLogExceptionRespone(Packet pack)
+        {
+            pNetMsgLogExceptionRespone msg = (pNetMsgLogExceptionRespone)Packet.GetMessage(pack);
+            NetLog.Log("[PNet] OnLogExceptionRespone " + msg.msgId);
+        }
+
+        void OnMallItemListRespone(Packet pack)
+        {
+            pNetMsgMallItemListRespone msg = (pNetMsgMallItemListRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_MALL;
+            action.ActionData = msg;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnMarkSoldierRespone(Packet pack)
+        {
+            pNetMsgMarkSoldierRespone msg = (pNetMsgMarkSoldierRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_MARKSOLDIER;
+            action.ActionData = msg.result;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnModuleStateChangeRespone(Packet pack)
+        {
+            pNetModuleStateChangeRespone msg = (pNetModuleStateChangeRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_MODULESTATECHANGE;
+            action.ActionData = msg;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnNaverVerifyRespone(Packet pack)
+        {
+            pNetMsgNaverVerifyRespone msg = (pNetMsgNaverVerifyRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_NAVER_VERIFY;
+            action.ActionData = msg.result;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnOnlineRewardRespone(Packet pack)
+        {
+            pNetMsgOnlineRewardRespone msg = (pNetMsgOnlineRewardRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_ONLINEREWARD;
+            action.ActionData = msg.result;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnPVE3StarRewardRespone(Packet pack)
+        {
+            pNetMsgPVE3StarRewardRespone msg = (pNetMsgPVE3StarRewardRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_3STAR_REWARD;
+            action.ActionData = msg;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnPVEEndGameRespone(Packet pack)
+        {
+            pNetMsgPVEEndGameRespone msg = (pNetMsgPVEEndGameRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_PVE_END_GAME;
+            action.ActionData = msg;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnPVEListRespone(Packet pack)
+        {
+            pNetMsgPVEUserListRespone msg = (pNetMsgPVEUserListRespone)Packet.GetMessage(pack);
+
+            // The list comes in pages of GET_PVE_LIST_EVERY_NUM; a shorter page is the last one.
+            m_first_got_pve_list.AddRange(msg.pve_list);
+            if (msg.pve_list.Count >= GET_PVE_LIST_EVERY_NUM)
+            {
+                SendPVEListRequest(m_first_got_pve_list.Count, GET_PVE_LIST_EVERY_NUM);
+                return;
+            }
+            m_have_got_pve_list = true;
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_PVE_LIST;
+            action.ActionData = m_first_got_pve_list;
+            action.AppendData = m_curLocalPlayer.GetStrength();
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnPVEPickCardRespone(Packet pack)
+        {
+            pNetMsgPVEPickCardRespone msg = (pNetMsgPVEPickCardRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_PVE_PICK_CARD;
+            action.ActionData = msg.result;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnPVEQueryLastConfigRespone(Packet pack)
+        {
+            pNetMsgQueryLastConfigRespone msg = (pNetMsgQueryLastConfigRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_PVELASTCONFIG;
+            action.ActionData = msg;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnPVEStartGameRespone(Packet pack)
+        {
+            pNetMsgPVEStartGameRespone msg = (pNetMsgPVEStartGameRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_PVE_START_GAME;
+            action.ActionData = msg.result;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnPlayerLimitRespone(Packet pack)
+        {
+            pNetMsgPlayerLimitRespone msg = (pNetMsgPlayerLimitRespone)Packet.GetMessage(pack);
+
+            m_curLocalPlayer.GetPlayerLimitList().Clear();
+            m_curLocalPlayer.GetPlayerLimitList().AddRange(msg.limit_list);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_PLAYER_LIMIT;
+            action.ActionData = msg.limit_list;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnPlayerStatsRespone(Packet pack)
+        {
+            pNetMsgPlayerStatesRespone msg = (pNetMsgPlayerStatesRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_NOTIFYPLAYERSTATS;
+            action.ActionData = msg;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnPresentedStrength(Packet pack)
+        {
+            pNetMsgPresentedStrengthRespone msg = (pNetMsgPresentedStrengthRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_PRESENTED_STRENGTH;
+            action.ActionData = msg;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnPvpGameWontStartRespone(Packet pack)
+        {
+            pNetMsgGSPVPGameWontStartRespone msg = (pNetMsgGSPVPGameWontStartRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_PVP_GAME_WONT_START;
+            action.ActionData = msg;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnQualifyingCanChallengeRespone(Packet pack)
+        {
+            pNetMsgQualifyingCanChallengeRespone msg = (pNetMsgQualifyingCanChallengeRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_CAN_CHALLENGE;
+            action.ActionData = msg;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnQualifyingChallengeRespone(Packet pack)
+        {
+            pNetMsgQualifyingChallengeRespone msg = (pNetMsgQualifyingChallengeRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_CHALLENGE;
+            action.ActionData = msg.result;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnQualifyingChallengeResultRespone(Packet pack)
+        {
+            pNetMsgQualifyingChallengeResultRespone msg = (pNetMsgQualifyingChallengeResultRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_QUALIFYING_CHALLENGE_RESULT;
+            action.ActionData = msg.result;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnQualifyingInfoRespone(Packet pack)
+        {
+            pNetMsgQualifyingInfoRespone msg = (pNetMsgQualifyingInfoRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_QUALIFYING_INFO;
+            action.ActionData = msg;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnQualifyingRefreshCanChallengeRespone(Packet pack)
+        {
+            pNetMsgQualifyingRefreshCanChallengeRespone msg = (pNetMsgQualifyingRefreshCanChallengeRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_REFRESH_CAN_CHALLENGE;
+            action.ActionData = msg.result;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnQualifyingRewardRespone(Packet pack)
+        {
+            pNetMsgQualifyingRewardRespone msg = (pNetMsgQualifyingRewardRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_QUALIFYING_REWARD;
+            action.ActionData = msg.result;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnQualifyingTimesBuyRespone(Packet pack)
+        {
+            pNetMsgQualifyingTimesBuyRespone msg = (pNetMsgQualifyingTimesBuyRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_QUALIFYING_TIMES_BUY;
+            action.ActionData = msg.result;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnQualifyingTopTenRespone(Packet pack)
+        {
+            pNetMsgQualifyingTopTenRespone msg = (pNetMsgQualifyingTopTenRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_QUALIFYING_TOPTEN;
+            action.ActionData = msg;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnQueryBarrierCountRespone(Packet pack)
+        {
+            pNetMsgQueryBarrierCountRespone msg = (pNetMsgQueryBarrierCountRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_QUERYBARRIERCOUNT;
+            action.ActionData = msg;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnRankPlayerInfoRespone(Packet pack)
+        {
+            pNetMsgRankPlayerInfoRespone msg = (pNetMsgRankPlayerInfoRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_RANK_PLAYER_INFO;
+            action.ActionData = msg;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnReceiveNoInputLeaveRespone(Packet pack)
+        {
+            pNetMsgNoInputRespone msg = (pNetMsgNoInputRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_NOINPUTLEAVE;
+            action.ActionData = msg;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnReceivePlayerEscapeRespone(Packet pack)
+        {
+            pNetMsgPlayerEscapeRespone msg = (pNetMsgPlayerEscapeRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_PLAYERESCAPE;
+            action.ActionData = msg;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnReceiveServerShutDown(Packet pack)
+        {
+            pNetShutDownBroadcast msg = (pNetShutDownBroadcast)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_SERVERSHUTDOWN;
+            action.ActionData = msg;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnReceiveSurrenderRespone(Packet pack)
+        {
+            pNetMsgSurrenderRespone msg = (pNetMsgSurrenderRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_SURRENDER;
+            action.ActionData = msg;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnReduceCooldownTimeRespone(Packet pack)
+        {
+            pNetMsgReduceCooldownTimeRespone msg = (pNetMsgReduceCooldownTimeRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_REDUCECOOLDOWNTIME;
+            action.ActionData = msg;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnRetrieveQuestRespone(Packet pack)
+        {
+            pNetMsgRetrieveQuestRespone msg = (pNetMsgRetrieveQuestRespone)Packet.GetMessage(pack);
+
+            m_curLocalPlayer.GetCurrentQuestInfo().Clear();
+            m_curLocalPlayer.GetCurrentQuestInfo().AddRange(msg.arr_quests);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_RETRIEVE_QUEST;
+            action.ActionData = msg.arr_quests;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnSignRespone(Packet pack)
+        {
+            pNetMsgSignRespone msg = (pNetMsgSignRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_SIGN;
+            action.ActionData = msg.result;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnSignRewardListRespone(Packet pack)
+        {
+            pNetMsgSignRewardListRespone msg = (pNetMsgSignRewardListRespone)Packet.GetMessage(pack);
+
+            m_curLocalPlayer.m_SignRewardList = msg.rewards;
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_SIGN_REWARD_LIST;
+            action.ActionData = msg.sign_diff;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnSnipeGameResultRespone(Packet pack)
+        {
+            pNetMsgSnipeGameResultRespone msg = (pNetMsgSnipeGameResultRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_SNIPE_RESULT;
+            action.ActionData = msg.result;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnSnipeStartGameRespone(Packet pack)
+        {
+            pNetMsgSnipeStartGameRespone msg = (pNetMsgSnipeStartGameRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_SNIPE_BEGIN;
+            action.ActionData = msg.result;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnSocialListRepone(Packet pack)
+        {
+            pNetMsgGetSocialListRespone msg = (pNetMsgGetSocialListRespone)Packet.GetMessage(pack);
+
+            m_curLocalPlayer.ResetSocialRelationList();
+            foreach (SocialHumanInfo info in msg.social_info_list)
+            {
+                m_curLocalPlayer.AddSocialHuman(info, info.social_relation_type);
+            }
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_GET_SOCIAL_RELATION_LIST;
+            action.ActionData = msg.social_info_list;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnSoldierImmoRespone(Packet pack)
+        {
+            pNetMsgSoldierImmoRespone msg = (pNetMsgSoldierImmoRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_SOLDIER_IMMO_MESSAGE;
+            action.ActionData = msg.result;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnSoldierSkillUpgradeRespone(Packet pack)
+        {
+            pNetMsgSoldierSkillUpgradeRespone msg = (pNetMsgSoldierSkillUpgradeRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_SOLDIER_SKILL_UPGRADE;
+            action.ActionData = msg.result;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnSoldierinfoRespone(Packet pack)
+        {
+            pNetMsgSoldierinfoRespone msg = (pNetMsgSoldierinfoRespone)Packet.GetMessage(pack);
+
+            m_curLocalPlayer.WaitingSoldierInfo = false;
+            m_have_got_user_soldier_list = true;
+            m_curLocalPlayer.m_soldier_base_info_dict.Clear();
+            foreach (SoldierBaseInfo soldier in msg.soldier_list)
+            {
+                m_curLocalPlayer.AddNewSoldier(soldier, false);
+            }
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_GET_SOLDIER_LIST;
+            action.ActionData = msg.soldier_list;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnStartBarrierRespone(Packet pack)
+        {
+            pNetMsgStartBarrierRespone msg = (pNetMsgStartBarrierRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_STARTBARRIER;
+            action.ActionData = msg.result;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnStoneFixRespone(Packet pack)
+        {
+            pNetMsgStoneFixRespone msg = (pNetMsgStoneFixRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_STONE_FIX;
+            action.ActionData = msg.result;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnStoneListRespone(Packet pack)
+        {
+            pNetMsgStoneListRespone msg = (pNetMsgStoneListRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_STONE_LIST;
+            action.ActionData = msg;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnStoneUpgradeRespone(Packet pack)
+        {
+            pNetMsgStoneUpgradeRespone msg = (pNetMsgStoneUpgradeRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_STONE_UPGRADE;
+            action.ActionData = msg.result;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnStoryStepRespone(Packet pack)
+        {
+            pNetMsgStoryStepRespone msg = (pNetMsgStoryStepRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_STORY_STEP;
+            action.ActionData = msg.result;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnSubmitEventRespone(Packet pack)
+        {
+            pNetMsgSubmitEventRespone msg = (pNetMsgSubmitEventRespone)Packet.GetMessage(pack);
+            NetLog.Log("[PNet] OnSubmitEventRespone " + msg.msgId);
+        }
+
+        void OnSuccessRateRespone(Packet pack)
+        {
+            pNetMsgSuccessRateRespone msg = (pNetMsgSuccessRateRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_SUCCESSRATE;
+            action.ActionData = msg;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnSystemNoticeDropMsg(Packet pack)
+        {
+            pNetMsgSystemNotifyDropMsg msg = (pNetMsgSystemNotifyDropMsg)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_SYSTEM_NOTICE;
+            action.ActionData = msg;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnSystemNoticeFromOssRespone(Packet pack)
+        {
+            pNetMsgSystemNotifyFromOSSRespone msg = (pNetMsgSystemNotifyFromOSSRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_SYSTEM_NOTICE_FROM_OSS;
+            action.ActionData = msg;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnSystemNoticeRespone(Packet pack)
+        {
+            pNetMsgEventNoticeRespone msg = (pNetMsgEventNoticeRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_SYSTEM_NOTICE;
+            action.ActionData = msg;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnTstoreVerifyRespone(Packet pack)
+        {
+            pNetMsgTstoreVerifyRespone msg = (pNetMsgTstoreVerifyRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_TSTORE_VERIFY;
+            action.ActionData = msg.result;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnTutorialStepRespone(Packet pack)
+        {
+            pNetMsgTutorialStepRespone msg = (pNetMsgTutorialStepRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_TUTORIAL_STEP;
+            action.ActionData = msg.result;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnUnlockMagicRespone(Packet pack)
+        {
+            pNetMsgMagicUnlockRespone msg = (pNetMsgMagicUnlockRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_UNLOCK_PLAYER_MAGIC;
+            action.ActionData = msg.result;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnUnsealTotemRespone(Packet pack)
+        {
+            pNetMsgUnsealTotemRespone msg = (pNetMsgUnsealTotemRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_UNSEAL_TOTEM;
+            action.ActionData = msg.result;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnUpdateQuestRespone(Packet pack)
+        {
+            pNetMsgUpdateQuestRespone msg = (pNetMsgUpdateQuestRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_UPDATE_QUEST;
+            action.ActionData = msg.result;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnUseDalabaResponse(Packet pack)
+        {
+            pNetMsgUseDalabaResponse msg = (pNetMsgUseDalabaResponse)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_CLIENT_SEND_MSG;
+            action.ActionData = msg.result;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnUserInstanceInfoRespone(Packet pack)
+        {
+            pNetMsgUserInstanceInfoRespone msg = (pNetMsgUserInstanceInfoRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_USER_INSTANCE_INFO;
+            action.ActionData = msg;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnVIPLevelUpRespone(Packet pack)
+        {
+            pNetMsgVIPLevelUpRespone msg = (pNetMsgVIPLevelUpRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_VIP_LEVELUP;
+            action.ActionData = msg;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnVisitFriendRespone(Packet pack)
+        {
+            pNetMsgVisitFriendRespone msg = (pNetMsgVisitFriendRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_VISIT_FRIEND;
+            action.ActionData = msg.result;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnVitactGetRespone(Packet pack)
+        {
+            pNetMsgVitActGetRespone msg = (pNetMsgVitActGetRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_ACTIVITY_GET_STRENGTH;
+            action.ActionData = msg.result;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnVitactRespone(Packet pack)
+        {
+            pNetMsgVitActRespone msg = (pNetMsgVitActRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_ACTIVITY_STRENGTH;
+            action.ActionData = msg;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnWorldBossHPRespone(Packet pack)
+        {
+            pNetMsgWorldBossHPRespone msg = (pNetMsgWorldBossHPRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_WORLD_BOSS_HP;
+            action.ActionData = msg;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnWorldBossInfoRespone(Packet pack)
+        {
+            pNetMsgWorldBossInfoRespone msg = (pNetMsgWorldBossInfoRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_WORLD_BOSS_INFO;
+            action.ActionData = msg;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnWorldBossMyDamageRespone(Packet pack)
+        {
+            pNetMsgWorldBossMyDamageRespone msg = (pNetMsgWorldBossMyDamageRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_WORLD_BOSS_MY_DAMAGE;
+            action.ActionData = msg;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnWorldBossResultRespone(Packet pack)
+        {
+            pNetMsgWorldBossResultRespone msg = (pNetMsgWorldBossResultRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_WORLD_BOSS_RESULT;
+            action.ActionData = msg.result;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnWorldBossStartBattleRespone(Packet pack)
+        {
+            pNetMsgWorldBossStartBattleRespone msg = (pNetMsgWorldBossStartBattleRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_WORLD_BOSS_START_BATTLE;
+            action.ActionData = msg.result;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnXbCombieRespone(Packet pack)
+        {
+            pNetMsgSoldierTrainRespone msg = (pNetMsgSoldierTrainRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_COMBIESOLDIER;
+            action.ActionData = msg;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void OnXbSkillShiftRespone(Packet pack)
+        {
+            pNetMsgSkillResetRespone msg = (pNetMsgSkillResetRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_RESET_SOLDIER_SKILL;
+            action.ActionData = msg.result;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void onActivityResponse(Packet pack)
+        {
+            pNetOutputActivitiesRespone msg = (pNetOutputActivitiesRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.GetActivityPage;
+            action.ActionData = msg;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+
+        void onSetShareCode(Packet pack)
+        {
+            pNetMsgCodeShareRespone msg = (pNetMsgCodeShareRespone)Packet.GetMessage(pack);
+
+            pNetAction action = new pNetAction();
+            action.Type = pNetActionType.PNET_ACTION_SHARE_CODE;
+            action.ActionData = msg.result;
+            action.AppendData = msg;
+            if (null != Callback)
+            {
+                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
+            }
+        }
+    }
+}

@@ -1,0 +1,35 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// 世界 BOSS 表的一行。
+/// </summary>
+[System.Serializable]
+public class WorldBossTemplate
+{
+	public int ID;
+	public int MapID;
+	public int NpcNameID;
+	public string NpcHeadIcon = string.Empty;
+	public int NpcLevel;
+	public float AttackFactor;
+	public Soldiers_Info Boss_Info = new Soldiers_Info();
+
+	public WorldBossTemplate(params object[] initobjs)
+	{
+		Init(initobjs);
+	}
+
+	public void Init(params object[] initobjs)
+	{
+		int num = 0;
+		ID = (int)initobjs[num++];
+		MapID = (int)initobjs[num++];
+		NpcNameID = (int)initobjs[num++];
+		NpcHeadIcon = (string)initobjs[num++];
+		NpcLevel = (int)initobjs[num++];
+		AttackFactor = Convert.ToSingle(initobjs[num++]);
+		Boss_Info = (Soldiers_Info)(int)initobjs[num++];
+	}
+}
