@@ -339,6 +339,7 @@ public class GlobalDef
     public static string is_bind = "is_rand_regist";
     public static string session_key = "sessionkey";
     public static string GameName = "tmob_korea"; //游戏缩写
+    public static string GameVersion = BuildInfo.GAME_VERSION_MARK_SHOW;
     public static string RegistKey = "<REGIST_KEY>";//加密码
     public static string string_user = "user";
     public static string string_pwd = ("pwd");

@@ -40,4 +40,14 @@ public enum eTotemEventType
     /// </summary>
     eSoldierTalk=9,
     eScreen=10,
+    STANDARD_DELEGATE_TYPE_GUIDE_LEVEL_CHANGE = eUpgrade,
+    STANDARD_DELEGATE_TYPE_GUIDE_TASK_OBTAIN = eReceiveTasks,
+    STANDARD_DELEGATE_TYPE_GUIDE_TASK_CHANGE = eCompleteTasks,
+    STANDARD_DELEGATE_TYPE_GUIDE_UNLOCK_CHANGE = eUnlockMoudle,
+    STANDARD_DELEGATE_TYPE_GUIDE_SENCE_CHANGE = eScreen,
+    eStartTutorial = eScreen,
+    TutorialModelSpeak = eSoldierTalk,
+    eMainUISoldierView = eSoldierTalk,
+    eTutorialSwapPage = eMouseClick,
+    eMainUIMsg = eMouseClick,
 }

@@ -18,4 +18,5 @@ public enum eWeaponType : int
     eWT_DanGong,//弹弓
     eWT_NotValid = -1,
     undefined = eWT_NotValid,
+    WeaponType_Invalid = eWT_NotValid,
 }

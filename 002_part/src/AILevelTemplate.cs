@@ -5,7 +5,6 @@
 [System.Serializable]
 public class AILevelTemplate
 {
-    public int ID;
     public int MapID;
     public int[] SoldierIDs = new int[0];
     public int WaveCapacity;

@@ -29,6 +29,7 @@ public class EquipEnhanceTemplate
 	public int enhance_need_gold;
 	public int enhanceGoodsCount;
 	public int saleEquipGetGold;
+	public int success_rate;
 	public List<EquipProperty> listProperty = new List<EquipProperty>();
 
 	public EquipEnhanceTemplate(params object[] initobjs)
@@ -45,6 +46,7 @@ public class EquipEnhanceTemplate
 		enhance_need_gold = (int)initobjs[num++];
 		enhanceGoodsCount = (int)initobjs[num++];
 		saleEquipGetGold = (int)initobjs[num++];
+		success_rate = (int)initobjs[num++];
 		object[] listPropertyRows = (object[])initobjs[num++];
 		listProperty = new List<EquipProperty>();
 		for (int i = 0; i < listPropertyRows.Length; i++)

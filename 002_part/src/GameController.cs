@@ -2534,12 +2534,6 @@ public class GameController : FixedUpdateLimitBehaviour
     private GamePlayMode m_GamePlayMode = GamePlayMode.eGPM_Normal;
     public JuQingMode m_JuQingMode = JuQingMode.no_JuQing;
 
-    public enum InstanceType
-    {
-        ELITE,
-        BOUNTY,
-        HERO
-    }
     public InstanceType m_InstanceType = InstanceType.ELITE;
 
     public enum PVE_RESULT_TYPE
@@ -2562,7 +2556,7 @@ public class GameController : FixedUpdateLimitBehaviour
         set { m_GameMode = value; }
     }
 
-    [HideInInspector]
+    [field: HideInInspector]
     public PNet.PVP_MATCH_TYPE PvpMatchType { get; set; }
 
     public MatchGameInfo MatchInfo {
@@ -3901,7 +3895,7 @@ public class GameController : FixedUpdateLimitBehaviour
     #region xieyi
     public void ConnectToGlobalGameServer()
     {
-        pNet.Instance.StartConnectToGlobalGameServer();
+        pNet.Instance.StartConnectToGlobalGameServer(0f);
     }
 
     public void DisConnectToGlobalGameServer()
@@ -4086,15 +4080,15 @@ public class GameController : FixedUpdateLimitBehaviour
 
     public void StartInstance()
     {
-        if(Instance.m_InstanceType == GameController.InstanceType.ELITE)
+        if(Instance.m_InstanceType == InstanceType.ELITE)
         {
             GameActionMgr.Instance.PostTotemAction(eCompleteType.ePlayEliteInstance, 0);
         }
-        else if(Instance.m_InstanceType == GameController.InstanceType.BOUNTY)
+        else if(Instance.m_InstanceType == InstanceType.BOUNTY)
         {
             GameActionMgr.Instance.PostTotemAction(eCompleteType.ePlayBountyInstance, 0);    
         }
-        else if (Instance.m_InstanceType == GameController.InstanceType.HERO)
+        else if (Instance.m_InstanceType == InstanceType.HERO)
         {
             GameActionMgr.Instance.PostTotemAction(eCompleteType.ePlayHeroInstance, 0);    
         }

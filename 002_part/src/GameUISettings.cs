@@ -183,7 +183,7 @@ public class GameUISettings
                 SoldierAttribute s = DataSaver.GetSoldierAttribute(x);
                 if (s != null
                 && s.base_attribute != null
-                && s.base_attribute.star_rank >= TB_SOLDIER_STAR.STAR_BLUE)
+                && s.base_attribute.star_rank >= ItemQuality.Quality_blue)
                 {
                     return true;
                 }
@@ -198,7 +198,7 @@ public class GameUISettings
                 SoldierAttribute s = DataSaver.GetSoldierAttribute(x);
                 if (s != null
                 && s.base_attribute != null
-                && s.base_attribute.star_rank < TB_SOLDIER_STAR.STAR_BLUE)
+                && s.base_attribute.star_rank < ItemQuality.Quality_blue)
                 {
                     return true;
                 }

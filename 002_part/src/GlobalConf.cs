@@ -14,7 +14,7 @@ public class GlobalConf
 	public int MaxPlaySoundCount = 16;
 	public int MaxPlayOneSoundCount = 3;
 	public string GatewayIP = "127.0.0.1";
-	public int GatewayPort = 18090;
+	public int GatewayPort = 18101;
 	public string UIPackageName = "uiOne";
 
 	//按 ItemQuality 下标的 NGUI 颜色(rrggbb)

@@ -3958,7 +3958,7 @@ public class HeadquarterController : LordarixBehaviour
     /// not game state. It charges nothing and applies the same AI attribute scaling as
     /// CreateSoldier.
     /// </summary>
-    public SoldierController CreateSoldierSpesic(int iNpcId, int blood, Point CrossLine, float Height, Vector3 Dir, bool hasJn)
+    public SoldierController CreateSoldierSpesic(int iNpcId, int blood, Point CrossLine, float Height, Vector3 Dir, bool hasJn = true)
     {
         if (m_isDie || m_lockCreateSoldier)
         {

@@ -157,7 +157,7 @@ internal class JumpScreenPop : EventMonoBehavior
         {
             // Keeps only soldiers with star_rank of 3 or more; it also appends, so the list must
             // be cleared before the call.
-            if (sa.base_attribute.star_rank >= 3)
+            if ((int)sa.base_attribute.star_rank >= 3)
                 m_aboveBuleSoldiersList.Add(sa);
         }
     }

@@ -104,7 +104,7 @@ public class LoadingItem
                 m_fLastPercentLoaded = m_fPercentLoaded;
                 if (m_www.error != null)
                 {
-                    HLog.LogInfo( "LoadingItem WWW Error!" + m_www.error + " Times:" + m_iRetryTimes);
+                    HLog.LogInfo( "LoadingItem WWW Error!" + m_www.error + " Times:" + m_iRetryTimes, eLogInfo.eLogInfo_error);
 
                     // A retry runs only while the count is at most MAX_RETRY_TIMES, so
                     // MAX_RETRY_TIMES + 1 retries happen before _onItemError. With a limit of 3,

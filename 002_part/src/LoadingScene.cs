@@ -646,7 +646,7 @@ internal class LoadingScene : MonoBehaviour
         if( newailevel != null)
         {
             string name = GameConf.Instance.GetRandomTextByID(GameConf.Instance.GetNPCHeroTemplateByID(newailevel.HeroID).m_HeroName_ID);
-            Transform pvepanel = m_pveLoading.transform;
+            pvepanel = m_pveLoading.transform;
             Transform player2 = pvepanel.FindChild("Player2");
             player2.FindChild("PlayerName").GetComponent<TotemUILabel>().SetText(new TotemString(name, Color.yellow));
             
@@ -748,7 +748,7 @@ internal class LoadingScene : MonoBehaviour
 
             HLog.LogError("npc name = " + name);
 
-            Transform pvepanel = m_pveLoading.transform;
+            pvepanel = m_pveLoading.transform;
             Transform player2 = pvepanel.FindChild("Player2");
             player2.FindChild("PlayerName").GetComponent<TotemUILabel>().SetText(new TotemString(name, Color.yellow));
             player2.FindChild("Level").GetComponent<TotemUILabel>().SetText(new TotemString(worldboss.NpcLevel.ToString(), Color.white));
@@ -822,7 +822,7 @@ internal class LoadingScene : MonoBehaviour
 
             HLog.LogError("npc name = " + name);
 
-            Transform pvepanel = m_pveLoading.transform;
+            pvepanel = m_pveLoading.transform;
             Transform player2 = pvepanel.FindChild("Player2");
             player2.FindChild("PlayerName").GetComponent<TotemUILabel>().SetText(new TotemString(name, Color.yellow));
             player2.FindChild("Level").GetComponent<TotemUILabel>().SetText(new TotemString(newailevel.NpcLevel.ToString(), Color.white));

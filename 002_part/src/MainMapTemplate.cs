@@ -15,6 +15,7 @@ public class MainMapTemplate
 	public int iLevelName_ID;
 	public int nUnlockType;
 	public int nUnlockValue;
+	public int nLockedTextID;
 
 	public MainMapTemplate()
 	{
@@ -32,5 +33,6 @@ public class MainMapTemplate
 		iLevelName_ID = (int)initobjs[num++];
 		nUnlockType = (int)initobjs[num++];
 		nUnlockValue = (int)initobjs[num++];
+		nLockedTextID = (int)initobjs[num++];
 	}
 }

@@ -36,7 +36,7 @@ public class NetEventAsyncMessage : NetEvent
         }
         else
         {
-            stream.Read(out m_iTime);
+            stream.Read(ref m_iTime);
         }
 
     }

@@ -48,10 +48,10 @@ public class NetEventCompareData : NetEvent
         }
         else
         {
-            stream.Read(out m_iDataTime);
-            stream.Read(out m_iSumHp);
-            stream.Read(out m_iSumX);
-            stream.Read(out m_iSumY);
+            stream.Read(ref m_iDataTime);
+            stream.Read(ref m_iSumHp);
+            stream.Read(ref m_iSumX);
+            stream.Read(ref m_iSumY);
         }
 
     }

@@ -56,12 +56,12 @@ public class NetEventEndPlayingOutOfTime : NetEvent
         }
         else
         {
-            stream.Read(out m_iSeat0);
-            stream.Read(out m_iSeat1);
-            stream.Read(out m_iSeat2);
-            stream.Read(out m_iSeat3);
-            stream.Read(out m_iSeat4);
-            stream.Read(out m_iSeat5);
+            stream.Read(ref m_iSeat0);
+            stream.Read(ref m_iSeat1);
+            stream.Read(ref m_iSeat2);
+            stream.Read(ref m_iSeat3);
+            stream.Read(ref m_iSeat4);
+            stream.Read(ref m_iSeat5);
         }
     }
 }

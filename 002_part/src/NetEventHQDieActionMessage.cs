@@ -40,8 +40,8 @@ public class NetEventHQDieActionMessage : NetEvent
         }
         else
         {
-            stream.Read(out m_iSeat);
-            stream.Read(out m_iParty);
+            stream.Read(ref m_iSeat);
+            stream.Read(ref m_iParty);
         }
 
     }

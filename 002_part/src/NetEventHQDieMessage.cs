@@ -44,9 +44,9 @@ public class NetEventHQDieMessage : NetEvent
         }
         else
         {
-            stream.Read(out m_iSeat);
-            stream.Read(out m_iParty);
-            stream.Read(out m_iNetTime);
+            stream.Read(ref m_iSeat);
+            stream.Read(ref m_iParty);
+            stream.Read(ref m_iNetTime);
         }
 
     }

@@ -48,10 +48,10 @@ public class NetEventInGameGrowUpMessage : NetEvent
         }
         else
         {
-            stream.Read(out m_iParty);
-            stream.Read(out m_iSeat);
-            stream.Read(out m_iIndex);
-            stream.Read(out m_iGrowUpTemplateID);
+            stream.Read(ref m_iParty);
+            stream.Read(ref m_iSeat);
+            stream.Read(ref m_iIndex);
+            stream.Read(ref m_iGrowUpTemplateID);
         }
     }
 }

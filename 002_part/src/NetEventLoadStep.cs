@@ -36,7 +36,7 @@ public class NetEventLoadStep : NetEvent
         }
         else
         {
-            stream.Read(  out m_fLoadStep);
+            stream.Read(  ref m_fLoadStep);
         }
 
     }

@@ -105,6 +105,11 @@ public class NetEventManager : MonoBehaviour
         SendNetEvent(evt, player, false);
     }
 
+    public void SendNetEvent(NetEvent evt, bool isRobot)
+    {
+        SendNetEvent(evt, null, isRobot);
+    }
+
     /// <summary>
     /// A robot's events never leave this device: the robot is played here.
     /// </summary>

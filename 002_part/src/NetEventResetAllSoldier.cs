@@ -435,11 +435,11 @@ public class NetEventResetAllSoldier : NetEvent
 
         else
         {
-            stream.Read(out timeSync);
+            stream.Read(ref timeSync);
             m_SyncFlag = (byte)stream.ReadByte();
-            stream.Read(out m_iSeed);
-            stream.Read(out m_seqeunce);
-            stream.Read(out m_iHQCount);
+            stream.Read(ref m_iSeed);
+            stream.Read(ref m_seqeunce);
+            stream.Read(ref m_iHQCount);
 
             m_iHQParty = new int[m_iHQCount];
             m_iHQSeat = new int[m_iHQCount];
@@ -455,20 +455,20 @@ public class NetEventResetAllSoldier : NetEvent
 
             for (int i = 0; i < m_iHQCount; i++)
             {
-                stream.Read(out m_iHQParty[i]);
-                stream.Read(out m_iHQSeat[i]);
-                stream.Read(out m_iHQGold[i]);
-                stream.Read(out m_iHQBlood[i]);
-                stream.Read(out m_iHQMagic[i]);
+                stream.Read(ref m_iHQParty[i]);
+                stream.Read(ref m_iHQSeat[i]);
+                stream.Read(ref m_iHQGold[i]);
+                stream.Read(ref m_iHQBlood[i]);
+                stream.Read(ref m_iHQMagic[i]);
 
-                stream.Read(out m_InGameMorale[i]);
-                stream.Read(out m_InGameGrowUpSlot_0[i]);
-                stream.Read(out m_InGameGrowUpSlot_1[i]);
-                stream.Read(out m_InGameGrowUpSlot_2[i]);
-                stream.Read(out m_InGameGrowUpSlot_3[i]);
-                stream.Read(out m_InGameGrowUpSlot_4[i]);
+                stream.Read(ref m_InGameMorale[i]);
+                stream.Read(ref m_InGameGrowUpSlot_0[i]);
+                stream.Read(ref m_InGameGrowUpSlot_1[i]);
+                stream.Read(ref m_InGameGrowUpSlot_2[i]);
+                stream.Read(ref m_InGameGrowUpSlot_3[i]);
+                stream.Read(ref m_InGameGrowUpSlot_4[i]);
             }
-            stream.Read(out m_Count);
+            stream.Read(ref m_Count);
             m_iParty = new int[m_Count];
             m_iSeat = new int[m_Count];
             m_iSoldierID = new int[m_Count];
@@ -487,23 +487,23 @@ public class NetEventResetAllSoldier : NetEvent
 
             for (int i = 0; i < m_Count; i++)
             {
-                stream.Read(out m_iParty[i]);
-                stream.Read(out m_iSeat[i]);
-                stream.Read(out m_iSoldierID[i]);
-                stream.Read(out m_iSeqeunceID[i]);
-                stream.Read(out m_isNPC[i]);
-                stream.Read(out m_iCrossLineX[i]);
-                stream.Read(out m_iCrossLineY[i]);
-                stream.Read(out m_heigth[i]);
-                stream.Read(out m_iBlood[i]);
-                stream.Read(out m_dirX[i]);
-                stream.Read(out m_dirY[i]);
-                stream.Read(out m_dirZ[i]);
-                stream.Read(out m_CurrentNodeID[i]);
-                stream.Read(out m_NextNodeID[i]);
-                stream.Read(out m_AfterNextNodeID[i]);
+                stream.Read(ref m_iParty[i]);
+                stream.Read(ref m_iSeat[i]);
+                stream.Read(ref m_iSoldierID[i]);
+                stream.Read(ref m_iSeqeunceID[i]);
+                stream.Read(ref m_isNPC[i]);
+                stream.Read(ref m_iCrossLineX[i]);
+                stream.Read(ref m_iCrossLineY[i]);
+                stream.Read(ref m_heigth[i]);
+                stream.Read(ref m_iBlood[i]);
+                stream.Read(ref m_dirX[i]);
+                stream.Read(ref m_dirY[i]);
+                stream.Read(ref m_dirZ[i]);
+                stream.Read(ref m_CurrentNodeID[i]);
+                stream.Read(ref m_NextNodeID[i]);
+                stream.Read(ref m_AfterNextNodeID[i]);
             }
-            stream.Read(out m_SPCount);
+            stream.Read(ref m_SPCount);
 
             m_UID = new int[m_SPCount];
             m_ID = new int[m_SPCount];
@@ -515,16 +515,16 @@ public class NetEventResetAllSoldier : NetEvent
 
             for (int i = 0; i < m_SPCount; i++)
             {
-                stream.Read(out	m_UID[i]);
-                stream.Read(out m_ID[i]);
-                stream.Read(out m_isStop[i]);
-                stream.Read(out m_isOccupied[i]);
-                stream.Read(out m_iOccupyParty[i]);
-                stream.Read(out m_OccupyingTimer[i]);
-                stream.Read(out m_iOccupyingParty[i]);
+                stream.Read(ref	m_UID[i]);
+                stream.Read(ref m_ID[i]);
+                stream.Read(ref m_isStop[i]);
+                stream.Read(ref m_isOccupied[i]);
+                stream.Read(ref m_iOccupyParty[i]);
+                stream.Read(ref m_OccupyingTimer[i]);
+                stream.Read(ref m_iOccupyingParty[i]);
             }
 
-            stream.Read(out m_NDCount);
+            stream.Read(ref m_NDCount);
             m_NDID = new int[m_NDCount];
             m_Dir0 = new int[m_NDCount];
             m_Dir1 = new int[m_NDCount];
@@ -535,23 +535,23 @@ public class NetEventResetAllSoldier : NetEvent
 
             for (int i = 0; i < m_NDCount; i++)
             {
-                stream.Read(out m_NDID[i]);
-                stream.Read(out m_Dir0[i]);
-                stream.Read(out m_Dir1[i]);
-                stream.Read(out m_Dir2[i]);
-                stream.Read(out m_Dir3[i]);
-                stream.Read(out m_Dir4[i]);
-                stream.Read(out m_Dir5[i]);
+                stream.Read(ref m_NDID[i]);
+                stream.Read(ref m_Dir0[i]);
+                stream.Read(ref m_Dir1[i]);
+                stream.Read(ref m_Dir2[i]);
+                stream.Read(ref m_Dir3[i]);
+                stream.Read(ref m_Dir4[i]);
+                stream.Read(ref m_Dir5[i]);
             }
 
             m_CDTime = new int[44];
 
             for (int i = 0; i < 44; i++)
             {
-                stream.Read(out m_CDTime[i]);
+                stream.Read(ref m_CDTime[i]);
             }
 
-            stream.Read(out m_JNCount);
+            stream.Read(ref m_JNCount);
 
             m_iJNSeat = new int[m_JNCount];
             m_iJNParty = new int[m_JNCount];
@@ -564,21 +564,21 @@ public class NetEventResetAllSoldier : NetEvent
 
             for (int i = 0; i < m_JNCount; i++)
             {
-                stream.Read(out m_iJNSeat[i]);
-                stream.Read(out m_iJNParty[i]);
-                stream.Read(out m_iJineng[i]);
-                stream.Read(out m_iItemInfoID[i]);
-                stream.Read(out m_iButtonID[i]);
-                stream.Read(out m_vPositionX[i]);
-                stream.Read(out m_vPositionZ[i]);
-                stream.Read(out m_iJNSoldierID[i]);
+                stream.Read(ref m_iJNSeat[i]);
+                stream.Read(ref m_iJNParty[i]);
+                stream.Read(ref m_iJineng[i]);
+                stream.Read(ref m_iItemInfoID[i]);
+                stream.Read(ref m_iButtonID[i]);
+                stream.Read(ref m_vPositionX[i]);
+                stream.Read(ref m_vPositionZ[i]);
+                stream.Read(ref m_iJNSoldierID[i]);
             }
 
             m_iDaojuUsed = new int[18];
 
             for (int i = 0; i < 18; i++)
             {
-                stream.Read(out m_iDaojuUsed[i]);
+                stream.Read(ref m_iDaojuUsed[i]);
             }
 
         }

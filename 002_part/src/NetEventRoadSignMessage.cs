@@ -40,8 +40,8 @@ public class NetEventRoadSignMessage : NetEvent
         }
         else
         {
-            stream.Read(out m_iSeat);
-            stream.Read(out m_iPathNodeID);
+            stream.Read(ref m_iSeat);
+            stream.Read(ref m_iPathNodeID);
         }
 
     }

@@ -33,6 +33,12 @@ public class NewTutorialManager
     private GameObject m_moveTutorial;
     private int m_tryTime;
 
+    // Screen ids the summon page posts with its tutorial event; the summon page is part of the mall.
+    public enum SUMMON_SCREEN_STATE
+    {
+        GENERAL_TYPE = (int)RootScript.SCREEN_STATE.MALL_SCREEN,
+    }
+
     #region
     private static NewTutorialManager m_Instance = null;
     public bool isStarted { private set; get; }

@@ -150,7 +150,7 @@ public class NotifyScreen : MonoBehaviour
 
     private void SetVisible(bool visible)
     {
-        if (m_label != null)
+        if (m_label != null && m_label.gameObject != gameObject)
         {
             m_label.gameObject.SetActive(visible);
         }

@@ -637,7 +637,7 @@ class PNetCallback : PNet.IPNetCallback
 							}
 						}
                     }
-                    else if (revResult == (int)COMMON_OP_RESULT.COMMON_OP_FAIL &&
+                    else if (revResult == (int)PNet.COMMON_OP_RESULT.COMMON_OP_FAIL &&
                         revOpType == (int)PNet.COMMON_OP_TYPE.COMMON_OP_READ_MAIL)    // read op
                     {
 						uiMailMgr.Instance.RefreshUnreadMailCount();
@@ -703,7 +703,7 @@ class PNetCallback : PNet.IPNetCallback
                     }
                     HLog.Log("-------------r--" + result + " lenght = " + _info.quest_complete_value.Length);
                     // add task succ
-                    if (result == (byte)COMMON_OP_RESULT.COMMON_OP_SUCC)
+                    if (result == (byte)PNet.COMMON_OP_RESULT.COMMON_OP_SUCC)
                     {
 						TalkingDataController.OnTalkingDataBegin("Quest_" + _info.quest_id);
 						
@@ -799,7 +799,7 @@ class PNetCallback : PNet.IPNetCallback
                     byte result = (byte)action.GetActionData();
                     HLog.Log("-------------- result = " + result);
                     //  give sth to player
-                    if (result == (byte)COMMON_OP_RESULT.COMMON_OP_SUCC)
+                    if (result == (byte)PNet.COMMON_OP_RESULT.COMMON_OP_SUCC)
                     {
                         // finish task callback
                         var complete = (PNet.pNetMsgCompleteQuestRespone)action.GetAppendData();
@@ -1284,7 +1284,7 @@ class PNetCallback : PNet.IPNetCallback
 
                         // AppendData3 holds a boxed short. It must be unboxed as a short before
                         // widening, because a direct int cast of a boxed short throws.
-                        PNet.pNet.NetInstance.GetLocalPlayer().ModifyPlayerLimitInfo((int)LIMIT_TYPE.LIMIT_BUYGOLD, 0, (int)(short)action.GetAppendData3());
+                        PNet.pNet.NetInstance.GetLocalPlayer().ModifyPlayerLimitInfo((int)PNet.LIMIT_TYPE.LIMIT_BUYGOLD, 0, (int)(short)action.GetAppendData3());
 
                         NotifyScreen.Instance.ShowMessage(GameConf.Instance.GetRandomTextByID(10001198), Color.yellow);
 

@@ -635,7 +635,7 @@ public class PackageScreen : MonoBehaviour {
             UIEventListener.Get(item_detail.FindChild("GoBtn").gameObject).onClick = OnEnterEquipMenuClick;
 
             string limitString = string.Empty;
-            if (equip_template != null && equip_template.equipLimit != eEquipLimitType.eEquipLimitType_None)
+            if (equip_template != null && equip_template.equipLimit != EQUIP_LIMIT.LIMIT_NOLIMIT)
             {
                 limitString += GameConf.Instance.GetRandomTextByID(10000699);
                 int limitTextId = GameConf.GlobalInstance.GetEquipLimitTextId(equip_template.equipLimit);
@@ -758,7 +758,7 @@ public class PackageScreen : MonoBehaviour {
                 {
                     foreach (EquipEnhanceTemplate.EquipProperty property in equipMap.equip_enhance.listProperty)
                     {
-                        if (property.equip_pro == EQUIP_PROPERTY_ID.PRO_None)
+                        if (property.equip_pro == EQUIP_PROPERTY.UNKOWN)
                         {
                             continue;
                         }

@@ -534,7 +534,7 @@ class PageLabel : EventMonoBehavior
             int equip_classID = compounditem.m_RecipeInfo.m_targetItemID;
             EquipTemplate equipInfo = GameConf.Instance.GetEquipTemplateByEquipClassID(equip_classID);
 
-            if (equipInfo.soldierLimit != enumSoldierLimitType.enumSoldierLimitType_NONE)
+            if (equipInfo.soldierLimit != AttackType.unknown)
             {
                 // The sprite name is built from the enum value, for example "Attack_2". Each
                 // soldier-limit value needs a matching sprite.
@@ -630,7 +630,7 @@ class PageLabel : EventMonoBehavior
                 }
 
                 // DISABLE
-                if (equipInfo.equipLimit != enumEquipLimitType.enumEquipLimitType_NONE)
+                if (equipInfo.equipLimit != EQUIP_LIMIT.LIMIT_NOLIMIT)
                 {
                     richText += "\n";
                     richText += GameConf.Instance.GetRandomTextByID(10000699);

@@ -208,7 +208,7 @@ public class PlayerMagicScreen : EventMonoBehavior
 					UISprite sprToken = tfType.GetComponent<UISprite>();
 					if(sprToken != null)
 					{
-						switch (m_curMagic.money_type_levelup_needed) 
+						switch ((int)m_curMagic.money_type_levelup_needed) 
 						{
 							case 0: 
 								sprToken.spriteName = "resource_gold";

@@ -2515,7 +2515,7 @@ internal class SoldierDetailScreen : EventMonoBehavior
             string andd = string.Empty;
             foreach (var item2 in emet.equip_enhance.listProperty)
             {
-                if ((int)item2.equip_pro != (int)EquipProperty.ep_non)
+                if ((int)item2.equip_pro != (int)EQUIP_PROPERTY.UNKOWN)
                 {
                     int texteId = GameConf.GlobalInstance.GetEquipPropTextId(item2.equip_pro);
                     string propStr = GameConf.Instance.GetRandomTextByID(texteId);
@@ -3419,7 +3419,7 @@ internal class SoldierDetailScreen : EventMonoBehavior
         {
             temp = nep;
         }
-        if ((int)temp.equip_pro != (int)EquipProperty.ep_non)
+        if ((int)temp.equip_pro != (int)EQUIP_PROPERTY.UNKOWN)
         {
             tran.gameObject.SetActive(true);
             int texteId = GameConf.GlobalInstance.GetEquipPropTextId(temp.equip_pro);
@@ -4082,7 +4082,7 @@ internal class SoldierDetailScreen : EventMonoBehavior
         SoldierAttribute attr = DataSaver.GetSoldierAttribute( LastUserSoldierId );
         EquipMapEnhanceTemplate e1 = GameController.Instance.GetLocalPlayer().GetEquipMapByPos( a );
         EquipMapEnhanceTemplate e2 = GameController.Instance.GetLocalPlayer().GetEquipMapByPos( b );
-        EquipItemError eie = EquipItemError.EE_NONE;
+        EquipItemError eie = EquipItemError.EE_Unknown;
 
         bool suit1 = GameConf.IsEquipSuit( e1.equip_enhance.equipClassID, attr.soldier_id, out eie );
         bool suit2 = GameConf.IsEquipSuit( e2.equip_enhance.equipClassID, attr.soldier_id, out eie );

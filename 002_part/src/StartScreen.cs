@@ -197,7 +197,7 @@ class StartScreen : EventMonoBehavior
         
         isInLoadingScreen = false;
  
-        SetBottomLabelTipsText(new TotemString((int)GlobalDef.ID_INITIALIZING, Color.white));
+        SetBottomLabelTipsText(new TotemString(GlobalDef.ID_INITIALIZING, Color.white));
         // only enable back and top at the beginning
         transform.FindChild("Background_1").gameObject.SetActive(true);
         transform.FindChild("Top").gameObject.SetActive(true);
@@ -623,7 +623,7 @@ class StartScreen : EventMonoBehavior
             UserLoginInfo _user;
             _user = new UserLoginInfo();
             _user.login_id = OpenId;
-            _user.type = (int)(pNet.LOGIN_FROM_TYPE.LFT_GOOGLE_USER);
+            _user.type = (int)(LOGIN_FROM_TYPE.LFT_GOOGLE_USER);
             SetAppStoreLoginUserInfo(_user);
             SetAppStoreBtnActive(false);
             SetPPLoginBtnActive(false);
@@ -996,11 +996,11 @@ class StartScreen : EventMonoBehavior
 
         UserLoginInfo Info = GetAppStoreLoginUserInfo();
 
-        if (Info.type == (int)pNet.LOGIN_FROM_TYPE.LFT_DEVICE_USER)
+        if (Info.type == (int)LOGIN_FROM_TYPE.LFT_DEVICE_USER)
         {
-            Info.type = (int)pNet.LOGIN_FROM_TYPE.LFT_DEVICE_USER_PASSWORD;
+            Info.type = (int)LOGIN_FROM_TYPE.LFT_DEVICE_USER_PASSWORD;
             Info.login_id = SystemInfo.deviceUniqueIdentifier;
-            Info.type = (int)pNet.LOGIN_FROM_TYPE.LFT_DEVICE_USER_PASSWORD;
+            Info.type = (int)LOGIN_FROM_TYPE.LFT_DEVICE_USER_PASSWORD;
             SetAppStoreLoginUserInfo(Info);
         }
         StringBuilder parameters = new StringBuilder("?");        
@@ -1010,16 +1010,16 @@ class StartScreen : EventMonoBehavior
         uiAttachment.TW_USER_FROM userfrom = uiAttachment.TW_USER_FROM.UNKNOWN;
         switch (Info.type)
         {
-            case (int)pNet.LOGIN_FROM_TYPE.LFT_DEVICE_USER:
-            case (int)pNet.LOGIN_FROM_TYPE.LFT_DEVICE_USER_PASSWORD:
-            case (int)pNet.LOGIN_FROM_TYPE.LFT_PP_USER:
-            case (int)pNet.LOGIN_FROM_TYPE.LFT_KOREA_USER:
+            case (int)LOGIN_FROM_TYPE.LFT_DEVICE_USER:
+            case (int)LOGIN_FROM_TYPE.LFT_DEVICE_USER_PASSWORD:
+            case (int)LOGIN_FROM_TYPE.LFT_PP_USER:
+            case (int)LOGIN_FROM_TYPE.LFT_KOREA_USER:
                 userfrom = uiAttachment.TW_USER_FROM.USER_DEVICE;
                 break;
-            case (int)pNet.LOGIN_FROM_TYPE.LFT_FACEBOOK_USER:
+            case (int)LOGIN_FROM_TYPE.LFT_FACEBOOK_USER:
                 userfrom = uiAttachment.TW_USER_FROM.USER_Facebook;
                 break;
-            case (int)pNet.LOGIN_FROM_TYPE.LFT_GOOGLE_USER:
+            case (int)LOGIN_FROM_TYPE.LFT_GOOGLE_USER:
                 userfrom = uiAttachment.TW_USER_FROM.USER_Google;
                 break;
             
@@ -1273,9 +1273,9 @@ class StartScreen : EventMonoBehavior
         if (ReadCachedUids(TotemFileSystem.GetUserDocumentPath() + "uids.cf"))
         {
             UserLoginInfo Info = GetAppStoreLoginUserInfo();
-            if (Info.type == (int)pNet.LOGIN_FROM_TYPE.LFT_DEVICE_USER)
+            if (Info.type == (int)LOGIN_FROM_TYPE.LFT_DEVICE_USER)
             {
-                Info.type = (int)pNet.LOGIN_FROM_TYPE.LFT_DEVICE_USER_PASSWORD;
+                Info.type = (int)LOGIN_FROM_TYPE.LFT_DEVICE_USER_PASSWORD;
                 Info.login_id = SystemInfo.deviceUniqueIdentifier;
             }
             if (cached_uids.ContainsKey(Info.login_id))
@@ -1283,7 +1283,7 @@ class StartScreen : EventMonoBehavior
                 UserLoginInfo newInfo;
                 newInfo = new UserLoginInfo();
                 newInfo.login_id = cached_uids[Info.login_id].TW_uid;
-                newInfo.type = (int)pNet.LOGIN_FROM_TYPE.LFT_DEVICE_USER_PASSWORD;
+                newInfo.type = (int)LOGIN_FROM_TYPE.LFT_DEVICE_USER_PASSWORD;
                 SetTWLoginUserInfo(newInfo);
 
                 PlayerPrefs.SetString(TW_BIND_TYPE, cached_uids[Info.login_id].bind_type);
@@ -1414,7 +1414,7 @@ class StartScreen : EventMonoBehavior
         tw_info = new UserLoginInfo();
         tw_info.login_id = strMsg;
         UserLoginInfo Info = GetAppStoreLoginUserInfo();
-        tw_info.type = (int)pNet.LOGIN_FROM_TYPE.LFT_DEVICE_USER_PASSWORD;
+        tw_info.type = (int)LOGIN_FROM_TYPE.LFT_DEVICE_USER_PASSWORD;
         SetTWLoginUserInfo(tw_info);
 
         
@@ -1435,11 +1435,11 @@ class StartScreen : EventMonoBehavior
             account.TW_uid = tw_info.login_id;
             account.timestamp = TotemTools.GetTimeStamp();
             account.bind_type = strMsg;
-            if (Info.type == (int)pNet.LOGIN_FROM_TYPE.LFT_FACEBOOK_USER)
+            if (Info.type == (int)LOGIN_FROM_TYPE.LFT_FACEBOOK_USER)
             {
                 account.userfrom = "Facebook";
             }
-            else if (Info.type == (int)pNet.LOGIN_FROM_TYPE.LFT_GOOGLE_USER)
+            else if (Info.type == (int)LOGIN_FROM_TYPE.LFT_GOOGLE_USER)
             {
                 account.userfrom = "Google";
             }
@@ -1634,7 +1634,7 @@ class StartScreen : EventMonoBehavior
         
         if (user_info.type == 0)
         {
-            user_info.type = (int)pNet.LOGIN_FROM_TYPE.LFT_DEVICE_USER;
+            user_info.type = (int)LOGIN_FROM_TYPE.LFT_DEVICE_USER;
         }
         HLog.LogWarning(" GetAppStoreLoginUserInfo -- login_id : " + user_info.login_id + "  type : " + user_info.type);
         return user_info;
@@ -1650,7 +1650,7 @@ class StartScreen : EventMonoBehavior
         user_info.type = PlayerPrefs.GetInt("KEY_APPSTORE_USER_TYPE", 0);
         if (user_info.type == 0)
         {
-            user_info.type = (int)pNet.LOGIN_FROM_TYPE.LFT_DEVICE_USER;
+            user_info.type = (int)LOGIN_FROM_TYPE.LFT_DEVICE_USER;
         }
         HLog.LogWarning(" GetAppStoreLoginUserInfo -- login_id : " + user_info.login_id + "  type : " + user_info.type);
         return user_info;
@@ -2483,11 +2483,11 @@ class StartScreen : EventMonoBehavior
             tw_info = new UserLoginInfo();
             tw_info.login_id = Prironor.GetOpenId();
             HLog.LogError("baidu openid" + Prironor.GetOpenId());
-            tw_info.type = (int)pNet.LOGIN_FROM_TYPE.LFT_BAIDU_USER;
-            if (tw_info.type == (int)pNet.LOGIN_FROM_TYPE.LFT_DEVICE_USER)
+            tw_info.type = (int)LOGIN_FROM_TYPE.LFT_BAIDU_USER;
+            if (tw_info.type == (int)LOGIN_FROM_TYPE.LFT_DEVICE_USER)
             {
                 tw_info.login_id = SystemInfo.deviceUniqueIdentifier;
-                tw_info.type = (int)pNet.LOGIN_FROM_TYPE.LFT_ANDROID_USER;
+                tw_info.type = (int)LOGIN_FROM_TYPE.LFT_ANDROID_USER;
                 SetAppStoreLoginUserInfo(tw_info);
 
             }
@@ -2634,7 +2634,7 @@ class StartScreen : EventMonoBehavior
                 }
                 
                 UserLoginInfo _userInfo = GetAppStoreLoginUserInfo();
-                if (_userInfo.type != (int)pNet.LOGIN_FROM_TYPE.LFT_DEVICE_USER)
+                if (_userInfo.type != (int)LOGIN_FROM_TYPE.LFT_DEVICE_USER)
                 {
                     StartCoroutine(BeginGetServerList());
                 }

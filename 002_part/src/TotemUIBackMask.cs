@@ -6,14 +6,16 @@ using UnityEngine;
 /// </summary>
 public class TotemUIBackMask : MonoBehaviour
 {
-    private Rect m_window;
+    private Vector3 m_windowCenter;
+    private float m_fWidth;
+    private float m_fHeight;
 
     public void Init(Vector3 targetPos, float width, float height, Vector3 centerOffset, Vector3 offset)
     {
-        float x = targetPos.x + centerOffset.x + offset.x;
-        float y = targetPos.y + centerOffset.y + offset.y;
-        m_window = new Rect(x - width / 2f, y - height / 2f, width, height);
-        HLog.Log("TotemUIBackMask window " + m_window.xMin + "," + m_window.yMin + " " + width + "x" + height);
+        m_windowCenter = targetPos + centerOffset + offset;
+        m_fWidth = width;
+        m_fHeight = height;
+        HLog.Log("TotemUIBackMask window at " + m_windowCenter + " " + m_fWidth + "x" + m_fHeight);
     }
 
     public void DestroyTutorialMask()

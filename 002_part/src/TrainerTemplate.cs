@@ -10,7 +10,7 @@ public class TrainerTemplate
 {
 	public int ID;
 	public int getType;
-	public ItemQuality quality;
+	public int quality;
 	public string str_head_icon = string.Empty;
 
 	public TrainerTemplate(params object[] initobjs)
@@ -23,7 +23,7 @@ public class TrainerTemplate
 		int num = 0;
 		ID = (int)initobjs[num++];
 		getType = (int)initobjs[num++];
-		quality = (ItemQuality)(int)initobjs[num++];
+		quality = (int)initobjs[num++];
 		str_head_icon = (string)initobjs[num++];
 	}
 }

@@ -13,7 +13,7 @@ public class WorldBossTemplate
 	public int NpcNameID;
 	public string NpcHeadIcon = string.Empty;
 	public int NpcLevel;
-	public float AttackFactor;
+	public int AttackFactor;
 	public Soldiers_Info Boss_Info = new Soldiers_Info();
 
 	public WorldBossTemplate(params object[] initobjs)
@@ -29,7 +29,14 @@ public class WorldBossTemplate
 		NpcNameID = (int)initobjs[num++];
 		NpcHeadIcon = (string)initobjs[num++];
 		NpcLevel = (int)initobjs[num++];
-		AttackFactor = Convert.ToSingle(initobjs[num++]);
-		Boss_Info = (Soldiers_Info)(int)initobjs[num++];
+		AttackFactor = (int)initobjs[num++];
+		//五个 NPC ID 之后是攻击、防御、生命系数
+		for (int i = 0; i < Soldiers_Info.MAX_SOLDIER_COUNT; i++)
+		{
+			Boss_Info.NpcIds[i] = (int)initobjs[num++];
+		}
+		Boss_Info.GongjiXishu = (int)initobjs[num++];
+		Boss_Info.FangyuXishu = (int)initobjs[num++];
+		Boss_Info.HPXishu = (int)initobjs[num++];
 	}
 }

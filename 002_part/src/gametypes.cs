@@ -337,6 +337,11 @@ public enum EQUIP_PROPERTY
     PROPERTY_HIT = 4,
     PROPERTY_DODGE = 5,
     PROPERTY_CRIT = 6,
+    // Names the screens use for "no property".
+    NONE = UNKOWN,
+    none = UNKOWN,
+    EP_NULL = UNKOWN,
+    enumEquipPropertyNone = UNKOWN,
 }
 
 public enum EQUIP_PROPERTY_TYPE
@@ -500,6 +505,7 @@ public enum ItemInfoType2
     IIT2_Offhand = 7,
     IIT2_Totem = 8,
     IIT2_ITEM = 9,
+    UNKNOWN = IIT2_unknown,
 }
 
 public enum ItemQuality
@@ -1023,6 +1029,8 @@ public enum SUB_STORY_TYPE
     SPECIAL_ACTION = 11,
     CHANGE_HEAD_PIC = 12,
     PLAYER_ANIMATION = 13,
+    // An empty step ends a story's step list.
+    DEF = UNKNOWN,
 }
 
 public enum SUMMON_COST_TYPE
@@ -1144,6 +1152,7 @@ public enum SoldierCardType
     SCT_Exp = 1,
     SCT_Evolution = 2,
     SCT_Unknown = 3,
+    SCT_FoodExp = SCT_Exp,
 }
 
 public enum SoldierDefenseType

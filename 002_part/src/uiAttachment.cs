@@ -176,6 +176,13 @@ public class uiAttachment : MonoBehaviour
         m_instance = this;
         DontDestroyOnLoad(gameObject);
         FindLoginScreen();
+        if (Application.platform == RuntimePlatform.Android)
+        {
+            using (AndroidJavaClass player = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+            {
+                CurrentActivity = player.GetStatic<AndroidJavaObject>("currentActivity");
+            }
+        }
     }
 
     void OnLevelWasLoaded(int level)
@@ -526,13 +533,14 @@ public class uiAttachment : MonoBehaviour
     }
 
     /// <summary>
-    /// A state change that carries an error code shows that error.
+    /// A state change that carries a failure (the high bit of the result) shows its error code,
+    /// the low 16 bits.
     /// </summary>
     public void NotifyStateChanged(pNetState oldState, pNetState newState, pNetResult hr)
     {
-        int code = (int)hr & 0xffff;
+        int code = (int)((uint)hr & 0xffff);
         HLog.LogWarning("uiAttachment NotifyStateChanged " + oldState + " -> " + newState + " code " + code);
-        if (code != 0 && NotifyScreen.Instance != null)
+        if (((uint)hr & 0x80000000u) != 0 && NotifyScreen.Instance != null)
         {
             NotifyScreen.Instance.ShowError(code);
         }
@@ -690,14 +698,14 @@ public class uiAttachment : MonoBehaviour
     }
 
     /// <summary>
-    /// The assist events of one kind; the kind is told apart by its first parameter.
+    /// The assist events that follow one kind of play.
     /// </summary>
     public List<AssistAttributeTemplate> GetAssistAttributeTemplate(AssistEventType type, AssistEventParam1 param1)
     {
         List<AssistAttributeTemplate> list = new List<AssistAttributeTemplate>();
         foreach (AssistAttributeTemplate template in m_listAssistAttribute)
         {
-            if (template.eAssistEventParam1 == param1)
+            if (template.eAssistEventType == type && template.eAssistEventParam1 == param1)
             {
                 list.Add(template);
             }
@@ -885,13 +893,13 @@ public class uiAttachment : MonoBehaviour
         switch (type)
         {
             case InstanceType.ELITE:
-                GameController.Instance.m_InstanceType = GameController.InstanceType.ELITE;
+                GameController.Instance.m_InstanceType = InstanceType.ELITE;
                 break;
             case InstanceType.BOUNTY:
-                GameController.Instance.m_InstanceType = GameController.InstanceType.BOUNTY;
+                GameController.Instance.m_InstanceType = InstanceType.BOUNTY;
                 break;
             case InstanceType.HERO:
-                GameController.Instance.m_InstanceType = GameController.InstanceType.HERO;
+                GameController.Instance.m_InstanceType = InstanceType.HERO;
                 break;
         }
         if (RootScript.Instance != null)
@@ -971,6 +979,11 @@ public class uiAttachment : MonoBehaviour
         {
             NotifyScreen.Instance.ShowMessage(text, Color.green);
         }
+    }
+
+    public void ShowSuccessUpgradeFX(string text, Vector3 position)
+    {
+        ShowSuccessUpgradeFX(text);
     }
 
     /// <summary>

@@ -26,18 +26,14 @@ public class FBResult
 
 public static class FB
 {
-	static bool s_initialized;
-
 	public static string UserId { get; private set; } = "";
 	public static string AccessToken { get; private set; } = "";
 	public static bool IsLoggedIn { get; private set; }
-	public static bool IsInitialized { get { return s_initialized; } }
 
 	public static void Init(Facebook.InitDelegate onInitComplete, Facebook.HideUnityDelegate onHideUnity = null, string authResponse = null)
 	{
 		StandInSdk.Post(delegate
 		{
-			s_initialized = true;
 			if (onInitComplete != null) onInitComplete();
 		});
 	}

@@ -36,12 +36,20 @@ public static class StandInSdk
 			{
 				MonoBehaviour mb = (MonoBehaviour)o;
 				if (sent.Contains(mb.gameObject)) continue;
-				if (mb.GetType().GetMethod(methodName, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic) == null) continue;
+				if (!HasMethod(mb.GetType(), methodName)) continue;
 				sent.Add(mb.gameObject);
 				mb.gameObject.SendMessage(methodName, arg, SendMessageOptions.DontRequireReceiver);
 			}
 			if (sent.Count == 0) Debug.LogWarning("SDK stand-in: no receiver for " + methodName);
 		});
+	}
+
+	static bool HasMethod(Type t, string name)
+	{
+		for (; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+			if (t.GetMember(name, System.Reflection.MemberTypes.Method, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public
+				| System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly).Length > 0) return true;
+		return false;
 	}
 }
 

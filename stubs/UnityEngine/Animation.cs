@@ -2,6 +2,7 @@
 // legacy animation that moves nothing but keeps the play state on the clock: a clip plays from Play/CrossFade until its
 // length has passed (for ever when it loops). The art is missing, so a state asked for by a name that has no clip is made
 // blank (length 0) on first ask, like the placeholders' parts; GetClip and GetClipCount answer only the clips really added.
+using System;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -45,6 +46,7 @@ namespace UnityEngine
 		public Object objectReferenceParameter { get; set; }
 	}
 
+	[Serializable]
 	public sealed class AnimationState
 	{
 		internal Animation m_owner;
@@ -125,6 +127,7 @@ namespace UnityEngine
 	{
 		List<AnimationState> m_states = new List<AnimationState>();
 		AnimationClip m_clip;
+		AnimationClip m_blankClip;
 
 		public WrapMode wrapMode { get; set; }
 		public bool playAutomatically { get; set; } = true;
@@ -133,16 +136,14 @@ namespace UnityEngine
 		public AnimationCullingType cullingType { get; set; }
 		public Bounds localBounds { get; set; }
 
+		// the default clip; with none set, a blank one (length 0), as the placeholders' parts are blank
 		public AnimationClip clip
 		{
 			get
 			{
-				if (m_clip == null)
-				{
-					m_clip = new AnimationClip();
-					m_clip.name = "";
-				}
-				return m_clip;
+				if (m_clip != null) return m_clip;
+				if (m_blankClip == null) m_blankClip = new AnimationClip();
+				return m_blankClip;
 			}
 			set { m_clip = value; }
 		}
@@ -278,25 +279,6 @@ namespace UnityEngine
 			List<AnimationState> real = new List<AnimationState>();
 			foreach (AnimationState s in m_states) if (!s.m_implicit) real.Add(s);
 			return real.GetEnumerator();
-		}
-
-		internal override Object CloneObject()
-		{
-			Animation a = (Animation)base.CloneObject();
-			a.m_states = new List<AnimationState>();
-			foreach (AnimationState s in m_states)
-			{
-				if (s.m_implicit) continue;
-				AnimationState c = new AnimationState();
-				c.m_owner = a;
-				c.name = s.name;
-				c.clip = s.clip;
-				c.speed = s.speed;
-				c.layer = s.layer;
-				c.wrapMode = s.wrapMode;
-				a.m_states.Add(c);
-			}
-			return a;
 		}
 	}
 

@@ -22,6 +22,7 @@ namespace UnityEngine
 		}
 	}
 
+	[System.Serializable]
 	public sealed class AnimationCurve
 	{
 		List<Keyframe> m_keys = new List<Keyframe>();

@@ -172,7 +172,8 @@ namespace UnityEngine
             {
                 FieldInfo f;
                 if (!byName.TryGetValue(p.Name, out f)) continue;
-                f.SetValue(target, Value(p.Value, f.FieldType, depth + 1));
+                try { f.SetValue(target, Value(p.Value, f.FieldType, depth + 1)); }
+                catch (Exception e) { Debug.LogError("AssetBundle " + name + ": " + target.GetType().Name + "." + f.Name + ": " + e.Message); }
             }
         }
 
@@ -180,6 +181,9 @@ namespace UnityEngine
         {
             if (v.ValueKind == JsonValueKind.Null) return t.IsValueType ? Activator.CreateInstance(t) : null;
             if (t == typeof(string)) return v.ValueKind == JsonValueKind.String ? v.GetString() : v.GetRawText();
+            if (t == typeof(object))
+                return v.ValueKind == JsonValueKind.String ? v.GetString() : v.ValueKind == JsonValueKind.Number ? (object)v.GetDouble()
+                    : v.ValueKind == JsonValueKind.True ? true : v.ValueKind == JsonValueKind.False ? (object)false : null;
             if (t.IsEnum)
                 return v.ValueKind == JsonValueKind.String ? Enum.Parse(t, v.GetString(), true) : Enum.ToObject(t, v.GetInt64());
             if (t == typeof(bool)) return v.ValueKind == JsonValueKind.True || v.ValueKind == JsonValueKind.Number && v.GetDouble() != 0;
@@ -205,6 +209,7 @@ namespace UnityEngine
                 foreach (object o in Items(v, t.GetGenericArguments()[0], depth)) l.Add(o);
                 return l;
             }
+            if (t.IsAbstract || t.IsInterface) return null;
             object obj = Create(t);
             if (v.ValueKind == JsonValueKind.Array && t.IsValueType)
             {

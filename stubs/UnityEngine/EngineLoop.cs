@@ -23,7 +23,7 @@ namespace UnityEngine
         static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
         static readonly List<InvokeEntry> s_invokes = new List<InvokeEntry>();
         static readonly List<KeyValuePair<Object, float>> s_destroys = new List<KeyValuePair<Object, float>>();
-        static readonly Dictionary<string, MethodInfo> s_methods = new Dictionary<string, MethodInfo>();
+        static readonly Dictionary<(Type, string, bool), MethodInfo> s_methods = new Dictionary<(Type, string, bool), MethodInfo>();
         static int s_pendingLevel = -1;
         static AsyncOperation s_pendingOp;
 
@@ -122,67 +122,10 @@ namespace UnityEngine
         /// <summary>Marks an object as a placeholder: children and components asked of it are made blank on first ask.</summary>
         public static void MarkPlaceholder(GameObject go) { go.m_placeholder = true; }
 
-        // ---- blank objects for the missing scenes and prefabs
-        static int s_fillDepth;
-
-        static bool IsStandIn(Type t)
-        {
-            string a = t.Assembly.GetName().Name;
-            return a == "UnityEngine" || a == "Plugins";
-        }
-
         /// <summary>What the engine gives a script of a missing scene or prefab: its serialized fields' defaults ("" strings,
-        /// empty arrays and lists, new [Serializable] objects) and FillReferences.</summary>
-        public static void FillBlank(Component c)
-        {
-            if (IsStandIn(c.GetType())) return;
-            AssetBundle.Defaults(c, 0);
-            FillReferences(c);
-        }
-
-        /// <summary>Gives a script of a missing scene or prefab what its inspector would have: each null serialized field of
-        /// the game's own script that refers to a GameObject or component gets a blank child of the script's object named
-        /// after the field (a GameObject field: inactive); a field of a game script type gets that script from the scene if one
-        /// is there.</summary>
-        public static void FillReferences(Component c)
-        {
-            if (s_fillDepth > 3) return;
-            s_fillDepth++;
-            try
-            {
-                foreach (FieldInfo f in AssetBundle.SerializedFields(c.GetType()))
-                {
-                    Type t = f.FieldType;
-                    if (IsStandIn(f.DeclaringType) || !typeof(Object).IsAssignableFrom(t) || (Object)f.GetValue(c) != null) continue;
-                    if (t == typeof(GameObject))
-                        f.SetValue(c, BlankChild(c, f.Name, false));
-                    else if (typeof(Component).IsAssignableFrom(t) && !t.IsAbstract)
-                    {
-                        Component found = null;
-                        if (!IsStandIn(t))
-                            foreach (GameObject go in s_objects)
-                                if (!go.m_destroyed && (found = go.FindComponent(t)) != null) break;
-                        if (found == null) found = t == typeof(Transform) ? BlankChild(c, f.Name, true).transform : BlankChild(c, f.Name, true).GetComponent(t);
-                        f.SetValue(c, found);
-                    }
-                }
-            }
-            finally { s_fillDepth--; }
-        }
-
-        static GameObject BlankChild(Component c, string name, bool active)
-        {
-            Transform t = null;
-            foreach (Transform ch in c.transform.m_children)
-                if (ch.gameObject.name == name && !ch.m_destroyed) { t = ch; break; }
-            if (t != null) return t.gameObject;
-            GameObject go = new GameObject(name);
-            go.m_placeholder = true;
-            go.m_activeSelf = active;
-            go.layer = c.gameObject.layer;
-            go.transform.SetParent(c.transform, false);
-            return go;
-        }
+        /// empty arrays and lists, new [Serializable] objects) and, for each reference its inspector must have set, a blank
+        /// object (see Blank).</summary>
+        public static void FillBlank(Component c) { Blank.Fill(c); }
 
         // ---- lifecycle
         internal static void EnabledChanged(Behaviour b) { Sync(b); }
@@ -344,7 +287,7 @@ namespace UnityEngine
         // ---- messages by name, found on the script as the engine does (public or private, own or inherited)
         internal static MethodInfo FindMethod(Type type, string name, bool withArg)
         {
-            string key = type.FullName + ":" + name + ":" + withArg;
+            (Type, string, bool) key = (type, name, withArg);
             MethodInfo found;
             lock (s_methods)
                 if (s_methods.TryGetValue(key, out found)) return found;
@@ -411,12 +354,15 @@ namespace UnityEngine
         {
             if (string.IsNullOrEmpty(name)) return null;
             LoadReferences();
-            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            // The game's, the engine's and the plug-ins' types before the framework's.
+            List<Assembly> asms = new List<Assembly>(AppDomain.CurrentDomain.GetAssemblies());
+            asms.Sort((x, y) => Rank(x).CompareTo(Rank(y)));
+            foreach (Assembly a in asms)
             {
                 Type t = a.GetType(name, false);
                 if (t != null) return t;
             }
-            foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies())
+            foreach (Assembly a in asms)
             {
                 Type[] types;
                 try { types = a.GetTypes(); }
@@ -425,6 +371,12 @@ namespace UnityEngine
                     if (t != null && t.Name == name && !t.IsNested) return t;
             }
             return null;
+        }
+
+        static int Rank(Assembly a)
+        {
+            string n = a.GetName().Name;
+            return n == "Game" ? 0 : n == "UnityEngine" ? 1 : n == "Plugins" ? 2 : n.StartsWith("System") || n.StartsWith("Microsoft") || n == "mscorlib" || n == "netstandard" ? 4 : 3;
         }
 
         static bool s_referencesLoaded;

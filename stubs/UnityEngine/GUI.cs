@@ -32,6 +32,7 @@ namespace UnityEngine
 		public void Use() { type = EventType.Used; }
 	}
 
+	[System.Serializable]
 	public class GUIContent
 	{
 		public string text { get; set; } = "";
@@ -48,12 +49,14 @@ namespace UnityEngine
 		public GUIContent(GUIContent src) { text = src.text; image = src.image; tooltip = src.tooltip; }
 	}
 
+	[System.Serializable]
 	public sealed class GUIStyleState
 	{
 		public Texture2D background { get; set; }
 		public Color textColor { get; set; } = Color.black;
 	}
 
+	[System.Serializable]
 	public sealed class GUIStyle
 	{
 		public string name { get; set; } = "";

@@ -47,7 +47,8 @@ namespace UnityEngine
                 return !m_destroyed;
             }
         }
-        public bool active { get { return m_activeSelf; } set { SetActive(value); } }
+        // Unity 4's obsolete form: reads as activeInHierarchy, sets as SetActive.
+        public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 
         public void SetActive(bool value)
         {

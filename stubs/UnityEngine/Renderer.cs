@@ -65,14 +65,6 @@ namespace UnityEngine
 				m_sharedMaterials[i] = copy;
 			}
 		}
-
-		internal override Object CloneObject()
-		{
-			Renderer r = (Renderer)base.CloneObject();
-			r.m_sharedMaterials = (Material[])m_sharedMaterials.Clone();
-			r.m_ownMaterials = false;
-			return r;
-		}
 	}
 
 	public class MeshRenderer : Renderer

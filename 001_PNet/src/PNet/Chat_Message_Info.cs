@@ -11,6 +11,9 @@ namespace PNet
 		eNormalChat	= 1,
 		///<summary>系统消息</summary>
 		eSystem          =2,
+		WARNING = eLocalWarning,
+		USER_MSG = eNormalChat,
+		SYSTEM_MSG = eSystem,
 	};
 
 	/// <summary>

@@ -464,6 +464,7 @@ namespace PNet
 		void SendExchangeGiftRequest(string strCodeId);
 
 		void SendTenCardRequest(int _type);
+		void SendEvolutionTenCardRequest(int _soldierQuality);
 
 		//iap
 		void GetOrderIDRequest(int shop_item_id, byte channel_id);

@@ -1,4 +1,6 @@
-// hero, nick name, head picture, strength and player notices
+// Messages: hero, nick name, head picture, strength and player notices.
+// Each body follows the order of the class's fields: little-endian numbers, fixed-width zero-padded
+// UTF-8 strings, other strings and lists after a 16-bit count (or after the count field named before them).
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -366,13 +368,13 @@ namespace PNet {
     }
 
     public class pNetMsgVitActGetRespone : pNetMessage {
-        public byte result;
+        public int result;
         public int id;
         public List<GameRewardInfo> reward_list = new List<GameRewardInfo>();
         public pNetMsgVitActGetRespone() { msgId = 13218; }
         public override void FromBytes(byte[] data, int startIndex) {
             int n = startIndex;
-            result = data[n++];
+            result = BitConverter.ToInt32(data, n); n += 4;
             id = BitConverter.ToInt32(data, n); n += 4;
             short count_reward_list = BitConverter.ToInt16(data, n); n += 2;
             for (int i = 0; i < count_reward_list; i++) {

@@ -1,4 +1,6 @@
-// instances
+// Messages: instances.
+// Each body follows the order of the class's fields: little-endian numbers, fixed-width zero-padded
+// UTF-8 strings, other strings and lists after a 16-bit count (or after the count field named before them).
 using System;
 using System.Collections.Generic;
 
@@ -164,13 +166,13 @@ namespace PNet {
     }
 
     public class pNetMsgInstanceStartRespone : pNetMessage {
-        public byte result;
+        public int result;
         public int id;
         public short layer;
         public pNetMsgInstanceStartRespone() { msgId = 13184; }
         public override void FromBytes(byte[] data, int startIndex) {
             int n = startIndex;
-            result = data[n++];
+            result = BitConverter.ToInt32(data, n); n += 4;
             id = BitConverter.ToInt32(data, n); n += 4;
             layer = BitConverter.ToInt16(data, n); n += 2;
         }
@@ -196,13 +198,13 @@ namespace PNet {
     }
 
     public class pNetMsgInstanceResultRespone : pNetMessage {
-        public byte result;
+        public int result;
         public UserInstanceInfo user_info = new UserInstanceInfo();
         public List<Reward_info> reward_list = new List<Reward_info>();
         public pNetMsgInstanceResultRespone() { msgId = 13186; }
         public override void FromBytes(byte[] data, int startIndex) {
             int n = startIndex;
-            result = data[n++];
+            result = BitConverter.ToInt32(data, n); n += 4;
             user_info.id = BitConverter.ToInt32(data, n); n += 4;
             user_info.layer = BitConverter.ToInt16(data, n); n += 2;
             user_info.cd_time = BitConverter.ToInt32(data, n); n += 4;

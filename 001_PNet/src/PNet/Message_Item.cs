@@ -1,4 +1,6 @@
-// bag items, boxes, chests and star stones
+// Messages: bag items, boxes, chests and star stones.
+// Each body follows the order of the class's fields: little-endian numbers, fixed-width zero-padded
+// UTF-8 strings, other strings and lists after a 16-bit count (or after the count field named before them).
 using System;
 using System.Collections.Generic;
 

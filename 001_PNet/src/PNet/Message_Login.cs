@@ -1,4 +1,6 @@
-// global login, account, version, notices
+// Messages: global login, account, version, notices.
+// Each body follows the order of the class's fields: little-endian numbers, fixed-width zero-padded
+// UTF-8 strings, other strings and lists after a 16-bit count (or after the count field named before them).
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -95,12 +97,12 @@ namespace PNet {
     }
 
     public class pNetMsgAccountBindRespone : pNetMessage {
-        public byte result;
+        public int result;
         public byte from_id;
         public pNetMsgAccountBindRespone() { msgId = 12004; }
         public override void FromBytes(byte[] data, int startIndex) {
             int n = startIndex;
-            result = data[n++];
+            result = BitConverter.ToInt32(data, n); n += 4;
             from_id = data[n++];
         }
     }

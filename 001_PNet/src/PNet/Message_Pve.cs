@@ -1,4 +1,6 @@
-// barriers, PvE games, farming, snipe and in-game requests
+// Messages: barriers, PvE games, farming, snipe and in-game requests.
+// Each body follows the order of the class's fields: little-endian numbers, fixed-width zero-padded
+// UTF-8 strings, other strings and lists after a 16-bit count (or after the count field named before them).
 using System;
 using System.Collections.Generic;
 
@@ -194,12 +196,12 @@ namespace PNet {
     }
 
     public class pNetMsgPVEStartGameRespone : pNetMessage {
-        public byte result;
+        public short result;
         public int pve_id;
         public pNetMsgPVEStartGameRespone() { msgId = 10432; }
         public override void FromBytes(byte[] data, int startIndex) {
             int n = startIndex;
-            result = data[n++];
+            result = BitConverter.ToInt16(data, n); n += 2;
             pve_id = BitConverter.ToInt32(data, n); n += 4;
         }
     }
@@ -449,11 +451,11 @@ namespace PNet {
     }
 
     public class pNetMsgSnipeStartGameRespone : pNetMessage {
-        public byte result;
+        public int result;
         public pNetMsgSnipeStartGameRespone() { msgId = 13262; }
         public override void FromBytes(byte[] data, int startIndex) {
             int n = startIndex;
-            result = data[n++];
+            result = BitConverter.ToInt32(data, n); n += 4;
         }
     }
 

@@ -1,4 +1,6 @@
-// qualifying matches
+// Messages: qualifying matches.
+// Each body follows the order of the class's fields: little-endian numbers, fixed-width zero-padded
+// UTF-8 strings, other strings and lists after a 16-bit count (or after the count field named before them).
 using System;
 using System.Collections.Generic;
 
@@ -190,12 +192,12 @@ namespace PNet {
     }
 
     public class pNetMsgQualifyingChallengeResultRespone : pNetMessage {
-        public byte result;
+        public int result;
         public int cur_ranking;
         public pNetMsgQualifyingChallengeResultRespone() { msgId = 13140; }
         public override void FromBytes(byte[] data, int startIndex) {
             int n = startIndex;
-            result = data[n++];
+            result = BitConverter.ToInt32(data, n); n += 4;
             cur_ranking = BitConverter.ToInt32(data, n); n += 4;
         }
     }
@@ -220,12 +222,12 @@ namespace PNet {
     }
 
     public class pNetMsgQualifyingRewardRespone : pNetMessage {
-        public byte result;
+        public int result;
         public Reward_info reward = new Reward_info();
         public pNetMsgQualifyingRewardRespone() { msgId = 13144; }
         public override void FromBytes(byte[] data, int startIndex) {
             int n = startIndex;
-            result = data[n++];
+            result = BitConverter.ToInt32(data, n); n += 4;
             reward.obj_type = (PRODUCT_TYPE)BitConverter.ToInt16(data, n); n += 2;
             reward.Obj_id = BitConverter.ToInt32(data, n); n += 4;
             reward.obj_value = BitConverter.ToInt32(data, n); n += 4;
@@ -255,13 +257,13 @@ namespace PNet {
     }
 
     public class pNetMsgQualifyingRefreshCanChallengeRespone : pNetMessage {
-        public byte result;
+        public int result;
         public int refresh_cost;
         public List<QualifyingPlayerInfo> challenger_list = new List<QualifyingPlayerInfo>();
         public pNetMsgQualifyingRefreshCanChallengeRespone() { msgId = 13208; }
         public override void FromBytes(byte[] data, int startIndex) {
             int n = startIndex;
-            result = data[n++];
+            result = BitConverter.ToInt32(data, n); n += 4;
             refresh_cost = BitConverter.ToInt32(data, n); n += 4;
             short count_challenger_list = BitConverter.ToInt16(data, n); n += 2;
             for (int i = 0; i < count_challenger_list; i++) {

@@ -72,6 +72,8 @@ namespace PNet
         // Names the login code uses for the sources above, and further sources it names.
         LOGIN_FROM_FB = LOGIN_FROM_FACEBOOK,
         LOGIN_FROM_GP = LOGIN_FROM_GOOGLE,
+        LOGIN_FROM_TYPE_SINA = LOGIN_FROM_SINA,
+        LOGIN_FROM_TYPE_QQ = LOGIN_FROM_TENCENT,
         LFT_FACEBOOK_USER = LOGIN_FROM_FACEBOOK,
         LFT_GOOGLE_USER = LOGIN_FROM_GOOGLE,
         LFT_SINA_USER = LOGIN_FROM_SINA,
@@ -116,6 +118,18 @@ namespace PNet
         eGainSkill = 12,
         eICanFullWin = 13,
         eDecomposeEquipEx = 14,
+        NOTICE_KILLBOSS = eKillBoss,
+        NOTICE_RAID = eRaidLevel,
+        NOTICE_PLAYER_LEVEL = ePlayerReachLevel,
+        NOTICE_LVUP_MERCHNARY = eSoldierReachLevel,
+        NOTICE_COMPOUND = eCompoundEquip,
+        NOTICE_RANDOM_GET = eRandomGetEquip,
+        NOTICE_EQUIP_ENHANCE = eUpgradeEquip,
+        NOTICE_KILL_WORLDBOSS = eKillWorldBoss,
+
+        // Names the game's screens use for the members above.
+        NOTICE_GET_MERCNNARY = eGetSoldier,
+        NOTICE_PVP_BOX = 15
     }
     /// <summary>
     /// 公告消息信息
@@ -272,7 +286,16 @@ namespace PNet
         /// Without an explicit value UNKNOWN becomes 3, one past SURREND.
         /// </summary>
         UNKNOWN,
-        PVE_RESULT_UNKNOWN = UNKNOWN
+        PVE_RESULT_UNKNOWN = UNKNOWN,
+
+        // Names the game's screens use for the members above.
+        PVE_FIGHT_SUCCESS = PVE_RESULT_WIN,
+        PVE_PLAYER_WIN = PVE_RESULT_WIN,
+        PVE_RESPONSE_VICTOREY = PVE_RESULT_WIN,
+        PVE_FIGHT_FAIL = PVE_RESULT_LOSE,
+        PVE_PLAYER_FAIL = PVE_RESULT_LOSE,
+        PVE_RESULT_TYPE_LOSE = PVE_RESULT_LOSE,
+        PVE_RESULT_TYPE_ESCAPE = PVE_RESULT_SURREND
     }
     public enum PVP_MATCH_TYPE : short
     {
@@ -281,7 +304,14 @@ namespace PNet
         //普通
         NORMAL = 1,
         //精英
-        ELITE = 2
+        ELITE = 2,
+
+        // Names the game's screens use for the members above.
+        PVP_NORMAL_MATCH = NORMAL,
+        PVP_ELITE_MATCH = ELITE,
+        PVP_MATCH_TYPE_FREE = 3,
+        PVP_MATCH_TYPE_1V1_FREE = 4,
+        PVP_MATCH_TYPE_2V2_FREE = 5
     }
     /// <summary>
     /// PVP结束信息头
@@ -296,7 +326,17 @@ namespace PNet
         /// Without an explicit value UNKNOWN becomes 5, one past ESCAPE, since the previous member
         /// is 4.
         /// </summary>
-        UNKNOWN
+        UNKNOWN,
+
+        // Names the game's screens use for the members above.
+        PVP_RESULT_TYPE_WIN = WIN,
+        PVP_RESULT_TYPE_VICTORY = WIN,
+        PVP_PLAYER_WIN = WIN,
+        PVP_RESULT_TYPE_LOSE = LOSE,
+        PVP_RESULT_TYPE_FAIL = LOSE,
+        PVP_PLAYER_FAIL = LOSE,
+        PVP_RESULT_TYPE_ESCAPE = ESCAPE,
+        PVP_RESULT_TYPE_TIE = 2
     }
     /// <summary>
     /// 社交处理结果
@@ -321,7 +361,26 @@ namespace PNet
         /// Takes the implicit value 2 and SOCIAL_FRIEND takes 3, following SOCIAL_FOLLOWS 1.
         /// </summary>
         SOCIAL_FANS,//粉丝
-        SOCIAL_FRIEND//好友
+        SOCIAL_FRIEND,//好友
+
+        // Names the game's screens use for the members above.
+        FRIEND = SOCIAL_FRIEND,
+        SOCIAL_RELATION_FRIEND = SOCIAL_FRIEND,
+        SOCIAL_RELATION_TYPE_FRIEND = SOCIAL_FRIEND,
+        SRT_FRIEND = SOCIAL_FRIEND,
+        SR_FRIEND = SOCIAL_FRIEND,
+        _SR_FRIEND = SOCIAL_FRIEND,
+        NTF_SOCIAL_RELATION_TYPE_FRIEND = SOCIAL_FRIEND,
+        FOLLOW = SOCIAL_FOLLOWS,
+        SOCIAL_RELATION_TYPE_FOLLOW = SOCIAL_FOLLOWS,
+        FANS = SOCIAL_FANS,
+        INVALID = SOCIAL_UNKNOWN,
+        SOCIAL_RELATION_FRIEND_REQ = 4,
+        READY2ADD,
+        SOCIAL_RELATION_ENEMY,
+        ASSISTANCE,
+        REMOTE,
+        SOCIAL_RELATION_ME
     }
     /// <summary>
     /// 特殊行为，用于与服务器处理特殊行为
@@ -333,6 +392,9 @@ namespace PNet
         /// 玩家解锁聚灵池
         /// </summary>
         UNLOCK_POWER_SPRING,
+
+        // Names the game's screens use for the members above.
+        SPECIAL_ACTION_UNLOCK_1_1_BLOOD_BOTTLE = 2
     }
     /// <summary>
     /// Implicit values are GENERAL 1, ADVANCHED 2, GOLDEN 3 and FRIENDLY 4, after UNKNOWN 0.
@@ -355,7 +417,13 @@ namespace PNet
         /// <summary>
         /// 好友卡抽
         /// </summary>
-        FRIENDLY
+        FRIENDLY,
+
+        // Names the game's screens use for the members above.
+        SUMMON_TYPE_GERNERAL = GENERAL,
+        SUMMON_TYPE_ADVANCED = ADVANCHED,
+        SUMMON_TYPE_GOLDEN = GOLDEN,
+        SUMMON_1 = GENERAL
     }
     /// <summary>
     /// 时间类型（枚举）
@@ -377,6 +445,9 @@ namespace PNet
         /// <summary> 玩家武将 </summary>
         ePlayer = 2,
         /// <summary> NPC </summary>
-        eNPC = 1
+        eNPC = 1,
+
+        // Names the game's screens use for the members above.
+        TT_FRIEND = ePlayer
     }
 }

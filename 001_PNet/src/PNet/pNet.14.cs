@@ -9,14 +9,45 @@ namespace PNet
     /// </summary>
     public partial class pNet
     {
+        /// <summary>
+        /// Keeps a quest sent by the server: replaces the one with the same id or adds it.
+        /// </summary>
+        void SetQuestInfo(quest_info info)
+        {
+            if (info == null) return;
+            List<quest_info> quests = m_curLocalPlayer.GetCurrentQuestInfo();
+            int index = quests.FindIndex(q => q.quest_id == info.quest_id);
+            if (index >= 0) quests[index] = info; else quests.Add(info);
+        }
+
+        /// <summary>
+        /// Applies one reward of a reply, as the mall reward list is applied.
+        /// </summary>
+        void ApplyReward(Reward_info item)
+        {
+            GameRewardInfo rewardInfo = new GameRewardInfo();
+            rewardInfo.reward_type = item.obj_type;
+            rewardInfo.reward_id = item.Obj_id;
+            rewardInfo.reward_count = item.obj_value;
+            rewardInfo.item_pos = item.Position;
+            rewardInfo.item_expire_time = item.Expire_time;
+            rewardInfo.item_type = item.Item_type;
+            m_curLocalPlayer.OnGetRewardFinal(rewardInfo);
+        }
+
         void OnAcceptQuestRespone(Packet pack)
         {
             pNetMsgAcceptQuestRespone msg = (pNetMsgAcceptQuestRespone)Packet.GetMessage(pack);
 
+            if (msg.result == 0)
+            {
+                SetQuestInfo(msg.questInfo);
+            }
+
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_ACCEPT_QUEST;
             action.ActionData = msg.result;
-            action.AppendData = msg;
+            action.AppendData = msg.questInfo;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -29,8 +60,7 @@ namespace PNet
 
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_APPSTORE_ASYN_VERIFY;
-            action.ActionData = msg.result;
-            action.AppendData = msg;
+            action.ActionData = msg;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -43,8 +73,7 @@ namespace PNet
 
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_APPSTORE_VERIFY;
-            action.ActionData = msg.result;
-            action.AppendData = msg;
+            action.ActionData = msg;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -55,10 +84,17 @@ namespace PNet
         {
             pNetMsgSubmitSocialApplyNotify msg = (pNetMsgSubmitSocialApplyNotify)Packet.GetMessage(pack);
 
+            SocialHumanInfo info = new SocialHumanInfo();
+            info.user_id = msg.user_id;
+            info.nick = msg.nick_name;
+            info.head_icon_id = msg.head_icon;
+            info.vip_level = msg.vip_level;
+            info.social_relation_type = msg.type;
+            m_curLocalPlayer.AddSocialHumanTemp(info);
+
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_APPLY_SOCIAL_NOTIFY;
-            action.ActionData = msg;
-            action.AppendData = msg;
+            action.ActionData = info;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -69,10 +105,22 @@ namespace PNet
         {
             pNetMsgSubmitSocialApplyRespone msg = (pNetMsgSubmitSocialApplyRespone)Packet.GetMessage(pack);
 
+            SocialHumanInfo info = new SocialHumanInfo();
+            info.user_id = msg.user_id;
+            info.nick = msg.nick_name;
+            info.head_icon_id = msg.head_icon;
+            info.vip_level = msg.vipLevel;
+            info.social_relation_type = msg.type;
+            if (msg.result == 0 && msg.type == SOCIAL_RELATION_TYPE.SOCIAL_FRIEND)
+            {
+                m_curLocalPlayer.AddSocialHuman(info, msg.type);
+            }
+
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_APPLY_SOCIAL_RELATION;
             action.ActionData = msg.result;
             action.AppendData = msg;
+            action.AppendData2 = info;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -97,10 +145,17 @@ namespace PNet
         {
             pNetMsgBroadcastChatMsgReponse msg = (pNetMsgBroadcastChatMsgReponse)Packet.GetMessage(pack);
 
+            m_chat_message_list.Add(msg.chat_info);
+            if (m_chat_message_list.Count > MAX_CHAT_MESSAGE)
+            {
+                m_chat_message_list.RemoveAt(0);
+            }
+
             pNetAction action = new pNetAction();
-            action.Type = pNetActionType.PNET_ACTION_RECV_BROADCAST;
-            action.ActionData = msg;
-            action.AppendData = msg;
+            action.Type = pNetActionType.PNET_ACTION_CHAT;
+            action.ActionData = (byte)0;
+            action.AppendData = false;
+            action.AppendData2 = new List<Chat_Message_Info>() { msg.chat_info };
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -226,6 +281,22 @@ namespace PNet
         {
             pNetMsgCompleteQuestRespone msg = (pNetMsgCompleteQuestRespone)Packet.GetMessage(pack);
 
+            if (msg.result == 0)
+            {
+                m_curLocalPlayer.GetCurrentQuestInfo().RemoveAll(q => q.quest_id == msg.quest_id);
+                foreach (quest_reward_info reward in msg.arr_reward_info)
+                {
+                    GameRewardInfo rewardInfo = new GameRewardInfo();
+                    rewardInfo.reward_type = (PRODUCT_TYPE)reward.reward_type;
+                    rewardInfo.reward_id = reward.reward_id;
+                    rewardInfo.reward_count = reward.reward_value;
+                    rewardInfo.item_pos = reward.pos;
+                    rewardInfo.item_expire_time = reward.iexpire;
+                    rewardInfo.item_type = reward.item_type;
+                    m_curLocalPlayer.OnGetRewardFinal(rewardInfo);
+                }
+            }
+
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_COMPLETE_QUEST;
             action.ActionData = msg.result;
@@ -275,8 +346,7 @@ namespace PNet
 
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_CONSUME_INFO_MESSAGE;
-            action.ActionData = msg;
-            action.AppendData = msg;
+            action.ActionData = msg.consume_list;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -287,10 +357,18 @@ namespace PNet
         {
             pNetMsgContinuousWinRewardRespone msg = (pNetMsgContinuousWinRewardRespone)Packet.GetMessage(pack);
 
+            if (msg.result == 0)
+            {
+                foreach (GameRewardInfo reward in msg.reward_list)
+                {
+                    m_curLocalPlayer.OnGetRewardFinal(reward);
+                }
+            }
+
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_CONTINOUS_WIN_REWAED;
             action.ActionData = msg.result;
-            action.AppendData = msg;
+            action.AppendData = msg.reward_list;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -332,10 +410,12 @@ namespace PNet
         {
             pNetMsgCreditAddAPPIDNotify msg = (pNetMsgCreditAddAPPIDNotify)Packet.GetMessage(pack);
 
+            m_curLocalPlayer.SetCredits(msg.cur_num, false);
+
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_CREDITADD_NOTIFY_BY_APPID;
-            action.ActionData = msg;
-            action.AppendData = msg;
+            action.ActionData = msg.delta_num;
+            action.AppendData = msg.app_id;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -346,10 +426,17 @@ namespace PNet
         {
             pNetMsgCreditAddNotify msg = (pNetMsgCreditAddNotify)Packet.GetMessage(pack);
 
+            m_curLocalPlayer.SetCredits(m_curLocalPlayer.GetCredits() + msg.delta_num, false);
+            foreach (GameRewardInfo reward in msg.reward_list)
+            {
+                m_curLocalPlayer.OnGetRewardFinal(reward);
+            }
+
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_CREDITADD_NOTIFY;
-            action.ActionData = msg;
-            action.AppendData = msg;
+            action.ActionData = msg.order_id;
+            action.AppendData = msg.delta_num;
+            action.AppendData2 = msg.reward_list;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -375,6 +462,11 @@ namespace PNet
         void OnDeleteSocialRelationRepone(Packet pack)
         {
             pNetMsgDeleteSocialRelationRespone msg = (pNetMsgDeleteSocialRelationRespone)Packet.GetMessage(pack);
+
+            if (msg.result == 0)
+            {
+                m_curLocalPlayer.DeleteSocialHuman(msg.target_user_id, msg.social_type);
+            }
 
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_DELETE_SOCIAL_RELATION;
@@ -432,10 +524,12 @@ namespace PNet
         {
             pNetMsgFriendRecommendRespone msg = (pNetMsgFriendRecommendRespone)Packet.GetMessage(pack);
 
+            m_curLocalPlayer.getRecommendList().Clear();
+            m_curLocalPlayer.getRecommendList().AddRange(msg.listInfo);
+
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_FRIEND_RECOMMEND;
-            action.ActionData = msg;
-            action.AppendData = msg;
+            action.ActionData = msg.listInfo;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -449,7 +543,8 @@ namespace PNet
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_PVP_GAME_RESULT;
             action.ActionData = msg.result;
-            action.AppendData = msg;
+            action.AppendData = default(PVPGameRewardInfo);
+            action.AppendData2 = new List<Reward_info>();
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -460,10 +555,18 @@ namespace PNet
         {
             pNetMsgGetConsumeGiftRespone msg = (pNetMsgGetConsumeGiftRespone)Packet.GetMessage(pack);
 
+            if (msg.result == 0)
+            {
+                foreach (GameRewardInfo reward in msg.reward_list)
+                {
+                    m_curLocalPlayer.OnGetRewardFinal(reward);
+                }
+            }
+
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_GET_CONSUME_GIFT_MESSAGE;
             action.ActionData = msg.result;
-            action.AppendData = msg;
+            action.AppendData = msg.reward_list;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -474,10 +577,19 @@ namespace PNet
         {
             pNetMsgGetDailyRewardRespone msg = (pNetMsgGetDailyRewardRespone)Packet.GetMessage(pack);
 
+            if (msg.result == 0)
+            {
+                m_curLocalPlayer.SetCanGetDailyReward(false);
+                foreach (Reward_info item in msg.rewards)
+                {
+                    ApplyReward(item);
+                }
+            }
+
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_DAILY_LOGIN_REWARD;
             action.ActionData = msg.result;
-            action.AppendData = msg;
+            action.AppendData = msg.rewards;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -579,10 +691,19 @@ namespace PNet
         {
             pNetMsgGiftUpgradeRespone msg = (pNetMsgGiftUpgradeRespone)Packet.GetMessage(pack);
 
+            if (msg.result == 0)
+            {
+                PlayerGiftInfo gift;
+                m_curLocalPlayer.GetPlayerGifts().TryGetValue(msg.magicID, out gift);
+                gift.id = msg.magicID;
+                gift.level = msg.level;
+                m_curLocalPlayer.GetPlayerGifts()[msg.magicID] = gift;
+            }
+
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_GIFT_UPGRADE;
             action.ActionData = msg.result;
-            action.AppendData = msg;
+            action.AppendData = msg.magicID;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -595,8 +716,7 @@ namespace PNet
 
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_GOOGLEPLAY_VERIFY;
-            action.ActionData = msg.result;
-            action.AppendData = msg;
+            action.ActionData = msg;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -607,10 +727,22 @@ namespace PNet
         {
             pNetMsgHandleSocialApplyRespone msg = (pNetMsgHandleSocialApplyRespone)Packet.GetMessage(pack);
 
+            if (msg.result == 0)
+            {
+                SocialHumanInfo info = new SocialHumanInfo();
+                info.user_id = msg.userId;
+                info.nick = msg.nick_name;
+                info.head_icon_id = msg.head_pic;
+                info.vip_level = msg.vipLevel;
+                info.social_relation_type = msg.type;
+                m_curLocalPlayer.RemoveSocialPlayerTemp(msg.userId);
+                m_curLocalPlayer.AddSocialHuman(info, msg.type);
+            }
+
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_HANDLE_SOCIAL_APPLY;
-            action.ActionData = msg.result;
-            action.AppendData = msg;
+            action.ActionData = (int)msg.result;
+            action.AppendData = msg.userId;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -633,10 +765,12 @@ namespace PNet
         {
             pNetMsgInstanceDetialInfoRespone msg = (pNetMsgInstanceDetialInfoRespone)Packet.GetMessage(pack);
 
+            m_curLocalPlayer.GetInstanceDetialInfoList().Clear();
+            m_curLocalPlayer.GetInstanceDetialInfoList().AddRange(msg.detail_list);
+
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_INSTANCE_DETIAL_INFO;
-            action.ActionData = msg;
-            action.AppendData = msg;
+            action.ActionData = msg.detail_list;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -647,10 +781,15 @@ namespace PNet
         {
             pNetMsgInstanceInfoRespone msg = (pNetMsgInstanceInfoRespone)Packet.GetMessage(pack);
 
+            m_curLocalPlayer.GetInstanceInfoDir().Clear();
+            foreach (InstanceInfo info in msg.instance_list)
+            {
+                m_curLocalPlayer.GetInstanceInfoDir()[info.id] = info;
+            }
+
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_INSTANCE_INFO;
-            action.ActionData = msg;
-            action.AppendData = msg;
+            action.ActionData = msg.instance_list;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -661,10 +800,20 @@ namespace PNet
         {
             pNetMsgInstanceResultRespone msg = (pNetMsgInstanceResultRespone)Packet.GetMessage(pack);
 
+            if (msg.result == 0)
+            {
+                m_curLocalPlayer.ModifyUserInstanceInfo(msg.user_info);
+                foreach (Reward_info item in msg.reward_list)
+                {
+                    ApplyReward(item);
+                }
+            }
+
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_INSTANCE_RESULT;
-            action.ActionData = msg.result;
-            action.AppendData = msg;
+            action.ActionData = (int)msg.result;
+            action.AppendData = msg.user_info;
+            action.AppendData2 = msg.reward_list;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -691,7 +840,7 @@ namespace PNet
 
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_INSTANCE_START;
-            action.ActionData = msg.result;
+            action.ActionData = (int)msg.result;
             action.AppendData = msg;
             if (null != Callback)
             {
@@ -733,7 +882,8 @@ namespace PNet
         void OnLogExceptionRespone(Packet pack)
         {
             pNetMsgLogExceptionRespone msg = (pNetMsgLogExceptionRespone)Packet.GetMessage(pack);
-            NetLog.Log("[PNet] OnLogExceptionRespone " + msg.msgId);
+
+            NetLog.Log("[PNet] OnLogExceptionRespone " + msg.result);
         }
 
         void OnMallItemListRespone(Packet pack)
@@ -742,8 +892,8 @@ namespace PNet
 
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_MALL;
-            action.ActionData = msg;
-            action.AppendData = msg;
+            action.ActionData = msg.item_list;
+            action.AppendData = (int)msg.shop_area;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -784,8 +934,7 @@ namespace PNet
 
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_NAVER_VERIFY;
-            action.ActionData = msg.result;
-            action.AppendData = msg;
+            action.ActionData = msg;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -796,10 +945,19 @@ namespace PNet
         {
             pNetMsgOnlineRewardRespone msg = (pNetMsgOnlineRewardRespone)Packet.GetMessage(pack);
 
+            if (msg.result == 0)
+            {
+                OnlineRewardStep = msg.rewardStep;
+                foreach (GameRewardInfo reward in msg.reward_list)
+                {
+                    m_curLocalPlayer.OnGetRewardFinal(reward);
+                }
+            }
+
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_ONLINEREWARD;
             action.ActionData = msg.result;
-            action.AppendData = msg;
+            action.AppendData = msg.reward_list;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -826,8 +984,10 @@ namespace PNet
 
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_PVE_END_GAME;
-            action.ActionData = msg;
-            action.AppendData = msg;
+            action.ActionData = (int)msg.pve_end_info.battle_result;
+            action.AppendData = msg.pve_end_info;
+            action.AppendData2 = (byte)0;
+            action.AppendData3 = default(PVE3StarReward2);
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -864,7 +1024,7 @@ namespace PNet
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_PVE_PICK_CARD;
             action.ActionData = msg.result;
-            action.AppendData = msg;
+            action.AppendData = msg.reward;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -891,8 +1051,8 @@ namespace PNet
 
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_PVE_START_GAME;
-            action.ActionData = msg.result;
-            action.AppendData = msg;
+            action.ActionData = (short)msg.result;
+            action.AppendData = msg.pve_id;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -934,10 +1094,11 @@ namespace PNet
         {
             pNetMsgPresentedStrengthRespone msg = (pNetMsgPresentedStrengthRespone)Packet.GetMessage(pack);
 
+            m_curLocalPlayer.SetStrength(m_curLocalPlayer.GetStrength() + msg.strength, true);
+
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_PRESENTED_STRENGTH;
-            action.ActionData = msg;
-            action.AppendData = msg;
+            action.ActionData = (int)msg.strength;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -962,10 +1123,16 @@ namespace PNet
         {
             pNetMsgQualifyingCanChallengeRespone msg = (pNetMsgQualifyingCanChallengeRespone)Packet.GetMessage(pack);
 
+            m_curLocalPlayer.GetDicCanChallenger().Clear();
+            foreach (QualifyingPlayerInfo p in msg.challenger_list)
+            {
+                m_curLocalPlayer.GetDicCanChallenger()[p.iUserID] = p;
+            }
+
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_CAN_CHALLENGE;
-            action.ActionData = msg;
-            action.AppendData = msg;
+            action.ActionData = 0;
+            action.AppendData = msg.challenger_list;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -976,10 +1143,15 @@ namespace PNet
         {
             pNetMsgQualifyingChallengeRespone msg = (pNetMsgQualifyingChallengeRespone)Packet.GetMessage(pack);
 
+            if (msg.result == 0)
+            {
+                m_curLocalPlayer.SetChallengerPlayer(msg.challenger);
+            }
+
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_CHALLENGE;
-            action.ActionData = msg.result;
-            action.AppendData = msg;
+            action.ActionData = (int)msg.result;
+            action.AppendData = msg.challenger;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -990,10 +1162,15 @@ namespace PNet
         {
             pNetMsgQualifyingChallengeResultRespone msg = (pNetMsgQualifyingChallengeResultRespone)Packet.GetMessage(pack);
 
+            if (msg.result == 0)
+            {
+                m_curLocalPlayer.SetCurQualifyingRanking(msg.cur_ranking);
+            }
+
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_QUALIFYING_CHALLENGE_RESULT;
-            action.ActionData = msg.result;
-            action.AppendData = msg;
+            action.ActionData = (int)msg.result;
+            action.AppendData = msg.cur_ranking;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -1004,9 +1181,12 @@ namespace PNet
         {
             pNetMsgQualifyingInfoRespone msg = (pNetMsgQualifyingInfoRespone)Packet.GetMessage(pack);
 
+            m_curLocalPlayer.SetCurQualifyingRanking(msg.cur_ranking);
+            m_curLocalPlayer.SetCanGetQualifyingReward(msg.can_get_reward);
+
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_QUALIFYING_INFO;
-            action.ActionData = msg;
+            action.ActionData = 0;
             action.AppendData = msg;
             if (null != Callback)
             {
@@ -1018,10 +1198,19 @@ namespace PNet
         {
             pNetMsgQualifyingRefreshCanChallengeRespone msg = (pNetMsgQualifyingRefreshCanChallengeRespone)Packet.GetMessage(pack);
 
+            if (msg.result == 0)
+            {
+                m_curLocalPlayer.GetDicCanChallenger().Clear();
+                foreach (QualifyingPlayerInfo p in msg.challenger_list)
+                {
+                    m_curLocalPlayer.GetDicCanChallenger()[p.iUserID] = p;
+                }
+            }
+
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_REFRESH_CAN_CHALLENGE;
-            action.ActionData = msg.result;
-            action.AppendData = msg;
+            action.ActionData = (int)msg.result;
+            action.AppendData = msg.refresh_cost;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -1032,10 +1221,16 @@ namespace PNet
         {
             pNetMsgQualifyingRewardRespone msg = (pNetMsgQualifyingRewardRespone)Packet.GetMessage(pack);
 
+            if (msg.result == 0)
+            {
+                m_curLocalPlayer.SetCanGetQualifyingReward(false);
+                ApplyReward(msg.reward);
+            }
+
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_QUALIFYING_REWARD;
-            action.ActionData = msg.result;
-            action.AppendData = msg;
+            action.ActionData = (int)msg.result;
+            action.AppendData = msg.reward;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -1049,7 +1244,7 @@ namespace PNet
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_QUALIFYING_TIMES_BUY;
             action.ActionData = msg.result;
-            action.AppendData = msg;
+            action.AppendData = msg.cost;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -1060,10 +1255,13 @@ namespace PNet
         {
             pNetMsgQualifyingTopTenRespone msg = (pNetMsgQualifyingTopTenRespone)Packet.GetMessage(pack);
 
+            m_curLocalPlayer.GetQualifyingTopTen().Clear();
+            m_curLocalPlayer.GetQualifyingTopTen().AddRange(msg.top_ten);
+
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_QUALIFYING_TOPTEN;
-            action.ActionData = msg;
-            action.AppendData = msg;
+            action.ActionData = 0;
+            action.AppendData = msg.top_ten;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -1088,10 +1286,12 @@ namespace PNet
         {
             pNetMsgRankPlayerInfoRespone msg = (pNetMsgRankPlayerInfoRespone)Packet.GetMessage(pack);
 
+            m_curLocalPlayer.GetDicRankPlayerInfo()[msg.player_info.iUserID] = msg.player_info;
+
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_RANK_PLAYER_INFO;
-            action.ActionData = msg;
-            action.AppendData = msg;
+            action.ActionData = 0;
+            action.AppendData = msg.player_info.iUserID;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -1189,6 +1389,16 @@ namespace PNet
         {
             pNetMsgSignRespone msg = (pNetMsgSignRespone)Packet.GetMessage(pack);
 
+            if (msg.result == 0)
+            {
+                m_curLocalPlayer.SetSignTag(msg.signTag);
+                m_curLocalPlayer.SetSignDay(msg.signDay);
+                foreach (Reward_info item in msg.rewards)
+                {
+                    ApplyReward(item);
+                }
+            }
+
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_SIGN;
             action.ActionData = msg.result;
@@ -1221,8 +1431,9 @@ namespace PNet
 
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_SNIPE_RESULT;
-            action.ActionData = msg.result;
-            action.AppendData = msg;
+            action.ActionData = (int)msg.result;
+            action.AppendData = (int)msg.result;
+            action.AppendData2 = 0;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -1235,8 +1446,7 @@ namespace PNet
 
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_SNIPE_BEGIN;
-            action.ActionData = msg.result;
-            action.AppendData = msg;
+            action.ActionData = (int)msg.result;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -1267,6 +1477,15 @@ namespace PNet
         {
             pNetMsgSoldierImmoRespone msg = (pNetMsgSoldierImmoRespone)Packet.GetMessage(pack);
 
+            if (msg.result == 0)
+            {
+                m_curLocalPlayer.DeleteSoldierByUserSoldierId(msg.user_soldier_id);
+                foreach (GameRewardInfo reward in msg.reward_list)
+                {
+                    m_curLocalPlayer.OnGetRewardFinal(reward);
+                }
+            }
+
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_SOLDIER_IMMO_MESSAGE;
             action.ActionData = msg.result;
@@ -1283,8 +1502,8 @@ namespace PNet
 
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_SOLDIER_SKILL_UPGRADE;
-            action.ActionData = msg.result;
-            action.AppendData = msg;
+            action.ActionData = msg;
+            action.AppendData = msg.user_soldier_id;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -1345,10 +1564,16 @@ namespace PNet
         {
             pNetMsgStoneListRespone msg = (pNetMsgStoneListRespone)Packet.GetMessage(pack);
 
+            m_have_got_user_stone_list = true;
+            m_curLocalPlayer.GetStoneInfo().Clear();
+            foreach (PlayerStoneInfo stone in msg.stone_list)
+            {
+                m_curLocalPlayer.GetStoneInfo()[stone.id] = stone;
+            }
+
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_STONE_LIST;
-            action.ActionData = msg;
-            action.AppendData = msg;
+            action.ActionData = msg.stone_list;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -1373,10 +1598,16 @@ namespace PNet
         {
             pNetMsgStoryStepRespone msg = (pNetMsgStoryStepRespone)Packet.GetMessage(pack);
 
+            if (msg.result == 0)
+            {
+                m_curLocalPlayer.SetStoryStep(msg.story_index);
+            }
+
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_STORY_STEP;
             action.ActionData = msg.result;
-            action.AppendData = msg;
+            action.AppendData = msg.story_reward;
+            action.AppendData2 = (int)msg.special_action;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -1386,7 +1617,8 @@ namespace PNet
         void OnSubmitEventRespone(Packet pack)
         {
             pNetMsgSubmitEventRespone msg = (pNetMsgSubmitEventRespone)Packet.GetMessage(pack);
-            NetLog.Log("[PNet] OnSubmitEventRespone " + msg.msgId);
+
+            NetLog.Log("[PNet] OnSubmitEventRespone " + msg.result);
         }
 
         void OnSuccessRateRespone(Packet pack)
@@ -1406,15 +1638,6 @@ namespace PNet
         void OnSystemNoticeDropMsg(Packet pack)
         {
             pNetMsgSystemNotifyDropMsg msg = (pNetMsgSystemNotifyDropMsg)Packet.GetMessage(pack);
-
-            pNetAction action = new pNetAction();
-            action.Type = pNetActionType.PNET_ACTION_SYSTEM_NOTICE;
-            action.ActionData = msg;
-            action.AppendData = msg;
-            if (null != Callback)
-            {
-                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
-            }
         }
 
         void OnSystemNoticeFromOssRespone(Packet pack)
@@ -1423,8 +1646,7 @@ namespace PNet
 
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_SYSTEM_NOTICE_FROM_OSS;
-            action.ActionData = msg;
-            action.AppendData = msg;
+            action.ActionData = msg.notice_msg;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -1437,8 +1659,7 @@ namespace PNet
 
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_SYSTEM_NOTICE;
-            action.ActionData = msg;
-            action.AppendData = msg;
+            action.ActionData = new List<Notice_Message_Info>() { msg.notice };
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -1451,8 +1672,7 @@ namespace PNet
 
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_TSTORE_VERIFY;
-            action.ActionData = msg.result;
-            action.AppendData = msg;
+            action.ActionData = msg;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -1466,7 +1686,6 @@ namespace PNet
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_TUTORIAL_STEP;
             action.ActionData = msg.result;
-            action.AppendData = msg;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -1477,10 +1696,19 @@ namespace PNet
         {
             pNetMsgMagicUnlockRespone msg = (pNetMsgMagicUnlockRespone)Packet.GetMessage(pack);
 
+            if (msg.result == 0)
+            {
+                PlayerGiftInfo gift;
+                m_curLocalPlayer.GetPlayerGifts().TryGetValue(msg.magicID, out gift);
+                gift.id = msg.magicID;
+                gift.is_learned = true;
+                m_curLocalPlayer.GetPlayerGifts()[msg.magicID] = gift;
+            }
+
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_UNLOCK_PLAYER_MAGIC;
             action.ActionData = msg.result;
-            action.AppendData = msg;
+            action.AppendData = msg.magicID;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -1505,10 +1733,15 @@ namespace PNet
         {
             pNetMsgUpdateQuestRespone msg = (pNetMsgUpdateQuestRespone)Packet.GetMessage(pack);
 
+            if (msg.result == 0)
+            {
+                SetQuestInfo(msg.questInfo);
+            }
+
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_UPDATE_QUEST;
             action.ActionData = msg.result;
-            action.AppendData = msg;
+            action.AppendData = msg.questInfo;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -1533,10 +1766,15 @@ namespace PNet
         {
             pNetMsgUserInstanceInfoRespone msg = (pNetMsgUserInstanceInfoRespone)Packet.GetMessage(pack);
 
+            m_curLocalPlayer.GetUserInstanceInfoDir().Clear();
+            foreach (UserInstanceInfo info in msg.user_instance_list)
+            {
+                m_curLocalPlayer.ModifyUserInstanceInfo(info);
+            }
+
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_USER_INSTANCE_INFO;
-            action.ActionData = msg;
-            action.AppendData = msg;
+            action.ActionData = msg.user_instance_list;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -1547,10 +1785,11 @@ namespace PNet
         {
             pNetMsgVIPLevelUpRespone msg = (pNetMsgVIPLevelUpRespone)Packet.GetMessage(pack);
 
+            m_curLocalPlayer.SetHonorRank(msg.vipLevel);
+
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_VIP_LEVELUP;
-            action.ActionData = msg;
-            action.AppendData = msg;
+            action.ActionData = (int)msg.vipLevel;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -1560,6 +1799,11 @@ namespace PNet
         void OnVisitFriendRespone(Packet pack)
         {
             pNetMsgVisitFriendRespone msg = (pNetMsgVisitFriendRespone)Packet.GetMessage(pack);
+
+            if (msg.result == 0)
+            {
+                m_curLocalPlayer.m_FriendSoldiers[msg.target_user_id] = msg.soldier_info_list;
+            }
 
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_VISIT_FRIEND;
@@ -1575,10 +1819,21 @@ namespace PNet
         {
             pNetMsgVitActGetRespone msg = (pNetMsgVitActGetRespone)Packet.GetMessage(pack);
 
+            int count = 0;
+            if (msg.result == 0)
+            {
+                foreach (GameRewardInfo reward in msg.reward_list)
+                {
+                    m_curLocalPlayer.OnGetRewardFinal(reward);
+                    count += reward.reward_count;
+                }
+            }
+
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_ACTIVITY_GET_STRENGTH;
             action.ActionData = msg.result;
-            action.AppendData = msg;
+            action.AppendData = count;
+            action.AppendData2 = msg.id;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -1591,8 +1846,7 @@ namespace PNet
 
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_ACTIVITY_STRENGTH;
-            action.ActionData = msg;
-            action.AppendData = msg;
+            action.ActionData = new List<VitActInfo>();
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -1603,10 +1857,14 @@ namespace PNet
         {
             pNetMsgWorldBossHPRespone msg = (pNetMsgWorldBossHPRespone)Packet.GetMessage(pack);
 
+            m_curLocalPlayer.SetCurrentBOSSHP(msg.boss_hp);
+            m_curLocalPlayer.GetWorldBossPlayerInfoList().Clear();
+            m_curLocalPlayer.GetWorldBossPlayerInfoList().AddRange(msg.player_list);
+
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_WORLD_BOSS_HP;
-            action.ActionData = msg;
-            action.AppendData = msg;
+            action.ActionData = msg.boss_hp.cur_hp;
+            action.AppendData = m_curLocalPlayer.GetWorldBossInfo().hp;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -1617,9 +1875,19 @@ namespace PNet
         {
             pNetMsgWorldBossInfoRespone msg = (pNetMsgWorldBossInfoRespone)Packet.GetMessage(pack);
 
+            m_curLocalPlayer.SetWorldBossInfo(msg.boss_info);
+            m_curLocalPlayer.SetWorldBossTime(msg.time_info);
+            m_curLocalPlayer.SetStarStoneId(msg.star_stone_id);
+            m_curLocalPlayer.GetStarStoneList().Clear();
+            m_curLocalPlayer.GetStarStoneList().AddRange(msg.star_stone_list);
+            m_curLocalPlayer.GetWorldBossDamageRewordList().Clear();
+            m_curLocalPlayer.GetWorldBossDamageRewordList().AddRange(msg.damage_reword_list);
+            m_curLocalPlayer.GetRecomendSoldierList().Clear();
+            m_curLocalPlayer.GetRecomendSoldierList().AddRange(msg.recomend_soldier_list);
+
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_WORLD_BOSS_INFO;
-            action.ActionData = msg;
+            action.ActionData = msg.boss_info;
             action.AppendData = msg;
             if (null != Callback)
             {
@@ -1631,10 +1899,11 @@ namespace PNet
         {
             pNetMsgWorldBossMyDamageRespone msg = (pNetMsgWorldBossMyDamageRespone)Packet.GetMessage(pack);
 
+            m_curLocalPlayer.SetWorldBossMyDamageInfo(msg.my_damage);
+
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_WORLD_BOSS_MY_DAMAGE;
-            action.ActionData = msg;
-            action.AppendData = msg;
+            action.ActionData = msg.my_damage;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -1647,8 +1916,7 @@ namespace PNet
 
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_WORLD_BOSS_RESULT;
-            action.ActionData = msg.result;
-            action.AppendData = msg;
+            action.ActionData = msg;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -1661,8 +1929,9 @@ namespace PNet
 
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_WORLD_BOSS_START_BATTLE;
-            action.ActionData = msg.result;
-            action.AppendData = msg;
+            action.ActionData = (int)msg.result;
+            action.AppendData = msg.pos;
+            action.AppendData2 = (int)msg.type;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -1701,14 +1970,7 @@ namespace PNet
         {
             pNetOutputActivitiesRespone msg = (pNetOutputActivitiesRespone)Packet.GetMessage(pack);
 
-            pNetAction action = new pNetAction();
-            action.Type = pNetActionType.GetActivityPage;
-            action.ActionData = msg;
-            action.AppendData = msg;
-            if (null != Callback)
-            {
-                Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
-            }
+            m_OutputActivities = msg.m_list;
         }
 
         void onSetShareCode(Packet pack)

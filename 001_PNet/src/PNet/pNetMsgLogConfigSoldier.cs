@@ -1,6 +1,7 @@
 using System;
 
 namespace PNet {
+    /// <summary>Battle-configuration log record (id 8005): five soldiers, three skills and five grades.</summary>
     public class pNetMsgLogConfigSoldier : pNetMessage {
         public int userId;
         public byte userLevel;

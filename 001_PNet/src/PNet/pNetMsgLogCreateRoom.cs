@@ -1,6 +1,7 @@
 using System;
 
 namespace PNet {
+    /// <summary>Room-creation log record (id 8004).</summary>
     public class pNetMsgLogCreateRoom : pNetMessage {
         public int userId;
         public byte type;

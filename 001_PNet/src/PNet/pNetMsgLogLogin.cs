@@ -1,6 +1,7 @@
 using System;
 
 namespace PNet {
+    /// <summary>Login log record (id 8002).</summary>
     public class pNetMsgLogLogin : pNetMessage {
         public int userId;
         public byte heroLevel;

@@ -1,6 +1,7 @@
 using System;
 
 namespace PNet {
+    /// <summary>Registration log record (id 8001).</summary>
     public class pNetMsgLogRegister : pNetMessage {
         public int userId;
         public int time;

@@ -1,6 +1,7 @@
 using System;
 
 namespace PNet {
+    /// <summary>Game-start log record (id 8006).</summary>
     public class pNetMsgLogStartGame : pNetMessage {
         public short roomId;
         public byte gameMode;

@@ -1,6 +1,7 @@
 using System;
 
 namespace PNet {
+    /// <summary>Match-start log record (id 8003).</summary>
     public class pNetMsgLogStartMatch : pNetMessage {
         public int userId;
         public byte type;

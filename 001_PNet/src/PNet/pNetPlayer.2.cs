@@ -671,7 +671,7 @@ namespace PNet
         // ---- social ----
         public List<SocialHumanInfo> GetSocialRelationList(SOCIAL_RELATION_TYPE type) { return SocialList(m_SocialLists, type); }
         public List<SocialHumanInfo> GetSocialRelationTempList(SOCIAL_RELATION_TYPE type) { return SocialList(m_SocialTempLists, type); }
-        public SocialHumanDetailInfo getSocialHumanDetailByID(int friendID) { SocialHumanDetailInfo d; m_getDicSocialHuman.TryGetValue(friendID, out d); return d; }
+        public SocialHumanDetailInfo getSocialHumanDetailByID(int friendID) { SocialHumanDetailInfo d; m_SocialHumanDetails.TryGetValue(friendID, out d); return d; }
         public SocialHumanInfo getSocialRelationByID(int user_id)
         {
             foreach (List<SocialHumanInfo> list in m_SocialLists.Values)
@@ -839,5 +839,24 @@ namespace PNet
             foreach (ItemData item in msg.itemData) ModifyItemData(item);
         }
         public void OnUseZengZhiItem(pNetMsgQuickbuyZengZhiRespone msg) { }
+
+        // ---- values the replies set ----
+        public void SetCurQualifyingRanking(int ranking) { m_CurQualifyingRanking = ranking; }
+        public void SetCanGetQualifyingReward(bool canGet) { m_CanGetQualifyingReward = canGet; }
+        public void SetChallengerPlayer(QualifyingPlayerInfo player) { m_ChallengerPlayer = player; }
+        public void SetWorldBossInfo(WorldBossInfo info) { m_WorldBossInfo = info; }
+        public void SetWorldBossTime(WorldBossTimeInfo info) { m_WorldBossTime = info; }
+        public void SetStarStoneId(int id) { m_StarStoneId = id; }
+        public void SetCurrentBOSSHP(CurrentBOSSHP hp) { m_CurrentBOSSHP = hp; }
+        public void SetWorldBossMyDamageInfo(WorldBossMyDamageInfo info) { m_WorldBossMyDamageInfo = info; }
+        /// <summary>
+        /// Marks a story step done in the story bitmap (bit index % 32 of word index / 32).
+        /// </summary>
+        public void SetStoryStep(int story_index)
+        {
+            int word = story_index / 32;
+            while (m_StoryBitmap.Count <= word) m_StoryBitmap.Add(0);
+            m_StoryBitmap[word] |= 1 << (story_index % 32);
+        }
     }
 }

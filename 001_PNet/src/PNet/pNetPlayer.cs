@@ -91,8 +91,8 @@ namespace PNet
         List<StarStoneInfo> m_StarStoneList = new List<StarStoneInfo>();
         CurrentBOSSHP m_CurrentBOSSHP;
         List<WorldBossPlayerInfo> m_WorldBossPlayerInfoList = new List<WorldBossPlayerInfo>();
-        Dictionary<int, SocialHumanDetailInfo> m_getDicSocialHuman = new Dictionary<int, SocialHumanDetailInfo>();
-        List<SocialHumanInfo> m_getRecommendList = new List<SocialHumanInfo>();
+        Dictionary<int, SocialHumanDetailInfo> m_SocialHumanDetails = new Dictionary<int, SocialHumanDetailInfo>();
+        List<SocialHumanInfo> m_RecommendList = new List<SocialHumanInfo>();
         TeamInfo m_Team;
         List<LevelRewardInfo> m_LevelRewardList = new List<LevelRewardInfo>();
         List<HiccupMailInfo> m_MailList = new List<HiccupMailInfo>();
@@ -596,12 +596,12 @@ namespace PNet
 
         public Dictionary<int, SocialHumanDetailInfo> getDicSocialHuman()
         {
-            return m_getDicSocialHuman;
+            return m_SocialHumanDetails;
         }
 
         public List<SocialHumanInfo> getRecommendList()
         {
-            return m_getRecommendList;
+            return m_RecommendList;
         }
 
         public void SetTeam(TeamInfo info)

@@ -7,11 +7,8 @@ namespace Avalon.PluginManagers
 	public class InitManager
 	{
 		public GameObject TaskObject { get; set; }
-		public bool IsInitialized { get; private set; }
-
 		public void Init()
 		{
-			IsInitialized = true;
 		}
 	}
 }

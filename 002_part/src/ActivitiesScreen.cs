@@ -1,0 +1,221 @@
+using System.Collections.Generic;
+using PNet;
+using UnityEngine;
+
+/// <summary>
+/// The activities screen (UI Root (2D)/ActivitiesScreen): one page per ACTIVITY_TYPE, each a child
+/// named after its type, shown one at a time. It opens on GameController.CurActivityType, takes
+/// the activity replies through ActivitiesCallback and starts the world boss battle.
+/// </summary>
+public class ActivitiesScreen : MonoBehaviour
+{
+    // Set when the screen opens: the first stamina reply then only refreshes the tag halos.
+    public bool initVitAct;
+
+    private ActivitiesCallback m_callback;
+    private ACTIVITY_TYPE m_curType = ACTIVITY_TYPE.UNKONW;
+    private List<ItemInfo> m_rechargeRewards = new List<ItemInfo>();
+    private List<MallItemInfo> m_limitTimeItems = new List<MallItemInfo>();
+    private List<int> m_consumeIds = new List<int>();
+
+    public ACTIVITY_TYPE CurType
+    {
+        get { return m_curType; }
+    }
+
+    void OnEnable()
+    {
+        initVitAct = true;
+        InitCallback();
+        ShowTagsHalo(GameController.Instance.CurActivityType);
+        RefreshResourceValue(m_curType);
+    }
+
+    public void InitCallback()
+    {
+        m_callback = new ActivitiesCallback(this);
+    }
+
+    /// <summary>
+    /// Shows the page of the type and marks its tag.
+    /// </summary>
+    public void ShowTagsHalo(ACTIVITY_TYPE type)
+    {
+        m_curType = type;
+        foreach (ACTIVITY_TYPE page in System.Enum.GetValues(typeof(ACTIVITY_TYPE)))
+        {
+            Transform pageTrans = transform.FindChild(page.ToString());
+            if (pageTrans != null)
+            {
+                pageTrans.gameObject.SetActive(page == type);
+            }
+        }
+    }
+
+    public void RefreshResourceValue(ACTIVITY_TYPE type)
+    {
+        if (ResourceScript.Instance != null)
+        {
+            ResourceScript.Instance.Refresh();
+        }
+        if (type == ACTIVITY_TYPE.STRENGTH)
+        {
+            ShowStrengthTime();
+        }
+    }
+
+    public void ShowStrengthPage(List<VitActInfo> vitActs)
+    {
+        ShowTagsHalo(ACTIVITY_TYPE.STRENGTH);
+        ShowStrengthTime();
+    }
+
+    /// <summary>
+    /// Lists the stamina windows of the day, marking those already taken.
+    /// </summary>
+    public void ShowStrengthTime()
+    {
+        string text = string.Empty;
+        foreach (VitActInfo act in uiAttachment.Instance.Vitacts)
+        {
+            bool taken = uiAttachment.Instance.Strength_get_or_not.ContainsKey(act.Id);
+            text += act.BeginTime + ":00-" + act.EndTime + ":00" + (taken ? " *" : string.Empty) + "\n";
+        }
+        SetPageLabel(ACTIVITY_TYPE.STRENGTH, "Time", text);
+    }
+
+    public void RefreshBossHP(int hp, int total, bool refresh)
+    {
+        Transform bar = transform.FindChild(ACTIVITY_TYPE.BOSS + "/HP");
+        if (bar != null && bar.GetComponent<UISlider>() != null && total > 0)
+        {
+            bar.GetComponent<UISlider>().sliderValue = (float)hp / total;
+        }
+        SetPageLabel(ACTIVITY_TYPE.BOSS, "HPValue", hp + "/" + total);
+    }
+
+    public void InitDamagePalyers()
+    {
+        ShowTagsHalo(ACTIVITY_TYPE.BOSS);
+    }
+
+    /// <summary>
+    /// The server let the player attack the world boss: the boss level is fought at once.
+    /// </summary>
+    public void StartWorldBossBattle(int bossId)
+    {
+        WorldBossTemplate boss = GameConf.Instance.GetWorldBossInfoByID(bossId);
+        if (boss == null)
+        {
+            HLog.LogError("ActivitiesScreen: no world boss " + bossId);
+            return;
+        }
+        GameController.Instance.LocalPlayer.CurrentLevelId = bossId;
+        GameController.Instance.gamePlayMode = GamePlayMode.eGPM_WorldBoss;
+        GameController.Instance.CurGameMode = GameMode.eGM_SinglePlayer;
+        GameController.Instance.PreparePlayers(boss.MapID);
+        uiAttachment.Instance.PreStartGame(true);
+    }
+
+    public void ConsumeCallback(List<int> msgIds)
+    {
+        m_consumeIds = msgIds;
+        SetPageLabel(ACTIVITY_TYPE.TOTAL_COST, "Value", string.Join(" / ", m_consumeIds.ConvertAll(id => id.ToString()).ToArray()));
+    }
+
+    public void SetLevelRewardBtnGray()
+    {
+        SetButtonEnabled(ACTIVITY_TYPE.LEVEL_REWARD, false);
+    }
+
+    public void SetLibaoBtnGray()
+    {
+        SetButtonEnabled(ACTIVITY_TYPE.LIMIT_TIME_LIBAO, false);
+    }
+
+    public void InitExcahngeShopBtn()
+    {
+        SetButtonEnabled(ACTIVITY_TYPE.BOSS, true);
+    }
+
+    public void InitRechargeRewardList(List<ItemInfo> item_list)
+    {
+        m_rechargeRewards = item_list;
+        Transform page = transform.FindChild(ACTIVITY_TYPE.DAILY_FIRST_RECHARGE.ToString());
+        for (int i = 0; page != null && i < item_list.Count; i++)
+        {
+            Transform item = page.FindChild("Item_" + i);
+            if (item != null)
+            {
+                uiAttachment.Instance.InitRewardItem(item.gameObject, item_list[i]);
+            }
+        }
+    }
+
+    /// <summary>
+    /// The first-recharge reward can be taken once the player has recharged and not yet taken it.
+    /// </summary>
+    public void SetGetRechargeRewardBtnState()
+    {
+        LimitInfo info = pNet.Instance.GetLocalPlayer().GetPlayerLimitInfo((int)LIMIT_TYPE.LIMIT_FIRST_RECHARGE_TYPE, 0);
+        SetButtonEnabled(ACTIVITY_TYPE.DAILY_FIRST_RECHARGE, info.cur_limit_value == (int)FIRST_RECHARGE_USED_FLAG.FLAG_HAVE_GOT_FIRST_RECHARGE_VIP);
+    }
+
+    public void RechageCallback()
+    {
+        SetGetRechargeRewardBtnState();
+        RefreshResourceValue(m_curType);
+    }
+
+    public void AsyncInitRewardList()
+    {
+        ShowTagsHalo(ACTIVITY_TYPE.GETREWARD);
+    }
+
+    public void NotifyMailAttachResult(List<GameRewardInfo> rewards)
+    {
+        ShowRewards(rewards);
+    }
+
+    public void NotifyMailGiftBagResult(List<GameRewardInfo> rewards)
+    {
+        ShowRewards(rewards);
+    }
+
+    public void GetRewardSuccess()
+    {
+        RefreshResourceValue(m_curType);
+    }
+
+    public void InitLimitTime(List<MallItemInfo> items)
+    {
+        m_limitTimeItems = items;
+        SetPageLabel(ACTIVITY_TYPE.LIMIT_TIME_LIBAO, "Count", m_limitTimeItems.Count.ToString());
+    }
+
+    private void ShowRewards(List<GameRewardInfo> rewards)
+    {
+        foreach (GameRewardInfo reward in rewards)
+        {
+            NotifyScreen.Instance.ShowMessage("+" + reward.reward_count + " " + reward.reward_type, Color.green);
+        }
+    }
+
+    private void SetPageLabel(ACTIVITY_TYPE page, string name, string text)
+    {
+        Transform label = transform.FindChild(page + "/" + name);
+        if (label != null && label.GetComponent<TotemUILabel>() != null)
+        {
+            label.GetComponent<TotemUILabel>().SetText(new TotemString(text, Color.white));
+        }
+    }
+
+    private void SetButtonEnabled(ACTIVITY_TYPE page, bool enabled)
+    {
+        Transform button = transform.FindChild(page + "/GetBtn");
+        if (button != null && button.GetComponent<BoxCollider>() != null)
+        {
+            button.GetComponent<BoxCollider>().enabled = enabled;
+        }
+    }
+}

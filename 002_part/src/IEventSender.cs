@@ -1,0 +1,7 @@
+/// <summary>
+/// Something that posts TotemEvents to the TotemEventCenter.
+/// </summary>
+public interface IEventSender
+{
+    void PostMessage(TotemEvent evt);
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// The tweened elements of the assist pop-up.
+/// </summary>
+public enum TweenElementEnum
+{
+    TWEEN_ELEMENT_MAX,
+}

@@ -1,0 +1,64 @@
+using System.Collections.Generic;
+using PNet;
+using UnityEngine;
+
+/// <summary>
+/// The world boss rank rewards pop-up (View Popup/WorldBossRewards): the players ranked on the boss
+/// and the rank rewards still to take, fed by WorldBossRewardsCallback.
+/// </summary>
+public class WorldBossRewards : MonoBehaviour
+{
+    private WorldBossRewardsCallback m_callback;
+
+    void OnEnable()
+    {
+        m_callback = new WorldBossRewardsCallback(this);
+        pNet.Instance.SetCallback(m_callback);
+        InitItemList();
+        InitRankRewardList();
+        RefreshGetBossRankRewardBtn();
+    }
+
+    /// <summary>
+    /// The rewards of the ranks, as the server listed them.
+    /// </summary>
+    public void InitItemList()
+    {
+        List<WorldBossRankRewordInfo> rewards = pNet.Instance.GetLocalPlayer().GetWorldBossRankRewordList();
+        SetLabel("RewardCount", rewards.Count.ToString());
+    }
+
+    /// <summary>
+    /// The players ranked on the boss, one line each.
+    /// </summary>
+    public void InitRankRewardList()
+    {
+        string text = string.Empty;
+        foreach (WorldBossPlayerInfo player in pNet.Instance.GetLocalPlayer().GetWorldBossPlayerInfoList())
+        {
+            text += player.name + " " + player.damage + "\n";
+        }
+        SetLabel("RankList", text);
+    }
+
+    /// <summary>
+    /// The claim button works while a rank reward is waiting.
+    /// </summary>
+    public void RefreshGetBossRankRewardBtn()
+    {
+        Transform button = transform.FindChild("GetRewardBtn");
+        if (button != null && button.GetComponent<BoxCollider>() != null)
+        {
+            button.GetComponent<BoxCollider>().enabled = pNet.Instance.GetLocalPlayer().GetWorldBossRankRewordList().Count > 0;
+        }
+    }
+
+    private void SetLabel(string path, string text)
+    {
+        Transform label = transform.FindChild(path);
+        if (label != null && label.GetComponent<TotemUILabel>() != null)
+        {
+            label.GetComponent<TotemUILabel>().SetText(new TotemString(text, Color.white));
+        }
+    }
+}

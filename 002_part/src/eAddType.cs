@@ -1,0 +1,6 @@
+/// <summary>
+/// How a main-screen soldier event is added.
+/// </summary>
+public enum eAddType
+{
+}

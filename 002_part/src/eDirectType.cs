@@ -1,0 +1,7 @@
+/// <summary>
+/// Direction in which a tutorial halo turns.
+/// </summary>
+public enum eDirectType
+{
+    eShunShiZhen,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// How a tutorial halo moves.
+/// </summary>
+public enum eMoveType
+{
+    eCube,
+}

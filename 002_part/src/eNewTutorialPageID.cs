@@ -1,0 +1,8 @@
+/// <summary>
+/// Pages of the new tutorial.
+/// </summary>
+public enum eNewTutorialPageID
+{
+    ASSISTANT,
+    TRAINER,
+}

@@ -1,0 +1,399 @@
+// Stand-in for the game's servers, on this machine: the HTTP side (version check, server list, announcement page,
+// the resource files of Assets/StreamingAssets) and the PNet TCP servers (global login, gateway, chat, game server).
+// Frames are PNet's (12-byte header, PNet.SecurityLayer header transform, little-endian bodies). Each request gets
+// the reply id the client waits for (request id + 1, or the pairs DefaultMessageIDs names otherwise); the replies
+// the login needs are filled from the seed file, any other reply is an all-zero body (empty lists, result 0) of the
+// smallest length the project's own reply class (pNetMessage.GetFromMsgId) parses. Actions answer success and keep
+// what they changed in memory. No game rules.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.Json;
+using System.Text.Json.Nodes;
+using System.Threading;
+using PNet;
+
+namespace GameServer
+{
+    // Little-endian body writer matching the client's BitConverter/Tools.ParseString reads.
+    class W
+    {
+        MemoryStream m = new MemoryStream();
+        public W U8(int v) { m.WriteByte((byte)v); return this; }
+        public W I16(int v) { m.Write(BitConverter.GetBytes((short)v), 0, 2); return this; }
+        public W I32(int v) { m.Write(BitConverter.GetBytes(v), 0, 4); return this; }
+        public W Fixed(string s, int n) { byte[] b = new byte[n]; byte[] t = Encoding.UTF8.GetBytes(s ?? ""); Array.Copy(t, b, Math.Min(n, t.Length)); m.Write(b, 0, n); return this; }
+        public W LStr(string s) { byte[] t = Encoding.UTF8.GetBytes(s ?? ""); I16(t.Length); m.Write(t, 0, t.Length); return this; }
+        public byte[] Bytes() { return m.ToArray(); }
+    }
+
+    class Conn
+    {
+        public string Role; public TcpClient Tcp; public NetworkStream S; public uint Seq;
+        public void Send(int id, byte[] body)
+        {
+            byte[] f = new byte[12 + body.Length];
+            BitConverter.GetBytes(body.Length).CopyTo(f, 2);
+            BitConverter.GetBytes(++Seq).CopyTo(f, 6);
+            BitConverter.GetBytes((ushort)id).CopyTo(f, 10);
+            body.CopyTo(f, 12);
+            SecurityLayer.Instance.HeaderEncrypt(f, 12);
+            lock (this) { S.Write(f, 0, f.Length); }
+        }
+    }
+
+    static class Program
+    {
+        static JsonObject seed;
+        static string assetsRoot;
+        static readonly object state = new object();
+        static readonly List<Conn> chatConns = new List<Conn>();
+        static readonly Dictionary<int, int> zeroLength = new Dictionary<int, int>();
+        // Pairs whose reply is not request + 1 (DefaultMessageIDs: ID_DJ_USEITEM, ID_CS_STRENGTH...; 10048 logs in like 10001).
+        static readonly Dictionary<int, int> replyOf = new Dictionary<int, int> { { 10068, 10075 }, { 13074, 10610 }, { 10048, 10002 } };
+
+        static int Main(string[] args)
+        {
+            string seedPath = null;
+            for (int i = 0; i + 1 < args.Length; i++) if (args[i] == "--seed") seedPath = args[i + 1];
+            seedPath = seedPath ?? FindSeed();
+            if (seedPath == null || !File.Exists(seedPath)) { Console.Error.WriteLine("seed file not found; use --seed FILE"); return 2; }
+            seed = JsonNode.Parse(File.ReadAllText(seedPath)).AsObject();
+            assetsRoot = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(Path.GetFullPath(seedPath)), S(seed, "streaming_assets")));
+
+            var stop = new ManualResetEventSlim();
+            Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop.Set(); };
+            var http = new HttpListener();
+            string httpPrefix = $"http://{S(seed["http"], "host")}:{I(seed["http"], "port")}/";
+            http.Prefixes.Add(httpPrefix);
+            http.Start();
+            new Thread(() => HttpLoop(http)) { IsBackground = true }.Start();
+            Console.WriteLine("http " + httpPrefix + " (files from " + assetsRoot + ")");
+            foreach (string role in new[] { "login", "gateway", "chat", "game" })
+            {
+                JsonNode ep = seed["servers"][role];
+                var l = new TcpListener(IPAddress.Parse(S(ep, "host")), I(ep, "port"));
+                l.Start();
+                Console.WriteLine("tcp " + role + " " + l.LocalEndpoint);
+                new Thread(() => AcceptLoop(l, role)) { IsBackground = true }.Start();
+            }
+            // Stops on Ctrl-C or when standard input closes.
+            new Thread(() => { while (Console.In.ReadLine() != null) { } stop.Set(); }) { IsBackground = true }.Start();
+            stop.Wait();
+            http.Stop();
+            return 0;
+        }
+
+        static string FindSeed()
+        {
+            for (var d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
+            {
+                if (File.Exists(Path.Combine(d.FullName, "GameServer.csproj")) && File.Exists(Path.Combine(d.FullName, "seed.json")))
+                    return Path.Combine(d.FullName, "seed.json");
+            }
+            return File.Exists("stubs/GameServer/seed.json") ? "stubs/GameServer/seed.json" : null;
+        }
+
+        static string S(JsonNode n, string k) { JsonNode v = n?[k]; return v == null ? "" : v.GetValueKind() == JsonValueKind.String ? v.GetValue<string>() : v.ToJsonString(); }
+        static int I(JsonNode n, string k) { JsonNode v = n?[k]; return v == null ? 0 : v.GetValueKind() == JsonValueKind.Number ? v.GetValue<int>() : int.TryParse(v.GetValue<string>(), out int r) ? r : 0; }
+        static JsonArray A(string k) { return seed[k] as JsonArray ?? new JsonArray(); }
+        static JsonObject Acc { get { return seed["account"].AsObject(); } }
+        static int Now { get { return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds(); } }
+
+        // ---------------------------------------------------------------- HTTP
+        static void HttpLoop(HttpListener http)
+        {
+            while (http.IsListening)
+            {
+                HttpListenerContext ctx;
+                try { ctx = http.GetContext(); } catch { return; }
+                ThreadPool.QueueUserWorkItem(_ => Serve(ctx));
+            }
+        }
+
+        static void Serve(HttpListenerContext ctx)
+        {
+            string path = ctx.Request.Url.AbsolutePath;
+            byte[] body = null; string type = "application/json";
+            string baseUrl = $"http://{ctx.Request.Url.Authority}/";
+            if (path.EndsWith("/version_check.php"))
+            {
+                string tip = Path.Combine(assetsRoot, S(seed, "resource_dir"), "_maintree.tip");
+                var o = new JsonObject
+                {
+                    ["return_code"] = "1", ["return_msg"] = "ok",
+                    ["app_version"] = S(seed, "app_version"), ["resource_version"] = S(seed, "resource_version"),
+                    ["resource_path"] = baseUrl + S(seed, "resource_dir"),
+                    ["tip_md5"] = File.Exists(tip) ? Tools.ComputeMD5StringFromBytes(File.ReadAllBytes(tip)) : ""
+                };
+                body = Encoding.UTF8.GetBytes(o.ToJsonString());
+            }
+            else if (path.EndsWith("/server_list"))
+            {
+                var list = new JsonArray();
+                foreach (JsonNode s in A("server_list"))
+                {
+                    var e = s.DeepClone().AsObject();
+                    e["server_domain"] = S(seed["servers"]["login"], "host");
+                    e["server_port"] = I(seed["servers"]["login"], "port").ToString();
+                    list.Add(e);
+                }
+                var o = new JsonObject { ["return_code"] = "1", ["return_msg"] = "ok", ["total_row"] = list.Count.ToString(), ["server_info"] = list };
+                body = Encoding.UTF8.GetBytes(o.ToJsonString());
+            }
+            else if (path.EndsWith("/announcement"))
+            {
+                type = "text/html";
+                body = Encoding.UTF8.GetBytes("<html><body>" + WebUtility.HtmlEncode(S(seed, "announcement")) + "</body></html>");
+            }
+            else
+            {
+                string file = Path.GetFullPath(Path.Combine(assetsRoot, Uri.UnescapeDataString(path).TrimStart('/')));
+                if (file.StartsWith(assetsRoot + Path.DirectorySeparatorChar) && File.Exists(file))
+                {
+                    body = File.ReadAllBytes(file); type = "application/octet-stream";
+                }
+            }
+            Console.WriteLine("http " + ctx.Request.Url.PathAndQuery + " -> " + (body == null ? 404 : 200));
+            try
+            {
+                ctx.Response.StatusCode = body == null ? 404 : 200;
+                ctx.Response.ContentType = type;
+                body = body ?? Encoding.UTF8.GetBytes("not found");
+                ctx.Response.ContentLength64 = body.Length;
+                ctx.Response.OutputStream.Write(body, 0, body.Length);
+                ctx.Response.Close();
+            }
+            catch (Exception) { }
+        }
+
+        // ---------------------------------------------------------------- TCP
+        static void AcceptLoop(TcpListener l, string role)
+        {
+            while (true)
+            {
+                TcpClient t;
+                try { t = l.AcceptTcpClient(); } catch { return; }
+                var c = new Conn { Role = role, Tcp = t, S = t.GetStream() };
+                new Thread(() => ConnLoop(c)) { IsBackground = true }.Start();
+            }
+        }
+
+        static bool ReadFull(NetworkStream s, byte[] b, int n)
+        {
+            for (int got = 0; got < n; )
+            {
+                int r = s.Read(b, got, n - got);
+                if (r <= 0) return false;
+                got += r;
+            }
+            return true;
+        }
+
+        static void ConnLoop(Conn c)
+        {
+            Console.WriteLine(c.Role + ": connected " + c.Tcp.Client.RemoteEndPoint);
+            if (c.Role == "chat") lock (chatConns) chatConns.Add(c);
+            try
+            {
+                byte[] hdr = new byte[12];
+                while (ReadFull(c.S, hdr, 12))
+                {
+                    SecurityLayer.Instance.HeaderDecrypt(hdr, 12);
+                    ushort flag = BitConverter.ToUInt16(hdr, 0);
+                    int size = BitConverter.ToInt32(hdr, 2);
+                    int id = BitConverter.ToUInt16(hdr, 10);
+                    if (size < 0 || size > (1 << 20)) { Console.WriteLine(c.Role + ": bad frame size " + size); break; }
+                    byte[] body = new byte[size];
+                    if (!ReadFull(c.S, body, size)) break;
+                    if ((flag & Packet.SCURITY_PACKET) != 0 && (flag & Packet.SCURITY_DES) != 0)
+                    {
+                        try { body = SecurityLayer.Instance.DESDecrypt(body, 0, body.Length, GlobalDef.SecurityKey); } catch (Exception) { }
+                    }
+                    else if ((flag & Packet.SCURITY_PACKET) != 0)
+                    {
+                        body = new byte[0]; // RSA with the client's own key pair: not readable here.
+                    }
+                    Console.WriteLine(c.Role + ": recv " + id + " (" + size + " B)");
+                    lock (state) Handle(c, id, body);
+                }
+            }
+            catch (Exception e) { Console.WriteLine(c.Role + ": " + e.GetType().Name + " " + e.Message); }
+            if (c.Role == "chat") lock (chatConns) chatConns.Remove(c);
+            c.Tcp.Close();
+            Console.WriteLine(c.Role + ": closed");
+        }
+
+        static void Reply(Conn c, int id, byte[] body)
+        {
+            Check(id, body);
+            c.Send(id, body);
+            Console.WriteLine(c.Role + ": sent " + id + " (" + body.Length + " B)");
+        }
+
+        // Parses a built reply with the project's own class; a layout that no longer matches shows up here.
+        static void Check(int id, byte[] body)
+        {
+            byte[] f = new byte[12 + body.Length];
+            body.CopyTo(f, 12);
+            try { pNetMessage.GetFromMsgId(id).FromBytes(f, 12); }
+            catch (Exception e) when (e is ArgumentException || e is IndexOutOfRangeException)
+            {
+                Console.WriteLine("warning: reply " + id + " does not match the client's class (" + e.GetType().Name + ")");
+            }
+            catch (Exception) { } // needs the running client (e.g. GlobalDef.pNetInstance): not a layout matter
+        }
+
+        // The reply the client waits for: an explicit pair, else request + 1 when DefaultMessageIDs/MessageID
+        // names that id as a reply; 0 when there is none.
+        static int ReplyId(int req)
+        {
+            if (replyOf.TryGetValue(req, out int r)) return r;
+            string n = Enum.GetName(typeof(DefaultMessageIDs), req + 1) ?? Enum.GetName(typeof(MessageID), req + 1) ?? "";
+            return (n.Contains("RESP") || n.StartsWith("SMSG")) ? req + 1 : 0;
+        }
+
+        // Smallest all-zero body the project's reply class reads without running off its end.
+        static byte[] ZeroBody(int id)
+        {
+            if (!zeroLength.TryGetValue(id, out int len))
+            {
+                for (len = 0; len < 1024; len++)
+                {
+                    try { pNetMessage.GetFromMsgId(id).FromBytes(new byte[12 + len], 12); break; }
+                    // ParseString gives null past the end, so a NullReferenceException also means "too short".
+                    catch (Exception e) when (e is ArgumentException || e is IndexOutOfRangeException || e is NullReferenceException) { }
+                    catch (Exception) { break; }
+                }
+                zeroLength[id] = len;
+            }
+            return new byte[len];
+        }
+
+        static void Handle(Conn c, int id, byte[] b)
+        {
+            JsonObject acc = Acc;
+            switch (id)
+            {
+                case 12001: // global login: {userName char[64], device_id char[64], from_id u8, try_times i16}
+                {
+                    string name = b.Length >= 64 ? Tools.ParseString(b, 0, 64).TrimEnd('\0') : "";
+                    if (name.Length > 0) acc["name"] = name;
+                    var w = new W().I32(1).I16(b.Length >= 131 ? BitConverter.ToInt16(b, 129) : 0).I32(0).U8(b.Length > 128 ? b[128] : 0)
+                        .Fixed(S(acc, "name"), 64).Fixed(S(acc, "session"), 32)
+                        .I16(1).I32(I(acc, "user_id")).Fixed(S(acc, "nick"), 20)
+                        .I32(1);
+                    foreach (string r in new[] { "gateway", "game", "chat" })
+                        w.LStr(S(seed["servers"][r], "host")).I16(I(seed["servers"][r], "port"));
+                    Reply(c, 12002, w.Bytes());
+                    return;
+                }
+                case 10001:
+                case 10048:
+                    Reply(c, 10002, GatewayLogin());
+                    return;
+                case 30001: Reply(c, 30002, new W().I16(0).Bytes()); return;
+                case 16001: Reply(c, 16002, new W().U8(0).I32(Now).I32(0).I32(0).I32(0).I32(0).Bytes()); return;
+                case 20017: Reply(c, 20018, new W().I32(b.Length >= 4 ? BitConverter.ToInt32(b, 0) : Now).Bytes()); return;
+                case 10305: // soldiers
+                {
+                    var w = new W().I16(A("soldiers").Count);
+                    foreach (JsonNode s in A("soldiers"))
+                        w.I32(I(s, "user_soldier_id")).I32(I(s, "soldier_id")).I16(I(s, "level")).I32(I(s, "skill1")).I32(I(s, "skill2"))
+                         .I32(0).I32(0).I32(0).I32(0).I32(I(s, "exp")).U8(0).I32(I(s, "position")).U8(0).I32(0).I32(0).I32(0);
+                    Reply(c, 10306, w.Bytes());
+                    return;
+                }
+                case 13051: // user items
+                {
+                    var w = new W().I16(A("items").Count);
+                    foreach (JsonNode s in A("items"))
+                        w.I32(I(s, "pos")).I32(I(s, "item_id")).I32(I(s, "count")).I32(I(s, "type")).I32(0).I32(0);
+                    Reply(c, 13052, w.Bytes());
+                    return;
+                }
+                case 13085: // equipment page {start i32, num i32}; fewer than num ends the paging
+                {
+                    var page = Page(A("equipment"), b);
+                    var w = new W().I16(page.Count);
+                    foreach (JsonNode s in page) w.I32(I(s, "pos")).I32(I(s, "equip_id")).I16(I(s, "level")).I32(I(s, "user_soldier_id"));
+                    Reply(c, 13086, w.Bytes());
+                    return;
+                }
+                case 10185: // mail page {userid i32, startIdx i32, num i32}
+                {
+                    var page = Page(A("mails"), b.Length >= 12 ? b[4..] : b);
+                    var w = new W().I16(page.Count);
+                    foreach (JsonNode m in page)
+                        w.Fixed(S(m, "hash"), 32).U8(I(m, "read")).Fixed(S(m, "from"), 32).I32(I(m, "from_id")).U8(I(m, "type"))
+                         .LStr(S(m, "title")).LStr(S(m, "content")).I32(I(m, "time")).U8(1).U8(0).I16(0);
+                    Reply(c, 10186, w.Bytes());
+                    return;
+                }
+                case 13019: // friends: 32-byte entries
+                {
+                    var w = new W().I16(A("friends").Count);
+                    foreach (JsonNode f in A("friends"))
+                        w.I32(I(f, "user_id")).Fixed(S(f, "nick"), 20).U8(I(f, "relation")).I16(I(f, "head_icon")).I16(I(f, "vip_level")).U8(1).U8(0).U8(0);
+                    Reply(c, 13020, w.Bytes());
+                    return;
+                }
+                case 10501: // quests
+                {
+                    var w = new W().I16(A("quests").Count);
+                    foreach (JsonNode q in A("quests"))
+                        w.I32(I(q, "id")).U8(I(q, "state")).LStr(S(q, "type")).LStr(S(q, "obj")).LStr(S(q, "value"));
+                    Reply(c, 10502, w.Bytes());
+                    return;
+                }
+                case 10801: // nickname {nick char[20]}: kept for the next gateway login
+                {
+                    acc["nick"] = Tools.ParseString(b, 0, Math.Min(20, b.Length)).TrimEnd('\0');
+                    Reply(c, 10802, new W().I16(0).Fixed(S(acc, "nick"), 20).Bytes());
+                    return;
+                }
+                case 30003: // chat {len i16, text}: echoed to every chat connection
+                {
+                    int n = b.Length >= 2 ? BitConverter.ToInt16(b, 0) : 0;
+                    string text = Encoding.UTF8.GetString(b, 2, Math.Max(0, Math.Min(n, b.Length - 2)));
+                    byte[] msg = new W().U8(0).I32(Now).Fixed(S(acc, "nick"), 20).LStr(text).Bytes();
+                    lock (chatConns) foreach (Conn cc in chatConns) { try { cc.Send(30004, msg); } catch (Exception) { } }
+                    Console.WriteLine("chat: " + text);
+                    return;
+                }
+            }
+            int reply = ReplyId(id);
+            if (reply != 0) Reply(c, reply, ZeroBody(reply));
+            else Console.WriteLine(c.Role + ": no reply for " + id);
+        }
+
+        static List<JsonNode> Page(JsonArray all, byte[] b)
+        {
+            int start = b.Length >= 4 ? BitConverter.ToInt32(b, 0) : 0, num = b.Length >= 8 ? BitConverter.ToInt32(b, 4) : all.Count;
+            var r = new List<JsonNode>();
+            for (int i = Math.Max(0, start); i < all.Count && r.Count < num; i++) r.Add(all[i]);
+            return r;
+        }
+
+        // 10002 in the order pNetMsgGateWayLoginRespone.FromBytes reads it.
+        static byte[] GatewayLogin()
+        {
+            JsonObject a = Acc;
+            var w = new W().I32(I(a, "user_id")).Fixed(S(a, "session"), 32).U8(0).I32(Now - 86400).I32(0).U8(I(a, "hero_type"))
+                .Fixed(S(a, "nick"), 20).I16(I(a, "hero_level")).I32(I(a, "hero_exp")).I16(I(a, "vip_level")).U8(1)
+                .I32(I(a, "fight_score")).I32(I(a, "golds")).I32(I(a, "credits")).I32(I(a, "prestige")).I16(I(a, "head_icon"))
+                .I16(0).I32(0).I32(0).I32(0).I32(0).I32(0) // online_reward, rank clear/update, pvp win/lose/escape
+                .I16(0).I16(0).I32(0).I32(0).I16(0).I16(0) // pvp win times, got counts, max wins
+                .I32(I(a, "power")).I32(Now).I16(I(a, "power_spring_level")).Fixed(S(a, "invite_code"), 12)
+                .I32(0).I32(0).I32(0).I32(Now).I16(I(a, "strength")).I32(Now).I32(0).Fixed(S(a, "share_code"), 12);
+            JsonNode g = seed["servers"]["game"], ch = seed["servers"]["chat"];
+            w.I32(1).I16(I(g, "port")).I16(0).LStr(S(g, "host"));
+            w.I32(1).I16(I(ch, "port")).I16(0).LStr(S(ch, "host"));
+            w.I32(I(a, "sign_tag")).I32(I(a, "sign_day")).I16(0).I16(0);
+            return w.Bytes();
+        }
+    }
+}
