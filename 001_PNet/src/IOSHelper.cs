@@ -7,7 +7,8 @@ public class IOSHelper
     public enum MAC_TYPE
     {
         LOCAL,
-        WIFI
+        WIFI,
+        BLUETOOTH
     }
 
     /// <summary>

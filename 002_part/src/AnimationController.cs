@@ -21,6 +21,16 @@ public class CallbackItem
 
 [RequireComponent(typeof(Animation))]
 public class AnimationController : FixedUpdateLimitBehaviour {
+	/// <summary>
+	/// The layer a clip plays on: looping clips under the clips played once, so a one-shot
+	/// (attack, skill) shows over the walk or idle loop.
+	/// </summary>
+	public static class CLIP_PLAY_METHOD
+	{
+		public const int LOOP = 1;
+		public const int PLAY_ONCE = 2;
+	}
+
 	private Animation m_myAnimation;
 	Dictionary<string, CallbackItem> m_callbackMap = new Dictionary<string, CallbackItem>();
 	public Animation myAnimation

@@ -124,14 +124,14 @@ public class AutoSkillController
                                 GameController.Instance.gamePlayMode == GamePlayMode.eGPM_OfflineChallenge ||
                                 GameController.Instance.gamePlayMode == GamePlayMode.eGPM_WorldBoss   )
                             {
-                                l_net.m_vPositionX = 140f;
+                                l_net.m_vPositionX = 140;
                             }
                             else
                             {
-                                l_net.m_vPositionX = 154f;
+                                l_net.m_vPositionX = 154;
                             }
 
-                            l_net.m_vPositionZ = 15f;
+                            l_net.m_vPositionZ = 15;
                         }
 
                         NetEventManager.Instance.SendNetEvent(l_net, null, true);

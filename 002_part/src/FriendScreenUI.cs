@@ -17,7 +17,7 @@ public class FriendScreenUI : EventMonoBehavior
     private GameObject CurrentItem = null;
     private GameObject m_currInteractionItem = null;
     private FriendScreenUICallback m_callBack = null;
-    private PNet.SocialHumanInfo m_SelectedPalyer = null;
+    private PNet.SocialHumanInfo m_SelectedPalyer;
     private List<PNet.HireTrainerInfo> playerHired_list = new List<PNet.HireTrainerInfo>();
     private TotemUILabel hired_button = null;
     private bool bSelfHirePlayer = false;

@@ -8,10 +8,11 @@ using UnityEngine;
 /// </summary>
 public class GameConf
 {
-	public static Conf Instance;
-	public static Conf2 Conf2Instance;
-	public static Conf3 Conf3Instance;
-	public static Conf4 Conf4Instance;
+	//配置包载入前是空表 (界面先用到的文本为空)，载入后由 SetEditorConf 换成包里的配置
+	public static Conf Instance = ScriptableObject.CreateInstance<Conf>();
+	public static Conf2 Conf2Instance = ScriptableObject.CreateInstance<Conf2>();
+	public static Conf3 Conf3Instance = ScriptableObject.CreateInstance<Conf3>();
+	public static Conf4 Conf4Instance = ScriptableObject.CreateInstance<Conf4>();
 	public static GlobalConf GlobalInstance = new GlobalConf();
 
 	//按大地图(LandIndex 1..17)分组的关卡，由 Conf.refrashNewAILevel 填充

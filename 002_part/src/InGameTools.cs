@@ -24,4 +24,17 @@ public static class InGameTools
         m_iSeed = (int)(((uint)m_iSeed * 1103515245u + 12345u) & 0x7fffffff);
         return min + (m_iSeed >> 8) % (max - min + 1);
     }
+
+    /// <summary>
+    /// A number from min to max, both included, drawn from the same sequence.
+    /// </summary>
+    public static float SelfRandomRange(float min, float max)
+    {
+        if (max <= min)
+        {
+            return min;
+        }
+        m_iSeed = (int)(((uint)m_iSeed * 1103515245u + 12345u) & 0x7fffffff);
+        return min + (max - min) * (m_iSeed >> 8) / (float)(0x7fffffff >> 8);
+    }
 }

@@ -177,7 +177,7 @@ class PVESettlementCallback : PNetCallback
                     List<Reward_info> lstInfo = (List<Reward_info>)action.GetAppendData2();
                     UserInstanceInfo instanceInfo = (UserInstanceInfo)action.GetAppendData();
                     m_pveScreen.InitInstanceReward(lstInfo, instanceInfo);
-                    GameController.Instance.CurUserInstanceInfo = instanceInfo as UserInstanceInfo;
+                    GameController.Instance.CurUserInstanceInfo = instanceInfo;
 
                 }
             }

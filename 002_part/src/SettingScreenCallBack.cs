@@ -19,7 +19,7 @@ class SettingScreenCallBack : PNetCallback
     
     public override void NotifyActionResult(PNet.IPNetAction action, PNet.pNetResult rst)
     {
-        if (action.GetActionType() == (int)PNet.pNetActionType.BIND_STATUS)
+        if (action.GetActionType() == PNet.pNetActionType.BIND_STATUS)
         {
             int rstCode = (int)action.GetActionData();
             // Unity's overloaded bool check skips the call when the screen is destroyed.

@@ -368,7 +368,7 @@ public class SoldierIllustrationScreen : EventMonoBehavior
         {
             _alllist = _alllist.FindAll(x =>
             {
-                if ((int)x.star_rank >= (int)Hiccup.ItemQuality.Quality_blue)
+                if ((int)x.star_rank >= (int)ItemQuality.Quality_blue)
                 {
                     return true;
                 }
@@ -381,7 +381,7 @@ public class SoldierIllustrationScreen : EventMonoBehavior
         {
             _alllist = _alllist.FindAll(x =>
             {
-                if ((int)x.star_rank < (int)Hiccup.ItemQuality.Quality_blue)
+                if ((int)x.star_rank < (int)ItemQuality.Quality_blue)
                 {
                     return true;
                 }
@@ -430,27 +430,27 @@ public class SoldierIllustrationScreen : EventMonoBehavior
         {
             switch (_alllist[i].star_rank)
             {
-                case Hiccup.ItemQuality.Quality_white:
+                case ItemQuality.Quality_white:
                     {
                         _whitelist.Add(_alllist[i]);
                     }
                     break;
-                case Hiccup.ItemQuality.Quality_green:
+                case ItemQuality.Quality_green:
                     {
                         _greenlist.Add(_alllist[i]);
                     }
                     break;
-                case Hiccup.ItemQuality.Quality_blue:
+                case ItemQuality.Quality_blue:
                     {
                         _bluelist.Add(_alllist[i]);
                     }
                     break;
-                case Hiccup.ItemQuality.Quality_purple:
+                case ItemQuality.Quality_purple:
                     {
                         _purplelist.Add(_alllist[i]);
                     }
                     break;
-                case Hiccup.ItemQuality.Quality_orange:
+                case ItemQuality.Quality_orange:
                     {
                         _orangelist.Add(_alllist[i]);
                     }

@@ -76,7 +76,7 @@ class WorldTopTenScreen : EventMonoBehavior
             this.ClearDragArea(table);
             UITable uiTable = table.GetComponent<UITable>();
 
-            QualifyingPlayerInfo[] topTenInfos = GameController.Instance.LocalPlayer.PNetPlayer.GetQualifyingTopTen();
+            QualifyingPlayerInfo[] topTenInfos = GameController.Instance.LocalPlayer.PNetPlayer.GetQualifyingTopTen().ToArray();
             foreach (QualifyingPlayerInfo info in topTenInfos)
             {
                 if (info.iUserID > 0)

@@ -1,5 +1,5 @@
 /// <summary>
-/// 任务完成条件的种类 (ConfQuest.QuestComplete.m_eCompleteType)。
+/// 任务完成条件的种类 (ConfQuest.QuestComplete.m_eCompleteType)，与任务进度上报用的 e_TAC 同值。
 /// </summary>
 public enum eCompleteType
 {
@@ -12,15 +12,13 @@ public enum eCompleteType
 	eSoldierSkillLevel_1 = 6,
 	eSoldierSkillLevel_2 = 7,
 	eGetRankSoldier = 8,
-	eGetEquip = 9,
 	eGetRankEquipment = 10,
 	eEquipEnhance = 11,
 	eCommitItems = 12,
 	eBuyGoods = 13,
 	eSummonTimes = 14,
 	eOpenTheChest = 15,
-	ePVEWinTimes = 16,
-	ePve3Stars = 17,
+	ePve3Stars = 16,
 	ePveRake = 18,
 	eInGame_PVE_CreateBoss = 19,
 	ePlayHeroInstance = 20,
@@ -39,7 +37,9 @@ public enum eCompleteType
 	ePopGold = 33,
 	ePopDiamond = 34,
 	ePopPower = 35,
-	eManualUnlcokMoudle = 36,
-	TASK_COMPLETE = 37,
-	ARRIVE_DESTINATION = 38,
+	ePVEWinTimes = 36,
+	eManualUnlcokMoudle = 37,
+	eGetEquip = 38,
+	TASK_COMPLETE = 41,
+	ARRIVE_DESTINATION = 42,
 }

@@ -921,6 +921,7 @@ public enum Qualifying_Tag_Enum
 {
     QUALIFYING_LIST = 0,
     QUALIFYING_TOP_TEN = 1,
+    QO_TOP100 = QUALIFYING_TOP_TEN,
 }
 
 public enum QuestStateEnum
@@ -1070,6 +1071,7 @@ public enum ServerTag
 {
     RECOMMEND = 1,
     NEWSERVER = 2,
+    NEW = NEWSERVER,
 }
 
 public enum ShifaguochengType

@@ -37,22 +37,27 @@ namespace GameServer
         {
             byte[] f = new byte[12 + body.Length];
             BitConverter.GetBytes(body.Length).CopyTo(f, 2);
-            BitConverter.GetBytes(++Seq).CopyTo(f, 6);
             BitConverter.GetBytes((ushort)id).CopyTo(f, 10);
             body.CopyTo(f, 12);
-            SecurityLayer.Instance.HeaderEncrypt(f, 12);
-            lock (this) { S.Write(f, 0, f.Length); }
+            lock (this)
+            {
+                BitConverter.GetBytes(++Seq).CopyTo(f, 6);
+                SecurityLayer.Instance.HeaderEncrypt(f, 12);
+                S.Write(f, 0, f.Length);
+            }
         }
     }
 
-    static class Program
+    public static class Program
     {
         static JsonObject seed;
         static string assetsRoot;
         static readonly object state = new object();
         static readonly List<Conn> chatConns = new List<Conn>();
+        static readonly List<TcpListener> listeners = new List<TcpListener>();
+        static HttpListener http;
         static readonly Dictionary<int, int> zeroLength = new Dictionary<int, int>();
-        // Pairs whose reply is not request + 1 (DefaultMessageIDs: ID_DJ_USEITEM, ID_CS_STRENGTH...; 10048 logs in like 10001).
+        // Pairs whose reply is not request + 1 (DefaultMessageIDs: ID_DJ_USEITEM_*, ID_PVP_MATCH_ROBOT_*; 10048 logs in like 10001).
         static readonly Dictionary<int, int> replyOf = new Dictionary<int, int> { { 10068, 10075 }, { 13074, 10610 }, { 10048, 10002 } };
 
         static int Main(string[] args)
@@ -61,40 +66,65 @@ namespace GameServer
             for (int i = 0; i + 1 < args.Length; i++) if (args[i] == "--seed") seedPath = args[i + 1];
             seedPath = seedPath ?? FindSeed();
             if (seedPath == null || !File.Exists(seedPath)) { Console.Error.WriteLine("seed file not found; use --seed FILE"); return 2; }
-            seed = JsonNode.Parse(File.ReadAllText(seedPath)).AsObject();
-            assetsRoot = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(Path.GetFullPath(seedPath)), S(seed, "streaming_assets")));
-
             var stop = new ManualResetEventSlim();
             Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop.Set(); };
-            var http = new HttpListener();
-            string httpPrefix = $"http://{S(seed["http"], "host")}:{I(seed["http"], "port")}/";
-            http.Prefixes.Add(httpPrefix);
-            http.Start();
-            new Thread(() => HttpLoop(http)) { IsBackground = true }.Start();
-            Console.WriteLine("http " + httpPrefix + " (files from " + assetsRoot + ")");
-            foreach (string role in new[] { "login", "gateway", "chat", "game" })
-            {
-                JsonNode ep = seed["servers"][role];
-                var l = new TcpListener(IPAddress.Parse(S(ep, "host")), I(ep, "port"));
-                l.Start();
-                Console.WriteLine("tcp " + role + " " + l.LocalEndpoint);
-                new Thread(() => AcceptLoop(l, role)) { IsBackground = true }.Start();
-            }
+            Start(seedPath, false);
             // Stops on Ctrl-C or when standard input closes.
             new Thread(() => { while (Console.In.ReadLine() != null) { } stop.Set(); }) { IsBackground = true }.Start();
             stop.Wait();
-            http.Stop();
+            Stop();
             return 0;
         }
 
-        static string FindSeed()
+        // Starts the servers of the seed file; with anyFreePort (for tests) the TCP servers take free ports, which the
+        // replies then name, and HTTP is not started.
+        public static void Start(string seedPath, bool anyFreePort)
         {
-            for (var d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
+            seed = JsonNode.Parse(File.ReadAllText(seedPath)).AsObject();
+            assetsRoot = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(Path.GetFullPath(seedPath)), S(seed, "streaming_assets")));
+            if (!anyFreePort)
             {
-                if (File.Exists(Path.Combine(d.FullName, "GameServer.csproj")) && File.Exists(Path.Combine(d.FullName, "seed.json")))
-                    return Path.Combine(d.FullName, "seed.json");
+                http = new HttpListener();
+                string httpPrefix = $"http://{S(seed["http"], "host")}:{I(seed["http"], "port")}/";
+                http.Prefixes.Add(httpPrefix);
+                http.Start();
+                new Thread(() => HttpLoop(http)) { IsBackground = true }.Start();
+                Console.WriteLine("http " + httpPrefix + " (files from " + assetsRoot + ")");
             }
-            return File.Exists("stubs/GameServer/seed.json") ? "stubs/GameServer/seed.json" : null;
+            foreach (string role in new[] { "login", "gateway", "chat", "game" })
+            {
+                JsonNode ep = seed["servers"][role];
+                var l = new TcpListener(IPAddress.Parse(S(ep, "host")), anyFreePort ? 0 : I(ep, "port"));
+                l.Start();
+                ep["port"] = ((IPEndPoint)l.LocalEndpoint).Port;
+                listeners.Add(l);
+                Console.WriteLine("tcp " + role + " " + l.LocalEndpoint);
+                new Thread(() => AcceptLoop(l, role)) { IsBackground = true }.Start();
+            }
+        }
+
+        public static void Stop()
+        {
+            http?.Stop();
+            foreach (TcpListener l in listeners) l.Stop();
+            listeners.Clear();
+        }
+
+        public static int Port(string role) { return I(seed["servers"][role], "port"); }
+
+        public static string FindSeed()
+        {
+            foreach (string start in new[] { AppContext.BaseDirectory, Directory.GetCurrentDirectory() })
+            {
+                for (var d = new DirectoryInfo(start); d != null; d = d.Parent)
+                {
+                    if (File.Exists(Path.Combine(d.FullName, "GameServer.csproj")) && File.Exists(Path.Combine(d.FullName, "seed.json")))
+                        return Path.Combine(d.FullName, "seed.json");
+                    if (File.Exists(Path.Combine(d.FullName, "stubs", "GameServer", "seed.json")))
+                        return Path.Combine(d.FullName, "stubs", "GameServer", "seed.json");
+                }
+            }
+            return null;
         }
 
         static string S(JsonNode n, string k) { JsonNode v = n?[k]; return v == null ? "" : v.GetValueKind() == JsonValueKind.String ? v.GetValue<string>() : v.ToJsonString(); }
@@ -110,7 +140,7 @@ namespace GameServer
             {
                 HttpListenerContext ctx;
                 try { ctx = http.GetContext(); } catch { return; }
-                ThreadPool.QueueUserWorkItem(_ => Serve(ctx));
+                System.Threading.ThreadPool.QueueUserWorkItem(_ => Serve(ctx));
             }
         }
 
@@ -230,6 +260,7 @@ namespace GameServer
         static void Reply(Conn c, int id, byte[] body)
         {
             Check(id, body);
+            if (body.Length > 8192) Console.WriteLine("warning: reply " + id + " is over the 8192 bytes the client takes in one frame");
             c.Send(id, body);
             Console.WriteLine(c.Role + ": sent " + id + " (" + body.Length + " B)");
         }
@@ -353,6 +384,21 @@ namespace GameServer
                 {
                     acc["nick"] = Tools.ParseString(b, 0, Math.Min(20, b.Length)).TrimEnd('\0');
                     Reply(c, 10802, new W().I16(0).Fixed(S(acc, "nick"), 20).Bytes());
+                    return;
+                }
+                case 10803: // head picture {headPic_id i16}: kept, answered with the zero (success) reply
+                    acc["head_icon"] = b.Length >= 2 ? BitConverter.ToInt16(b, 0) : 0;
+                    break;
+                case 10183: // process mail {userid i32, mailType u8, hash char[32], process u8}: read, or gone on the client's DELETE
+                {
+                    string hash = b.Length >= 37 ? Tools.ParseString(b, 5, 32) : "";
+                    int process = b.Length >= 38 ? b[37] : 0;
+                    Type op = Type.GetType("MailOperationType, Game");
+                    bool delete = op != null && Enum.IsDefined(op, "DELETE") && Convert.ToInt32(Enum.Parse(op, "DELETE")) == process;
+                    JsonNode mail = null;
+                    foreach (JsonNode m in A("mails")) if (S(m, "hash") == hash) mail = m;
+                    if (mail != null) { if (delete) A("mails").Remove(mail); else mail["read"] = 1; }
+                    Reply(c, 10184, new W().U8(0).U8(process).LStr(mail == null ? "" : S(mail, "content")).Bytes());
                     return;
                 }
                 case 30003: // chat {len i16, text}: echoed to every chat connection

@@ -56,6 +56,31 @@ namespace Game.Tests
             return false;
         }
 
+        // Reads frames on the server side until one with the wanted id; returns its body.
+        static byte[] ReadFrame(IPNet net, NetworkStream server, ushort wanted)
+        {
+            while (true)
+            {
+                byte[] header = new byte[12];
+                int got = 0;
+                Assert.True(Pump(net, () => { if (server.DataAvailable) got += server.Read(header, got, 12 - got); return got == 12; }));
+                SecurityLayer.Instance.HeaderDecrypt(header, 12);
+                byte[] body = new byte[BitConverter.ToInt32(header, 2)];
+                for (int n = 0; n < body.Length; ) n += server.Read(body, n, body.Length - n);
+                if (BitConverter.ToUInt16(header, 10) == wanted) return body;
+            }
+        }
+
+        static void WriteFrame(NetworkStream server, ushort id, byte[] body)
+        {
+            byte[] frame = new byte[12 + body.Length];
+            BitConverter.GetBytes(body.Length).CopyTo(frame, 2);
+            BitConverter.GetBytes(id).CopyTo(frame, 10);
+            SecurityLayer.Instance.HeaderEncrypt(frame, 12);
+            body.CopyTo(frame, 12);
+            server.Write(frame, 0, frame.Length);
+        }
+
         [Fact]
         public void GlobalLogin_OverLoopback_ConnectsSendsFramedRequestAndDispatchesReply()
         {
@@ -101,13 +126,7 @@ namespace Game.Tests
                 {
                     w.Write((short)host.Length); w.Write(Encoding.UTF8.GetBytes(host)); w.Write((ushort)port);
                 }
-                byte[] reply = ms.ToArray();
-                byte[] frame = new byte[12 + reply.Length];
-                BitConverter.GetBytes(reply.Length).CopyTo(frame, 2);
-                BitConverter.GetBytes((ushort)12002).CopyTo(frame, 10);
-                SecurityLayer.Instance.HeaderEncrypt(frame, 12);
-                reply.CopyTo(frame, 12);
-                server.Write(frame, 0, frame.Length);
+                WriteFrame(server, 12002, ms.ToArray());
 
                 object[] login = null;
                 Assert.True(Pump(net, () => (login = rec.Find("NotifyActionResult",
@@ -115,6 +134,57 @@ namespace Game.Tests
                 IPNetAction action = (IPNetAction)login[0];
                 Assert.Equal(1, (int)action.GetActionData());
                 Assert.Equal(pNetResult.PNET_S_OK, (pNetResult)login[1]);
+                accept.Result.Close();
+            }
+            finally
+            {
+                listener.Stop();
+            }
+        }
+
+        [Fact]
+        public void GatewayLogin_ThenSoldierList_FillsTheLocalPlayer()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            try
+            {
+                IPNetCallback callback = DispatchProxy.Create<IPNetCallback, CallbackRecorder>();
+                CallbackRecorder rec = (CallbackRecorder)(object)callback;
+                IPNet net = pNet.Instance;
+                net.SetCallback(callback);
+                Assert.Equal(pNetResult.PNET_S_OK, net.ConnectToGatewayServer("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port));
+                var accept = listener.AcceptTcpClientAsync();
+                Assert.True(Pump(net, () => accept.IsCompleted && net.GetState() == pNetState.PNET_STATE_CONNECTED));
+                NetworkStream server = accept.Result.GetStream();
+                net.Login("player", "8", false);
+                ReadFrame(net, server, 10001);
+
+                // 10002: user 77, hero "Hero" level 5, 1000 golds; the rest zero
+                MemoryStream ms = new MemoryStream();
+                BinaryWriter w = new BinaryWriter(ms);
+                w.Write(77); w.Write(Fixed("SESSION", 32)); w.Write((byte)0); w.Write(0); w.Write(0);
+                w.Write((byte)1); w.Write(Fixed("Hero", 20)); w.Write((short)5); w.Write(0); w.Write((short)0); w.Write((byte)0);
+                w.Write(0); w.Write(1000); w.Write(0); w.Write(0);
+                w.Write(new byte[223 - 91]);
+                BitConverter.GetBytes((int)DateTimeOffset.UtcNow.ToUnixTimeSeconds()).CopyTo(ms.GetBuffer(), 165);
+                WriteFrame(server, 10002, ms.ToArray());
+                Assert.True(Pump(net, () => net.GetState() == pNetState.PNET_STATE_MAINLOBBY));
+                Assert.Equal("Hero", net.GetLocalPlayer().GetPlayerName());
+                Assert.Equal(1000, net.GetLocalPlayer().GetGolds());
+
+                // 10305 goes out only once logged in; 10306 carries one soldier
+                net.GetLocalPlayer().GetSoldierList();
+                ReadFrame(net, server, 10305);
+                ms = new MemoryStream();
+                w = new BinaryWriter(ms);
+                w.Write((short)1); w.Write(501); w.Write(3); w.Write((short)4);
+                w.Write(new byte[34 + 12]);
+                WriteFrame(server, 10306, ms.ToArray());
+                Assert.True(Pump(net, () => rec.Find("NotifyActionResult",
+                    a => ((IPNetAction)a[0]).GetActionType() == pNetActionType.PNET_ACTION_GET_SOLDIER_LIST) != null));
+                Assert.Equal(1, net.GetLocalPlayer().GetSoldierCount());
+                Assert.Equal(4, net.GetLocalPlayer().GetSoldierInfoById(501).SoldierLevel);
                 accept.Result.Close();
             }
             finally

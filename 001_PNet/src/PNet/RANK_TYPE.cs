@@ -1,7 +1,7 @@
 /// <summary>
 /// Kinds of rank lists (13101 rank_type).
 /// </summary>
-public enum RANK_TYPE : byte
+public enum RANK_TYPE
 {
     RANK_INIT = 0,
     RANK_PVP = 1,

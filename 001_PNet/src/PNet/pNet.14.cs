@@ -970,8 +970,8 @@ namespace PNet
 
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_3STAR_REWARD;
-            action.ActionData = msg;
-            action.AppendData = msg;
+            action.ActionData = (short)msg.reward_list.Count;
+            action.AppendData = msg.reward_list;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -1316,10 +1316,13 @@ namespace PNet
         {
             pNetMsgPlayerEscapeRespone msg = (pNetMsgPlayerEscapeRespone)Packet.GetMessage(pack);
 
+            EscapePlayerInfo info = new EscapePlayerInfo();
+            info.iPlayerID = msg.player_id;
+            info.iLeaveType = msg.leave_type;
+
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_PLAYERESCAPE;
-            action.ActionData = msg;
-            action.AppendData = msg;
+            action.ActionData = info;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
