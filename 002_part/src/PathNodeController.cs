@@ -17,6 +17,10 @@ public class PathNodeController : MonoBehaviour
 
     private Dictionary<int, int> m_dicSeatChoice = new Dictionary<int, int>();   //座位 -> 岔路选择
 
+    /// <summary>
+    /// A node saved without entrances gets one gate on its own cross line, open over the whole
+    /// height of the map.
+    /// </summary>
     public void Init(PathNodeCTlPlacementInfo info)
     {
         m_pathNodeData = info.m_pathNodeDate;
@@ -24,6 +28,15 @@ public class PathNodeController : MonoBehaviour
         m_arrChildren.Clear();
         m_arrParents.Clear();
         m_dicSeatChoice.Clear();
+        if ((m_pathNodeData.m_arrEntrances == null || m_pathNodeData.m_arrEntrances.Length == 0) && m_girdMgr != null)
+        {
+            Point crossLine = m_girdMgr.GetCrossLineByPos(info.m_pos);
+            PathEntrance entrance = new PathEntrance();
+            entrance.m_XPoint = crossLine.x;
+            entrance.m_ZPoint = m_girdMgr.ZCount / 2;
+            entrance.m_ZHalfHeight = m_girdMgr.ZCount;
+            m_pathNodeData.m_arrEntrances = new PathEntrance[] { entrance };
+        }
     }
 
     public void ClearParents()

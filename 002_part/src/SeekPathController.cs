@@ -205,7 +205,7 @@ public class SeekPathController : MonoBehaviour
         {
             m_girdMgr = GirdManager.Mgr;
         }
-        if (m_girdMgr == null || m_currentCrossLine == null || m_lockUpdate)
+        if (m_girdMgr == null || object.ReferenceEquals(m_currentCrossLine, null) || m_lockUpdate)
         {
             target = this.transform.position;
             return new Vector3(0, -1, 0);

@@ -58,6 +58,8 @@ namespace GameServer
         static HttpListener http;
         static readonly Dictionary<int, int> zeroLength = new Dictionary<int, int>();
         // Pairs whose reply is not request + 1 (DefaultMessageIDs: ID_DJ_USEITEM_*, ID_PVP_MATCH_ROBOT_*; 10048 logs in like 10001).
+        // The 21 ints of a BattleConf after its id and name, in wire order.
+        static readonly (string, int)[] confParts = { ("user_soldier_ids", 5), ("skills", 3), ("items", 3), ("levels", 5), ("soldier_ids", 5) };
         static readonly Dictionary<int, int> replyOf = new Dictionary<int, int> { { 10068, 10075 }, { 13074, 10610 }, { 10048, 10002 } };
 
         static int Main(string[] args)
@@ -329,6 +331,37 @@ namespace GameServer
                 case 30001: Reply(c, 30002, new W().I16(0).Bytes()); return;
                 case 16001: Reply(c, 16002, new W().U8(0).I32(Now).I32(0).I32(0).I32(0).I32(0).Bytes()); return;
                 case 20017: Reply(c, 20018, new W().I32(b.Length >= 4 ? BitConverter.ToInt32(b, 0) : Now).Bytes()); return;
+                case 13001: // battle configurations (squads)
+                {
+                    var w = new W().I16(A("battle_confs").Count);
+                    foreach (JsonNode bc in A("battle_confs"))
+                    {
+                        w.I32(I(bc, "conf_id")).Fixed(S(bc, "name"), 20);
+                        foreach (var (key, n) in confParts)
+                            for (int i = 0; i < n; i++) w.I32(bc[key] is JsonArray arr && i < arr.Count ? (int)arr[i] : 0);
+                    }
+                    Reply(c, 13002, w.I32(I(seed, "default_conf_id")).I32(I(seed, "offline_defense_id")).Bytes());
+                    return;
+                }
+                case 10421: // set a battle configuration {conf 108 B, is_default u8, is_offline_defense u8}: kept
+                {
+                    if (b.Length < 110) break;
+                    var bc = new JsonObject { ["conf_id"] = BitConverter.ToInt32(b, 0), ["name"] = Tools.ParseString(b, 4, 20) };
+                    int at = 24;
+                    foreach (var (key, n) in confParts)
+                    {
+                        var arr = new JsonArray();
+                        for (int i = 0; i < n; i++, at += 4) arr.Add(BitConverter.ToInt32(b, at));
+                        bc[key] = arr;
+                    }
+                    JsonArray confs = A("battle_confs");
+                    for (int i = confs.Count - 1; i >= 0; i--) if (I(confs[i], "conf_id") == I(bc, "conf_id")) confs.RemoveAt(i);
+                    confs.Add(bc);
+                    if (confs.Parent == null) seed["battle_confs"] = confs;
+                    if (b[108] != 0) seed["default_conf_id"] = I(bc, "conf_id");
+                    if (b[109] != 0) seed["offline_defense_id"] = I(bc, "conf_id");
+                    break;
+                }
                 case 10305: // soldiers
                 {
                     var w = new W().I16(A("soldiers").Count);
