@@ -1,24 +1,25 @@
 /// <summary>
-/// 物品大类 (物品表 m_ItemType)。各界面沿用过的旧名字是同一类的别名。
+/// 物品大类 (物品表 m_ItemType，合成配方 m_TargetType，服务器物品的 item_type)。合成界面以此值作页签下标
+/// (CompoundScreen.PAGELABEL: 0 士兵、1 符文、2 图腾、3 装备、4 杂项物品)；服务器以 3 为装备，魂匣兑换的消耗以 4
+/// 为道具 (pNet.OnSoulRecruitRespone 把 4 当 ITEM_TYPE_COSUME)。其余各类的编号由本项目选定。各界面沿用过的旧名字是同一类的别名。
 /// </summary>
 public enum ITEM_TYPE
 {
-	UNKNOWN = 0,
-	IIT_Equipment = 1,
+	UNKNOWN = -1,
+	IIT_SoldierSoul = 0,
+	IIT_Rune = 1,
 	IIT_Totem = 2,
-	IIT_Jewelry = 3,
-	IIT_Material = 4,
-	IIT_Chest = 5,
-	IIT_Key = 6,
-	IIT_Consume = 7,
-	IIT_SoldierSoul = 8,
-	IIT_Pieces = 9,
-	IIT_Formula = 10,
-	IIT_SkillCard = 11,
-	IIT_Rune = 12,
+	IIT_Equipment = 3,
+	IIT_Consume = 4,
+	IIT_Jewelry = 6,
+	IIT_Material = 7,
+	IIT_Chest = 8,
+	IIT_Key = 9,
+	IIT_Pieces = 10,
+	IIT_Formula = 11,
+	IIT_SkillCard = 12,
 	IIT_Augury = 13,
 	IIT_Production = 14,
-
 	NONE = UNKNOWN,
 	EQUIPMENT = IIT_Equipment,
 	Equipment = IIT_Equipment,

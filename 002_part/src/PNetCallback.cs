@@ -223,7 +223,7 @@ class PNetCallback : PNet.IPNetCallback
                     GameController.Instance.GetLocalPlayer().ShowExchangeItemList(info);
                 }
                 break;
-            case PNet.pNetActionType.PNET_ACTION_SOUL_RECRUIT://205
+            case PNet.pNetActionType.PNET_ACTION_SOUL_RECRUIT2://205
                 {
                     PNet.pNetMsgSoulRecruitRespone info = (PNet.pNetMsgSoulRecruitRespone)action.GetActionData();
                     GameController.Instance.GetLocalPlayer().RefreshExchangeItem(info);

@@ -5,6 +5,8 @@
 // the login needs are filled from the seed file, any other reply is an all-zero body (empty lists, result 0) of the
 // smallest length the project's own reply class (pNetMessage.GetFromMsgId) parses. Actions answer success and keep
 // what they changed in memory. No game rules.
+// Run: dotnet run --project stubs/GameServer [-- --seed FILE] (default: seed.json beside this file). It prints the
+// addresses it listens on and stops on Ctrl-C or when standard input closes.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -57,9 +59,9 @@ namespace GameServer
         static readonly List<TcpListener> listeners = new List<TcpListener>();
         static HttpListener http;
         static readonly Dictionary<int, int> zeroLength = new Dictionary<int, int>();
-        // Pairs whose reply is not request + 1 (DefaultMessageIDs: ID_DJ_USEITEM_*, ID_PVP_MATCH_ROBOT_*; 10048 logs in like 10001).
         // The 21 ints of a BattleConf after its id and name, in wire order.
         static readonly (string, int)[] confParts = { ("user_soldier_ids", 5), ("skills", 3), ("items", 3), ("levels", 5), ("soldier_ids", 5) };
+        // Pairs whose reply is not request + 1 (DefaultMessageIDs: ID_DJ_USEITEM_*, ID_PVP_MATCH_ROBOT_*; 10048 logs in like 10001).
         static readonly Dictionary<int, int> replyOf = new Dictionary<int, int> { { 10068, 10075 }, { 13074, 10610 }, { 10048, 10002 } };
 
         static int Main(string[] args)
@@ -70,7 +72,12 @@ namespace GameServer
             if (seedPath == null || !File.Exists(seedPath)) { Console.Error.WriteLine("seed file not found; use --seed FILE"); return 2; }
             var stop = new ManualResetEventSlim();
             Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop.Set(); };
-            Start(seedPath, false);
+            try { Start(seedPath, false); }
+            catch (Exception e) when (e is SocketException || e is HttpListenerException)
+            {
+                Console.Error.WriteLine("cannot listen: " + e.Message + " (another server running?)");
+                return 1;
+            }
             // Stops on Ctrl-C or when standard input closes.
             new Thread(() => { while (Console.In.ReadLine() != null) { } stop.Set(); }) { IsBackground = true }.Start();
             stop.Wait();
@@ -131,7 +138,7 @@ namespace GameServer
 
         static string S(JsonNode n, string k) { JsonNode v = n?[k]; return v == null ? "" : v.GetValueKind() == JsonValueKind.String ? v.GetValue<string>() : v.ToJsonString(); }
         static int I(JsonNode n, string k) { JsonNode v = n?[k]; return v == null ? 0 : v.GetValueKind() == JsonValueKind.Number ? v.GetValue<int>() : int.TryParse(v.GetValue<string>(), out int r) ? r : 0; }
-        static JsonArray A(string k) { return seed[k] as JsonArray ?? new JsonArray(); }
+        static JsonArray A(string k) { if (!(seed[k] is JsonArray a)) seed[k] = a = new JsonArray(); return a; }
         static JsonObject Acc { get { return seed["account"].AsObject(); } }
         static int Now { get { return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds(); } }
 
@@ -267,17 +274,28 @@ namespace GameServer
             Console.WriteLine(c.Role + ": sent " + id + " (" + body.Length + " B)");
         }
 
-        // Parses a built reply with the project's own class; a layout that no longer matches shows up here.
-        static void Check(int id, byte[] body)
+        // Parses a reply body with the project's own class (pNetMessage.GetFromMsgId), its logging silenced;
+        // returns what it threw, null when it read the body.
+        static Exception Parse(int id, byte[] body)
         {
             byte[] f = new byte[12 + body.Length];
             body.CopyTo(f, 12);
-            try { pNetMessage.GetFromMsgId(id).FromBytes(f, 12); }
-            catch (Exception e) when (e is ArgumentException || e is IndexOutOfRangeException)
-            {
+            TextWriter o = Console.Out;
+            Console.SetOut(TextWriter.Null);
+            try { pNetMessage.GetFromMsgId(id).FromBytes(f, 12); return null; }
+            catch (Exception e) { return e; }
+            finally { Console.SetOut(o); }
+        }
+
+        // Reading past the end: ArgumentException/IndexOutOfRange, or a null string from Tools.ParseString.
+        static bool ShortRead(Exception e) { return e is ArgumentException || e is IndexOutOfRangeException || e is NullReferenceException; }
+
+        // A built reply that the client's class cannot read to the end no longer matches its layout.
+        static void Check(int id, byte[] body)
+        {
+            Exception e = Parse(id, body);
+            if (e != null && !(e is NullReferenceException) && ShortRead(e))
                 Console.WriteLine("warning: reply " + id + " does not match the client's class (" + e.GetType().Name + ")");
-            }
-            catch (Exception) { } // needs the running client (e.g. GlobalDef.pNetInstance): not a layout matter
         }
 
         // The reply the client waits for: an explicit pair, else request + 1 when DefaultMessageIDs/MessageID
@@ -296,10 +314,8 @@ namespace GameServer
             {
                 for (len = 0; len < 1024; len++)
                 {
-                    try { pNetMessage.GetFromMsgId(id).FromBytes(new byte[12 + len], 12); break; }
-                    // ParseString gives null past the end, so a NullReferenceException also means "too short".
-                    catch (Exception e) when (e is ArgumentException || e is IndexOutOfRangeException || e is NullReferenceException) { }
-                    catch (Exception) { break; }
+                    Exception e = Parse(id, new byte[len]);
+                    if (e == null || !ShortRead(e)) break;
                 }
                 zeroLength[id] = len;
             }
@@ -334,16 +350,11 @@ namespace GameServer
                 case 13001: // battle configurations (squads)
                 {
                     var w = new W().I16(A("battle_confs").Count);
-                    foreach (JsonNode bc in A("battle_confs"))
-                    {
-                        w.I32(I(bc, "conf_id")).Fixed(S(bc, "name"), 20);
-                        foreach (var (key, n) in confParts)
-                            for (int i = 0; i < n; i++) w.I32(bc[key] is JsonArray arr && i < arr.Count ? (int)arr[i] : 0);
-                    }
+                    foreach (JsonNode bc in A("battle_confs")) Conf(w, bc);
                     Reply(c, 13002, w.I32(I(seed, "default_conf_id")).I32(I(seed, "offline_defense_id")).Bytes());
                     return;
                 }
-                case 10421: // set a battle configuration {conf 108 B, is_default u8, is_offline_defense u8}: kept
+                case 10421: // set a battle configuration {conf 108 B, is_default u8, is_offline_defense u8}: kept and echoed
                 {
                     if (b.Length < 110) break;
                     var bc = new JsonObject { ["conf_id"] = BitConverter.ToInt32(b, 0), ["name"] = Tools.ParseString(b, 4, 20) };
@@ -357,10 +368,10 @@ namespace GameServer
                     JsonArray confs = A("battle_confs");
                     for (int i = confs.Count - 1; i >= 0; i--) if (I(confs[i], "conf_id") == I(bc, "conf_id")) confs.RemoveAt(i);
                     confs.Add(bc);
-                    if (confs.Parent == null) seed["battle_confs"] = confs;
                     if (b[108] != 0) seed["default_conf_id"] = I(bc, "conf_id");
                     if (b[109] != 0) seed["offline_defense_id"] = I(bc, "conf_id");
-                    break;
+                    Reply(c, 10422, Conf(new W().U8(0).U8(b[108]).U8(b[109]), bc).Bytes());
+                    return;
                 }
                 case 10305: // soldiers
                 {
@@ -413,6 +424,38 @@ namespace GameServer
                     Reply(c, 10502, w.Bytes());
                     return;
                 }
+                case 10507: // accept a quest {quest_id}: added as being done, its goals from the config bundle at 0
+                case 10505: // update a quest {quest_id, type char[64], objID char[64], value char[64]}: kept
+                case 10503: // complete a quest {quest_id, ...}: finished; no rewards (no game rules)
+                {
+                    int qid = b.Length >= 4 ? BitConverter.ToInt32(b, 0) : 0;
+                    JsonNode q = null;
+                    foreach (JsonNode x in A("quests")) if (I(x, "id") == qid) q = x;
+                    if (q == null)
+                    {
+                        q = new JsonObject { ["id"] = qid, ["state"] = 0, ["type"] = "", ["obj"] = "", ["value"] = "" };
+                        JsonNode conf = FindQuestConf(LoadConfig(), qid);
+                        if (conf?["m_listCompleteQuest"] is JsonArray goals)
+                        {
+                            var parts = new List<string>[] { new List<string>(), new List<string>(), new List<string>() };
+                            foreach (JsonNode g in goals) { parts[0].Add(S(g, "m_eCompleteType")); parts[1].Add(S(g, "m_iCompleteID")); parts[2].Add("0"); }
+                            q["type"] = string.Join(",", parts[0]); q["obj"] = string.Join(",", parts[1]); q["value"] = string.Join(",", parts[2]);
+                        }
+                        A("quests").Add(q);
+                    }
+                    if (id == 10505 && b.Length >= 196)
+                    {
+                        q["type"] = Tools.ParseString(b, 4, 64); q["obj"] = Tools.ParseString(b, 68, 64); q["value"] = Tools.ParseString(b, 132, 64);
+                    }
+                    if (id == 10503)
+                    {
+                        q["state"] = 2;
+                        Reply(c, 10504, new W().U8(0).I32(qid).I16(0).I16(0).Bytes());
+                        return;
+                    }
+                    Reply(c, id + 1, new W().U8(0).I32(qid).Fixed(S(q, "type"), 64).Fixed(S(q, "obj"), 64).Fixed(S(q, "value"), 64).U8(I(q, "state")).Bytes());
+                    return;
+                }
                 case 10801: // nickname {nick char[20]}: kept for the next gateway login
                 {
                     acc["nick"] = Tools.ParseString(b, 0, Math.Min(20, b.Length)).TrimEnd('\0');
@@ -447,6 +490,35 @@ namespace GameServer
             int reply = ReplyId(id);
             if (reply != 0) Reply(c, reply, ZeroBody(reply));
             else Console.WriteLine(c.Role + ": no reply for " + id);
+        }
+
+        // The config bundle in its data form (Assets/StreamingAssets), read for the goals of a newly accepted quest.
+        static JsonNode config;
+        static JsonNode LoadConfig()
+        {
+            string f = Path.Combine(assetsRoot, S(seed, "resource_dir"), "gameconfig.unity3d");
+            try { return config = config ?? JsonNode.Parse(File.ReadAllText(f)); } catch (Exception) { return null; }
+        }
+
+        static JsonNode FindQuestConf(JsonNode n, int qid)
+        {
+            if (n is JsonObject o)
+            {
+                if (o["m_iQuestID"] != null && I(o, "m_iQuestID") == qid) return o;
+                foreach (var kv in o) { JsonNode r = FindQuestConf(kv.Value, qid); if (r != null) return r; }
+            }
+            else if (n is JsonArray a)
+                foreach (JsonNode x in a) { JsonNode r = FindQuestConf(x, qid); if (r != null) return r; }
+            return null;
+        }
+
+        // A BattleConf: id, name char[20], then the 21 ints of confParts.
+        static W Conf(W w, JsonNode bc)
+        {
+            w.I32(I(bc, "conf_id")).Fixed(S(bc, "name"), 20);
+            foreach (var (key, n) in confParts)
+                for (int i = 0; i < n; i++) w.I32(bc[key] is JsonArray arr && i < arr.Count ? (int)arr[i] : 0);
+            return w;
         }
 
         static List<JsonNode> Page(JsonArray all, byte[] b)

@@ -25,9 +25,11 @@ namespace UnityEngine
         static readonly List<KeyValuePair<Object, float>> s_destroys = new List<KeyValuePair<Object, float>>();
         static readonly Dictionary<(Type, string, bool), MethodInfo> s_methods = new Dictionary<(Type, string, bool), MethodInfo>();
         static int s_pendingLevel = -1;
+        static int s_building;
         static AsyncOperation s_pendingOp;
 
-        /// <summary>Set by the Player: builds the objects of level n (called after the old level's objects are gone).</summary>
+        /// <summary>Set by the Player: makes the objects of level n, after the old level's objects are gone. Their Awake and
+        /// OnEnable come once it returns, so it may set flags, components and fields first, as a scene file does.</summary>
         public static Action<int> LevelBuilder;
 
         // ---- the frame
@@ -140,7 +142,7 @@ namespace UnityEngine
         // Brings a component's Awake/OnEnable/OnDisable up to date with its GameObject's active state and its enabled flag.
         internal static void Sync(Component c)
         {
-            if (c.m_destroyed || c.m_gameObject == null) return;
+            if (c.m_destroyed || c.m_gameObject == null || s_building > 0) return;
             MonoBehaviour mb = c as MonoBehaviour;
             if (!c.m_awoken && c.m_gameObject.activeInHierarchy)
             {
@@ -267,7 +269,14 @@ namespace UnityEngine
             s_scripts.RemoveAll(m => m.m_destroyed);
             Application.s_loadedLevel = index;
             Time.s_levelLoadTime = Time.s_time;
-            if (LevelBuilder != null) LevelBuilder(index);
+            if (LevelBuilder != null)
+            {
+                // As in a scene file, the level's objects all exist with their flags set before the first Awake.
+                s_building++;
+                try { LevelBuilder(index); }
+                finally { s_building--; }
+                foreach (GameObject go in Roots()) SyncTree(go);
+            }
             foreach (MonoBehaviour mb in s_scripts.ToArray())
                 if (!mb.m_destroyed && mb.gameObject.activeInHierarchy)
                     Call(mb, "OnLevelWasLoaded", index, true);

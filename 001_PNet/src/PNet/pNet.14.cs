@@ -497,8 +497,8 @@ namespace PNet
             pNetMsgFriendInterRespone msg = (pNetMsgFriendInterRespone)Packet.GetMessage(pack);
 
             pNetAction action = new pNetAction();
-            action.Type = pNetActionType.PNET_ACTION_FRIEND_INTER;
-            action.ActionData = msg.result;
+            action.Type = pNetActionType.PNET_ACTION_FRIEND_INTERACTION;
+            action.ActionData = msg;
             action.AppendData = msg;
             if (null != Callback)
             {
@@ -1792,7 +1792,7 @@ namespace PNet
 
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_VIP_LEVELUP;
-            action.ActionData = (int)msg.vipLevel;
+            action.ActionData = msg.vipLevel;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
