@@ -41,7 +41,8 @@ public enum ITEM_TYPE
 	ITEM_TYPE_SOLDIER = IIT_SoldierSoul,
 	ITEM_PAPER_ROLE = IIT_SoldierSoul,
 	IT_PIECES = IIT_Pieces,
-	ITEM_FORMULA = IIT_Formula,
+	// The compound screen's jump to formulas opens the misc item tab, page 4 (JumpScreenPop).
+	ITEM_FORMULA = IIT_Consume,
 	ITEM_SKILL_CARD = IIT_SkillCard,
 	RUNE = IIT_Rune,
 	AUGURY = IIT_Augury,

@@ -1,11 +1,12 @@
 namespace PNet
 {
     /// <summary>
-    /// What a ten-card summon consumes.
+    /// What a ten-card summon consumes. The mall sends its raffle-ticket draw as type 3
+    /// (MallScreen.OnTenCardClick), and pNet then sends the ticket's bag position.
     /// </summary>
     public enum CONSUME_TENCARD_TYPE : byte
     {
-        ITEM_TYPE = 1,
+        ITEM_TYPE = 3,
         EVOLVE_TYPE = 2
     }
 }

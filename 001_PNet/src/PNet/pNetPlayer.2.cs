@@ -276,11 +276,11 @@ namespace PNet
         // ---- flags (User_Switch bits) ----
         public int GetFlag() { return m_Flag; }
         public void SetFlag(int flag) { m_Flag = flag; }
-        public bool HasFirstRechargeFlag() { return (m_Flag & (1 << (int)PLAYER_BIT_FLAG.HAS_FIRST_RECHARGE)) != 0; }
-        public bool IsFirstCostAdvencedSummonFlag() { return (m_Flag & (1 << (int)PLAYER_FLAG.PLAYER_FLAG_COST_ADV_SUMMON)) == 0; }
-        public bool IsFirstFreeAdvencedSummonFlag() { return (m_Flag & (1 << (int)PLAYER_FLAG.PLAYER_FLAG_FREE_ADV_SUMMON)) == 0; }
-        public bool IsFirstCostGoldenSummonFlag() { return (m_Flag & (1 << (int)PLAYER_FLAG.PLAYER_FLAG_COST_GOLD_SUMMON)) == 0; }
-        public bool IsFirstFreeGoldenSummonFlag() { return (m_Flag & (1 << (int)PLAYER_FLAG.PLAYER_FLAG_FREE_GOLD_SUMMON)) == 0; }
+        public bool HasFirstRechargeFlag() { return (m_Flag & (int)PLAYER_BIT_FLAG.HAS_FIRST_RECHARGE) != 0; }
+        public bool IsFirstCostAdvencedSummonFlag() { return (m_Flag & (int)PLAYER_FLAG.PLAYER_FLAG_COST_ADV_SUMMON) == 0; }
+        public bool IsFirstFreeAdvencedSummonFlag() { return (m_Flag & (int)PLAYER_FLAG.PLAYER_FLAG_FREE_ADV_SUMMON) == 0; }
+        public bool IsFirstCostGoldenSummonFlag() { return (m_Flag & (int)PLAYER_FLAG.PLAYER_FLAG_COST_GOLD_SUMMON) == 0; }
+        public bool IsFirstFreeGoldenSummonFlag() { return (m_Flag & (int)PLAYER_FLAG.PLAYER_FLAG_FREE_GOLD_SUMMON) == 0; }
         public bool IsCanFarm() { return m_PlayerLevel >= m_FarmLevelLimit; }
 
         public LOGIN_REWARD_TYPE GetDailyRewardType() { return m_RewardType; }
