@@ -61,6 +61,10 @@ public class ConfQuest
 	public List<QuestComplete> m_listCompleteQuest = new List<QuestComplete>();
 	public List<RewardComplete> m_listRewardComplete = new List<RewardComplete>();
 
+	public ConfQuest()
+	{
+	}
+
 	public ConfQuest(params object[] initobjs)
 	{
 		Init(initobjs);

@@ -26,7 +26,7 @@ class MailBoxCallback: PNetCallback
         }
         else if (action.GetActionType() == PNet.pNetActionType.PNET_ADD_FRIEND_RESULT)
         {
-            int ret = (int)(action.GetActionData());
+            int ret = (byte)(action.GetActionData());
             int sender = (int)(action.GetAppendData());
             PNet.HiccupMailInfo info = uiMailMgr.Instance.getMailByPlayerID(sender, (int)MAIL_TYPE.MAIL_ADD_FRIEND_RESPONSE);
             GameActionMgr.Instance.PostTotemAction(eCompleteType.eGetFriends,uiQuestMgr.ACTION_ADD_FRIEND.ACTIVE);

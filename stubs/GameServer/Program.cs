@@ -59,6 +59,7 @@ namespace GameServer
         static readonly List<TcpListener> listeners = new List<TcpListener>();
         static HttpListener http;
         static readonly Dictionary<int, int> zeroLength = new Dictionary<int, int>();
+        static int orderSeq;
         // The 21 ints of a BattleConf after its id and name, in wire order.
         static readonly (string, int)[] confParts = { ("user_soldier_ids", 5), ("skills", 3), ("items", 3), ("levels", 5), ("soldier_ids", 5) };
         // Pairs whose reply is not request + 1 (DefaultMessageIDs: ID_DJ_USEITEM_*, ID_PVP_MATCH_ROBOT_*; 10048 logs in like 10001).
@@ -475,6 +476,46 @@ namespace GameServer
                     foreach (JsonNode m in A("mails")) if (S(m, "hash") == hash) mail = m;
                     if (mail != null) { if (delete) A("mails").Remove(mail); else mail["read"] = 1; }
                     Reply(c, 10184, new W().U8(0).U8(process).LStr(mail == null ? "" : S(mail, "content")).Bytes());
+                    return;
+                }
+                case 13025: // offline duel targets {need_refesh u8}: the seed's defence teams, in pNetMsgOfflineChallengeTargetRespone's order
+                {
+                    var w = new W().U8(0).U8(0).I32(0).I16(A("offline_targets").Count);
+                    foreach (JsonNode t in A("offline_targets"))
+                    {
+                        w.I32(I(t, "user_id")).Fixed(S(t, "nick"), 20).I16(I(t, "head_icon")).I16(I(t, "level")).I16(I(t, "vip_level"));
+                        for (int i = 0; i < 5; i++)
+                        {
+                            JsonNode s = t["soldiers"] is JsonArray sa && i < sa.Count ? sa[i] : null;
+                            w.I32(I(s, "soldier_id")).I32(I(s, "level")).I32(0).I32(0).I32(0).I32(0).I32(0);
+                        }
+                        w.I32(I(t, "reward_honor")).U8(I(t, "is_robot")).I32(0).I32(0).I32(0).I32(0).I32(I(t, "cost_money")).I32(0);
+                    }
+                    Reply(c, 13026, w.Bytes());
+                    return;
+                }
+                case 13063: // power spring level-up: one level up, kept for the next login; power and golds as they are
+                    acc["power_spring_level"] = I(acc, "power_spring_level") + 1;
+                    Reply(c, 13064, new W().U8(0).I16(I(acc, "power_spring_level")).I32(Now).I32(I(acc, "power")).U8(0).I32(I(acc, "golds")).I32(0).Bytes());
+                    return;
+                case 13227: // world boss battle {type u8, pos i32}: allowed, the request's type and pos echoed
+                    Reply(c, 13228, new W().U8(0).U8(b.Length >= 1 ? b[0] : 0).I32(b.Length >= 5 ? BitConverter.ToInt32(b, 1) : 0).Bytes());
+                    return;
+                case 13127: // real-money order id {shop_item_id i32, channel_id u8}: "serverId_n"; the payment is the billing SDK's
+                    Reply(c, 13128, new W().U8(0).LStr(S(A("server_list")[0], "server_id") + "_" + (++orderSeq)).Bytes());
+                    return;
+                case 13121: // soul shop refresh {…}: no goods; the reply carries the player's credits, which the client takes
+                    Reply(c, 13122, new W().U8(0).I32(0).I32(I(acc, "credits")).I32(0).I16(0).Bytes());
+                    return;
+                case 13125: // server config: the seed's "server_config" values by GAME_CONFIG_ID name, then the empty lists
+                {
+                    JsonObject conf = seed["server_config"] as JsonObject ?? new JsonObject();
+                    var w = new W().I16(conf.Count);
+                    foreach (var kv in conf) w.I16((short)Enum.Parse(typeof(GAME_CONFIG_ID), kv.Key)).I32((int)kv.Value);
+                    byte[] head = w.Bytes(), rest = ZeroBody(13126), body = new byte[head.Length + rest.Length - 2];
+                    head.CopyTo(body, 0);
+                    Array.Copy(rest, 2, body, head.Length, rest.Length - 2);
+                    Reply(c, 13126, body);
                     return;
                 }
                 case 30003: // chat {len i16, text}: echoed to every chat connection

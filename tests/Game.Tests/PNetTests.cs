@@ -92,6 +92,8 @@ namespace Game.Tests
                 IPNetCallback callback = DispatchProxy.Create<IPNetCallback, CallbackRecorder>();
                 CallbackRecorder rec = (CallbackRecorder)(object)callback;
                 IPNet net = pNet.Instance;
+                net.DisconnectAll();
+                ((pNet)net).ResetState();
                 net.SetCallback(callback);
 
                 // connect: pNet reports the global login server as connected
@@ -152,6 +154,8 @@ namespace Game.Tests
                 IPNetCallback callback = DispatchProxy.Create<IPNetCallback, CallbackRecorder>();
                 CallbackRecorder rec = (CallbackRecorder)(object)callback;
                 IPNet net = pNet.Instance;
+                net.DisconnectAll();
+                ((pNet)net).ResetState();
                 net.SetCallback(callback);
                 Assert.Equal(pNetResult.PNET_S_OK, net.ConnectToGatewayServer("127.0.0.1", ((IPEndPoint)listener.LocalEndpoint).Port));
                 var accept = listener.AcceptTcpClientAsync();

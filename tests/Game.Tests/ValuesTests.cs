@@ -29,6 +29,8 @@ namespace Game.Tests
             w.Write((short)1);
             w.Write((short)4); w.Write(2999); w.Write(3); w.Write(41); w.Write(0); w.Write(4);
 
+            // no screen's callback from an earlier test may take the action
+            pNet.Instance.SetCallback(System.Reflection.DispatchProxy.Create<IPNetCallback, PNetTests.CallbackRecorder>());
             pNet.Instance.NotifyDataRecieved(Frame(10190, ms.ToArray()));
 
             ItemData item = pNet.Instance.GetLocalPlayer().GetUserItemById(2999);

@@ -349,7 +349,19 @@ namespace PNet {
     }
 
     public class pNetMsgVitActRespone : pNetMessage {
+        public List<VitActInfo> vit_acts = new List<VitActInfo>();
         public pNetMsgVitActRespone() { msgId = 13216; }
+        public override void FromBytes(byte[] data, int startIndex) {
+            int n = startIndex;
+            short count_vit_acts = BitConverter.ToInt16(data, n); n += 2;
+            for (int i = 0; i < count_vit_acts; i++) {
+                VitActInfo item = new VitActInfo();
+                item.Id = BitConverter.ToInt32(data, n); n += 4;
+                item.BeginTime = BitConverter.ToInt32(data, n); n += 4;
+                item.EndTime = BitConverter.ToInt32(data, n); n += 4;
+                vit_acts.Add(item);
+            }
+        }
     }
 
     public class pNetMsgVitActGetRequest : pNetMessage {

@@ -383,6 +383,7 @@ namespace PNet {
     public class pNetMsgPVEPickCardRespone : pNetMessage {
         public byte result;
         public PVE3StarReward2 reward = new PVE3StarReward2();
+        public int next_cost;
         public pNetMsgPVEPickCardRespone() { msgId = 13190; }
         public override void FromBytes(byte[] data, int startIndex) {
             int n = startIndex;
@@ -392,6 +393,7 @@ namespace PNet {
             reward.reward_type = (PRODUCT_TYPE)BitConverter.ToInt16(data, n); n += 2;
             reward.reward_id = BitConverter.ToInt32(data, n); n += 4;
             reward.reward_count = BitConverter.ToInt32(data, n); n += 4;
+            next_cost = BitConverter.ToInt32(data, n); n += 4;
         }
     }
 

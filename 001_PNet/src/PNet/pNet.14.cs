@@ -116,10 +116,20 @@ namespace PNet
                 m_curLocalPlayer.AddSocialHuman(info, msg.type);
             }
 
+            // The lucky-meet screen redraws the recommended players with the new relation.
+            List<SocialHumanInfo> recommends = m_curLocalPlayer.getRecommendList();
+            int index = recommends.FindIndex(h => h.user_id == msg.user_id);
+            if (msg.result == 0 && index >= 0)
+            {
+                SocialHumanInfo recommend = recommends[index];
+                recommend.social_relation_type = msg.type;
+                recommends[index] = recommend;
+            }
+
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_APPLY_SOCIAL_RELATION;
             action.ActionData = msg.result;
-            action.AppendData = msg;
+            action.AppendData = recommends;
             action.AppendData2 = info;
             if (null != Callback)
             {
@@ -194,8 +204,16 @@ namespace PNet
         {
             pNetChallengeRankRespone msg = (pNetChallengeRankRespone)Packet.GetMessage(pack);
 
+            // A page of the challenge rank (request mapType/page), read through
+            // GetCurQueryChallengeRankResult; PNET_ACTION_CHALLENGE is the qualifying challenge.
+            CleanTopUseInfo();
+            foreach (TopUserInfo info in msg.top_list)
+            {
+                SaveTopUseInfo(info);
+            }
+
             pNetAction action = new pNetAction();
-            action.Type = pNetActionType.PNET_ACTION_CHALLENGE;
+            action.Type = pNetActionType.PNET_ACTION_RANK_PAGE_CHANGED;
             action.ActionData = msg;
             action.AppendData = msg;
             if (null != Callback)
@@ -415,7 +433,9 @@ namespace PNet
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_CREDITADD_NOTIFY_BY_APPID;
             action.ActionData = msg.delta_num;
-            action.AppendData = msg.app_id;
+            // The recharge case (NEW_MALL_ITEM_NOTIFY) reads the stones added here.
+            action.AppendData = msg.delta_num;
+            action.AppendData2 = msg.app_id;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -510,10 +530,30 @@ namespace PNet
         {
             pNetMsgFriendMessageRespone msg = (pNetMsgFriendMessageRespone)Packet.GetMessage(pack);
 
+            // Kept by the friend's user id (the request's friendID): the reinforcement screen asks
+            // only for friends not kept yet and lists the kept ones.
+            SocialHumanDetailInfo info = new SocialHumanDetailInfo();
+            info.userID = msg.friendID;
+            info.Level = msg.level;
+            info.vipLevel = msg.vipLevel;
+            info.lastLoginTime = msg.lastLoginTime;
+            info.soldierID = msg.soldierID;
+            info.soldierLevel = msg.soldierLevel;
+            info.skillLevel1 = msg.skill1_level;
+            info.skillLevel2 = msg.skill2_level;
+            info.selfExpireTime = msg.selfExpireTime;
+            info.weapon_id = msg.weapon_id;
+            info.armor_id = msg.armor_id;
+            info.ornament_id = msg.ornament_id;
+            if (msg.result == 0)
+            {
+                m_curLocalPlayer.getDicSocialHuman()[info.userID] = info;
+            }
+
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_FRIEND_MESSAGE;
             action.ActionData = msg.result;
-            action.AppendData = msg;
+            action.AppendData = info;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -600,8 +640,10 @@ namespace PNet
         {
             pNetMsgMatchRankResponse msg = (pNetMsgMatchRankResponse)Packet.GetMessage(pack);
 
+            // A page of a rank list (request 10141 type/page); the billboard actions carry the
+            // player's own rank and the top list of 10704/10705, which this reply has not.
             pNetAction action = new pNetAction();
-            action.Type = pNetActionType.PNET_ACTION_SCORE_BILLBOARD;
+            action.Type = pNetActionType.PNET_ACTION_RANK_PAGE_CHANGED;
             action.ActionData = msg;
             action.AppendData = msg;
             if (null != Callback)
@@ -614,8 +656,10 @@ namespace PNet
         {
             pNetMsgPVERankResponse msg = (pNetMsgPVERankResponse)Packet.GetMessage(pack);
 
+            // A page of a rank list (request 10141 type/page); the billboard actions carry the
+            // player's own rank and the top list of 10704/10705, which this reply has not.
             pNetAction action = new pNetAction();
-            action.Type = pNetActionType.PNET_ACTION_PVE_BILLBOARD;
+            action.Type = pNetActionType.PNET_ACTION_RANK_PAGE_CHANGED;
             action.ActionData = msg;
             action.AppendData = msg;
             if (null != Callback)
@@ -642,8 +686,10 @@ namespace PNet
         {
             pNetMsgTQRankResponse msg = (pNetMsgTQRankResponse)Packet.GetMessage(pack);
 
+            // A page of a rank list (request 10141 type/page); the billboard actions carry the
+            // player's own rank and the top list of 10704/10705, which this reply has not.
             pNetAction action = new pNetAction();
-            action.Type = pNetActionType.PNET_ACTION_SCORE_BILLBOARD;
+            action.Type = pNetActionType.PNET_ACTION_RANK_PAGE_CHANGED;
             action.ActionData = msg;
             action.AppendData = msg;
             if (null != Callback)
@@ -741,7 +787,7 @@ namespace PNet
 
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_HANDLE_SOCIAL_APPLY;
-            action.ActionData = (int)msg.result;
+            action.ActionData = msg.result;
             action.AppendData = msg.userId;
             if (null != Callback)
             {
@@ -852,10 +898,16 @@ namespace PNet
         {
             pNetMsgCodeInviteRespone msg = (pNetMsgCodeInviteRespone)Packet.GetMessage(pack);
 
+            SocialHumanInfo info = new SocialHumanInfo();
+            info.user_id = msg.user_id;
+            info.nick = msg.nick_name;
+            info.head_icon_id = msg.head_icon;
+            info.vip_level = msg.vipLevel;
+
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_INVITE_CODE;
             action.ActionData = msg.result;
-            action.AppendData = msg;
+            action.AppendData = info;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -921,7 +973,8 @@ namespace PNet
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_MODULESTATECHANGE;
             action.ActionData = msg;
-            action.AppendData = msg;
+            // Read as the module list, like the one of the server config reply.
+            action.AppendData = msg.module_infos;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -984,7 +1037,8 @@ namespace PNet
 
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_PVE_END_GAME;
-            action.ActionData = (int)msg.pve_end_info.battle_result;
+            // The battle screen (ACTION_TYPE_PVE_END_GAME_ACK) reads the reply itself.
+            action.ActionData = msg;
             action.AppendData = msg.pve_end_info;
             action.AppendData2 = (byte)0;
             action.AppendData3 = default(PVE3StarReward2);
@@ -1022,9 +1076,13 @@ namespace PNet
             pNetMsgPVEPickCardRespone msg = (pNetMsgPVEPickCardRespone)Packet.GetMessage(pack);
 
             pNetAction action = new pNetAction();
+            // The settlement's paid pick (ACTION_TYPE_REQUEST_PVE_PAID_END_ACK) reads the result,
+            // the soldier card drawn and the cost of the next pick, all as int.
             action.Type = pNetActionType.PNET_ACTION_PVE_PICK_CARD;
-            action.ActionData = msg.result;
-            action.AppendData = msg.reward;
+            action.ActionData = (int)msg.result;
+            action.AppendData = msg.reward.reward_id;
+            action.AppendData2 = msg.next_cost;
+            action.AppendData3 = msg.reward;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -1150,7 +1208,7 @@ namespace PNet
 
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_CHALLENGE;
-            action.ActionData = (int)msg.result;
+            action.ActionData = msg.result;
             action.AppendData = msg.challenger;
             if (null != Callback)
             {
@@ -1849,7 +1907,7 @@ namespace PNet
 
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_ACTIVITY_STRENGTH;
-            action.ActionData = new List<VitActInfo>();
+            action.ActionData = msg.vit_acts;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);

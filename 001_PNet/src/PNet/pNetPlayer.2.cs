@@ -18,7 +18,7 @@ namespace PNet
         bool m_bPlaying;
         bool m_bBoy = true;
         bool m_bHasHero;
-        string m_PlayerName = string.Empty;
+        string m_PlayerName;                // null until the gateway login names it (StartScreen.OnGatewayServerLogin tells it from "")
         int m_PlayerId;
         int m_PlayerLevel = 1;
         int m_GatewayServerId;
@@ -87,7 +87,7 @@ namespace PNet
             return list;
         }
 
-        static void Notify(pNetActionType type, object data)
+        static void Notify(pNetActionType type, object data, object append = null)
         {
             pNet net = pNet.NetInstance;
             if (net != null && net.Callback != null)
@@ -95,6 +95,7 @@ namespace PNet
                 pNetAction action = new pNetAction();
                 action.Type = type;
                 action.ActionData = data;
+                if (append != null) action.AppendData = append;
                 net.Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
             }
         }
@@ -123,7 +124,7 @@ namespace PNet
         public void SetPlayerId(int id) { m_PlayerId = id; }
         public int GetPlayerLevel() { return m_PlayerLevel; }
         public void SetPlayerLevel(int iLevel) { m_PlayerLevel = iLevel; }
-        public byte GetHasHero() { return (byte)(m_bHasHero ? 1 : 0); }
+        public byte GetHasHero() { return (byte)(m_bHasHero ? 0 : 1); }   // 1 while the hero is still to be made (pNet waits on it, the log sends it as bNew)
         public void SetHasHero(bool bHasHero) { m_bHasHero = bHasHero; }
         public int GetGatewayServerId() { return m_GatewayServerId; }
         public void SetGatewayServerId(int id) { m_GatewayServerId = id; }
@@ -373,7 +374,8 @@ namespace PNet
         public TrainingZoneInfo AddNewSoldier(SoldierBaseInfo soldier, bool bNotify = false)
         {
             m_soldier_base_info_dict[soldier.user_soldier_id] = soldier;
-            if (bNotify) Notify(pNetActionType.PNET_ACTION_ADD_NEW_SOLDIER, soldier);
+            // The callers' case (PNET_ACTION_ADD_SOLDIER) reads whether to show the promotion.
+            if (bNotify) Notify(pNetActionType.PNET_ACTION_ADD_NEW_SOLDIER, soldier, true);
             TrainingZoneInfo zone = new TrainingZoneInfo();
             zone.user_soldier_id = soldier.user_soldier_id;
             zone.train_position = soldier.train_position;

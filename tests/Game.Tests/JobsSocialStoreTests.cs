@@ -1,0 +1,491 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Threading;
+using PNet;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    // Jobs 37-55 of notes/jobs.md §2 (social, progression and rewards, store, settings), each through the project's
+    // own code against the servers' stand-in: the screen or manager entry where it runs here, the request pNet
+    // sends to the gateway, the stand-in's reply, pNet's handler and the player state it changes.
+    // Skipped, native only: 42 (Weibo/Facebook share), 54 (push registration: its body is the native SDK's, empty
+    // here; the token reply changes nothing on the client), 55 (the Android exit dialog).
+    [Collection("EngineLoop")]
+    public class JobsSocialStoreTests
+    {
+        const float Frame = 1f / 30f;
+        static bool s_confLoaded;
+
+        // The callback pNet hands its results to: records every call.
+        public class Recorder : DispatchProxy
+        {
+            readonly List<KeyValuePair<string, object[]>> m_calls = new List<KeyValuePair<string, object[]>>();
+
+            protected override object Invoke(MethodInfo method, object[] args)
+            {
+                lock (m_calls) m_calls.Add(new KeyValuePair<string, object[]>(method.Name, args));
+                return null;
+            }
+
+            public object[] Find(string name, Func<object[], bool> match)
+            {
+                lock (m_calls)
+                    foreach (KeyValuePair<string, object[]> c in m_calls)
+                        if (c.Key == name && match(c.Value)) return c.Value;
+                return null;
+            }
+        }
+
+        // Runs the engine's frames and pNet's updates, as NetController does, until done() or the time is up.
+        static bool Pump(Func<bool> done, double seconds = 5)
+        {
+            DateTime end = DateTime.Now.AddSeconds(seconds);
+            while (DateTime.Now < end)
+            {
+                pNet.Instance.Update();
+                pNet.Instance.FixedUpdate();
+                EngineLoop.Step(Frame);
+                if (done()) return true;
+                Thread.Sleep(5);
+            }
+            return false;
+        }
+
+        // Starts the servers' stand-in from its seed and logs the seed's account in at the gateway.
+        static Recorder LogIn()
+        {
+            GameServer.Program.Start(GameServer.Program.FindSeed(), true);
+            IPNetCallback callback = DispatchProxy.Create<IPNetCallback, Recorder>();
+            IPNet net = pNet.Instance;
+            pNet.NetInstance.ResetState();
+            net.SetCallback(callback);
+            Assert.Equal(pNetResult.PNET_S_OK, net.ConnectToGatewayServer("127.0.0.1", GameServer.Program.Port("gateway")));
+            Assert.True(Pump(() => net.GetState() == pNetState.PNET_STATE_CONNECTED));
+            net.Login("player", "8", false);
+            Assert.True(Pump(() => net.GetState() == pNetState.PNET_STATE_MAINLOBBY));
+            return (Recorder)(object)callback;
+        }
+
+        static void LogOut()
+        {
+            // as uiAttachment.OnReLogin leaves it
+            pNet.Instance.DisconnectAll();
+            pNet.NetInstance.ResetState();
+            GameServer.Program.Stop();
+        }
+
+        static IPNetPlayer Me { get { return pNet.Instance.GetLocalPlayer(); } }
+
+        // Waits for pNet to hand the callback an action of this type; returns it.
+        static IPNetAction Await(Recorder rec, pNetActionType type)
+        {
+            object[] call = null;
+            Assert.True(Pump(() => (call = rec.Find("NotifyActionResult", a => ((IPNetAction)a[0]).GetActionType() == type)) != null), type + " never came");
+            return (IPNetAction)call[0];
+        }
+
+        // The shipped gameconfig, loaded as the game loads it (see ConfigTests): the popups' texts come from it.
+        static void LoadConfig()
+        {
+            if (s_confLoaded) return;
+            if (GameObject.Find("OnlineUpgrade") == null) new GameObject("OnlineUpgrade").AddComponent<OnlineUpgradeManager>();
+            VersionManager.Instance.Init();
+            for (int i = 0; i < 300 && !(VersionManager.Instance.androidAssetOK && VersionManager.Instance.XmlLoaded); i++) EngineLoop.Step(Frame);
+            WWW www = VersionManager.Instance.InstanceWWW("gameconfig");
+            for (int i = 0; i < 300 && !www.isDone; i++) EngineLoop.Step(Frame);
+            AssetBundle bundle = www.assetBundle;
+            GameConf.SetEditorConf(bundle.LoadAsync("gameconf", typeof(Conf)).asset as Conf, bundle.LoadAsync("gameconf2", typeof(Conf2)).asset as Conf2,
+                bundle.LoadAsync("gameconf3", typeof(Conf3)).asset as Conf3, bundle.LoadAsync("gameconf4", typeof(Conf4)).asset as Conf4);
+            GameConf.Instance.Init();
+            s_confLoaded = true;
+        }
+
+        // A class of the game's own that is internal to it.
+        static Type GameType(string name)
+        {
+            return typeof(uiAttachment).Assembly.GetType(name, true);
+        }
+
+        static object Call(object target, string method, params object[] args)
+        {
+            return target.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(target, args);
+        }
+
+        // A popup of a missing prefab as the engine makes it: a placeholder object with the screen's script, shown.
+        static Component Popup(string name)
+        {
+            LoadConfig();
+            GameObject go = new GameObject(name);
+            EngineLoop.MarkPlaceholder(go);
+            go.SetActive(false);
+            Component screen = go.AddComponent(GameType(name));
+            EngineLoop.FillBlank(screen);
+            go.SetActive(true);
+            return screen;
+        }
+
+        static void Click(Component screen, string path)
+        {
+            screen.transform.FindChild(path).gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        }
+
+        static uiAttachment Attachment()
+        {
+            if (uiAttachment.Instance == null) new GameObject("uiAttachment").AddComponent<uiAttachment>();
+            return uiAttachment.Instance;
+        }
+
+        [Fact]
+        public void Job37_Friends_ListFromTheServer_ThenAddByInviteCode()
+        {
+            Recorder rec = LogIn();
+            try
+            {
+                pNet.Instance.GetSocialRelationList();
+                Await(rec, pNetActionType.PNET_ACTION_GET_SOCIAL_RELATION_LIST);
+                // the seed's two relations (relation 1: followed) are now the local player's
+                List<SocialHumanInfo> follows = Me.GetSocialRelationList(SOCIAL_RELATION_TYPE.SOCIAL_FOLLOWS);
+                Assert.Equal(new[] { "Ally", "Rival" }, follows.ConvertAll(h => h.nick).ToArray());
+                Assert.Equal(100002, Me.GetSocialHumanInfo(100002, SOCIAL_RELATION_TYPE.SOCIAL_FOLLOWS).user_id);
+
+                pNet.Instance.InviteFriendByCode("SHR123");
+                Assert.Equal((byte)0, Convert.ToByte(Await(rec, pNetActionType.PNET_ACTION_INVITE_CODE).GetActionData()));
+            }
+            finally { LogOut(); }
+        }
+
+        [Fact]
+        public void Job38_VisitFriendHome_AsksTheServer_AndKeepsTheFriendsSoldiers()
+        {
+            Recorder rec = LogIn();
+            try
+            {
+                // MainUIScreenCallback.VisitFriendHome, as MainUIScreen.VisitFriendHome calls it
+                pNet.Instance.SendVisitFriendMessage(100002);
+                IPNetAction visit = Await(rec, pNetActionType.PNET_ACTION_VISIT_FRIEND);
+                Assert.Equal((byte)0, Convert.ToByte(visit.GetActionData()));
+                // the reply's soldier list is kept under the id the reply names (the stand-in's zero reply: 0)
+                Assert.NotNull(Me.GetFriendSoldierList(0));
+            }
+            finally { LogOut(); }
+        }
+
+        [Fact]
+        public void Job39_Chat_MessageSentToTheChatServer_IsAcknowledgedWithTheSendersName()
+        {
+            Recorder rec = LogIn();
+            try
+            {
+                // the chat server named in the gateway's login reply
+                pNet.Instance.StartConnectToChatServer(0f);
+                string text = "hello world " + Environment.TickCount;
+                object[] ack = null;
+                // pNet drops a message until its chat login is through; the send is acknowledged with the message
+                Assert.True(Pump(() =>
+                {
+                    pNet.Instance.SendChatMessageRequest(text);
+                    Thread.Sleep(20);
+                    return (ack = rec.Find("NotifyActionResult", a => ((IPNetAction)a[0]).GetActionType() == pNetActionType.PNET_ACTION_CLIENT_SEND_MSG)) != null;
+                }));
+                Chat_Message_Info got = (Chat_Message_Info)((IPNetAction)ack[0]).GetActionData();
+                Assert.Equal(text, got.chat_msg);
+                Assert.Equal("Hero", got.player_nick);
+            }
+            finally { LogOut(); }
+        }
+
+        [Fact]
+        public void Job40_Mailbox_ListFromTheServer_ThenDeleteThroughTheMailManager()
+        {
+            Recorder rec = LogIn();
+            try
+            {
+                pNet.Instance.GetMailListRequest();
+                Await(rec, pNetActionType.PNET_ACTION_GETMAILLIST);
+                object mails = GameType("uiMailMgr").GetProperty("Instance").GetValue(null);
+                Call(mails, "InitMailList");
+                Assert.Contains((List<HiccupMailInfo>)Call(mails, "get_listAllMaill"), m => m.mailHash == "mail0001" && m.mailTitle == "Welcome");
+                int count = Me.GetMailList().Count;
+
+                Call(mails, "sendDeleteMail", "mail0001");
+                Await(rec, pNetActionType.PNET_ACTION_PROCESSMAILRESULT);
+                Assert.DoesNotContain(Me.GetMailList(), m => m.mailHash == "mail0001");
+                Assert.Equal(count - 1, Me.GetMailList().Count);
+            }
+            finally { LogOut(); }
+        }
+
+        [Fact]
+        public void Job41_Leaderboard_RankListReply_IsKeptForItsType()
+        {
+            Recorder rec = LogIn();
+            try
+            {
+                pNet.Instance.GetRankListFromServer(RANK_TYPE.RANK_PVP, 0, 10);
+                IPNetAction rank = Await(rec, pNetActionType.PNET_ACTION_RANK_LIST);
+                // the stand-in has no rankings: its zero reply names RANK_INIT with an empty page
+                Assert.Equal(RANK_TYPE.RANK_INIT, (RANK_TYPE)Convert.ToInt32(rank.GetActionData()));
+                Assert.Empty(Me.GetCachedRankListByRankType(RANK_TYPE.RANK_INIT));
+            }
+            finally { LogOut(); }
+        }
+
+        [Fact]
+        public void Job43_Quests_RetrievedFromTheServer_ThenACompletedQuestLeavesTheList()
+        {
+            Recorder rec = LogIn();
+            try
+            {
+                Me.RetrieveQuestInfo();
+                Await(rec, pNetActionType.PNET_ACTION_RETRIEVE_QUEST);
+                Assert.Equal(new[] { 1, 2 }, Me.GetCurrentQuestInfo().ConvertAll(q => q.quest_id).ToArray());
+
+                Me.CompleteQuest(1, 0, 0, new List<quest_cost>());
+                Assert.Equal((byte)0, Convert.ToByte(Await(rec, pNetActionType.PNET_ACTION_COMPLETE_QUEST).GetActionData()));
+                Assert.Equal(new[] { 2 }, Me.GetCurrentQuestInfo().ConvertAll(q => q.quest_id).ToArray());
+            }
+            finally { LogOut(); }
+        }
+
+        [Fact]
+        public void Job44_DailySignIn_FromTheSignScreen_TakesTheServersSignDay()
+        {
+            Recorder rec = LogIn();
+            try
+            {
+                Attachment();
+                Assert.Equal(1, Me.GetSignDay());                           // seed: sign_day 1
+                Component screen = Popup("SignScreen");
+                pNet.Instance.SetCallback((IPNetCallback)(object)rec);
+                // a day's row as AddEachSignReward names it, and its button
+                GameObject row = new GameObject("Item_2");
+                row.transform.parent = screen.transform.FindChild("SignPart");
+                GameObject button = new GameObject("Button");
+                button.transform.parent = row.transform;
+                Call(screen, "OnSignClick", button);
+                Assert.Equal((byte)0, Convert.ToByte(Await(rec, pNetActionType.PNET_ACTION_SIGN).GetActionData()));
+                Assert.Equal(0, Me.GetSignDay());                           // the reply's day replaces it
+                UnityEngine.Object.Destroy(screen.gameObject);
+            }
+            finally { LogOut(); }
+        }
+
+        [Fact]
+        public void Job45_GiftCode_TypedAndClicked_GoesToTheServer_AndClearsTheField()
+        {
+            Recorder rec = LogIn();
+            try
+            {
+                Component screen = Popup("ExchangeCode");
+                pNet.Instance.SetCallback((IPNetCallback)(object)rec);
+                TotemUILabel field = screen.transform.FindChild("InputCodeID/ID").GetComponent<TotemUILabel>();
+                field.SetText(new TotemString("GIFT2026"));
+                Click(screen, "Click");
+                Assert.Equal((byte)0, Convert.ToByte(Await(rec, pNetActionType.PNET_ACTION_EXCHANGE_GIFT).GetActionData()));
+                Assert.Equal(string.Empty, field.GetText());
+                UnityEngine.Object.Destroy(screen.gameObject);
+            }
+            finally { LogOut(); }
+        }
+
+        [Fact]
+        public void Job46_Activities_DailyFirstRechargeAndLevelRewards_AreAsked()
+        {
+            Recorder rec = LogIn();
+            try
+            {
+                pNet.Instance.SendDailyFirstRechargeRequest();
+                Assert.NotNull(Await(rec, pNetActionType.PNET_ACTION_FIRST_RECHARGE).GetActionData());
+                pNet.Instance.SendLevelRewardInfoRequest();
+                Await(rec, pNetActionType.PNET_ACTION_LEVEL_REWARD_INFO);
+            }
+            finally { LogOut(); }
+        }
+
+        [Fact]
+        public void Job47_FirstTopUpScreen_ItsButtonOpensTheRechargeScreen()
+        {
+            uiAttachment attachment = Attachment();
+            attachment.m_buttonStoreActiveState = true;
+            attachment.isOpenFirstRechargeHalo = true;
+            GameObject root = new GameObject("RootScript");
+            EngineLoop.MarkPlaceholder(root);
+            root.SetActive(false);
+            Component rootScript = root.AddComponent(GameType("RootScript"));
+            EngineLoop.FillBlank(rootScript);
+            root.SetActive(true);
+            GameObject popups = new GameObject("Popups");
+            EngineLoop.MarkPlaceholder(popups);
+            try
+            {
+                Component screen = Popup("FirstTopUpScreen");
+                screen.transform.parent = popups.transform;
+                screen.gameObject.SetActive(false);
+                screen.gameObject.SetActive(true);
+                Assert.False(attachment.isOpenFirstRechargeHalo);          // opening clears the halo
+                GameObject shade = popups.transform.FindChild("Black_Background").gameObject;
+                Assert.True(shade.activeSelf);
+                Assert.True(screen.transform.FindChild("EnterMallBtn").gameObject.activeSelf);
+
+                Click(screen, "EnterMallBtn");
+                Assert.True(((GameObject)GameType("RootScript").GetProperty("RechargeScreen").GetValue(rootScript)).activeSelf);
+                Assert.False(screen.gameObject.activeSelf);
+                Assert.False(shade.activeSelf);
+            }
+            finally
+            {
+                UnityEngine.Object.Destroy(popups);
+                UnityEngine.Object.Destroy(root);
+                EngineLoop.Step(Frame);
+            }
+        }
+
+        [Fact]
+        public void Job48_Mall_BuyWithGold_TakesTheServersGoldTotal()
+        {
+            Recorder rec = LogIn();
+            try
+            {
+                Assert.Equal(5000, Me.GetGolds());                          // seed
+                pNet.Instance.ForceSendMallItemListRequest(0);
+                Await(rec, pNetActionType.PNET_ACTION_MALL);
+                pNet.Instance.SendBuyItemRequest(1);
+                IPNetAction buy = Await(rec, pNetActionType.PNET_ACTION_BUY_MALL);
+                Assert.Equal(0, (int)buy.GetActionData());
+                Assert.Equal(0, Me.GetGolds());                             // the reply's current gold (money_type 0)
+            }
+            finally { LogOut(); }
+        }
+
+        [Fact]
+        public void Job49_Recharge_BillingAnswersUnpaid_AndNoDiamondsWithoutTheServersCredit()
+        {
+            LogIn();
+            TextWriter console = Console.Out;
+            StringWriter log = new StringWriter();
+            try
+            {
+                Attachment().internalMallTest = false;
+                Assert.Equal(200, Me.GetCredits());                         // seed
+                // the program's own callback takes GETORDERID to the payment SDK (Prironor.ShowChargeWithPrice)
+                pNet.Instance.SetCallback((IPNetCallback)Activator.CreateInstance(GameType("PNetCallback"), true));
+                Console.SetOut(TextWriter.Synchronized(log));
+                Func<List<string>> billing = () => new List<string>(log.ToString().Split('\n')).FindAll(l => l.StartsWith("Billing stand-in: ShowChargeWithPrice"));
+
+                // RechargeScreen.sendBuyItemByRMB: price and product, then the order id request
+                Prironor.SetPriceWithDes("6", "60 diamonds");
+                pNet.Instance.GetOrderIDRequest(1, (byte)ORDER_ID_REQUEST_TYPE.ORDER_ID_NORNAL);
+                Assert.True(Pump(() => billing().Count == 1));
+                Assert.EndsWith(" unpaid", billing()[0].TrimEnd());
+                Pump(() => false, 0.3);
+                Assert.Equal(200, Me.GetCredits());
+
+                // paid on the SDK's side (only a test sets it) still credits nothing: the credit is the server's notify
+                StandInSdk.Paid = true;
+                pNet.Instance.GetOrderIDRequest(1, (byte)ORDER_ID_REQUEST_TYPE.ORDER_ID_NORNAL);
+                Assert.True(Pump(() => billing().Count == 2));
+                Assert.EndsWith(" paid", billing()[1].TrimEnd());
+                Pump(() => false, 0.3);
+                Assert.Equal(200, Me.GetCredits());
+            }
+            finally
+            {
+                StandInSdk.Paid = false;
+                Console.SetOut(console);
+                LogOut();
+            }
+        }
+
+        [Fact]
+        public void Job50_BuyStamina_FromThePopup_TakesTheServersStaminaTotal()
+        {
+            Recorder rec = LogIn();
+            try
+            {
+                Attachment();
+                Assert.Equal(20, Me.GetStrength());                         // seed
+                Component screen = Popup("StrengthBuy");
+                pNet.Instance.SetCallback((IPNetCallback)(object)rec);
+                Click(screen, "sheet2/button");
+                Assert.Equal((byte)0, Convert.ToByte(Await(rec, pNetActionType.PNET_ACTION_BUY_STRENGTH).GetActionData()));
+                Assert.Equal(0, Me.GetStrength());                          // the reply's stamina replaces it
+                UnityEngine.Object.Destroy(screen.gameObject);
+            }
+            finally { LogOut(); }
+        }
+
+        [Fact]
+        public void Job51_BuyGold_FromThePopup_TakesTheServersTotals()
+        {
+            Recorder rec = LogIn();
+            try
+            {
+                Attachment();
+                Assert.Equal(5000, Me.GetGolds());
+                Component screen = Popup("FastBuyGold");
+                pNet.Instance.SetCallback((IPNetCallback)(object)rec);
+                Click(screen, "BuyPanel/button");
+                Await(rec, pNetActionType.PNET_ACTION_FAST_BUY_GOLD);
+                Assert.Equal(0, Me.GetGolds());                             // gold and diamonds: the reply's totals
+                Assert.Equal(0, Me.GetCredits());
+                Assert.False((bool)GameType("FastBuyGold").GetField("GoldCanBuy").GetValue(screen));                            // no second request until the refresh
+                UnityEngine.Object.Destroy(screen.gameObject);
+            }
+            finally { LogOut(); }
+        }
+
+        [Fact]
+        public void Job52_Settings_MusicSwitchIsSaved_AndAccountBindGetsTheServersAnswer()
+        {
+            Recorder rec = LogIn();
+            GameObject parent = new GameObject("SettingRoot");
+            EngineLoop.MarkPlaceholder(parent);
+            try
+            {
+                Attachment();
+                Component screen = Popup("SettingScreen");
+                screen.transform.parent = parent.transform;
+                screen.gameObject.SetActive(false);
+                screen.gameObject.SetActive(true);
+                int music = PlayerPreferences.Instance.OpenMusic;
+                Click(screen, "Frame/btn_music");
+                Assert.Equal(music == 0 ? 1 : 0, PlayerPreferences.Instance.OpenMusic);
+                Assert.Equal(music == 0 ? 1 : 0, PlayerPrefs.GetInt(PlayerPreferences.OpenMusicName));
+                Click(screen, "Frame/btn_music");                           // and back
+                Assert.Equal(music, PlayerPrefs.GetInt(PlayerPreferences.OpenMusicName));
+
+                pNet.Instance.SetCallback((IPNetCallback)(object)rec);
+                pNet.Instance.SendAccountBindRequest("player@example.org", LOGIN_FROM_TYPE.LOGIN_FROM_GOOGLE);
+                Assert.Equal((byte)0, Convert.ToByte(Await(rec, pNetActionType.PNET_ACTION_ACCOUNT_BIND).GetActionData()));
+            }
+            finally
+            {
+                UnityEngine.Object.Destroy(parent);
+                LogOut();
+            }
+        }
+
+        [Fact]
+        public void Job53_ModuleUnlocks_FollowThePlayersLevel_AndTutorialStepsAreReported()
+        {
+            Recorder rec = LogIn();
+            try
+            {
+                LoadConfig();
+                Assert.Equal(5, Me.GetPlayerLevel());                       // seed: hero level 5
+                UnlockMoudleManager.Instance.Init();
+                // shipped table: social opens at level 5, the arena (PaiWeiSai) at 12
+                Assert.True(UnlockMoudleManager.Instance.IsMoudleUnlocked(eGameSystemType.eGST_Social, eGameMoudleType.eGMT_Social));
+                Assert.False(UnlockMoudleManager.Instance.isPaiWeiSaiUnlock());
+
+                pNet.Instance.SendTutorialStepRequest(3);
+                Assert.Equal((byte)0, Convert.ToByte(Await(rec, pNetActionType.PNET_ACTION_TUTORIAL_STEP).GetActionData()));
+            }
+            finally { LogOut(); }
+        }
+    }
+}
