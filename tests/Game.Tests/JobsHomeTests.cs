@@ -491,5 +491,44 @@ namespace Game.Tests
                 StopAll();
             }
         }
+
+        // Job 1: the version check's answer (StartScreen.OnVersionChecked): a newer app on the server stops the start with
+        // the store update dialog; the same versions let the start go on (the loading bar comes up).
+        [Fact]
+        public void Job01_VersionCheck_NewerAppAsksForTheStoreUpdate_SameVersionGoesOn()
+        {
+            LoadConfig();
+            Application.LoadLevel(0);
+            EngineLoop.Step(Frame);
+            GameObject popScreen = new GameObject("PopScreen");
+            EngineLoop.MarkPlaceholder(popScreen);
+            GameObject dialog = Child(popScreen, "MessageDialog", false, "MessageDialog");
+            EngineLoop.FillBlank(dialog.GetComponent<MessageDialog>());
+            dialog.SetActive(true);                     // Awake hides it
+            MonoBehaviour screen = Screen("UI Root (2D)", "StartScreen", "StartScreen", false);
+            GameObject bottom = screen.transform.Find("Bottom").gameObject;
+            bottom.SetActive(false);
+            try
+            {
+                pNet.VersionInfo info = new pNet.VersionInfo();
+                info.app_version = "9.9";
+                info.resource_version = VersionManager.Instance.LocalResourceVersion;
+                screen.SendMessage("OnVersionChecked", info);
+                Assert.True(dialog.activeSelf);
+                Assert.Contains(GlobalDef.ID_GOOGLEUPDATE, dialog.transform.Find("message").GetComponent<UILabel>().text);
+                Assert.True(dialog.transform.Find("Confirm_Btn").gameObject.activeSelf);
+                Assert.False(bottom.activeSelf);
+
+                info.app_version = VersionManager.Instance.LocalAppVersion;
+                screen.SendMessage("OnVersionChecked", info);
+                Assert.True(bottom.activeSelf);
+            }
+            finally
+            {
+                Object.Destroy(popScreen);
+                Object.Destroy(screen.transform.root.gameObject);
+                EngineLoop.Step(Frame);
+            }
+        }
     }
 }
