@@ -2,7 +2,7 @@
 # The start command: starts the servers' stand-in (stubs/GameServer) in the background, waits until it listens, then runs
 # the Player (stubs/Player, the engine player's part) with this script's arguments and standard input (the typed commands).
 # The stand-in's output goes to a log file (named at the start); the stand-in is stopped when the Player ends.
-# Usage: bash stubs/start.sh [ACCOUNT] [< COMMANDS]      e.g. bash stubs/start.sh acct < stubs/login.txt
+# Usage: bash stubs/start.sh [ACCOUNT] [--log] [< COMMANDS]    e.g. bash stubs/start.sh acct < stubs/login.txt
 cd "$(dirname "$0")/.." || exit 1
 log=$(mktemp "${TMPDIR:-/tmp}/gameserver.XXXXXX.log")
 tail -f /dev/null | dotnet run --project stubs/GameServer > "$log" 2>&1 &

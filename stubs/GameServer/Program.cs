@@ -518,6 +518,147 @@ namespace GameServer
                     Reply(c, 13126, body);
                     return;
                 }
+                // ---- roster and item actions: the request's fields as its ToBytes writes them; the reply in its class's order,
+                // result 0 (success), the ids echoed; what changed is kept in the seed.
+                case 10303: // feed soldiers {target i32, n i16, ids i32[n]}: target one level up, the fed ones gone
+                case 13167: // evolve {user_soldier_id i32, n i16, ids i32[n]}: a new soldier of the config's NextSoldierId
+                {           // (a new user_soldier_id, the rest kept) in place of the old one, the used ones gone
+                    int target = I32(b, 0), n = b.Length >= 6 ? BitConverter.ToInt16(b, 4) : 0;
+                    JsonNode s = Find("soldiers", "user_soldier_id", target);
+                    if (s == null) break;
+                    var eaten = new List<int>();
+                    for (int i = 0; i < n; i++) { int e = I32(b, 6 + 4 * i); eaten.Add(e); A("soldiers").Remove(Find("soldiers", "user_soldier_id", e)); }
+                    var w = new W().U8(0);
+                    if (id == 13167)
+                    {
+                        int next = I(ConfFind("m_ConfSoldierTemplateClass", "m_SoldierBaseAttributes", "ID", I(s, "soldier_id")), "NextSoldierId"), uid = 0;
+                        foreach (JsonNode x in A("soldiers")) uid = Math.Max(uid, I(x, "user_soldier_id"));
+                        if (next != 0) s["soldier_id"] = next;
+                        s["user_soldier_id"] = ++uid;
+                        w.I32(uid).I32(I(s, "soldier_id")).I32(I(s, "skill1")).I32(I(s, "skill2")).I32(0).I32(0).I32(0).I16(I(s, "level")).I32(I(s, "exp")).I32(target);
+                    }
+                    else
+                    {
+                        s["level"] = I(s, "level") + 1;
+                        w.I32(target).I16(I(s, "level")).I32(I(s, "exp"));
+                    }
+                    w.I16(eaten.Count);
+                    foreach (int e in eaten) w.I32(e);
+                    Reply(c, id + 1, w.Bytes());
+                    return;
+                }
+                case 10301: // soldier skill {user_soldier_id, skill_id, trainerType, trainerID}: the skill (the soldier's
+                {           // config skill_id_1 or _2) one level up, kept for the next soldier list; the ids echoed
+                    JsonNode s = Find("soldiers", "user_soldier_id", I32(b, 0));
+                    JsonNode t = ConfFind("m_ConfSoldierTemplateClass", "m_SoldierBaseAttributes", "ID", I(s, "soldier_id"));
+                    string k = t != null && I(t, "skill_id_1") == I32(b, 4) ? "skill1" : t != null && I(t, "skill_id_2") == I32(b, 4) ? "skill2" : null;
+                    if (k == null) break;
+                    s[k] = I(s, k) + 1;
+                    Reply(c, 10302, new W().U8(0).I32(I32(b, 0)).I32(I32(b, 4)).Bytes());
+                    return;
+                }
+                case 13087: // install equipment {user_soldier_id, pos}: worn by the soldier
+                case 13089: // unload equipment {user_soldier_id, euId}: worn by nobody
+                {
+                    JsonNode e = Find("equipment", "pos", I32(b, 4));
+                    if (e != null) e["user_soldier_id"] = id == 13087 ? I32(b, 0) : 0;
+                    var w = new W().U8(e == null ? 1 : 0).I32(I32(b, 0)).I32(I32(b, 4));
+                    Reply(c, id + 1, (id == 13087 ? w.I32(0) : w).Bytes());
+                    return;
+                }
+                case 13091: // strengthen equipment {pos i32, cost_type i16, cost_pos i32}: the config's next enhance row (same
+                {           // class, level + 1); golds down by its enhance_need_gold, the cost item by its enhanceGoodsCount
+                    JsonNode e = Find("equipment", "pos", I32(b, 0)), item = Find("items", "pos", I32(b, 6));
+                    JsonNode cur = ConfFind("m_confEquipTemplate", "m_equipEnhanceTemplates", "equipID", I(e, "equip_id")), next = null;
+                    foreach (JsonNode t in ConfList("m_confEquipTemplate", "m_equipEnhanceTemplates"))
+                        if (cur != null && I(t, "equipClassID") == I(cur, "equipClassID") && I(t, "equipLevel") == I(cur, "equipLevel") + 1) next = t;
+                    if (e == null || next == null) break;
+                    e["level"] = I(next, "equipLevel");
+                    e["equip_id"] = I(next, "equipID");
+                    acc["golds"] = I(acc, "golds") - I(cur, "enhance_need_gold");
+                    if (item != null) item["count"] = Math.Max(0, I(item, "count") - I(cur, "enhanceGoodsCount"));
+                    Reply(c, 13092, new W().U8(0).I32(I(e, "pos")).I16(I(e, "level")).I32(I(e, "equip_id")).I32(I(acc, "golds")).I32(I(acc, "credits"))
+                        .I32(I32(b, 6)).I32(I(item, "count")).Bytes());
+                    return;
+                }
+                case 13095: // sell equipment {pos}: gone from the bag; golds up by the config's saleEquipGetGold, sent as the new total
+                {
+                    JsonNode e = Find("equipment", "pos", I32(b, 0));
+                    if (e == null) break;
+                    A("equipment").Remove(e);
+                    acc["golds"] = I(acc, "golds") + I(ConfFind("m_confEquipTemplate", "m_equipEnhanceTemplates", "equipID", I(e, "equip_id")), "saleEquipGetGold");
+                    // the wearer; an unworn piece names the first soldier, since the client looks the soldier up unguarded
+                    int wearer = I(e, "user_soldier_id") != 0 ? I(e, "user_soldier_id") : A("soldiers").Count > 0 ? I(A("soldiers")[0], "user_soldier_id") : 0;
+                    Reply(c, 13096, new W().U8(0).I32(wearer).I32(I(e, "pos")).I16(1)
+                        .I16(0).I32(0).I32(I(acc, "golds")).I32(0).I32(0).I32(0).Bytes());
+                    return;
+                }
+                case 13209: // sell items {pos, num}: num fewer; golds up by the config's m_iItemCoinSell each
+                {
+                    JsonNode it = Find("items", "pos", I32(b, 0));
+                    int num = Math.Min(I32(b, 4), I(it, "count"));
+                    if (it == null || num <= 0) break;
+                    it["count"] = I(it, "count") - num;
+                    acc["golds"] = I(acc, "golds") + num * I(ConfFind("m_ConfItemInfoTemplate", "m_ItemInfoTemplates", "m_ID", I(it, "item_id")), "m_iItemCoinSell");
+                    Reply(c, 13210, new W().U8(0).I32(I(it, "pos")).I32(I(it, "count")).I16(0).I32(I(acc, "golds")).Bytes());
+                    return;
+                }
+                case 13211: // open chests {chest_pos, key_pos, num}: num chests and keys used; the chest's seed "reward" items added
+                {
+                    JsonNode chest = Find("items", "pos", I32(b, 0)), key = Find("items", "pos", I32(b, 4));
+                    int num = I32(b, 8);
+                    if (chest == null || num <= 0 || I(chest, "count") < num || (key != null && I(key, "count") < num)) break;
+                    chest["count"] = I(chest, "count") - num;
+                    if (key != null) key["count"] = I(key, "count") - num;
+                    var rewards = new List<JsonNode>();
+                    if (chest["reward"] is JsonArray ra)
+                        foreach (JsonNode r in ra)
+                        {
+                            JsonNode got = Find("items", "item_id", I(r, "item_id"));
+                            if (got == null) { got = new JsonObject { ["pos"] = NextPos(), ["item_id"] = I(r, "item_id"), ["count"] = 0, ["type"] = I(r, "type") }; A("items").Add(got); }
+                            got["count"] = I(got, "count") + I(r, "count") * num;
+                            rewards.Add(new JsonObject { ["item"] = got.DeepClone(), ["count"] = I(r, "count") * num });
+                        }
+                    var w = new W().U8(0).I32(I(chest, "pos")).I32(I(chest, "count")).I32(I32(b, 4)).I32(I(key, "count")).I16(rewards.Count);
+                    foreach (JsonNode r in rewards)
+                        w.I16(4).I32(I(r["item"], "item_id")).I32(I(r, "count")).I32(I(r["item"], "pos")).I32(0).I32(I(r["item"], "type"));
+                    Reply(c, 13212, w.Bytes());
+                    return;
+                }
+                case 13213: // which key opens which chest: the seed's
+                {
+                    var w = new W().I16(A("chest_keys").Count);
+                    foreach (JsonNode k in A("chest_keys")) w.I32(I(k, "chest_id")).I32(I(k, "key_id"));
+                    Reply(c, 13214, w.Bytes());
+                    return;
+                }
+                case 10363: // player magics (gifts): the seed's
+                {
+                    var w = new W().I16(A("gifts").Count);
+                    foreach (JsonNode g in A("gifts")) w.I32(I(g, "id")).I32(I(g, "level")).U8(I(g, "is_learned"));
+                    Reply(c, 10364, w.Bytes());
+                    return;
+                }
+                case 10361: // magic (gift) upgrade {magicID, a skill template ID}: the config's next template (same classID,
+                {           // Level + 1) in its place, answered with its ID and level
+                    JsonNode g = Find("gifts", "id", I32(b, 0)), cur = ConfFind("m_ConfPlayerSkillTemplate", "m_PlayerJinengTems", "ID", I32(b, 0)), next = null;
+                    foreach (JsonNode t in ConfList("m_ConfPlayerSkillTemplate", "m_PlayerJinengTems"))
+                        if (cur != null && I(t, "classID") == I(cur, "classID") && I(t, "Level") == I(cur, "Level") + 1) next = t;
+                    if (g == null || next == null) break;
+                    g["id"] = I(next, "ID");
+                    g["level"] = I(next, "Level");
+                    Reply(c, 10362, new W().U8(0).I32(I(g, "id")).I32(I(g, "level")).Bytes());
+                    return;
+                }
+                case 10365: // magic unlock {magicID}: learned, at its template's level
+                {
+                    int magic = I32(b, 0);
+                    JsonNode g = Find("gifts", "id", magic);
+                    if (g == null) A("gifts").Add(g = new JsonObject { ["id"] = magic, ["level"] = I(ConfFind("m_ConfPlayerSkillTemplate", "m_PlayerJinengTems", "ID", magic), "Level") });
+                    g["is_learned"] = 1;
+                    Reply(c, 10366, new W().U8(0).I32(magic).Bytes());
+                    return;
+                }
                 case 30003: // chat {len i16, text}: echoed to every chat connection
                 {
                     int n = b.Length >= 2 ? BitConverter.ToInt16(b, 0) : 0;
@@ -532,6 +673,12 @@ namespace GameServer
             if (reply != 0) Reply(c, reply, ZeroBody(reply));
             else Console.WriteLine(c.Role + ": no reply for " + id);
         }
+
+        static int I32(byte[] b, int at) { return b.Length >= at + 4 ? BitConverter.ToInt32(b, at) : 0; }
+        static JsonNode Find(string list, string key, int value) { foreach (JsonNode x in A(list)) if (I(x, key) == value) return x; return null; }
+        static JsonArray ConfList(string group, string list) { return LoadConfig()?["assets"]?["gameconf"]?["fields"]?[group]?[list] as JsonArray ?? new JsonArray(); }
+        static JsonNode ConfFind(string group, string list, string key, int value) { foreach (JsonNode x in ConfList(group, list)) if (I(x, key) == value) return x; return null; }
+        static int NextPos() { int p = 0; foreach (JsonNode x in A("items")) p = Math.Max(p, I(x, "pos")); return p + 1; }
 
         // The config bundle in its data form (Assets/StreamingAssets), read for the goals of a newly accepted quest.
         static JsonNode config;
