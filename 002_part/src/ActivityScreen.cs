@@ -54,10 +54,13 @@ public class ActivityScreen : MonoBehaviour
     }
 
     /// <summary>
-    /// The server let the player attack the world boss: the boss level is fought at once.
+    /// The server let the player attack the world boss: the current boss's level is fought at
+    /// once. pos is the star stone's bag position the request named (echoed, as PVESettlement
+    /// sends it with the result); the boss is the one the server's boss info names.
     /// </summary>
-    public void StartWorldBossBattle(int bossId)
+    public void StartWorldBossBattle(int pos)
     {
+        int bossId = pNet.Instance.GetLocalPlayer().GetWorldBossInfo().id;
         WorldBossTemplate boss = GameConf.Instance.GetWorldBossInfoByID(bossId);
         if (boss == null)
         {

@@ -293,6 +293,7 @@ internal class PVPScreenCallback : PNetCallback
 						break;
 					case PNet.pNetState.PNS_PlayerShow:
 						this.PrepareStartGame();
+						this.m_pvpScreen.PreStartGame();
 						break;
 					default:
 						HLog.LogWarning("PVPScreenCallback, no match pNetState for " + newState);

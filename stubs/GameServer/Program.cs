@@ -91,6 +91,7 @@ namespace GameServer
         public static void Start(string seedPath, bool anyFreePort)
         {
             seed = JsonNode.Parse(File.ReadAllText(seedPath)).AsObject();
+            seed["last_user_soldier_id"] = NewSoldierId() - 1;     // the seed's highest user_soldier_id
             assetsRoot = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(Path.GetFullPath(seedPath)), S(seed, "streaming_assets")));
             if (!anyFreePort)
             {
@@ -481,32 +482,70 @@ namespace GameServer
                 case 13025: // offline duel targets {need_refesh u8}: the seed's defence teams, in pNetMsgOfflineChallengeTargetRespone's order
                 {
                     var w = new W().U8(0).U8(0).I32(0).I16(A("offline_targets").Count);
-                    foreach (JsonNode t in A("offline_targets"))
-                    {
-                        w.I32(I(t, "user_id")).Fixed(S(t, "nick"), 20).I16(I(t, "head_icon")).I16(I(t, "level")).I16(I(t, "vip_level"));
-                        for (int i = 0; i < 5; i++)
-                        {
-                            JsonNode s = t["soldiers"] is JsonArray sa && i < sa.Count ? sa[i] : null;
-                            w.I32(I(s, "soldier_id")).I32(I(s, "level")).I32(0).I32(0).I32(0).I32(0).I32(0);
-                        }
-                        w.I32(I(t, "reward_honor")).U8(I(t, "is_robot")).I32(0).I32(0).I32(0).I32(0).I32(I(t, "cost_money")).I32(0);
-                    }
+                    foreach (JsonNode t in A("offline_targets")) Target(w, t);
                     Reply(c, 13026, w.Bytes());
                     return;
                 }
+                case 13261: // snipe/revenge start {playerId i32}: allowed, with the target's defence team (its "offline_targets" entry)
+                    Reply(c, 13262, Target(new W().I32(0), Find("offline_targets", "user_id", I32(b, 0))).Bytes());
+                    return;
                 case 13063: // power spring level-up: one level up, kept for the next login; power and golds as they are
                     acc["power_spring_level"] = I(acc, "power_spring_level") + 1;
                     Reply(c, 13064, new W().U8(0).I16(I(acc, "power_spring_level")).I32(Now).I32(I(acc, "power")).U8(0).I32(I(acc, "golds")).I32(0).Bytes());
                     return;
+                case 13221: // world boss info: the seed's "world_boss" (id, hp, star stone item id), open for an hour either side, no lists
+                {
+                    JsonNode wb = seed["world_boss"];
+                    Reply(c, 13222, new W().I32(I(wb, "id")).I32(I(wb, "hp")).I16(100).I16(100).I16(100).I32(0).I16(0).I32(0).I32(0)
+                        .I32(Now - 3600).I32(Now + 3600).I32(I(wb, "star_stone_id")).I16(0).I16(0).I16(0).Bytes());
+                    return;
+                }
                 case 13227: // world boss battle {type u8, pos i32}: allowed, the request's type and pos echoed
                     Reply(c, 13228, new W().U8(0).U8(b.Length >= 1 ? b[0] : 0).I32(b.Length >= 5 ? BitConverter.ToInt32(b, 1) : 0).Bytes());
                     return;
                 case 13127: // real-money order id {shop_item_id i32, channel_id u8}: "serverId_n"; the payment is the billing SDK's
                     Reply(c, 13128, new W().U8(0).LStr(S(A("server_list")[0], "server_id") + "_" + (++orderSeq)).Bytes());
                     return;
-                case 13121: // soul shop refresh {…}: no goods; the reply carries the player's credits, which the client takes
-                    Reply(c, 13122, new W().U8(0).I32(0).I32(I(acc, "credits")).I32(0).I16(0).Bytes());
+                case 13121: // soul shop refresh {position i32, flag u8, shop_type u8}: the seed's "soul_shop" goods of that shop type;
+                {           // the reply carries the player's credits, which the client takes
+                    var goods = new List<JsonNode>();
+                    foreach (JsonNode g in A("soul_shop")) if (I(g, "shop_type") == (b.Length >= 6 ? b[5] : 0)) goods.Add(g);
+                    var w = new W().U8(0).I32(I32(b, 0)).I32(I(acc, "credits")).I32(0).I16(goods.Count);
+                    foreach (JsonNode g in goods)
+                        w.U8(I(g, "shop_type")).I32(I(g, "index")).U8(I(g, "obj_type")).I32(I(g, "obj_id")).I32(I(g, "obj_value")).U8(I(g, "quality"))
+                         .I32(I(g, "cost_item_id")).I32(I(g, "cost_item_value")).U8(I(g, "cost_type")).U8(I(g, "is_purchase"));
+                    Reply(c, 13122, w.Bytes());
                     return;
+                }
+                case 13119: // soul shop exchange {obj_type u8, index i32, cost id i32, cost value i32}: the good at that index is bought:
+                {           // its price (the seed good's, type 0 golds, 1 credits, 4 the cost item) paid, a soldier or item received
+                    JsonNode g = Find("soul_shop", "index", I32(b, 1));
+                    if (g == null || I(g, "is_purchase") != 0) break;
+                    int ct = I(g, "cost_type"), price = I(g, "cost_item_value"), costPos = 0, left;
+                    JsonNode costItem = ct == 4 ? Find("items", "item_id", I(g, "cost_item_id")) : null;
+                    if (ct == 4) { left = I(costItem, "count") - price; costPos = I(costItem, "pos"); }
+                    else left = I(acc, ct == 0 ? "golds" : "credits") - price;
+                    if (left < 0 || (ct == 4 && costItem == null)) break;
+                    if (ct == 4) costItem["count"] = left; else acc[ct == 0 ? "golds" : "credits"] = left;
+                    g["is_purchase"] = 1;
+                    int value = I(g, "obj_value"), pos = 0, itemType = 0;
+                    if (I(g, "obj_type") == 6)
+                    {
+                        A("soldiers").Add(new JsonObject { ["user_soldier_id"] = value = NewSoldierId(), ["soldier_id"] = I(g, "obj_id"), ["level"] = 1, ["skill1"] = 1, ["skill2"] = 1, ["exp"] = 0, ["position"] = 0 });
+                        pos = 1; itemType = 1;   // the new soldier's skill levels (expire_time, item_type)
+                    }
+                    else if (I(g, "obj_type") == 4)
+                    {
+                        JsonNode got = Find("items", "item_id", I(g, "obj_id"));
+                        if (got == null) { got = new JsonObject { ["pos"] = NextPos(), ["item_id"] = I(g, "obj_id"), ["count"] = 0, ["type"] = 4 }; A("items").Add(got); }
+                        got["count"] = I(got, "count") + value;
+                        value = I(got, "count"); pos = I(got, "pos"); itemType = I(got, "type");
+                    }
+                    var w = new W().U8(0).U8(I(g, "obj_type")).I32(I(g, "obj_id")).I32(value);
+                    if (I(g, "obj_type") == 6) w.I32(0).I32(pos).I32(itemType); else w.I32(pos).I32(0).I32(itemType);
+                    Reply(c, 13120, w.I16(1).U8(ct).I32(costPos).I32(left).Bytes());
+                    return;
+                }
                 case 13125: // server config: the seed's "server_config" values by GAME_CONFIG_ID name, then the empty lists
                 {
                     JsonObject conf = seed["server_config"] as JsonObject ?? new JsonObject();
@@ -531,10 +570,9 @@ namespace GameServer
                     var w = new W().U8(0);
                     if (id == 13167)
                     {
-                        int next = I(ConfFind("m_ConfSoldierTemplateClass", "m_SoldierBaseAttributes", "ID", I(s, "soldier_id")), "NextSoldierId"), uid = 0;
-                        foreach (JsonNode x in A("soldiers")) uid = Math.Max(uid, I(x, "user_soldier_id"));
+                        int next = I(ConfFind("m_ConfSoldierTemplateClass", "m_SoldierBaseAttributes", "ID", I(s, "soldier_id")), "NextSoldierId"), uid = NewSoldierId();
                         if (next != 0) s["soldier_id"] = next;
-                        s["user_soldier_id"] = ++uid;
+                        s["user_soldier_id"] = uid;
                         w.I32(uid).I32(I(s, "soldier_id")).I32(I(s, "skill1")).I32(I(s, "skill2")).I32(0).I32(0).I32(0).I16(I(s, "level")).I32(I(s, "exp")).I32(target);
                     }
                     else
@@ -625,6 +663,85 @@ namespace GameServer
                     Reply(c, 13212, w.Bytes());
                     return;
                 }
+                case 13115: // recruit {type u8, pos i32 (the ticket or coupon used, 0 for none)}: the seed's "recruit" soldier of
+                {           // that type joins (a new user_soldier_id), one ticket used; credits as they are (no cooldowns here)
+                    JsonNode r = Find("recruit", "type", b.Length >= 1 ? b[0] : 0), ticket = Find("items", "pos", I32(b, 1));
+                    if (r == null) break;
+                    int uid = NewSoldierId();
+                    var s = new JsonObject { ["user_soldier_id"] = uid, ["soldier_id"] = I(r, "soldier_id"), ["level"] = 1, ["skill1"] = 1, ["skill2"] = 1, ["exp"] = 0, ["position"] = 0 };
+                    A("soldiers").Add(s);
+                    if (ticket != null) ticket["count"] = Math.Max(0, I(ticket, "count") - 1);
+                    Reply(c, 13116, new W().U8(0).U8(b[0]).U8(0).I32(I(acc, "credits")).I32(0).U8(6).I32(I(s, "soldier_id")).I32(uid).I32(0)
+                        .I32(I(s, "skill1")).I32(I(s, "skill2")).I32(I(s, "soldier_id")).I32(I(ticket, "count")).I32(ticket == null ? 0 : I(ticket, "pos")).Bytes());
+                    return;
+                }
+                case 13065: // the player's compound recipes: the seed's
+                {
+                    var w = new W().I16(A("recipes").Count);
+                    foreach (JsonNode r in A("recipes")) w.I32(I(r, "recipe_id")).I32(I(r, "compound_times"));
+                    Reply(c, 13066, w.Bytes());
+                    return;
+                }
+                case 13057: // submit recipes {n i16, item ids, n i16, recipe ids}: learned, echoed
+                {
+                    int n = b.Length >= 2 ? BitConverter.ToInt16(b, 0) : 0, at = 2 + 4 * n, m = b.Length >= at + 2 ? BitConverter.ToInt16(b, at) : 0;
+                    var w = new W().I16(m);
+                    for (int i = 0; i < m; i++)
+                    {
+                        int rid = I32(b, at + 2 + 4 * i);
+                        if (Find("recipes", "recipe_id", rid) == null) A("recipes").Add(new JsonObject { ["recipe_id"] = rid, ["compound_times"] = 0 });
+                        w.I32(rid);
+                    }
+                    Reply(c, 13058, w.Bytes());
+                    return;
+                }
+                case 13059: // start a compound {target item id, n i16 (pos, id, count) materials, two more such lists}: the config recipe
+                {           // of that target; the materials named used; the target (equipment: its level-1 enhance id) put in the bag with
+                            // the recipe's m_CompoundTime as cooldown, until 13053 collects it
+                    JsonNode recipe = ConfFind("m_ConfRecipeInfoTemplate", "m_RecipeInfoTemplates", "m_targetItemID", I32(b, 0));
+                    if (recipe == null || seed["compounding"] is JsonObject) break;
+                    int n = b.Length >= 6 ? BitConverter.ToInt16(b, 4) : 0;
+                    var used = new List<JsonNode>();
+                    for (int i = 0; i < n; i++)
+                    {
+                        JsonNode it = Find("items", "item_id", I32(b, 10 + 12 * i));
+                        if (it == null) continue;
+                        it["count"] = Math.Max(0, I(it, "count") - I32(b, 14 + 12 * i));
+                        used.Add(it);
+                    }
+                    bool equip = S(recipe, "m_TargetType") == "IIT_Equipment";
+                    int target = I32(b, 0);
+                    if (equip) foreach (JsonNode t in ConfList("m_confEquipTemplate", "m_equipEnhanceTemplates")) if (I(t, "equipClassID") == target && I(t, "equipLevel") == 1) target = I(t, "equipID");
+                    var made = new JsonObject { ["pos"] = NextPos(), ["item_id"] = target, ["count"] = 1, ["type"] = equip ? 3 : 4, ["cd_time"] = Now + I(recipe, "m_CompoundTime"), ["recipe_id"] = I(recipe, "m_ID") };
+                    seed["compounding"] = made;
+                    var w = new W().U8(0).I32(I(acc, "golds")).I32(I(acc, "credits")).I32(I(acc, "power")).I32(I(made, "recipe_id")).I32(0)
+                        .I32(I(made, "pos")).I32(target).I32(1).I32(I(made, "type")).I32(I(made, "cd_time")).I32(0).I16(used.Count);
+                    foreach (JsonNode it in used) w.I32(I(it, "pos")).I32(I(it, "item_id")).I32(I(it, "count"));
+                    Reply(c, 13060, w.I16(0).Bytes());
+                    return;
+                }
+                case 13053: // collect the compound {item_id, item_pos}: the made item joins the bag (equipment: the equipment list)
+                {
+                    if (!(seed["compounding"] is JsonObject made)) break;
+                    seed.Remove("compounding");
+                    var w = new W().U8(0);
+                    if (I(made, "type") == 3)
+                    {
+                        int pos = 0;
+                        foreach (JsonNode e in A("equipment")) pos = Math.Max(pos, I(e, "pos"));
+                        A("equipment").Add(new JsonObject { ["pos"] = ++pos, ["equip_id"] = I(made, "item_id"), ["level"] = 1, ["user_soldier_id"] = 0 });
+                        w.I32(0).I32(0).I32(0).I32(0);      // nothing for the bag of items
+                    }
+                    else
+                    {
+                        JsonNode it = Find("items", "item_id", I(made, "item_id"));
+                        if (it == null) A("items").Add(it = new JsonObject { ["pos"] = I(made, "pos"), ["item_id"] = I(made, "item_id"), ["count"] = 0, ["type"] = I(made, "type") });
+                        it["count"] = I(it, "count") + 1;
+                        w.I32(I(it, "pos")).I32(I(it, "item_id")).I32(I(it, "count")).I32(I(it, "type"));
+                    }
+                    Reply(c, 13054, w.I32(0).I32(0).I32(I(made, "item_id")).I32(I(made, "pos")).Bytes());
+                    return;
+                }
                 case 13213: // which key opens which chest: the seed's
                 {
                     var w = new W().I16(A("chest_keys").Count);
@@ -678,6 +795,14 @@ namespace GameServer
         static JsonNode Find(string list, string key, int value) { foreach (JsonNode x in A(list)) if (I(x, key) == value) return x; return null; }
         static JsonArray ConfList(string group, string list) { return LoadConfig()?["assets"]?["gameconf"]?["fields"]?[group]?[list] as JsonArray ?? new JsonArray(); }
         static JsonNode ConfFind(string group, string list, string key, int value) { foreach (JsonNode x in ConfList(group, list)) if (I(x, key) == value) return x; return null; }
+        // A user_soldier_id never given before (ids of soldiers gone are not given again).
+        static int NewSoldierId()
+        {
+            int uid = I(seed, "last_user_soldier_id");
+            foreach (JsonNode x in A("soldiers")) uid = Math.Max(uid, I(x, "user_soldier_id"));
+            seed["last_user_soldier_id"] = ++uid;
+            return uid;
+        }
         static int NextPos() { int p = 0; foreach (JsonNode x in A("items")) p = Math.Max(p, I(x, "pos")); return p + 1; }
 
         // The config bundle in its data form (Assets/StreamingAssets), read for the goals of a newly accepted quest.
@@ -698,6 +823,18 @@ namespace GameServer
             else if (n is JsonArray a)
                 foreach (JsonNode x in a) { JsonNode r = FindQuestConf(x, qid); if (r != null) return r; }
             return null;
+        }
+
+        // An offline target (a defence team) as pNetMsgOfflineChallengeTargetRespone reads one entry.
+        static W Target(W w, JsonNode t)
+        {
+            w.I32(I(t, "user_id")).Fixed(S(t, "nick"), 20).I16(I(t, "head_icon")).I16(I(t, "level")).I16(I(t, "vip_level"));
+            for (int i = 0; i < 5; i++)
+            {
+                JsonNode s = t?["soldiers"] is JsonArray sa && i < sa.Count ? sa[i] : null;
+                w.I32(I(s, "soldier_id")).I32(I(s, "level")).I32(0).I32(0).I32(0).I32(0).I32(0);
+            }
+            return w.I32(I(t, "reward_honor")).U8(I(t, "is_robot")).I32(0).I32(0).I32(0).I32(0).I32(I(t, "cost_money")).I32(0);
         }
 
         // A BattleConf: id, name char[20], then the 21 ints of confParts.

@@ -232,7 +232,7 @@ namespace Game.Tests
                 Assert.True(Pump(() => GameController.Instance.IsLogined, 15f));
                 EngineLoop.Step(Frame);
                 Assert.Equal(1, Application.loadedLevel);
-                Assert.Equal(3, pNet.Instance.GetLocalPlayer().GetSoldierCount());     // the seed's soldiers, fetched by GetPlayerInfo
+                Assert.Equal(4, pNet.Instance.GetLocalPlayer().GetSoldierCount());     // the seed's soldiers, fetched by GetPlayerInfo
             }
             finally
             {
@@ -528,6 +528,375 @@ namespace Game.Tests
                 Object.Destroy(popScreen);
                 Object.Destroy(screen.transform.root.gameObject);
                 EngineLoop.Step(Frame);
+            }
+        }
+
+        static object Get(object o, string name)
+        {
+            return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
+        }
+
+        static void Set(object o, string name, object value)
+        {
+            FieldInfo f = o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+            if (f != null)
+            {
+                f.SetValue(o, value);
+            }
+            else
+            {
+                o.GetType().GetProperty(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(o, value);
+            }
+        }
+
+        // A screen's handler as its button calls it (onClick with the button, which these handlers do not use).
+        static void Call(object o, string name)
+        {
+            MethodInfo m = o.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+            m.Invoke(o, m.GetParameters().Length == 0 ? null : new object[] { null });
+        }
+
+        // The soldier detail screen in the View Popup (as RootScript.ShowSoldierDetailInfo opens it), on one soldier,
+        // over the main scene (whose pop-up singletons the screen uses); its OnEnable takes the network callback.
+        static MonoBehaviour SoldierDetail(int userSoldierId)
+        {
+            MonoBehaviour screen = Screen("View Popup", "SoldierDetailScreen", "SoldierDetailScreen", true);
+            Set(screen, "LastUserSoldierId", userSoldierId);
+            GameObject sounds = new GameObject("AudioClipUIRes");        // the main scene's UI sound played on success
+            sounds.transform.parent = screen.transform.root;
+            GameObject upgrade = new GameObject("ui_creep_upgrade");
+            upgrade.transform.parent = sounds.transform;
+            upgrade.AddComponent<TotemUISound>();
+            return screen;
+        }
+
+        static void Close(GameObject mainScene, MonoBehaviour screen)
+        {
+            if (screen != null)
+            {
+                Object.Destroy(screen.transform.root.gameObject);
+            }
+            if (mainScene != null)
+            {
+                Object.Destroy(mainScene);
+                Object.Destroy(GameObject.Find("TTW"));
+            }
+            EngineLoop.Step(Frame);
+        }
+
+        // Job 14: feeding soldier 2 to soldier 1 on the soldier detail screen (OnEatClick → pNet.UpgradeSoldier, 10303):
+        // soldier 1 comes back one level up and soldier 2 is gone (pNet's OnSoldierUpgradeRespone).
+        [Fact]
+        public void Job14_SoldierDetailEat_LevelsTheSoldierUp_AndTheFedSoldierIsGone()
+        {
+            GameObject root = null;
+            MonoBehaviour screen = null;
+            try
+            {
+                LoggedIn();
+                root = MainScene();
+                IPNetPlayer me = pNet.Instance.GetLocalPlayer();
+                Assert.Equal(3, me.GetSoldierInfoById(1).SoldierLevel);
+                screen = SoldierDetail(1);
+                ((System.Collections.Generic.List<int>)Get(screen, "EatList")).Add(2);
+
+                Call(screen, "OnEatClick");
+                Assert.True(Pump(() => me.GetSoldierInfoById(1).SoldierLevel == 4));
+                Assert.Equal(3, me.GetSoldierCount());
+            }
+            finally
+            {
+                Close(root, screen);
+                StopAll();
+            }
+        }
+
+        // Job 16: the skill upgrade on the soldier detail screen (OnSkillUpgradeClick → pNet.UpgradeSoldierSkill, 10301)
+        // raises the soldier's first skill: the soldier list of the next gateway login has it one level up.
+        [Fact]
+        public void Job16_SoldierSkillUpgrade_RaisesTheSkillLevel()
+        {
+            GameObject root = null;
+            MonoBehaviour screen = null;
+            try
+            {
+                LoggedIn();
+                root = MainScene();
+                IPNetPlayer me = pNet.Instance.GetLocalPlayer();
+                Assert.Equal(1, me.GetSoldierInfoById(1).skill1_lv);
+                screen = SoldierDetail(1);
+                GameUISettings.Instance.DefaultSkillId = 101;     // soldier 1001's first skill (config skill_id_1)
+
+                Call(screen, "OnSkillUpgradeClick");
+                Pump(() => false, 0.3f);                    // 10301 out, 10302 back
+                pNet.Instance.DisconnectAll();              // as uiAttachment.OnReLogin drops the session
+                pNet.NetInstance.ResetState();
+                GatewayLogin();
+                me = pNet.Instance.GetLocalPlayer();
+                me.GetSoldierList();
+                Assert.True(Pump(() => me.GetSoldierInfoById(1).skill1_lv == 2));
+            }
+            finally
+            {
+                GameUISettings.Instance.DefaultSkillId = 0;
+                Close(root, screen);
+                StopAll();
+            }
+        }
+
+        // Job 17: on the soldier detail screen's equipment page, the equip button unloads the sword soldier 1 wears, then
+        // puts it on again (13089, 13087); strengthening (13091) makes it the config's next enhance level for 200 golds and
+        // one stone; sold (13095, the sell dialog's confirm) it leaves the bag for the config's sale price.
+        [Fact]
+        public void Job17_Equipment_UnloadInstallStrengthenSell()
+        {
+            GameObject root = null;
+            MonoBehaviour screen = null;
+            try
+            {
+                LoggedIn();
+                root = MainScene();
+                IPNetPlayer me = pNet.Instance.GetLocalPlayer();
+                Assert.Equal(1, me.GetEquipmentInfoByPos(1).user_soldier_id);
+                screen = SoldierDetail(1);
+                Set(screen, "LastSelectEquipId", 1);
+
+                Call(screen, "OnInstallEquipmentClick");
+                Assert.True(Pump(() => me.GetEquipmentInfoByPos(1).user_soldier_id == 0));
+                Call(screen, "OnInstallEquipmentClick");
+                Assert.True(Pump(() => me.GetEquipmentInfoByPos(1).user_soldier_id == 1));
+
+                Call(screen, "OnImprovedEquipClick");
+                Assert.True(Pump(() => me.GetEquipmentInfoByPos(1).equip_id == 30012));
+                Assert.Equal(2, me.GetEquipmentInfoByPos(1).equip_level);
+                Assert.Equal(4800, me.GetGolds());
+                Assert.Equal(4, me.GetUserItemById(GlobalDef.EnhanceStoneId).itemCount);
+
+                Call(screen, "OnInstallEquipmentClick");
+                Assert.True(Pump(() => me.GetEquipmentInfoByPos(1).user_soldier_id == 0));
+                Call(screen, "OnRealSellEquip");
+                Assert.True(Pump(() => !me.GetUserEquipmentList().Exists(e => e.pos == 1)));
+                Assert.Equal(4900, me.GetGolds());
+            }
+            finally
+            {
+                Close(root, screen);
+                StopAll();
+            }
+        }
+
+        // Job 18: the login unlocks the magics the player's level allows (LoginCallback.CheckDataIntegrity, 10365); the
+        // magic screen's upgrade (PlayerMagicScreen.OnItemClick, 10361) turns magic 210101 into its next level, 210102.
+        [Fact]
+        public void Job18_MagicUnlockAtLogin_AndMagicUpgrade()
+        {
+            GameObject root = null;
+            MonoBehaviour screen = null;
+            try
+            {
+                GameController.Instance.LocalPlayer.PlayerMagicList.Clear();     // as a fresh start has it (filled lazily)
+                LoggedIn();
+                IPNetPlayer me = pNet.Instance.GetLocalPlayer();
+                Assert.True(Pump(() => me.GetPlayerGifts().ContainsKey(220101) && me.GetPlayerGifts()[220101].is_learned));
+                root = MainScene();
+                screen = Screen("View Popup", "PlayerMagicScreen", "PlayerMagicScreen", false);
+                ((PlayerMagicScreen)screen).setCurMagic(GameConf.Instance.GetPlayerJinengByID(210101), false);
+
+                Call(screen, "OnItemClick");
+                Assert.True(Pump(() => me.GetPlayerGifts().ContainsKey(210102)));
+                Assert.Equal(2, me.GetPlayerGifts()[210102].level);
+                GameController.Instance.LocalPlayer.ComputeCurrentPlayerMagicList();
+                Assert.Equal(210102, GameController.Instance.LocalPlayer.PlayerMagicList[2101].ID);
+            }
+            finally
+            {
+                Close(root, screen);
+                StopAll();
+            }
+        }
+
+        // Job 19: the bag (PackageScreen): selling two potions (OnSellItemsClick, 13209) leaves three and pays the config's
+        // price; opening a chest with its key (OnOpenChestClick, 13211) uses one of each and adds the chest's potion.
+        [Fact]
+        public void Job19_Bag_SellItems_AndOpenAChestWithItsKey()
+        {
+            GameObject root = null;
+            MonoBehaviour screen = null;
+            try
+            {
+                LoggedIn();
+                root = MainScene();
+                IPNetPlayer me = pNet.Instance.GetLocalPlayer();
+                screen = Screen("View Popup", "PackageScreen", "PackageScreen", true);
+                Set(screen, "m_item", me.GetUserItemByPosition(1));     // the potions, as OnItemClick picks them
+                Set(screen, "m_sell_count", 2);
+
+                Call(screen, "OnSellItemsClick");
+                Assert.True(Pump(() => me.GetUserItemByPosition(1).itemCount == 3));
+                Assert.Equal(5020, me.GetGolds());
+
+                Set(screen, "m_item", me.GetUserItemByPosition(3));     // the chest
+                Call(screen, "OnOpenChestClick");
+                Assert.True(Pump(() => me.GetUserItemByPosition(3).itemCount == 1));
+                Assert.Equal(2, me.GetUserItemByPosition(4).itemCount);    // the key
+                Assert.Equal(4, me.GetUserItemByPosition(1).itemCount);    // the chest's potion
+            }
+            finally
+            {
+                Close(root, screen);
+                StopAll();
+            }
+        }
+
+        // Job 21: a summon in the mall (MallScreen.OnSummonSoldierClick on the second summon, free once its cooldown is
+        // over; 13115) adds the recruited soldier to the roster (pNet's OnRecruitRespone).
+        [Fact]
+        public void Job21_MallSummon_AddsTheRecruitedSoldier()
+        {
+            GameObject root = null;
+            MonoBehaviour screen = null;
+            try
+            {
+                LoggedIn();
+                root = MainScene();
+                IPNetPlayer me = pNet.Instance.GetLocalPlayer();
+                screen = Screen("View Popup", "MallScreen", "MallScreen", true);
+                Assert.True(Pump(() => Get(screen, "m_dataInfo") != null));     // the recruit info the screen asks for
+                GameObject item = new GameObject("Item1");                        // the summon column's button
+                GameObject button = new GameObject("Btn");
+                button.transform.parent = new GameObject("Buttons").transform;
+                button.transform.parent.parent = item.transform;
+                item.transform.parent = screen.transform;
+
+                screen.GetType().GetMethod("OnSummonSoldierClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(screen, new object[] { button });
+                Assert.True(Pump(() => me.GetSoldierCount() == 5));
+                Assert.Equal(1003, me.GetSoldierInfoById(5).soldier_id);
+            }
+            finally
+            {
+                Close(root, screen);
+                StopAll();
+            }
+        }
+
+        // Job 22: the hero soul shop (ExchangeItemScreen.OnRefreshClick, 13121) lists the server's goods; exchanging one
+        // (ExchangeItemInfo.OnExchangeBtnClick, 13119) pays its 100 credits and adds its soldier (pNet's OnSoulRecruitRespone).
+        [Fact]
+        public void Job22_SoulShop_RefreshListsTheGoods_AndAnExchangeBuysOne()
+        {
+            GameObject root = null;
+            MonoBehaviour screen = null;
+            MonoBehaviour info = null;
+            try
+            {
+                LoggedIn();
+                root = MainScene();
+                IPNetPlayer me = pNet.Instance.GetLocalPlayer();
+                uiAttachment.Instance.ShopType = PIECES_SHOP_TYPE.HERO;
+                screen = Screen("View Popup", "ExchangeItemScreen", "ExchangeItemScreen", true);
+
+                Call(screen, "OnRefreshClick");
+                Assert.True(Pump(() => me.GetPiecesShopInfoList().Count == 1));
+                Assert.Equal(1011, me.GetPiecesShopInfoList()[0].obj_id);
+
+                info = Screen("PopScreen", "ExchangeItemInfo", "ExchangeItemInfo", true);
+                ((ExchangeItemInfo)info).ShowDetailInfo(me.GetPiecesShopInfoList()[0]);
+                Call(info, "OnExchangeBtnClick");
+                Assert.True(Pump(() => me.GetSoldierCount() == 5));
+                Assert.Equal(1011, me.GetSoldierInfoById(5).soldier_id);
+                Assert.Equal(100, me.GetCredits());
+            }
+            finally
+            {
+                if (info != null)
+                {
+                    Object.Destroy(info.transform.root.gameObject);
+                }
+                Close(root, screen);
+                StopAll();
+            }
+        }
+
+        // Job 15: evolving soldier 1 with three others on the soldier detail screen (OnHeroEvolutionClick, 13167) turns it
+        // into the config's next soldier (1001 → 1011) under a new id; the three used ones are gone (OnSoldierEvolutionRespone).
+        [Fact]
+        public void Job15_SoldierEvolution_MakesTheNextSoldier_AndUsesUpTheOthers()
+        {
+            GameObject root = null;
+            MonoBehaviour screen = null;
+            try
+            {
+                LoggedIn();
+                root = MainScene();
+                IPNetPlayer me = pNet.Instance.GetLocalPlayer();
+                screen = SoldierDetail(1);
+                ((System.Collections.Generic.List<int>)Get(screen, "EatList")).AddRange(new[] { 2, 3, 4 });
+
+                Call(screen, "OnHeroEvolutionClick");
+                Assert.True(Pump(() => me.GetSoldierCount() == 1));
+                Assert.Equal(1011, me.GetSoldierInfoById(5).soldier_id);
+                Assert.Equal(3, me.GetSoldierInfoById(5).SoldierLevel);
+            }
+            finally
+            {
+                Close(root, screen);
+                StopAll();
+            }
+        }
+
+        // Job 13: the soldier list (SoldierListScreen, its filter names from the config's texts) lists the roster; picking
+        // "Ranged" in its attack-type filter (OnAttackTypePick) keeps only the ranged soldiers (the two of soldier 1002).
+        [Fact]
+        public void Job13_SoldierList_AttackTypeFilter_KeepsTheRangedSoldiers()
+        {
+            GameObject root = null;
+            MonoBehaviour screen = null;
+            try
+            {
+                LoggedIn();
+                root = MainScene();
+                screen = Screen("View Popup", "SoldierListScreen", "SoldierListScreen", true);
+                var listed = (System.Collections.Generic.List<int>)Get(screen, "m_SavedList");
+                Assert.Equal(4, listed.Count);
+
+                UIPopupList filter = screen.transform.Find("Bottom/DataPick_AttackType").GetComponent<UIPopupList>();
+                Assert.Contains("Ranged", filter.items);
+                filter.value = "Ranged";
+                listed = (System.Collections.Generic.List<int>)Get(screen, "m_SavedList");
+                listed.Sort();
+                Assert.Equal(new[] { 2, 4 }, listed.ToArray());
+            }
+            finally
+            {
+                GameUISettings.Instance.eBySoldierType = eDatePickType.DPT_ALL;
+                Close(root, screen);
+                StopAll();
+            }
+        }
+
+        // Job 20: crafting (CompoundMgr.StartCompoundItem, as the compound screen's page starts it; 13059) puts the recipe's
+        // sword (the config's level-1 enhance id of class 3001) in the bag with the recipe's cooldown.
+        [Fact]
+        public void Job20_Compound_StartsTheRecipe_PuttingTheSwordInTheBagWithItsCooldown()
+        {
+            GameObject root = null;
+            try
+            {
+                LoggedIn();
+                root = MainScene();
+                IPNetPlayer me = pNet.Instance.GetLocalPlayer();
+                Assert.True(Pump(() => me.GetUserRecipeData().Count == 1 && me.HasGotUserItemInfo()));     // fetched by the login
+                CompoundMgr.Instance.Init();                    // as PNetCallback does once the recipes and items are in
+                CompoundMgr.Instance.RefreshCompoundItemInfo();
+
+                Assert.True(CompoundMgr.Instance.StartCompoundItem(3001, 1, new System.Collections.Generic.List<material_info>(), new System.Collections.Generic.List<material_info>()));
+                Assert.True(Pump(() => me.GetUserItemById(30011).cd_time > 0));
+                Assert.InRange((long)me.GetUserItemById(30011).cd_time - (long)pNet.Instance.GetCurrentGatewayTime(), 50, 70);   // m_CompoundTime 60
+            }
+            finally
+            {
+                Close(root, null);
+                StopAll();
             }
         }
     }

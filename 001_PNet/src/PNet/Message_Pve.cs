@@ -454,10 +454,30 @@ namespace PNet {
 
     public class pNetMsgSnipeStartGameRespone : pNetMessage {
         public int result;
+        public OfflineChallengePlayInfo target_info;    // the target's defence team, in an offline target's order (13026)
         public pNetMsgSnipeStartGameRespone() { msgId = 13262; }
         public override void FromBytes(byte[] data, int startIndex) {
             int n = startIndex;
             result = BitConverter.ToInt32(data, n); n += 4;
+            OfflineChallengePlayInfo info = new OfflineChallengePlayInfo();
+            info.user_id = BitConverter.ToInt32(data, n); n += 4;
+            info.nick_name = Tools.ParseString(data, n, 20); n += 20;
+            info.head_pic = BitConverter.ToInt16(data, n); n += 2;
+            info.hero_level = BitConverter.ToInt16(data, n); n += 2;
+            info.vip_level = BitConverter.ToInt16(data, n); n += 2;
+            int[][] parts = { info.soldier_id = new int[5], info.soldier_level = new int[5], info.soldier_skill_level_1 = new int[5],
+                info.soldier_skill_level_2 = new int[5], info.weapon_id = new int[5], info.armor_id = new int[5], info.ornament_id = new int[5] };
+            for (int i = 0; i < 5; i++)
+                foreach (int[] part in parts) { part[i] = BitConverter.ToInt32(data, n); n += 4; }
+            info.reward_honor = BitConverter.ToInt32(data, n); n += 4;
+            info.is_robot = data[n++];
+            info.power_can_get = BitConverter.ToInt32(data, n); n += 4;
+            info.icon_mask = new byte[5];
+            info.magicIds = new int[3];
+            for (int i = 0; i < 3; i++) { info.magicIds[i] = BitConverter.ToInt32(data, n); n += 4; }
+            info.cost_money = BitConverter.ToInt32(data, n); n += 4;
+            info.money_can_get = BitConverter.ToInt32(data, n); n += 4;
+            target_info = info;
         }
     }
 

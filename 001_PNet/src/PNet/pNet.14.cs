@@ -1504,9 +1504,14 @@ namespace PNet
         void OnSnipeStartGameRespone(Packet pack)
         {
             pNetMsgSnipeStartGameRespone msg = (pNetMsgSnipeStartGameRespone)Packet.GetMessage(pack);
+            if (msg.result == 0)
+            {
+                RefreshSnipePlayerInfo(msg.target_info);
+            }
 
             pNetAction action = new pNetAction();
-            action.Type = pNetActionType.PNET_ACTION_SNIPE_BEGIN;
+            // snipe type 1 is a revenge from a mail (MailBoxCallback), 0 a snipe from the rank list
+            action.Type = m_SnipeType == 1 ? pNetActionType.PNET_CLOSE_SNIPE_BEGIN : pNetActionType.PNET_ACTION_SNIPE_BEGIN;
             action.ActionData = (int)msg.result;
             if (null != Callback)
             {
