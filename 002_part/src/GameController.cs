@@ -2652,6 +2652,7 @@ public class GameController : FixedUpdateLimitBehaviour
             }
         }
         TotemTools.ProfilerEndSample();
+        HCollisionManager.Instance.FixedUpdate(dt);
         TotemTools.ProfilerBeginSample("GameController Timers");
         // While MapOpentimer is positive it counts down and keeps fog off.
         if (MapOpentimer > float.Epsilon)

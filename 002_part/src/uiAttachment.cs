@@ -191,6 +191,28 @@ public class uiAttachment : MonoBehaviour
         {
             FindLoginScreen();
         }
+        else if (level == BATTLE_LEVEL)
+        {
+            LoadBattleMap();
+        }
+    }
+
+    /// <summary>
+    /// The battle scene is shared by every level: the level's map data (downloaded with the level's
+    /// resources) places the headquarters, path nodes and map objects before the scene's scripts start.
+    /// </summary>
+    private void LoadBattleMap()
+    {
+        ConfLogicLevel level = GameController.Instance.CurrentSelectedLevel;
+        GirdManager grid = (GirdManager)FindObjectOfType(typeof(GirdManager));
+        if (level == null || grid == null)
+        {
+            return;
+        }
+        GirdManager.Mgr = grid;
+        // The collision world starts empty before the map's headquarters register in it.
+        HCollisionManager.Instance.OnStartGame();
+        grid.GameInitRefresh(ResManager.Instance.GetCachedMapInfoInAssetByItemName(level.m_LevelLogicResPak, level.m_LevelLogicResName) as MapInfoData);
     }
 
     private void FindLoginScreen()

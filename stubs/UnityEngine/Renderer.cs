@@ -56,6 +56,8 @@ namespace UnityEngine
 		{
 			if (m_ownMaterials) return;
 			m_ownMaterials = true;
+			// A renderer of a placeholder (its model is missing art) has the one material the model would have had.
+			if (m_sharedMaterials.Length == 0 && gameObject != null && gameObject.m_placeholder) m_sharedMaterials = new Material[] { new Material(Shader.Find("Diffuse")) };
 			for (int i = 0; i < m_sharedMaterials.Length; i++)
 			{
 				Material m = m_sharedMaterials[i];

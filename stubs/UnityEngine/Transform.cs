@@ -52,7 +52,18 @@ namespace UnityEngine
         }
         public int childCount { get { return m_children.Count; } }
         public int GetChildCount() { return m_children.Count; }
-        public Transform GetChild(int index) { return m_children[index]; }
+        public Transform GetChild(int index)
+        {
+            // On a placeholder (its art is missing) a child asked for by index is made blank, as one asked for by name.
+            while (index >= m_children.Count && gameObject.m_placeholder)
+            {
+                GameObject go = new GameObject("Child" + m_children.Count);
+                go.m_placeholder = true;
+                go.layer = gameObject.layer;
+                go.transform.SetParent(this, false);
+            }
+            return m_children[index];
+        }
         public IEnumerator GetEnumerator() { return m_children.ToArray().GetEnumerator(); }
         public bool IsChildOf(Transform parent)
         {

@@ -14,12 +14,13 @@ public static class NGUITools
     /// <summary>The first T on the object or one of its parents.</summary>
     public static T FindInParents<T>(Transform trans) where T : Component
     {
+        // The components already there first: on a placeholder, GetComponent would make a blank one on the first object.
         for (Transform t = trans; t != null; t = t.parent)
         {
-            T comp = t.GetComponent<T>();
-            if (comp != null) return comp;
+            T[] comps = t.GetComponents<T>();
+            if (comps.Length > 0) return comps[0];
         }
-        return null;
+        return trans == null ? null : trans.GetComponent<T>();
     }
 
     /// <summary>The top object of the hierarchy the object is in.</summary>
