@@ -1504,7 +1504,7 @@ public class GameController : FixedUpdateLimitBehaviour
                     NetEventManager.Instance.SendNetEvent(new NetEventEndPlaying());
                     if (Instance.isRobotGame)
                     {
-                        NetEventManager.Instance.SendNetEvent(new NetEventEndPlaying(), null, true);
+                        NetEventManager.Instance.SendNetEvent(new NetEventEndPlaying(),true);
                     }
                 }
                 if (PNet.pNet.Instance.IsHost())
