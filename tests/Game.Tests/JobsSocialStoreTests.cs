@@ -478,9 +478,10 @@ namespace Game.Tests
                 LoadConfig();
                 Assert.Equal(5, Me.GetPlayerLevel());                       // seed: hero level 5
                 UnlockMoudleManager.Instance.Init();
-                // shipped table: social opens at level 5, the arena (PaiWeiSai) at 12
+                // shipped table: social opens at level 5, the instance's third squad at 10
                 Assert.True(UnlockMoudleManager.Instance.IsMoudleUnlocked(eGameSystemType.eGST_Social, eGameMoudleType.eGMT_Social));
-                Assert.False(UnlockMoudleManager.Instance.isPaiWeiSaiUnlock());
+                Assert.True(UnlockMoudleManager.Instance.IsFuBenPeiZhiUnlockBySlot(2));
+                Assert.False(UnlockMoudleManager.Instance.IsFuBenPeiZhiUnlockBySlot(3));
 
                 pNet.Instance.SendTutorialStepRequest(3);
                 Assert.Equal((byte)0, Convert.ToByte(Await(rec, pNetActionType.PNET_ACTION_TUTORIAL_STEP).GetActionData()));
