@@ -388,6 +388,15 @@ public class uiAttachment : MonoBehaviour
     }
 
     /// <summary>
+    /// The native side's push registration hands its device token here (UnitySendMessage);
+    /// MainUIScreen.Update sends it to the server once.
+    /// </summary>
+    public void SetDeviceToken(string token)
+    {
+        DeviceToken = token;
+    }
+
+    /// <summary>
     /// Sharing needs the Weibo/Facebook SDK; with no token there is nothing to post with.
     /// </summary>
     public bool PostSinaWeiBo(string token, string text)

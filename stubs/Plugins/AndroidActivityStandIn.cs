@@ -3,6 +3,8 @@
 // login, Google sign-in), billing and device-check methods. Answers come back as the Java side sends them, through
 // UnitySendMessage to the code's own callbacks. Sign-in signs in StandInSdk.Account; billing answers unpaid (no
 // purchase is made, nothing is sent back); device checks answer plainly: no mod app installed, enough memory, Wi-Fi on.
+// The push registration hands its device token (SetDeviceToken) when the activity is reached; the exit dialog
+// (ExitDialog) stands in as confirmed: the app quits.
 using UnityEngine;
 
 public static class AndroidActivityStandIn
@@ -12,6 +14,8 @@ public static class AndroidActivityStandIn
 
 	// total memory in kB, as the activity's GetAvailMemory reports it (2 GB)
 	const string TotalMemoryKb = "2097152";
+	// the push registration's device token
+	const string DeviceToken = "standin-device-token-0001";
 
 	static AndroidActivityStandIn()
 	{
@@ -21,7 +25,11 @@ public static class AndroidActivityStandIn
 
 	static object UnityPlayer(string member, object[] args)
 	{
-		if (member == "currentActivity") return new AndroidJavaObject(ActivityClass);
+		if (member == "currentActivity")
+		{
+			StandInSdk.SendToScripts("SetDeviceToken", DeviceToken);
+			return new AndroidJavaObject(ActivityClass);
+		}
 		return null;
 	}
 
@@ -44,12 +52,15 @@ public static class AndroidActivityStandIn
 				return null;
 			case "CheckInternetConnectionStatusWifi":
 				return true;
+			case "ExitDialog":
+				StandInSdk.Post(Application.Quit);
+				return null;
 			case "PayItem":
 			case "ShowChargeWithPrice":
 				Debug.Log("Billing stand-in: " + member + " " + string.Join(",", args) + (StandInSdk.Paid ? " paid" : " unpaid"));
 				return null;
 			default:
-				// CheckModInstalled (none installed), DoShowAlert, ExitDialog, RunInBackGround, OnGoogleLogout,
+				// CheckModInstalled (none installed), DoShowAlert, RunInBackGround, OnGoogleLogout,
 				// ChangeAccount, SwitchAccount, Show/HideFloatView, EnterGameCenter, SetXiaomiBundle, SetExtraBundle
 				return null;
 		}

@@ -138,7 +138,7 @@ namespace Game.Tests
         }
 
         // A logged-in player in the main scene, as the login (StartScreen, LoginCallback) leaves it.
-        static void LoggedIn()
+        internal static void LoggedIn()
         {
             LoadConfig();
             StartServer();
@@ -164,7 +164,7 @@ namespace Game.Tests
 
         // The main scene's objects that the hub's code looks up, as the Player builds level 1: RootScript with its
         // inspector's MainUI and HonorRankLevelUp, and the pop-up singletons; then activated (Awake, OnEnable, Start).
-        static GameObject MainScene()
+        internal static GameObject MainScene()
         {
             GameObject root = new GameObject("UI Root (2D)");
             EngineLoop.MarkPlaceholder(root);
@@ -200,7 +200,7 @@ namespace Game.Tests
             GameServer.Program.Start(GameServer.Program.FindSeed(), true);
         }
 
-        static void StopAll()
+        internal static void StopAll()
         {
             // the connection events still to come go to no screen's callback; the delayed connects (chat server)
             // are let happen before the disconnect, so that none reaches a later test
@@ -290,8 +290,9 @@ namespace Game.Tests
             }
         }
 
-        // Job 6: an account without a name gets the register page at the gateway login; the name entered goes to the
-        // server (10801) and its answer (LoginCallback → NotifyNickNameResult) starts the new player's loading.
+        // Job 6: an account without a name gets the register page at the gateway login; the invite code entered is checked
+        // first (13163; LoginCallback → onCheckCallBack), then the name goes to the server (10801) and its answer
+        // (LoginCallback → NotifyNickNameResult) starts the new player's loading.
         [Fact]
         public void Job06_RegisterPage_SendsTheNickName_AndTheAnswerMarksANewPlayer()
         {
@@ -310,6 +311,7 @@ namespace Game.Tests
                 Assert.True(Pump(() => !login.gameObject.activeSelf && register.gameObject.activeSelf));
 
                 register.FindChild("InputContent/Input").GetComponent<UIInput>().value = "Newcomer";
+                register.FindChild("InputContent/Input_Code").GetComponent<UIInput>().value = "SHR123";
                 Click(register, "InputContent/Btn_Enter");
                 Assert.True(Pump(() => attachment.isNewPlayer));
                 Assert.Equal("Newcomer", pNet.Instance.GetLocalPlayer().GetPlayerName());
@@ -432,7 +434,8 @@ namespace Game.Tests
         }
 
         // Job 10: the main scene after the login: RootScript.Start → MainScreenShow → SetMainUIState opens the hub, whose
-        // MainUIScreen takes the network callback and asks for the home's data.
+        // MainUIScreen takes the network callback and asks for the home's data; the answer to its URL request
+        // (SendUrlRequest(1), 13240) is the notice picture that MainUIScreenCallback shows (PLAYER_NOTIFY).
         [Fact]
         public void Job10_MainScene_OpensTheHub_WhichTakesTheNetwork()
         {
@@ -447,6 +450,17 @@ namespace Game.Tests
                 // at home: the left road sign leads to the campaign, the bottom one to training
                 Assert.Equal("quest", mainUI.transform.Find("surround/PVE/Sign").GetComponent<UISprite>().spriteName);
                 Assert.Equal("training", mainUI.transform.Find("surround/Trainning/Sign").GetComponent<UISprite>().spriteName);
+
+                uiAttachment.Instance.mainui_notify = false;
+                string url = "http://127.0.0.1:9/notice.png";
+                byte[] body = new byte[5 + url.Length];
+                BitConverter.GetBytes((short)1).CopyTo(body, 0);
+                body[2] = 1;
+                BitConverter.GetBytes((short)url.Length).CopyTo(body, 3);
+                System.Text.Encoding.ASCII.GetBytes(url).CopyTo(body, 5);
+                pNet.Instance.NotifyDataRecieved(PayloadTests.Reply(13240, body));
+                Assert.Equal(url, uiAttachment.Instance.NotifyTexURL);
+                Assert.True(uiAttachment.Instance.mainui_notify);
             }
             finally
             {
@@ -612,7 +626,7 @@ namespace Game.Tests
         }
 
         // Job 16: the skill upgrade on the soldier detail screen (OnSkillUpgradeClick → pNet.UpgradeSoldierSkill, 10301)
-        // raises the soldier's first skill: the soldier list of the next gateway login has it one level up.
+        // raises the soldier's first skill at once: the reply's handler keeps the level that the screen redraws from.
         [Fact]
         public void Job16_SoldierSkillUpgrade_RaisesTheSkillLevel()
         {
@@ -628,13 +642,9 @@ namespace Game.Tests
                 GameUISettings.Instance.DefaultSkillId = 101;     // soldier 1001's first skill (config skill_id_1)
 
                 Call(screen, "OnSkillUpgradeClick");
-                Pump(() => false, 0.3f);                    // 10301 out, 10302 back
-                pNet.Instance.DisconnectAll();              // as uiAttachment.OnReLogin drops the session
-                pNet.NetInstance.ResetState();
-                GatewayLogin();
-                me = pNet.Instance.GetLocalPlayer();
-                me.GetSoldierList();
-                Assert.True(Pump(() => me.GetSoldierInfoById(1).skill1_lv == 2));
+                // 10301 out, 10302 back: the screen's redraw (HiccupPlayer.OnUpgradeSoldierSkillRespone) shows level 2
+                Assert.True(Pump(() => DataSaver.GetSoldierAttribute(1).skill_template_1.skill_level == 2));
+                Assert.Equal(2, me.GetSoldierInfoById(1).skill1_lv);
             }
             finally
             {

@@ -12,8 +12,7 @@ namespace Game.Tests
     // Jobs 37-55 of notes/jobs.md §2 (social, progression and rewards, store, settings), each through the project's
     // own code against the servers' stand-in: the screen or manager entry where it runs here, the request pNet
     // sends to the gateway, the stand-in's reply, pNet's handler and the player state it changes.
-    // Skipped, native only: 42 (Weibo/Facebook share), 54 (push registration: its body is the native SDK's, empty
-    // here; the token reply changes nothing on the client), 55 (the Android exit dialog).
+    // Skipped, native only: 42 (Weibo/Facebook share).
     [Collection("EngineLoop")]
     public class JobsSocialStoreTests
     {
@@ -178,16 +177,33 @@ namespace Game.Tests
         public void Job39_Chat_MessageSentToTheChatServer_IsAcknowledgedWithTheSendersName()
         {
             Recorder rec = LogIn();
+            GameObject root = null;
             try
             {
                 // the chat server named in the gateway's login reply
                 pNet.Instance.StartConnectToChatServer(0f);
+                // the chat screen as SwapPage opens it (RootScript.m_ChatScreen); its input line's submit sends
+                Component chat = Popup("ChatScreen");
+                root = new GameObject("RootScript");
+                EngineLoop.MarkPlaceholder(root);
+                root.SetActive(false);
+                Component rootScript = root.AddComponent(GameType("RootScript"));
+                EngineLoop.FillBlank(rootScript);
+                root.SetActive(true);
+                pNet.Instance.SetCallback((IPNetCallback)(object)rec);
+                GameType("RootScript").GetField("m_ChatScreen").SetValue(rootScript, chat.gameObject);
+                EngineLoop.Step(Frame);
+                UIInput input = chat.transform.FindChild("m_input").GetComponentInChildren<UIInput>();
                 string text = "hello world " + Environment.TickCount;
                 object[] ack = null;
-                // pNet drops a message until its chat login is through; the send is acknowledged with the message
+                // pNet drops a message until its chat login is through; the send is acknowledged with the message;
+                // a blank line is refused (uiChatBoxMgr.SendPlayerMessage's own check), never sent
                 Assert.True(Pump(() =>
                 {
-                    pNet.Instance.SendChatMessageRequest(text);
+                    input.value = "  ";
+                    input.Submit();
+                    input.value = text;
+                    input.Submit();
                     Thread.Sleep(20);
                     return (ack = rec.Find("NotifyActionResult", a => ((IPNetAction)a[0]).GetActionType() == pNetActionType.PNET_ACTION_CLIENT_SEND_MSG)) != null;
                 }));
@@ -195,7 +211,13 @@ namespace Game.Tests
                 Assert.Equal(text, got.chat_msg);
                 Assert.Equal("Hero", got.player_nick);
             }
-            finally { LogOut(); }
+            finally
+            {
+                UnityEngine.Object.Destroy(GameObject.Find("ChatScreen"));
+                UnityEngine.Object.Destroy(root);
+                EngineLoop.Step(Frame);
+                LogOut();
+            }
         }
 
         [Fact]
@@ -487,6 +509,56 @@ namespace Game.Tests
                 Assert.Equal((byte)0, Convert.ToByte(Await(rec, pNetActionType.PNET_ACTION_TUTORIAL_STEP).GetActionData()));
             }
             finally { LogOut(); }
+        }
+
+        // Job 54: the push registration's device token (native → uiAttachment.SetDeviceToken) is sent by the main
+        // screen (MainUIScreen.Update → SendDeviceTokenRequest, 13195) once.
+        [Fact]
+        public void Job54_DeviceToken_FromTheNativeSide_IsSentByTheMainScreen()
+        {
+            GameObject root = null;
+            TextWriter console = Console.Out;
+            StringWriter log = new StringWriter();
+            try
+            {
+                JobsHomeTests.LoggedIn();
+                uiAttachment.Instance.has_send_token = false;
+                uiAttachment.Instance.DeviceToken = string.Empty;
+                Console.SetOut(TextWriter.Synchronized(log));
+                // the app's activity, reached as uiAttachment.Awake reaches it: its push registration hands the token
+                new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity");
+                root = JobsHomeTests.MainScene();
+                Assert.True(Pump(() => log.ToString().Contains("gateway: recv 13195")));
+                Assert.True(uiAttachment.Instance.has_send_token);
+            }
+            finally
+            {
+                Console.SetOut(console);
+                if (root != null)
+                {
+                    UnityEngine.Object.Destroy(root);
+                    UnityEngine.Object.Destroy(GameObject.Find("TTW"));
+                }
+                EngineLoop.Step(Frame);
+                JobsHomeTests.StopAll();
+            }
+        }
+
+        // Job 55: the back key (GameController.Update → the activity's ExitDialog, confirmed) quits the app.
+        [Fact]
+        public void Job55_BackKey_ExitDialogQuitsTheApp()
+        {
+            FieldInfo quit = typeof(Application).GetField("s_quit", BindingFlags.Static | BindingFlags.NonPublic);
+            try
+            {
+                Attachment();
+                Assert.NotNull(GameController.Instance);
+                Input.PressKey(KeyCode.Escape);
+                EngineLoop.Step(Frame);
+                Input.ReleaseKey(KeyCode.Escape);
+                Assert.True(Pump(() => EngineLoop.QuitRequested));
+            }
+            finally { quit.SetValue(null, false); }
         }
     }
 }

@@ -11,7 +11,7 @@ namespace Game.Tests
     public class PayloadTests
     {
         // A reply as TcpInterface queues it: the 10-byte header, the message id, the body.
-        static Packet Reply(ushort id, byte[] body)
+        internal static Packet Reply(ushort id, byte[] body)
         {
             Packet pack = new Packet(new pNetStream(), (uint)body.Length);
             pack.ID = id;

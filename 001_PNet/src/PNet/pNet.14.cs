@@ -1566,6 +1566,23 @@ namespace PNet
         {
             pNetMsgSoldierSkillUpgradeRespone msg = (pNetMsgSoldierSkillUpgradeRespone)Packet.GetMessage(pack);
 
+            // The stored soldier takes the new skill level first, as the feed reply's level does: the
+            // callers redraw from it. The reply names the skill (the soldier's config skill_id_1 or _2).
+            if (msg.result == 0)
+            {
+                SoldierBaseInfo soldier = m_curLocalPlayer.GetSoldierInfoById(msg.user_soldier_id);
+                SoldierBaseAttributeTemplate template = GameConf.Instance.GetSoldierBaseAttributeTemplateByID(soldier.soldier_id);
+                if (template.skill_id_1 == msg.skillId)
+                {
+                    soldier.skill1_lv++;
+                }
+                else if (template.skill_id_2 == msg.skillId)
+                {
+                    soldier.skill2_lv++;
+                }
+                m_curLocalPlayer.ModifySoldierBaseInfo(soldier);
+            }
+
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_SOLDIER_SKILL_UPGRADE;
             action.ActionData = msg;
