@@ -1,10 +1,11 @@
 // Stand-in for the game's servers, on this machine: the HTTP side (version check, server list, announcement page,
-// the resource files of Assets/StreamingAssets) and the PNet TCP servers (global login, gateway, chat, game server).
-// Frames are PNet's (12-byte header, PNet.SecurityLayer header transform, little-endian bodies). Each request gets
-// the reply id the client waits for (request id + 1, or the pairs DefaultMessageIDs names otherwise); the replies
-// the login needs are filled from the seed file, any other reply is an all-zero body (empty lists, result 0) of the
-// smallest length the project's own reply class (pNetMessage.GetFromMsgId) parses. Actions answer success and keep
-// what they changed in memory. No game rules.
+// notice pictures, the resource files of Assets/StreamingAssets) and the PNet TCP servers (global login, gateway, chat,
+// game server). Frames are PNet's (12-byte header, PNet.SecurityLayer header transform, little-endian bodies). Each
+// request gets the reply id the client waits for (request id + 1, or the pairs DefaultMessageIDs names otherwise),
+// filled from the seed file: the account's kept totals (after the cost or gain that the request, the seed or the
+// config bundle names) and the seed's lists; an action that can't be done (too little money, sold out, unknown id)
+// answers its failure result. Replies with nothing to carry are an all-zero body of the smallest length the project's
+// own reply class (pNetMessage.GetFromMsgId) parses. What an action changes is kept in memory. No game rules.
 // Run: dotnet run --project stubs/GameServer [-- --seed FILE] (default: seed.json beside this file). It prints the
 // addresses it listens on and stops on Ctrl-C or when standard input closes.
 using System;
@@ -50,9 +51,11 @@ namespace GameServer
         }
     }
 
-    public static class Program
+    public static partial class Program
     {
         static JsonObject seed;
+        // The account of the last global login (12001) and its character of the gateway login (10001).
+        static JsonObject account, cur;
         static string assetsRoot;
         static readonly object state = new object();
         static readonly List<Conn> chatConns = new List<Conn>();
@@ -91,7 +94,10 @@ namespace GameServer
         public static void Start(string seedPath, bool anyFreePort)
         {
             seed = JsonNode.Parse(File.ReadAllText(seedPath)).AsObject();
-            seed["last_user_soldier_id"] = NewSoldierId() - 1;     // the seed's highest user_soldier_id
+            started = Now;
+            foreach (JsonNode a in Seed("accounts")) foreach (JsonNode ch in Characters(a)) KeepSoldierIds(ch);
+            account = Seed("accounts")[0].AsObject();
+            cur = Characters(account)[0].AsObject();
             assetsRoot = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(Path.GetFullPath(seedPath)), S(seed, "streaming_assets")));
             if (!anyFreePort)
             {
@@ -140,9 +146,14 @@ namespace GameServer
 
         static string S(JsonNode n, string k) { JsonNode v = n?[k]; return v == null ? "" : v.GetValueKind() == JsonValueKind.String ? v.GetValue<string>() : v.ToJsonString(); }
         static int I(JsonNode n, string k) { JsonNode v = n?[k]; return v == null ? 0 : v.GetValueKind() == JsonValueKind.Number ? v.GetValue<int>() : int.TryParse(v.GetValue<string>(), out int r) ? r : 0; }
-        static JsonArray A(string k) { if (!(seed[k] is JsonArray a)) seed[k] = a = new JsonArray(); return a; }
-        static JsonObject Acc { get { return seed["account"].AsObject(); } }
+        // A list of the current character's when the character holds it, else the seed's (the servers' own).
+        static JsonArray A(string k) { JsonObject o = cur != null && cur[k] != null ? cur : seed; if (!(o[k] is JsonArray a)) o[k] = a = new JsonArray(); return a; }
+        static JsonArray Seed(string k) { if (!(seed[k] is JsonArray a)) seed[k] = a = new JsonArray(); return a; }
+        static JsonArray Characters(JsonNode acct) { if (!(acct["characters"] is JsonArray a)) acct["characters"] = a = new JsonArray(); return a; }
+        static JsonObject Acc { get { return cur; } }
         static int Now { get { return (int)DateTimeOffset.UtcNow.ToUnixTimeSeconds(); } }
+        // The stand-in's start: the seed's ages and lasting times count from it.
+        static int started;
 
         // ---------------------------------------------------------------- HTTP
         static void HttpLoop(HttpListener http)
@@ -175,7 +186,7 @@ namespace GameServer
             else if (path.EndsWith("/server_list"))
             {
                 var list = new JsonArray();
-                foreach (JsonNode s in A("server_list"))
+                foreach (JsonNode s in Seed("server_list"))
                 {
                     var e = s.DeepClone().AsObject();
                     e["server_domain"] = S(seed["servers"]["login"], "host");
@@ -184,6 +195,12 @@ namespace GameServer
                 }
                 var o = new JsonObject { ["return_code"] = "1", ["return_msg"] = "ok", ["total_row"] = list.Count.ToString(), ["server_info"] = list };
                 body = Encoding.UTF8.GetBytes(o.ToJsonString());
+            }
+            else if (path.StartsWith("/notice/"))
+            {
+                // a notice or activity picture (13239, 13165): one blank pixel, the art not being here
+                type = "image/png";
+                body = Convert.FromBase64String("iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mP8z8BQDwAEhQGAhKmMIQAAAABJRU5ErkJggg==");
             }
             else if (path.EndsWith("/announcement"))
             {
@@ -324,26 +341,57 @@ namespace GameServer
             return new byte[len];
         }
 
+        // A failure reply: the zero body with that result in its first field (a byte, or the low byte of a wider one).
+        static byte[] Failed(int id, int result)
+        {
+            byte[] body = (byte[])ZeroBody(id).Clone();
+            if (body.Length > 0) body[0] = (byte)result;
+            return body;
+        }
+
         static void Handle(Conn c, int id, byte[] b)
         {
             JsonObject acc = Acc;
+            if (Money(c, id, b) || Lists(c, id, b)) return;
             switch (id)
             {
-                case 12001: // global login: {userName char[64], device_id char[64], from_id u8, try_times i16}
-                {
+                case 12001: // global login: {userName char[64], device_id char[64], from_id u8, try_times i16}: the account of that
+                {           // name and its characters (an account the seed lacks is kept from now on, with none)
                     string name = b.Length >= 64 ? Tools.ParseString(b, 0, 64).TrimEnd('\0') : "";
-                    if (name.Length > 0) acc["name"] = name;
+                    account = null;
+                    foreach (JsonNode a in Seed("accounts")) if (string.Equals(S(a, "name"), name, StringComparison.OrdinalIgnoreCase)) account = a.AsObject();
+                    if (account == null)
+                    {
+                        account = new JsonObject { ["name"] = name, ["session"] = Tools.ComputeMD5StringFromBytes(Encoding.UTF8.GetBytes(name)), ["characters"] = new JsonArray() };
+                        Seed("accounts").Add(account);
+                    }
                     var w = new W().I32(1).I16(b.Length >= 131 ? BitConverter.ToInt16(b, 129) : 0).I32(0).U8(b.Length > 128 ? b[128] : 0)
-                        .Fixed(S(acc, "name"), 64).Fixed(S(acc, "session"), 32)
-                        .I16(1).I32(I(acc, "user_id")).Fixed(S(acc, "nick"), 20)
-                        .I32(1);
+                        .Fixed(S(account, "name"), 64).Fixed(S(account, "session"), 32).I16(Characters(account).Count);
+                    foreach (JsonNode ch in Characters(account)) w.I32(I(ch, "user_id")).Fixed(S(ch, "nick"), 20);
+                    w.I32(1);
                     foreach (string r in new[] { "gateway", "game", "chat" })
                         w.LStr(S(seed["servers"][r], "host")).I16(I(seed["servers"][r], "port"));
                     Reply(c, 12002, w.Bytes());
                     return;
                 }
-                case 10001:
-                case 10048:
+                case 10001: // gateway login {user_id i32, userName char[64], ...}: that character of the account; with an id it
+                {           // doesn't hold, its first; with none, a new character (new_character), kept once it has a name
+                    JsonObject ch = null;
+                    foreach (JsonNode x in Characters(account)) if (I(x, "user_id") == I32(b, 0) || ch == null) ch = x.AsObject();
+                    if (ch == null)
+                    {
+                        int uid = 0;
+                        foreach (JsonNode a in Seed("accounts")) foreach (JsonNode x in Characters(a)) uid = Math.Max(uid, I(x, "user_id"));
+                        foreach (JsonNode x in Seed("players")) uid = Math.Max(uid, I(x, "user_id"));
+                        ch = KeepSoldierIds(seed["new_character"].DeepClone()).AsObject();
+                        ch["user_id"] = uid + 1;
+                    }
+                    cur = ch;
+                    Console.WriteLine(c.Role + ": character " + I(cur, "user_id") + " \"" + S(cur, "nick") + "\" of account " + S(account, "name"));
+                    Reply(c, 10002, GatewayLogin());
+                    return;
+                }
+                case 10048: // login again (its body is RSA, not readable here): the character logged in last
                     Reply(c, 10002, GatewayLogin());
                     return;
                 case 30001: Reply(c, 30002, new W().I16(0).Bytes()); return;
@@ -353,7 +401,7 @@ namespace GameServer
                 {
                     var w = new W().I16(A("battle_confs").Count);
                     foreach (JsonNode bc in A("battle_confs")) Conf(w, bc);
-                    Reply(c, 13002, w.I32(I(seed, "default_conf_id")).I32(I(seed, "offline_defense_id")).Bytes());
+                    Reply(c, 13002, w.I32(I(acc, "default_conf_id")).I32(I(acc, "offline_defense_id")).Bytes());
                     return;
                 }
                 case 10421: // set a battle configuration {conf 108 B, is_default u8, is_offline_defense u8}: kept and echoed
@@ -370,8 +418,8 @@ namespace GameServer
                     JsonArray confs = A("battle_confs");
                     for (int i = confs.Count - 1; i >= 0; i--) if (I(confs[i], "conf_id") == I(bc, "conf_id")) confs.RemoveAt(i);
                     confs.Add(bc);
-                    if (b[108] != 0) seed["default_conf_id"] = I(bc, "conf_id");
-                    if (b[109] != 0) seed["offline_defense_id"] = I(bc, "conf_id");
+                    if (b[108] != 0) acc["default_conf_id"] = I(bc, "conf_id");
+                    if (b[109] != 0) acc["offline_defense_id"] = I(bc, "conf_id");
                     Reply(c, 10422, Conf(new W().U8(0).U8(b[108]).U8(b[109]), bc).Bytes());
                     return;
                 }
@@ -408,14 +456,6 @@ namespace GameServer
                         w.Fixed(S(m, "hash"), 32).U8(I(m, "read")).Fixed(S(m, "from"), 32).I32(I(m, "from_id")).U8(I(m, "type"))
                          .LStr(S(m, "title")).LStr(S(m, "content")).I32(I(m, "time")).U8(1).U8(0).I16(0);
                     Reply(c, 10186, w.Bytes());
-                    return;
-                }
-                case 13019: // friends: 32-byte entries
-                {
-                    var w = new W().I16(A("friends").Count);
-                    foreach (JsonNode f in A("friends"))
-                        w.I32(I(f, "user_id")).Fixed(S(f, "nick"), 20).U8(I(f, "relation")).I16(I(f, "head_icon")).I16(I(f, "vip_level")).U8(1).U8(0).U8(0);
-                    Reply(c, 13020, w.Bytes());
                     return;
                 }
                 case 10501: // quests
@@ -458,10 +498,18 @@ namespace GameServer
                     Reply(c, id + 1, new W().U8(0).I32(qid).Fixed(S(q, "type"), 64).Fixed(S(q, "obj"), 64).Fixed(S(q, "value"), 64).U8(I(q, "state")).Bytes());
                     return;
                 }
-                case 10801: // nickname {nick char[20]}: kept for the next gateway login
-                {
-                    acc["nick"] = Tools.ParseString(b, 0, Math.Min(20, b.Length)).TrimEnd('\0');
-                    Reply(c, 10802, new W().I16(0).Fixed(S(acc, "nick"), 20).Bytes());
+                case 10801: // nickname {nick char[20]}: kept for the character (a new one now joins its account); a name another
+                {           // character or player has answers 1 (taken)
+                    string nick = Tools.ParseString(b, 0, Math.Min(20, b.Length)).TrimEnd('\0');
+                    bool taken = false;
+                    foreach (JsonNode a in Seed("accounts")) foreach (JsonNode x in Characters(a)) taken |= x != cur && S(x, "nick") == nick;
+                    foreach (JsonNode x in Seed("players")) taken |= S(x, "nick") == nick;
+                    if (!taken)
+                    {
+                        acc["nick"] = nick;
+                        if (!Characters(account).Contains(cur)) Characters(account).Add(cur);
+                    }
+                    Reply(c, 10802, new W().I16(taken ? 1 : 0).Fixed(nick, 20).Bytes());
                     return;
                 }
                 case 10803: // head picture {headPic_id i16}: kept, answered with the zero (success) reply
@@ -481,8 +529,8 @@ namespace GameServer
                 }
                 case 13025: // offline duel targets {need_refesh u8}: the seed's defence teams, in pNetMsgOfflineChallengeTargetRespone's order
                 {
-                    var w = new W().U8(0).U8(0).I32(0).I16(A("offline_targets").Count);
-                    foreach (JsonNode t in A("offline_targets")) Target(w, t);
+                    var w = new W().U8(0).U8(0).I32(0).I16(Seed("offline_targets").Count);
+                    foreach (JsonNode t in Seed("offline_targets")) Target(w, t);
                     Reply(c, 13026, w.Bytes());
                     return;
                 }
@@ -493,18 +541,11 @@ namespace GameServer
                     acc["power_spring_level"] = I(acc, "power_spring_level") + 1;
                     Reply(c, 13064, new W().U8(0).I16(I(acc, "power_spring_level")).I32(Now).I32(I(acc, "power")).U8(0).I32(I(acc, "golds")).I32(0).Bytes());
                     return;
-                case 13221: // world boss info: the seed's "world_boss" (id, hp, star stone item id), open for an hour either side, no lists
-                {
-                    JsonNode wb = seed["world_boss"];
-                    Reply(c, 13222, new W().I32(I(wb, "id")).I32(I(wb, "hp")).I16(100).I16(100).I16(100).I32(0).I16(0).I32(0).I32(0)
-                        .I32(Now - 3600).I32(Now + 3600).I32(I(wb, "star_stone_id")).I16(0).I16(0).I16(0).Bytes());
-                    return;
-                }
                 case 13227: // world boss battle {type u8, pos i32}: allowed, the request's type and pos echoed
                     Reply(c, 13228, new W().U8(0).U8(b.Length >= 1 ? b[0] : 0).I32(b.Length >= 5 ? BitConverter.ToInt32(b, 1) : 0).Bytes());
                     return;
                 case 13127: // real-money order id {shop_item_id i32, channel_id u8}: "serverId_n"; the payment is the billing SDK's
-                    Reply(c, 13128, new W().U8(0).LStr(S(A("server_list")[0], "server_id") + "_" + (++orderSeq)).Bytes());
+                    Reply(c, 13128, new W().U8(0).LStr(S(Seed("server_list")[0], "server_id") + "_" + (++orderSeq)).Bytes());
                     return;
                 case 13121: // soul shop refresh {position i32, flag u8, shop_type u8}: the seed's "soul_shop" goods of that shop type;
                 {           // the reply carries the player's credits, which the client takes
@@ -520,12 +561,15 @@ namespace GameServer
                 case 13119: // soul shop exchange {obj_type u8, index i32, cost id i32, cost value i32}: the good at that index is bought:
                 {           // its price (the seed good's, type 0 golds, 1 credits, 4 the cost item) paid, a soldier or item received
                     JsonNode g = Find("soul_shop", "index", I32(b, 1));
-                    if (g == null || I(g, "is_purchase") != 0) break;
                     int ct = I(g, "cost_type"), price = I(g, "cost_item_value"), costPos = 0, left;
                     JsonNode costItem = ct == 4 ? Find("items", "item_id", I(g, "cost_item_id")) : null;
                     if (ct == 4) { left = I(costItem, "count") - price; costPos = I(costItem, "pos"); }
                     else left = I(acc, ct == 0 ? "golds" : "credits") - price;
-                    if (left < 0 || (ct == 4 && costItem == null)) break;
+                    if (g == null || I(g, "is_purchase") != 0 || left < 0 || (ct == 4 && costItem == null))
+                    {
+                        Reply(c, 13120, Failed(13120, 1));          // sold out, unknown or too dear: MESSAGE_WRONG
+                        return;
+                    }
                     if (ct == 4) costItem["count"] = left; else acc[ct == 0 ? "golds" : "credits"] = left;
                     g["is_purchase"] = 1;
                     int value = I(g, "obj_value"), pos = 0, itemType = 0;
@@ -546,15 +590,28 @@ namespace GameServer
                     Reply(c, 13120, w.I16(1).U8(ct).I32(costPos).I32(left).Bytes());
                     return;
                 }
-                case 13125: // server config: the seed's "server_config" values by GAME_CONFIG_ID name, then the empty lists
-                {
-                    JsonObject conf = seed["server_config"] as JsonObject ?? new JsonObject();
-                    var w = new W().I16(conf.Count);
-                    foreach (var kv in conf) w.I16((short)Enum.Parse(typeof(GAME_CONFIG_ID), kv.Key)).I32((int)kv.Value);
-                    byte[] head = w.Bytes(), rest = ZeroBody(13126), body = new byte[head.Length + rest.Length - 2];
-                    head.CopyTo(body, 0);
-                    Array.Copy(rest, 2, body, head.Length, rest.Length - 2);
-                    Reply(c, 13126, body);
+                case 13125: // server config: the seed's "server_config": values by GAME_CONFIG_ID name, the notice url, then its lists
+                {           // in pNetMsgServerConfigRespone's order
+                    JsonNode conf = seed["server_config"];
+                    JsonObject values = conf?["values"] as JsonObject ?? new JsonObject();
+                    var w = new W().I16(values.Count);
+                    foreach (var kv in values) w.I16((short)Enum.Parse(typeof(GAME_CONFIG_ID), kv.Key)).I32((int)kv.Value);
+                    w.LStr(S(conf, "url"));
+                    Func<string, JsonArray> list = k => conf?[k] as JsonArray ?? new JsonArray();
+                    w.I16(list("cost_infos").Count);
+                    foreach (JsonNode x in list("cost_infos")) w.I16(I(x, "times")).I32(I(x, "cost"));
+                    w.I16(0);                                   // module states: none
+                    w.I16(list("quality_skill_levels").Count);
+                    foreach (JsonNode x in list("quality_skill_levels")) w.U8(I(x, "quality")).I32(I(x, "level"));
+                    w.I16(list("summon_infos").Count);
+                    foreach (JsonNode x in list("summon_infos")) w.U8(I(x, "type")).I32(I(x, "cost"));
+                    w.I16(list("evolution_ten_card_cost_infos").Count);
+                    foreach (JsonNode x in list("evolution_ten_card_cost_infos")) w.U8(I(x, "quality")).I32(I(x, "cost"));
+                    w.I16(list("fast_buy_gold_cost_infos").Count);
+                    foreach (JsonNode x in list("fast_buy_gold_cost_infos")) w.I16(I(x, "times")).I32(I(x, "cost")).I32(I(x, "gold"));
+                    w.I16(list("shop_item_infos").Count);
+                    foreach (JsonNode x in list("shop_item_infos")) w.I32(I(x, "shop_id")).I32(I(x, "price"));
+                    Reply(c, 13126, w.Bytes());
                     return;
                 }
                 // ---- roster and item actions: the request's fields as its ToBytes writes them; the reply in its class's order,
@@ -664,13 +721,19 @@ namespace GameServer
                     return;
                 }
                 case 13115: // recruit {type u8, pos i32 (the ticket or coupon used, 0 for none)}: the seed's "recruit" soldier of
-                {           // that type joins (a new user_soldier_id), one ticket used; credits as they are (no cooldowns here)
+                {           // that type joins (a new user_soldier_id); one ticket used, or without one the server config's summon cost
+                            // of that type in diamonds (too few: 1); no cooldowns here
                     JsonNode r = Find("recruit", "type", b.Length >= 1 ? b[0] : 0), ticket = Find("items", "pos", I32(b, 1));
-                    if (r == null) break;
+                    int cost = I(Row(seed["server_config"]?["summon_infos"] as JsonArray, "type", b.Length >= 1 ? b[0] : 0), "cost");
+                    if (r == null || (ticket == null ? !Pay((int)PRODUCT_TYPE.MONEY_DIAMOND, cost) : I(ticket, "count") < 1))
+                    {
+                        Reply(c, 13116, Failed(13116, 1));
+                        return;
+                    }
                     int uid = NewSoldierId();
                     var s = new JsonObject { ["user_soldier_id"] = uid, ["soldier_id"] = I(r, "soldier_id"), ["level"] = 1, ["skill1"] = 1, ["skill2"] = 1, ["exp"] = 0, ["position"] = 0 };
                     A("soldiers").Add(s);
-                    if (ticket != null) ticket["count"] = Math.Max(0, I(ticket, "count") - 1);
+                    if (ticket != null) ticket["count"] = I(ticket, "count") - 1;
                     Reply(c, 13116, new W().U8(0).U8(b[0]).U8(0).I32(I(acc, "credits")).I32(0).U8(6).I32(I(s, "soldier_id")).I32(uid).I32(0)
                         .I32(I(s, "skill1")).I32(I(s, "skill2")).I32(I(s, "soldier_id")).I32(I(ticket, "count")).I32(ticket == null ? 0 : I(ticket, "pos")).Bytes());
                     return;
@@ -699,7 +762,7 @@ namespace GameServer
                 {           // of that target; the materials named used; the target (equipment: its level-1 enhance id) put in the bag with
                             // the recipe's m_CompoundTime as cooldown, until 13053 collects it
                     JsonNode recipe = ConfFind("m_ConfRecipeInfoTemplate", "m_RecipeInfoTemplates", "m_targetItemID", I32(b, 0));
-                    if (recipe == null || seed["compounding"] is JsonObject) break;
+                    if (recipe == null || acc["compounding"] is JsonObject) break;
                     int n = b.Length >= 6 ? BitConverter.ToInt16(b, 4) : 0;
                     var used = new List<JsonNode>();
                     for (int i = 0; i < n; i++)
@@ -713,7 +776,7 @@ namespace GameServer
                     int target = I32(b, 0);
                     if (equip) foreach (JsonNode t in ConfList("m_confEquipTemplate", "m_equipEnhanceTemplates")) if (I(t, "equipClassID") == target && I(t, "equipLevel") == 1) target = I(t, "equipID");
                     var made = new JsonObject { ["pos"] = NextPos(), ["item_id"] = target, ["count"] = 1, ["type"] = equip ? 3 : 4, ["cd_time"] = Now + I(recipe, "m_CompoundTime"), ["recipe_id"] = I(recipe, "m_ID") };
-                    seed["compounding"] = made;
+                    acc["compounding"] = made;
                     var w = new W().U8(0).I32(I(acc, "golds")).I32(I(acc, "credits")).I32(I(acc, "power")).I32(I(made, "recipe_id")).I32(0)
                         .I32(I(made, "pos")).I32(target).I32(1).I32(I(made, "type")).I32(I(made, "cd_time")).I32(0).I16(used.Count);
                     foreach (JsonNode it in used) w.I32(I(it, "pos")).I32(I(it, "item_id")).I32(I(it, "count"));
@@ -722,8 +785,8 @@ namespace GameServer
                 }
                 case 13053: // collect the compound {item_id, item_pos}: the made item joins the bag (equipment: the equipment list)
                 {
-                    if (!(seed["compounding"] is JsonObject made)) break;
-                    seed.Remove("compounding");
+                    if (!(acc["compounding"] is JsonObject made)) break;
+                    acc.Remove("compounding");
                     var w = new W().U8(0);
                     if (I(made, "type") == 3)
                     {
@@ -744,8 +807,8 @@ namespace GameServer
                 }
                 case 13213: // which key opens which chest: the seed's
                 {
-                    var w = new W().I16(A("chest_keys").Count);
-                    foreach (JsonNode k in A("chest_keys")) w.I32(I(k, "chest_id")).I32(I(k, "key_id"));
+                    var w = new W().I16(Seed("chest_keys").Count);
+                    foreach (JsonNode k in Seed("chest_keys")) w.I32(I(k, "chest_id")).I32(I(k, "key_id"));
                     Reply(c, 13214, w.Bytes());
                     return;
                 }
@@ -795,12 +858,21 @@ namespace GameServer
         static JsonNode Find(string list, string key, int value) { foreach (JsonNode x in A(list)) if (I(x, key) == value) return x; return null; }
         static JsonArray ConfList(string group, string list) { return LoadConfig()?["assets"]?["gameconf"]?["fields"]?[group]?[list] as JsonArray ?? new JsonArray(); }
         static JsonNode ConfFind(string group, string list, string key, int value) { foreach (JsonNode x in ConfList(group, list)) if (I(x, key) == value) return x; return null; }
+        // Notes a character's highest user_soldier_id, so that ids of soldiers gone are not given again.
+        static JsonNode KeepSoldierIds(JsonNode ch)
+        {
+            int uid = 0;
+            foreach (JsonNode x in ch["soldiers"] as JsonArray ?? new JsonArray()) uid = Math.Max(uid, I(x, "user_soldier_id"));
+            ch["last_user_soldier_id"] = uid;
+            return ch;
+        }
+
         // A user_soldier_id never given before (ids of soldiers gone are not given again).
         static int NewSoldierId()
         {
-            int uid = I(seed, "last_user_soldier_id");
+            int uid = I(cur, "last_user_soldier_id");
             foreach (JsonNode x in A("soldiers")) uid = Math.Max(uid, I(x, "user_soldier_id"));
-            seed["last_user_soldier_id"] = ++uid;
+            cur["last_user_soldier_id"] = ++uid;
             return uid;
         }
         static int NextPos() { int p = 0; foreach (JsonNode x in A("items")) p = Math.Max(p, I(x, "pos")); return p + 1; }
@@ -864,7 +936,7 @@ namespace GameServer
                 .I16(0).I32(0).I32(0).I32(0).I32(0).I32(0) // online_reward, rank clear/update, pvp win/lose/escape
                 .I16(0).I16(0).I32(0).I32(0).I16(0).I16(0) // pvp win times, got counts, max wins
                 .I32(I(a, "power")).I32(Now).I16(I(a, "power_spring_level")).Fixed(S(a, "invite_code"), 12)
-                .I32(0).I32(0).I32(0).I32(Now).I16(I(a, "strength")).I32(Now).I32(0).Fixed(S(a, "share_code"), 12);
+                .I32(I(a, "protect_time")).I32(0).I32(0).I32(Now).I16(I(a, "strength")).I32(StrengthTime()).I32(0).Fixed(S(a, "share_code"), 12);
             JsonNode g = seed["servers"]["game"], ch = seed["servers"]["chat"];
             w.I32(1).I16(I(g, "port")).I16(0).LStr(S(g, "host"));
             w.I32(1).I16(I(ch, "port")).I16(0).LStr(S(ch, "host"));

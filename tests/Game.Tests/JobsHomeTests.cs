@@ -91,12 +91,12 @@ namespace Game.Tests
 
         // The server list's pick (ServerListScreen.OnItemClick → StartScreen.RefreshCurServerBtn → ConnectGlobalServer):
         // the StartScreen of a blank scene 0 logs in to the stand-in's global login server.
-        static MonoBehaviour GlobalLogin()
+        static MonoBehaviour GlobalLogin(string account = "player")
         {
             Application.LoadLevel(0);       // the login scene, with nothing left of an earlier one
             EngineLoop.Step(Frame);
             Attachment().IsServerClosed = false;
-            Prironor.SetOpenId("player");
+            Prironor.SetOpenId(account);
             GameObject root = new GameObject("UI Root (2D)");
             EngineLoop.MarkPlaceholder(root);
             GameObject go = Child(root, "StartScreen", false);
@@ -115,7 +115,7 @@ namespace Game.Tests
             uiAttachment.Instance.CurServerInfo = server;
             pNet.Instance.UserSession = string.Empty;
             screen.SendMessage("RefreshCurServerBtn");
-            Assert.True(Pump(() => pNet.Instance.UserSession == Session));
+            Assert.True(Pump(() => pNet.Instance.UserSession != string.Empty));
             return screen;
         }
 
@@ -261,26 +261,32 @@ namespace Game.Tests
             }
         }
 
-        // Job 4: the account picker that SetTapToStartClickState fills from the global login picks the player id.
+        // Job 4: the account picker that SetTapToStartClickState fills from the global login (the seed account's two
+        // characters) picks the player id; tap to start then logs that character in, with its own data.
         [Fact]
-        public void Job04_AccountPicker_SetsThePlayerIdAndRemembersIt()
+        public void Job04_AccountPicker_PicksTheSecondCharacter_WhichThenLogsIn()
         {
             LoadConfig();
             StartServer();
             try
             {
+                GameController.Instance.IsLogined = false;
+                PlayerPrefs.DeleteKey("GAME_SERVER_USER_ID");
                 MonoBehaviour screen = GlobalLogin();
+                Assert.Equal(Session, pNet.Instance.UserSession);
                 screen.SendMessage("SetTapToStartClickState", true);
                 UIPopupList accounts = screen.transform.FindChild("Login/Accounts").GetComponent<UIPopupList>();
-                Assert.Equal(new[] { "Hero" }, accounts.items.ToArray());
-                accounts.value = string.Empty;
-                pNet.Instance.GetLocalPlayer().SetPlayerId(0);
-                PlayerPrefs.DeleteKey("GAME_SERVER_USER_ID");
+                Assert.True(accounts.gameObject.activeSelf);
+                Assert.Equal(new[] { "Hero", "Scout" }, accounts.items.ToArray());
 
-                accounts.value = "Hero";
-                Assert.Equal(100001, pNet.Instance.GetLocalPlayer().GetPlayerId());
-                Assert.Equal(100001, PlayerPrefs.GetInt("GAME_SERVER_USER_ID", -1));
-                Object.Destroy(screen.transform.root.gameObject);
+                accounts.value = "Scout";
+                Assert.Equal(100004, pNet.Instance.GetLocalPlayer().GetPlayerId());
+                Assert.Equal(100004, PlayerPrefs.GetInt("GAME_SERVER_USER_ID", -1));
+                Click(screen.transform, "Login");     // tap_to_start
+                Assert.True(Pump(() => GameController.Instance.IsLogined, 15f));
+                Assert.Equal("Scout", pNet.Instance.GetLocalPlayer().GetPlayerName());
+                Assert.Equal(1200, pNet.Instance.GetLocalPlayer().GetGolds());
+                Assert.Equal(2, pNet.Instance.GetLocalPlayer().GetSoldierCount());
                 EngineLoop.Step(Frame);
             }
             finally
@@ -290,9 +296,10 @@ namespace Game.Tests
             }
         }
 
-        // Job 6: an account without a name gets the register page at the gateway login; the invite code entered is checked
-        // first (13163; LoginCallback → onCheckCallBack), then the name goes to the server (10801) and its answer
-        // (LoginCallback → NotifyNickNameResult) starts the new player's loading.
+        // Job 6: an account the server doesn't hold has no character (StartScreen.OnGlobalLogin: a new player) and gets the
+        // register page at the gateway login; the invite code entered is checked first (13163; LoginCallback →
+        // onCheckCallBack), then the name goes to the server (10801) and its answer (LoginCallback → NotifyNickNameResult)
+        // starts the new player's loading; the account's next global login lists that character.
         [Fact]
         public void Job06_RegisterPage_SendsTheNickName_AndTheAnswerMarksANewPlayer()
         {
@@ -303,8 +310,8 @@ namespace Game.Tests
             {
                 uiAttachment attachment = Attachment();
                 attachment.isNewPlayer = false;
-                screen = GlobalLogin();
-                pNet.Instance.GetLocalPlayer().SetPlayerName(string.Empty);
+                screen = GlobalLogin("newcomer");
+                Assert.Equal(0, pNet.Instance.GetLocalPlayer().GetPlayerId());
                 Click(screen.transform, "Login");     // tap_to_start
                 Transform register = screen.transform.FindChild("Register");
                 Transform login = screen.transform.FindChild("Login");
@@ -316,6 +323,12 @@ namespace Game.Tests
                 Assert.True(Pump(() => attachment.isNewPlayer));
                 Assert.Equal("Newcomer", pNet.Instance.GetLocalPlayer().GetPlayerName());
                 Assert.False(register.FindChild("InputContent").gameObject.activeSelf);
+                int id = pNet.Instance.GetLocalPlayer().GetPlayerId();
+                Assert.True(id > 0);
+
+                Object.Destroy(screen.transform.root.gameObject);
+                screen = GlobalLogin("newcomer");
+                Assert.Equal(id, pNet.Instance.GetLocalPlayer().GetPlayerId());     // the account's one character
             }
             finally
             {
@@ -806,7 +819,7 @@ namespace Game.Tests
                 screen = Screen("View Popup", "ExchangeItemScreen", "ExchangeItemScreen", true);
 
                 Call(screen, "OnRefreshClick");
-                Assert.True(Pump(() => me.GetPiecesShopInfoList().Count == 1));
+                Assert.True(Pump(() => me.GetPiecesShopInfoList().Count == 2));
                 Assert.Equal(1011, me.GetPiecesShopInfoList()[0].obj_id);
 
                 info = Screen("PopScreen", "ExchangeItemInfo", "ExchangeItemInfo", true);

@@ -146,13 +146,16 @@ namespace Game.Tests
             {
                 pNet.Instance.GetSocialRelationList();
                 Await(rec, pNetActionType.PNET_ACTION_GET_SOCIAL_RELATION_LIST);
-                // the seed's two relations (relation 1: followed) are now the local player's
-                List<SocialHumanInfo> follows = Me.GetSocialRelationList(SOCIAL_RELATION_TYPE.SOCIAL_FOLLOWS);
-                Assert.Equal(new[] { "Ally", "Rival" }, follows.ConvertAll(h => h.nick).ToArray());
-                Assert.Equal(100002, Me.GetSocialHumanInfo(100002, SOCIAL_RELATION_TYPE.SOCIAL_FOLLOWS).user_id);
+                // the seed's relations are now the local player's: friends (the reinforcement and visit lists), a follow, an enemy
+                Assert.Equal(new[] { "Ally", "Warden" }, Me.GetSocialRelationList(SOCIAL_RELATION_TYPE.SOCIAL_FRIEND).ConvertAll(h => h.nick).ToArray());
+                Assert.Equal(new[] { "Sage" }, Me.GetSocialRelationList(SOCIAL_RELATION_TYPE.SOCIAL_FOLLOWS).ConvertAll(h => h.nick).ToArray());
+                Assert.Equal(100003, Me.GetSocialHumanInfo(100003, SOCIAL_RELATION_TYPE.SOCIAL_RELATION_ENEMY).user_id);
 
-                pNet.Instance.InviteFriendByCode("SHR123");
+                pNet.Instance.InviteFriendByCode("ALLY01");                 // a player's share code
                 Assert.Equal((byte)0, Convert.ToByte(Await(rec, pNetActionType.PNET_ACTION_INVITE_CODE).GetActionData()));
+                pNet.Instance.InviteFriendByCode("SHR123");                 // the player's own: refused
+                Assert.True(Pump(() => rec.Find("NotifyActionResult", a => ((IPNetAction)a[0]).GetActionType() == pNetActionType.PNET_ACTION_INVITE_CODE
+                    && Convert.ToByte(((IPNetAction)a[0]).GetActionData()) == 1) != null));
             }
             finally { LogOut(); }
         }
@@ -167,8 +170,8 @@ namespace Game.Tests
                 pNet.Instance.SendVisitFriendMessage(100002);
                 IPNetAction visit = Await(rec, pNetActionType.PNET_ACTION_VISIT_FRIEND);
                 Assert.Equal((byte)0, Convert.ToByte(visit.GetActionData()));
-                // the reply's soldier list is kept under the id the reply names (the stand-in's zero reply: 0)
-                Assert.NotNull(Me.GetFriendSoldierList(0));
+                // the friend's soldiers (the seed player's two) are kept under its id
+                Assert.Equal(new[] { 1002, 1003 }, Me.GetFriendSoldierList(100002).ConvertAll(x => x.soldier_id).ToArray());
             }
             finally { LogOut(); }
         }
@@ -249,9 +252,9 @@ namespace Game.Tests
             {
                 pNet.Instance.GetRankListFromServer(RANK_TYPE.RANK_PVP, 0, 10);
                 IPNetAction rank = Await(rec, pNetActionType.PNET_ACTION_RANK_LIST);
-                // the stand-in has no rankings: its zero reply names RANK_INIT with an empty page
-                Assert.Equal(RANK_TYPE.RANK_INIT, (RANK_TYPE)Convert.ToInt32(rank.GetActionData()));
-                Assert.Empty(Me.GetCachedRankListByRankType(RANK_TYPE.RANK_INIT));
+                // the seed's PVP list: three players, the local one third
+                Assert.Equal(RANK_TYPE.RANK_PVP, (RANK_TYPE)Convert.ToInt32(rank.GetActionData()));
+                Assert.Equal(new[] { "Rival", "Warden", "Hero" }, Me.GetCachedRankListByRankType(RANK_TYPE.RANK_PVP).ConvertAll(u => u.userName).ToArray());
             }
             finally { LogOut(); }
         }
@@ -290,7 +293,8 @@ namespace Game.Tests
                 button.transform.parent = row.transform;
                 Call(screen, "OnSignClick", button);
                 Assert.Equal((byte)0, Convert.ToByte(Await(rec, pNetActionType.PNET_ACTION_SIGN).GetActionData()));
-                Assert.Equal(0, Me.GetSignDay());                           // the reply's day replaces it
+                Assert.Equal(2, Me.GetSignDay());                           // the reply's day replaces it
+                Assert.Equal(2, Me.GetSignTag());                           // day 2's bit
                 UnityEngine.Object.Destroy(screen.gameObject);
             }
             finally { LogOut(); }
@@ -373,12 +377,16 @@ namespace Game.Tests
             try
             {
                 Assert.Equal(5000, Me.GetGolds());                          // seed
-                pNet.Instance.ForceSendMallItemListRequest(0);
-                Await(rec, pNetActionType.PNET_ACTION_MALL);
-                pNet.Instance.SendBuyItemRequest(1);
+                pNet.Instance.ForceSendMallItemListRequest(7);              // the item shop: the seed's goods
+                List<MallItemInfo> goods = (List<MallItemInfo>)Await(rec, pNetActionType.PNET_ACTION_MALL).GetActionData();
+                Assert.Equal(new[] { 3, 4 }, goods.ConvertAll(g => g.shop_id).ToArray());
+                pNet.Instance.SendBuyItemRequest(3);                        // five of item 2001 for 100 gold
                 IPNetAction buy = Await(rec, pNetActionType.PNET_ACTION_BUY_MALL);
                 Assert.Equal(0, (int)buy.GetActionData());
-                Assert.Equal(0, Me.GetGolds());                             // the reply's current gold (money_type 0)
+                Assert.Equal(4900, Me.GetGolds());                          // the reply's current gold (money_type 0)
+                Reward_info got = ((List<Reward_info>)buy.GetAppendData())[0];
+                Assert.Equal(2001, got.Obj_id);
+                Assert.Equal(5, got.obj_value);
             }
             finally { LogOut(); }
         }
@@ -434,7 +442,8 @@ namespace Game.Tests
                 pNet.Instance.SetCallback((IPNetCallback)(object)rec);
                 Click(screen, "sheet2/button");
                 Assert.Equal((byte)0, Convert.ToByte(Await(rec, pNetActionType.PNET_ACTION_BUY_STRENGTH).GetActionData()));
-                Assert.Equal(0, Me.GetStrength());                          // the reply's stamina replaces it
+                Assert.Equal(50, Me.GetStrength());                         // the reply's stamina replaces it: 30 bought
+                Assert.Equal(180, Me.GetCredits());                         // for the seed's first price, 20 diamonds
                 UnityEngine.Object.Destroy(screen.gameObject);
             }
             finally { LogOut(); }
@@ -452,8 +461,8 @@ namespace Game.Tests
                 pNet.Instance.SetCallback((IPNetCallback)(object)rec);
                 Click(screen, "BuyPanel/button");
                 Await(rec, pNetActionType.PNET_ACTION_FAST_BUY_GOLD);
-                Assert.Equal(0, Me.GetGolds());                             // gold and diamonds: the reply's totals
-                Assert.Equal(0, Me.GetCredits());
+                Assert.Equal(6000, Me.GetGolds());                          // gold and diamonds: the reply's totals, the
+                Assert.Equal(190, Me.GetCredits());                         // server config's first buy (1000 gold for 10)
                 Assert.False((bool)GameType("FastBuyGold").GetField("GoldCanBuy").GetValue(screen));                            // no second request until the refresh
                 UnityEngine.Object.Destroy(screen.gameObject);
             }

@@ -94,7 +94,7 @@ namespace Game.Tests
         public void Login_FromServerPick_ThroughGlobalAndGateway_AsksForTheMainHub()
         {
             string seedPath = GameServer.Program.FindSeed();
-            JsonNode account = JsonNode.Parse(File.ReadAllText(seedPath))["account"];
+            JsonNode account = JsonNode.Parse(File.ReadAllText(seedPath))["accounts"][0]["characters"][0];   // the account's first character
             Action<int> builder = EngineLoop.LevelBuilder;
             int requested = -1;
             GameServer.Program.Start(seedPath, true);
@@ -127,7 +127,9 @@ namespace Game.Tests
                 screenGo.SetActive(true);                       // as uiAttachment.LoginScreenShow does
                 ((MonoBehaviour)screen).StopAllCoroutines();    // no HTTP here: the version check and server list are not asked
 
-                // The player picks the stand-in's server in the server list (ServerListScreen → RefreshCurServerBtn).
+                // The player, signed in as the seed's account, picks the stand-in's server in the server list
+                // (ServerListScreen → RefreshCurServerBtn).
+                Prironor.SetOpenId((string)JsonNode.Parse(File.ReadAllText(seedPath))["accounts"][0]["name"]);
                 ServerListInfo server = new ServerListInfo();
                 server.server_id = 1;
                 server.server_name = "Local";

@@ -1,0 +1,419 @@
+// Stand-in for the game's servers (see Program.cs): the replies that carry the seed's lists, and the actions on them:
+// friends, follows and recommendations, friend visits and details, the rank lists, the qualifying arena, the activity
+// and its world boss, notice addresses, limits, sign-in and daily rewards, mail attachments, recruit costs. Other
+// players come from the seed's "players" (by user_id); the character's own entries from its lists. No game rules.
+using System;
+using System.Collections.Generic;
+using System.Text;
+using System.Text.Json.Nodes;
+using PNet;
+
+namespace GameServer
+{
+    public static partial class Program
+    {
+        // Another player's public data: a seed player, else a character of an account; null when there is none.
+        static JsonNode Player(int userId)
+        {
+            JsonNode p = Find("players", "user_id", userId);
+            foreach (JsonNode a in Seed("accounts"))
+                foreach (JsonNode ch in Characters(a))
+                    if (p == null && I(ch, "user_id") == userId)
+                        p = new JsonObject { ["user_id"] = userId, ["nick"] = S(ch, "nick"), ["head_icon"] = I(ch, "head_icon"), ["level"] = I(ch, "hero_level"),
+                            ["vip_level"] = I(ch, "vip_level"), ["honor"] = I(ch, "prestige"), ["share_code"] = S(ch, "share_code"), ["soldiers"] = ch["soldiers"]?.DeepClone() };
+            return p;
+        }
+
+        // A QualifyingPlayerInfo: robot flag, ranking, id, name, head, level, vip, the soldiers (SoldierBaseInfo), magic ids.
+        static W Qualifier(W w, JsonNode p, int ranking)
+        {
+            JsonArray soldiers = p?["soldiers"] as JsonArray ?? new JsonArray(), magics = p?["magic_ids"] as JsonArray ?? new JsonArray();
+            w.U8(0).I32(ranking).I32(I(p, "user_id")).Fixed(S(p, "nick"), 20).I16(I(p, "head_icon")).I16(I(p, "level")).I16(I(p, "vip_level")).I16(soldiers.Count);
+            for (int i = 0; i < soldiers.Count; i++)
+                w.I32(i + 1).I32(I(soldiers[i], "soldier_id")).I16(I(soldiers[i], "level")).I32(I(soldiers[i], "skill1")).I32(I(soldiers[i], "skill2"))
+                 .I32(0).I32(0).I32(0).I32(0).I32(0).U8(0).I32(0).U8(0).I32(0).I32(0).I32(0);
+            w.I16(magics.Count);
+            foreach (JsonNode m in magics) w.I32((int)m);
+            return w;
+        }
+
+        // The seed's qualifying entries (other players), with the character at its own ranking.
+        static List<JsonNode> Arena()
+        {
+            var all = new List<JsonNode>();
+            foreach (JsonNode q in Seed("qualifying")) all.Add(q);
+            if (I(cur["qualifying"], "ranking") > 0) all.Add(new JsonObject { ["user_id"] = I(cur, "user_id"), ["ranking"] = I(cur["qualifying"], "ranking") });
+            all.Sort((x, y) => I(x, "ranking").CompareTo(I(y, "ranking")));
+            return all;
+        }
+
+        // The players a character may challenge: the up to four ranked just above it.
+        static List<JsonNode> Challengers()
+        {
+            var above = new List<JsonNode>();
+            int mine = I(cur["qualifying"], "ranking");
+            foreach (JsonNode q in Arena()) if (I(q, "user_id") != I(cur, "user_id") && (mine == 0 || I(q, "ranking") < mine)) above.Add(q);
+            return above.GetRange(Math.Max(0, above.Count - 4), Math.Min(4, above.Count));
+        }
+
+        static W Qualifiers(W w, List<JsonNode> list)
+        {
+            w.I16(list.Count);
+            foreach (JsonNode q in list) Qualifier(w, I(q, "user_id") == I(cur, "user_id") ? Player(I(cur, "user_id")) : Player(I(q, "user_id")), I(q, "ranking"));
+            return w;
+        }
+
+        // An address on the HTTP side for a name of the seed (a notice or an activity picture).
+        static string HttpUrl(string name) { return $"http://{S(seed["http"], "host")}:{I(seed["http"], "port")}/notice/{name}"; }
+
+        static bool Lists(Conn c, int id, byte[] b)
+        {
+            JsonObject acc = cur;
+            switch (id)
+            {
+                case 13019: // friends, follows, fans, enemies (relation SOCIAL_RELATION_TYPE): the character's "friends", 32-byte entries
+                {
+                    var w = new W().I16(A("friends").Count);
+                    foreach (JsonNode f in A("friends"))
+                    {
+                        JsonNode p = Player(I(f, "user_id"));
+                        w.I32(I(f, "user_id")).Fixed(S(p, "nick"), 20).U8(I(f, "relation")).I16(I(p, "head_icon")).I16(I(p, "vip_level"))
+                         .U8(I(f, "is_used")).U8(I(f, "send_state")).U8(I(f, "get_state"));
+                    }
+                    Reply(c, 13020, w.Bytes());
+                    return true;
+                }
+                case 13081: // friend recommendations: the seed's "recommend" players
+                {
+                    var w = new W().I16(Seed("recommend").Count);
+                    foreach (JsonNode uid in Seed("recommend"))
+                    {
+                        JsonNode p = Player((int)uid);
+                        w.I32((int)uid).Fixed(S(p, "nick"), 20).I16(I(p, "head_icon")).I16(I(p, "vip_level")).I16(I(p, "level"));
+                    }
+                    Reply(c, 13082, w.Bytes());
+                    return true;
+                }
+                case 13021: // follow {target_user_id}: a known player is followed (kept; a relation already held stays), else 1
+                case 13023: // accept {target_user_id}: the player becomes a friend (kept), else 1
+                case 13077: // add by code {inviteCode char[12]}: the player or character of that share code becomes a friend; none, an
+                {           // empty code or the own code answer 1
+                    int uid = I32(b, 0);
+                    if (id == 13077)
+                    {
+                        string code = Tools.ParseString(b, 0, Math.Min(12, b.Length)).TrimEnd('\0');
+                        uid = 0;
+                        foreach (JsonNode x in Seed("players")) if (code.Length > 0 && S(x, "share_code") == code) uid = I(x, "user_id");
+                        foreach (JsonNode a in Seed("accounts")) foreach (JsonNode x in Characters(a)) if (code.Length > 0 && x != cur && S(x, "share_code") == code) uid = I(x, "user_id");
+                    }
+                    JsonNode p = uid == I(acc, "user_id") ? null : Player(uid), f = Find("friends", "user_id", uid);
+                    if (p != null && f == null) A("friends").Add(f = new JsonObject { ["user_id"] = uid, ["relation"] = (int)SOCIAL_RELATION_TYPE.SOCIAL_FOLLOWS });
+                    if (p != null && id != 13021) f["relation"] = (int)SOCIAL_RELATION_TYPE.SOCIAL_FRIEND;
+                    var w = new W().U8(p == null ? 1 : 0).Fixed(S(p, "nick"), 20).I16(I(p, "head_icon"));
+                    if (id == 13077) w.I32(uid).I16(I(p, "vip_level"));
+                    else w.U8(I(f, "relation")).I32(uid).I16(I(p, "vip_level"));
+                    Reply(c, id + 1, w.Bytes());
+                    return true;
+                }
+                case 13033: // unfriend / unfollow {target_user_id, social_type u8}: that relation gone, else 1
+                {
+                    JsonNode f = Find("friends", "user_id", I32(b, 0));
+                    bool ok = f != null && b.Length >= 5 && I(f, "relation") == b[4];
+                    if (ok) A("friends").Remove(f);
+                    Reply(c, 13034, new W().U8(ok ? 0 : 1).I32(I32(b, 0)).U8(b.Length >= 5 ? b[4] : 0).Bytes());
+                    return true;
+                }
+                case 13035: // visit a friend {target_user_id}: its level and soldiers (the first one as the trained "mother")
+                {
+                    JsonNode p = Player(I32(b, 0));
+                    JsonArray soldiers = p?["soldiers"] as JsonArray ?? new JsonArray();
+                    var w = new W().U8(p == null ? 1 : 0).I32(I32(b, 0)).I16(I(p, "level"));
+                    w.I32(soldiers.Count > 0 ? I(soldiers[0], "soldier_id") : 0).I32(1).I32(0).I16(Math.Max(0, soldiers.Count - 1));
+                    for (int i = 1; i < soldiers.Count; i++) w.I32(I(soldiers[i], "soldier_id")).I16(I(soldiers[i], "level")).U8(0);
+                    Reply(c, 13036, w.Bytes());
+                    return true;
+                }
+                case 13079: // a friend's detail {friendID}: its name, levels, last login, first soldier
+                {
+                    JsonNode p = Player(I32(b, 0));
+                    JsonNode s = p?["soldiers"] is JsonArray sa && sa.Count > 0 ? sa[0] : null;
+                    Reply(c, 13080, new W().U8(p == null ? 1 : 0).Fixed(S(p, "nick"), 20).I16(I(p, "head_icon")).I16(I(p, "level")).I16(I(p, "vip_level"))
+                        .I32(started - I(p, "last_login_age")).I32(I(s, "soldier_id")).I16(I(s, "level")).I32(I(s, "skill1")).I32(I(s, "skill2"))
+                        .I32(I32(b, 0)).I32(0).I32(0).I32(0).I32(0).Bytes());
+                    return true;
+                }
+                case 13101: // a rank list page {rank_type i16, startRank i16, rankNum i16}: the seed's "ranks" entries of that type in
+                {           // that range (ranking from 0), each with the player's public data
+                    int type = b.Length >= 2 ? BitConverter.ToInt16(b, 0) : 0, start = b.Length >= 4 ? BitConverter.ToInt16(b, 2) : 0, num = b.Length >= 6 ? BitConverter.ToInt16(b, 4) : 0;
+                    JsonArray entries = Row(Seed("ranks"), "type", type)?["entries"] as JsonArray ?? new JsonArray();
+                    var page = new List<int>();
+                    for (int i = Math.Max(0, start); i < entries.Count && page.Count < num; i++) page.Add(i);
+                    var w = new W().I16(type).I16(page.Count);
+                    foreach (int i in page)
+                    {
+                        JsonNode e = entries[i], p = Player(I(e, "user_id"));
+                        JsonArray soldiers = p?["soldiers"] as JsonArray ?? new JsonArray();
+                        w.I16(i).I32(I(e, "user_id")).Fixed(S(p, "nick"), 20).I16(I(p, "head_icon")).I16(I(p, "level")).I16(I(p, "vip_level")).U8(0)
+                         .I32(I(p, "honor")).I32(I(e, "value")).I32(0).I16(soldiers.Count);
+                        foreach (JsonNode s in soldiers) w.I32(I(s, "soldier_id")).I16(I(s, "level"));
+                    }
+                    Reply(c, 13102, w.Bytes());
+                    return true;
+                }
+                case 13103: // the character's own rank in each list: its place in the seed's entries (0 when it has none)
+                {
+                    var w = new W().I16(Seed("ranks").Count);
+                    foreach (JsonNode r in Seed("ranks"))
+                    {
+                        int ranking = 0, value = 0;
+                        JsonArray entries = r["entries"] as JsonArray ?? new JsonArray();
+                        for (int i = 0; i < entries.Count; i++) if (I(entries[i], "user_id") == I(acc, "user_id")) { ranking = i; value = I(entries[i], "value"); }
+                        w.I16(I(r, "type")).I32(ranking).I32(value);
+                    }
+                    Reply(c, 13104, w.Bytes());
+                    return true;
+                }
+                case 13107: // the rank lists open to the player: the seed's "rank_unlock" types
+                {
+                    var w = new W().I16(Seed("rank_unlock").Count);
+                    foreach (JsonNode t in Seed("rank_unlock")) w.I16((int)t).U8(1);
+                    Reply(c, 13108, w.Bytes());
+                    return true;
+                }
+                case 13247: // a player's detail {user_id}: its qualifying entry (ranking) and public data
+                {
+                    int uid = I32(b, 0), ranking = 0;
+                    foreach (JsonNode q in Arena()) if (I(q, "user_id") == uid) ranking = I(q, "ranking");
+                    Reply(c, 13248, Qualifier(new W(), Player(uid), ranking).Bytes());
+                    return true;
+                }
+                case 13133: // the qualifying top ten
+                {
+                    List<JsonNode> all = Arena();
+                    Reply(c, 13134, Qualifiers(new W(), all.GetRange(0, Math.Min(10, all.Count))).Bytes());
+                    return true;
+                }
+                case 13135: // the players the character may challenge
+                    Reply(c, 13136, Qualifiers(new W(), Challengers()).Bytes());
+                    return true;
+                case 13207: // refresh the challengers: the server config's QUALIFYING_REFRESH diamonds
+                {
+                    bool ok = Pay((int)PRODUCT_TYPE.MONEY_DIAMOND, ServerConfig("QUALIFYING_REFRESH"));
+                    Reply(c, 13208, Qualifiers(new W().I32(ok ? 0 : 1).I32(ServerConfig("QUALIFYING_REFRESH")), ok ? Challengers() : new List<JsonNode>()).Bytes());
+                    return true;
+                }
+                case 13137: // challenge {isRobot u8, targetRanking, targetUserID}: a player of the challengers goes ahead, else 1
+                {
+                    JsonNode q = null;
+                    foreach (JsonNode x in Challengers()) if (I(x, "user_id") == I32(b, 5)) q = x;
+                    Reply(c, 13138, q == null ? Failed(13138, 1) : Qualifier(new W().U8(0), Player(I(q, "user_id")), I(q, "ranking")).Bytes());
+                    return true;
+                }
+                case 13139: // challenge result {isRobot u8, targetRanking, targetUserID, bResult u8}: a win over a better ranked player
+                {           // swaps the two rankings
+                    JsonNode q = Find("qualifying", "user_id", I32(b, 5)), mine = acc["qualifying"];
+                    bool won = b.Length >= 10 && b[9] == (byte)PVE_RESULT_TYPE.PVE_RESULT_WIN;
+                    if (won && q != null && (I(mine, "ranking") == 0 || I(q, "ranking") < I(mine, "ranking")))
+                    {
+                        int r = I(q, "ranking");
+                        q["ranking"] = I(mine, "ranking") == 0 ? r + Seed("qualifying").Count : I(mine, "ranking");
+                        mine["ranking"] = r;
+                    }
+                    Reply(c, 13140, new W().I32(0).I32(I(mine, "ranking")).Bytes());
+                    return true;
+                }
+                case 13141: // the character's qualifying ranking and whether its reward waits
+                    Reply(c, 13142, new W().I32(I(acc["qualifying"], "ranking")).U8(I(acc["qualifying"], "can_get_reward")).Bytes());
+                    return true;
+                case 13143: // take the qualifying reward: the character's waiting "reward" {type, id, count}; none waiting answers 1
+                {
+                    JsonNode mine = acc["qualifying"];
+                    if (I(mine, "can_get_reward") == 0 || mine["reward"] == null)
+                    {
+                        Reply(c, 13144, Failed(13144, 1));
+                        return true;
+                    }
+                    mine["can_get_reward"] = 0;
+                    Reply(c, 13144, Reward(new W().I32(0), I(mine["reward"], "type"), I(mine["reward"], "id"), I(mine["reward"], "count")).Bytes());
+                    return true;
+                }
+                case 13145: // buy challenges: the server config's HERO_INSTANCE_TIMES_GEM_CONSUME in gold (what the screen checks)
+                {
+                    bool ok = Pay((int)PRODUCT_TYPE.MONEY_GOLD, ServerConfig("HERO_INSTANCE_TIMES_GEM_CONSUME"));
+                    Reply(c, 13146, new W().U8(ok ? 0 : 2).I32(ServerConfig("HERO_INSTANCE_TIMES_GEM_CONSUME")).Bytes());
+                    return true;
+                }
+                case 13165: // activities: the seed's "activities" (one-time, from start_age before the start, lasting "lasts"), their
+                {           // pictures on the HTTP side
+                    var w = new W().I16(Seed("activities").Count);
+                    foreach (JsonNode a in Seed("activities"))
+                        w.U8(I(a, "type")).U8(1).I32(started - I(a, "start_age")).I32(started - I(a, "start_age") + I(a, "lasts")).I16(I(a, "priority"))
+                         .LStr(S(a, "target_url")).LStr(HttpUrl(S(a, "image")));
+                    Reply(c, 13166, w.Bytes());
+                    return true;
+                }
+                case 13221: // the world boss: the seed's "world_boss", open for an hour either side, its star stones, damage rewards
+                {           // and recommended soldiers
+                    JsonNode wb = seed["world_boss"];
+                    Func<string, JsonArray> list = k => wb?[k] as JsonArray ?? new JsonArray();
+                    var w = new W().I32(I(wb, "id")).I32(I(wb, "hp")).I16(I(wb, "attack_factor")).I16(I(wb, "defense_factor")).I16(I(wb, "hp_factor"))
+                        .I32(0).I16(list("star_stones").Count).I32(0).I32(0).I32(Now - 3600).I32(Now + 3600).I32(I(wb, "star_stone_id"));
+                    w.I16(list("star_stones").Count);
+                    foreach (JsonNode x in list("star_stones")) w.I32(I(x, "count")).I32(I(x, "price"));
+                    w.I16(list("damage_rewards").Count);
+                    foreach (JsonNode x in list("damage_rewards")) w.U8(I(x, "index")).I32(I(x, "damage")).U8(I(x, "type")).I32(I(x, "id")).I32(I(x, "value"));
+                    w.I16(list("recommend_soldiers").Count);
+                    foreach (JsonNode x in list("recommend_soldiers")) w.I32(I(x, "id")).I16(I(x, "factor"));
+                    Reply(c, 13222, w.Bytes());
+                    return true;
+                }
+                case 13223: // the character's world boss damage
+                {
+                    JsonNode d = acc["world_boss_damage"];
+                    Reply(c, 13224, new W().I32(I(d, "yesterday")).I32(I(d, "today")).I32(I(d, "max")).I32(I(d, "rank")).Bytes());
+                    return true;
+                }
+                case 13225: // the boss's hit points and its fighters (the seed's "fighters")
+                {
+                    JsonNode wb = seed["world_boss"];
+                    JsonArray fighters = wb?["fighters"] as JsonArray ?? new JsonArray();
+                    var w = new W().I32(I(wb, "id")).I32(I(wb, "cur_hp")).I16(fighters.Count);
+                    foreach (JsonNode f in fighters)
+                    {
+                        JsonNode p = Player(I(f, "user_id"));
+                        w.Fixed(S(p, "nick"), 20).I16(I(p, "level")).I32(I(f, "damage")).I32(started - I(f, "age"));
+                    }
+                    Reply(c, 13226, w.Bytes());
+                    return true;
+                }
+                case 13239: // an address {type u8}: the seed's "urls" entry of that type, on the HTTP side (none: an empty list)
+                {
+                    JsonNode u = Row(Seed("urls"), "type", b.Length >= 1 ? b[0] : 0);
+                    var w = new W().I16(u == null ? 0 : 1);
+                    if (u != null) w.U8(I(u, "type")).LStr(HttpUrl(S(u, "url")));
+                    Reply(c, 13240, w.Bytes());
+                    return true;
+                }
+                case 13203: // the character's limit counters
+                {
+                    var w = new W().I16(A("limits").Count);
+                    foreach (JsonNode l in A("limits")) w.I32(I(l, "type")).I32(I(l, "id")).I32(I(l, "value"));
+                    Reply(c, 13204, w.Bytes());
+                    return true;
+                }
+                case 15005: // sign-in rewards: the seed's "sign_rewards" (three rewards a day, unused ones zero)
+                {
+                    var w = new W().I16(0).I16(Seed("sign_rewards").Count);
+                    foreach (JsonNode r in Seed("sign_rewards"))
+                    {
+                        w.I32(I(r, "days")).I32(I(r, "pic"));
+                        Three(w, r["rewards"]);
+                        w.LStr(S(r, "text"));
+                    }
+                    Reply(c, 15006, w.Bytes());
+                    return true;
+                }
+                case 15001: // sign {days}: that day's bit set in the sign tag, its rewards added; a day already signed or without
+                {           // rewards answers 1
+                    int day = I32(b, 0), bit = day > 0 && day <= 31 ? 1 << (day - 1) : 0;
+                    JsonNode r = Row(Seed("sign_rewards"), "days", day);
+                    if (r == null || bit == 0 || (I(acc, "sign_tag") & bit) != 0)
+                    {
+                        Reply(c, 15002, new W().U8(1).I32(I(acc, "sign_tag")).I32(I(acc, "sign_day")).I16(0).Bytes());
+                        return true;
+                    }
+                    acc["sign_tag"] = I(acc, "sign_tag") | bit;
+                    acc["sign_day"] = day;
+                    Reply(c, 15002, Rewards(new W().U8(0).I32(I(acc, "sign_tag")).I32(I(acc, "sign_day")), r["rewards"]).Bytes());
+                    return true;
+                }
+                case 15003: // daily login rewards by VIP level: the seed's "daily_rewards"
+                {
+                    var w = new W().I16(Seed("daily_rewards").Count);
+                    foreach (JsonNode r in Seed("daily_rewards")) Three(w.I16(I(r, "vip_level")), r["rewards"]);
+                    Reply(c, 15004, w.Bytes());
+                    return true;
+                }
+                case 10096: // take the daily login reward: the "daily_rewards" row of the character's VIP level, once
+                {
+                    JsonNode r = Row(Seed("daily_rewards"), "vip_level", I(acc, "vip_level"));
+                    if (r == null || I(acc, "daily_reward_taken") != 0)
+                    {
+                        Reply(c, 10097, new W().U8(1).I16(0).Bytes());
+                        return true;
+                    }
+                    acc["daily_reward_taken"] = 1;
+                    Reply(c, 10097, Rewards(new W().U8(0), r["rewards"]).Bytes());
+                    return true;
+                }
+                case 10189: // a mail's attachment {userid, mailType u8, hash char[32]}: a system mail's "attach" (count-type-id-…)
+                {           // added; the reply carries the new total, and the mail goes. No such mail or attachment answers 2
+                    string hash = b.Length >= 37 ? Tools.ParseString(b, 5, 32).TrimEnd('\0') : "";
+                    JsonNode mail = Find2("mails", "hash", hash);
+                    string[] parts = S(mail, "attach").Split('-');
+                    int count = 0, type = -1, item = 0;
+                    if (mail != null && I(mail, "type") == 1 && parts.Length >= 3 && int.TryParse(parts[0], out count) && int.TryParse(parts[1], out type)) int.TryParse(parts[2], out item);
+                    if (type < 0 || (Money(type) == null && type != (int)PRODUCT_TYPE.OBJECT_ITEM))
+                    {
+                        Reply(c, 10190, new W().U8(2).U8(b.Length >= 5 ? b[4] : 0).U8(1).Fixed(hash, 32).I16(0).Bytes());
+                        return true;
+                    }
+                    A("mails").Remove(mail);
+                    var w = new W().U8(0).U8(type).U8(1).Fixed(hash, 32).I16(1);
+                    if (Money(type) != null)
+                    {
+                        acc[Money(type)] = Total(type) + count;
+                        w.I16(type).I32(0).I32(Total(type)).I32(0).I32(0).I32(0);
+                    }
+                    else
+                    {
+                        JsonNode it = AddItem(item, count);
+                        w.I16(type).I32(item).I32(I(it, "count")).I32(I(it, "pos")).I32(0).I32(I(it, "type"));
+                    }
+                    Reply(c, 10190, w.Bytes());
+                    return true;
+                }
+                case 13117: // recruit costs: the seed's "recruit" types, each at the server config's summon cost in diamonds
+                {
+                    var w = new W().U8(0).I32(0).I32(0).I32(0).I32(0).I32(0).I32(0).U8(0).I16(Seed("recruit").Count);
+                    foreach (JsonNode r in Seed("recruit"))
+                        w.U8(I(r, "type")).U8((int)PRODUCT_TYPE.MONEY_DIAMOND).I32(I(Row(seed["server_config"]?["summon_infos"] as JsonArray, "type", I(r, "type")), "cost"));
+                    Reply(c, 13118, w.Bytes());
+                    return true;
+                }
+                case 13235: // the daily first recharge's rewards: the seed's "first_recharge"
+                {
+                    var w = new W().I16(Seed("first_recharge").Count);
+                    foreach (JsonNode r in Seed("first_recharge")) w.U8(I(r, "type")).I32(I(r, "id")).I32(I(r, "value"));
+                    Reply(c, 13236, w.Bytes());
+                    return true;
+                }
+                case 13241: // level rewards: the seed's "level_rewards" (level, gift id)
+                {
+                    var w = new W().I16(Seed("level_rewards").Count);
+                    foreach (JsonNode r in Seed("level_rewards")) w.I16(I(r, "level")).I32(I(r, "id"));
+                    Reply(c, 13242, w.Bytes());
+                    return true;
+                }
+                case 13215: // stamina activities of the day: the seed's "vit_acts" (hours)
+                {
+                    var w = new W().I16(Seed("vit_acts").Count);
+                    foreach (JsonNode r in Seed("vit_acts")) w.I32(I(r, "id")).I32(I(r, "begin")).I32(I(r, "end"));
+                    Reply(c, 13216, w.Bytes());
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        // Three rewards (type i16, id, value), as the sign-in and daily lists carry them; missing ones zero.
+        static W Three(W w, JsonNode rewards)
+        {
+            JsonArray a = rewards as JsonArray ?? new JsonArray();
+            for (int i = 0; i < 3; i++) w.I16(i < a.Count ? I(a[i], "type") : 0).I32(i < a.Count ? I(a[i], "id") : 0).I32(i < a.Count ? I(a[i], "count") : 0);
+            return w;
+        }
+
+        static JsonNode Find2(string list, string key, string value) { foreach (JsonNode x in A(list)) if (S(x, key) == value) return x; return null; }
+    }
+}

@@ -1,0 +1,247 @@
+// Stand-in for the game's servers (see Program.cs): the replies that spend or add to the account's totals (gold,
+// diamonds, honour, exp, power, stamina) or sell goods: stamina, gold for diamonds, summons, the mall, the offline
+// duel, the power spring and its protection, star stones. The price is the one the request, the seed or the config
+// bundle names; too little of the money answers the reply's failure result and changes nothing. No game rules.
+using System;
+using System.Collections.Generic;
+using System.Text.Json;
+using System.Text.Json.Nodes;
+using PNet;
+
+namespace GameServer
+{
+    public static partial class Program
+    {
+        // The account total a PRODUCT_TYPE names; null for what is not a total (items, soldiers…).
+        static string Money(int type)
+        {
+            switch ((PRODUCT_TYPE)type)
+            {
+                case PRODUCT_TYPE.MONEY_GOLD: return "golds";
+                case PRODUCT_TYPE.MONEY_DIAMOND: return "credits";
+                case PRODUCT_TYPE.MONEY_PRESTIGE: return "prestige";
+                case PRODUCT_TYPE.MONEY_EXP: return "hero_exp";
+                case PRODUCT_TYPE.MONEY_POWER: return "power";
+                case PRODUCT_TYPE.MONEY_STRENGTH: return "strength";
+            }
+            return null;
+        }
+        static int Total(int type) { return Money(type) == null ? 0 : I(cur, Money(type)); }
+        // Takes the cost from the total of that type; false (nothing taken) when the total is short.
+        static bool Pay(int type, int cost)
+        {
+            if (cost > 0 && (Money(type) == null || Total(type) < cost)) return false;
+            if (Money(type) != null) cur[Money(type)] = Total(type) - cost;
+            return true;
+        }
+        // A config field that holds an enum's name (the bundle writes PRODUCT_TYPE names), as its number.
+        static int E(JsonNode n, string k)
+        {
+            return Enum.TryParse(typeof(PRODUCT_TYPE), S(n, k), out object v) ? (int)(PRODUCT_TYPE)v : I(n, k);
+        }
+        // A value of the seed's server config (13126) by its GAME_CONFIG_ID name.
+        static int ServerConfig(string name) { return I(seed["server_config"]?["values"], name); }
+        // An item put in the bag (a new bag position for a new item); the kept entry.
+        static JsonNode AddItem(int itemId, int count)
+        {
+            JsonNode it = Find("items", "item_id", itemId);
+            if (it == null) A("items").Add(it = new JsonObject { ["pos"] = NextPos(), ["item_id"] = itemId, ["count"] = 0, ["type"] = 4 });
+            it["count"] = I(it, "count") + count;
+            return it;
+        }
+        // A reward {type, id, count} of the seed or the config, added to the account; written as a Reward_info
+        // (type i16, id, the count added, bag position, expire time, item type), which the client adds to its own.
+        static W Reward(W w, int type, int id, int count)
+        {
+            int pos = 0, itemType = 0;
+            if (Money(type) != null) cur[Money(type)] = Total(type) + count;
+            else if (type == (int)PRODUCT_TYPE.OBJECT_ITEM) { JsonNode it = AddItem(id, count); pos = I(it, "pos"); itemType = I(it, "type"); }
+            else if (type == (int)PRODUCT_TYPE.OBJECT_SOLDIER)
+                A("soldiers").Add(new JsonObject { ["user_soldier_id"] = count = NewSoldierId(), ["soldier_id"] = id, ["level"] = 1, ["skill1"] = 1, ["skill2"] = 0, ["exp"] = 0, ["position"] = 0 });
+            return w.I16(type).I32(id).I32(count).I32(pos).I32(0).I32(itemType);
+        }
+        static W Rewards(W w, JsonNode list)
+        {
+            JsonArray a = list as JsonArray ?? new JsonArray();
+            w.I16(a.Count);
+            foreach (JsonNode r in a) Reward(w, I(r, "type"), I(r, "id"), I(r, "count"));
+            return w;
+        }
+
+        static bool Money(Conn c, int id, byte[] b)
+        {
+            JsonObject acc = cur;
+            switch (id)
+            {
+                case 13109: // stamina refresh: the kept stamina, refreshed now
+                    acc["strength_refresh_time"] = Now;
+                    Reply(c, 13110, new W().I32(I(acc, "strength")).I32(StrengthTime()).Bytes());
+                    return true;
+                case 13113: // buy stamina {strength i16}: the seed's "buy_strength" row of the character's next buy (its count kept):
+                {           // its cost in diamonds, its stamina added; the reply names the next buy's cost and the buys left
+                    int times = I(acc, "strength_buys") + 1;
+                    JsonNode row = Row(Seed("buy_strength"), "times", times), next = Row(Seed("buy_strength"), "times", times + 1);
+                    bool ok = row != null && Pay((int)PRODUCT_TYPE.MONEY_DIAMOND, I(row, "cost"));
+                    if (ok)
+                    {
+                        acc["strength"] = I(acc, "strength") + I(row, "strength");
+                        acc["strength_buys"] = times;
+                    }
+                    Reply(c, 13114, new W().U8(ok ? 0 : 1).I32(I(ok ? next : row, "cost")).I16(I(acc, "strength_buys"))
+                        .I32(Math.Max(0, Seed("buy_strength").Count - I(acc, "strength_buys"))).I32(I(acc, "strength")).I32(I(acc, "credits")).Bytes());
+                    return true;
+                }
+                case 13253: // gold for diamonds {times i16, the buy's number}: the server config's fast_buy_gold_cost_infos row of
+                {           // that number: its diamonds taken, its gold added (limit LIMIT_BUYGOLD counts the buys)
+                    int times = b.Length >= 2 ? BitConverter.ToInt16(b, 0) : 0;
+                    JsonArray rows = seed["server_config"]?["fast_buy_gold_cost_infos"] as JsonArray ?? new JsonArray();
+                    JsonNode row = Row(rows, "times", times), next = Row(rows, "times", times + 1) ?? row, limit = Limit((int)LIMIT_TYPE.LIMIT_BUYGOLD, 0);
+                    bool ok = row != null && times == I(limit, "value") + 1 && Pay((int)PRODUCT_TYPE.MONEY_DIAMOND, I(row, "cost"));
+                    if (ok)
+                    {
+                        acc["golds"] = I(acc, "golds") + I(row, "gold");
+                        limit["value"] = times;
+                    }
+                    Reply(c, 13254, new W().U8(ok ? 0 : 1).I32(I(next, "gold")).I32(I(next, "cost")).I16(I(limit, "value"))
+                        .I32(I(acc, "golds")).I32(I(acc, "credits")).Bytes());
+                    return true;
+                }
+                case 13197: // ten-card summon {type u16, count u32, pos u32}: item draw (CONSUME_TENCARD_TYPE.ITEM_TYPE) uses the server
+                {           // config summon cost of its type in tickets from the bag position, others that cost in diamonds (the
+                            // evolution draw: evolution_ten_card_cost_infos of the quality in count); the seed's "ten_card" soldiers join.
+                            // The evolution draw's type is the mall's second draw's too: a count of 1 reads as the mall's.
+                    int type = b.Length >= 2 ? BitConverter.ToUInt16(b, 0) : 0, count = I32(b, 2), pos = I32(b, 6);
+                    JsonNode conf = seed["server_config"];
+                    bool evolve = type == (int)CONSUME_TENCARD_TYPE.EVOLVE_TYPE && count != 1;
+                    int cost = I(evolve ? Row(conf?["evolution_ten_card_cost_infos"] as JsonArray, "quality", count) : Row(conf?["summon_infos"] as JsonArray, "type", type), "cost");
+                    JsonNode ticket = type == (int)CONSUME_TENCARD_TYPE.ITEM_TYPE ? Find("items", "pos", pos) : null;
+                    bool ok = ticket != null ? I(ticket, "count") >= cost : pos == 0 && Pay((int)PRODUCT_TYPE.MONEY_DIAMOND, cost);
+                    if (!ok)
+                    {
+                        Reply(c, 13198, Failed(13198, 1));
+                        return true;
+                    }
+                    if (ticket != null) ticket["count"] = I(ticket, "count") - cost;
+                    var w = new W().U8(0).I32(ticket == null ? 0 : pos).I32(ticket == null ? I(acc, "credits") : I(ticket, "count")).I16(Seed("ten_card").Count);
+                    foreach (JsonNode sid in Seed("ten_card"))
+                    {
+                        var s = new JsonObject { ["user_soldier_id"] = NewSoldierId(), ["soldier_id"] = (int)sid, ["level"] = 1, ["skill1"] = 1, ["skill2"] = 0, ["exp"] = 0, ["position"] = 0 };
+                        A("soldiers").Add(s);
+                        w.U8((int)PRODUCT_TYPE.OBJECT_SOLDIER).I32(I(s, "soldier_id")).I32(I(s, "user_soldier_id")).I32(I(s, "level")).I32(I(s, "skill1")).I32(I(s, "skill2"));
+                    }
+                    Reply(c, 13198, w.Bytes());
+                    return true;
+                }
+                case 13025: // offline duel targets {need_refesh u8}: the seed's defence teams; a refresh costs the config's
+                {           // m_offline_pvp_refresh_templates row of the player's level; the reply carries that money's total
+                    JsonNode t = ConfFind("m_conf_offline_pvp_template", "m_offline_pvp_refresh_templates", "level", I(acc, "hero_level"));
+                    int type = E(t, "money_type_refresh");
+                    bool ok = b.Length < 1 || b[0] == 0 || Pay(type, I(t, "money_value_refresh"));
+                    var w = new W().U8(ok ? 0 : 1).U8(type).I32(Total(type)).I16(Seed("offline_targets").Count);
+                    foreach (JsonNode x in Seed("offline_targets")) Target(w, x);
+                    Reply(c, 13026, w.Bytes());
+                    return true;
+                }
+                case 13031: // offline duel begin {target_user_id, target_user_level i16, offline_type u8, friend_user_id}: the config's
+                {           // m_offline_pvp_get_lose_templates row of the opponent's level names its cost; no reward
+                    JsonNode t = ConfFind("m_conf_offline_pvp_template", "m_offline_pvp_get_lose_templates", "opponent_level", b.Length >= 6 ? BitConverter.ToInt16(b, 4) : 0);
+                    int type = t == null ? (int)PRODUCT_TYPE.MONEY_STRENGTH : E(t, "money_type_challenge");
+                    bool ok = Pay(type, I(t, "money_value_challenge"));
+                    Reply(c, 13032, new W().U8(ok ? 0 : 4).U8(type).I32(Total(type)).I32(I(acc, "strength")).I32(0).I32(0).I32(0).I32(0).I32(0).Bytes());
+                    return true;
+                }
+                case 13027: // offline duel result {target_user_id, target_user_level i16, is_win u8}: a win adds the target's
+                {           // reward_honor (its seed entry); the totals as kept
+                    JsonNode t = Find("offline_targets", "user_id", I32(b, 0));
+                    if (b.Length >= 7 && b[6] != 0) acc["prestige"] = I(acc, "prestige") + I(t, "reward_honor");
+                    Reply(c, 13028, new W().U8(0).I32(I(acc, "power")).I32(0).I32(I(acc, "prestige")).I32(I(acc, "hero_exp")).I16(I(acc, "strength"))
+                        .U8((int)PRODUCT_TYPE.MONEY_GOLD).I32(I(acc, "golds")).I32(0).Bytes());
+                    return true;
+                }
+                case 13063: // power spring level-up: the config's m_power_spring_templates row of the current level names the cost;
+                {           // the last level (no next row) or too little money fail
+                    JsonNode t = ConfFind("m_conf_power_spring_template", "m_power_spring_templates", "level", I(acc, "power_spring_level"));
+                    bool top = ConfFind("m_conf_power_spring_template", "m_power_spring_templates", "level", I(acc, "power_spring_level") + 1) == null;
+                    int type = E(t, "money_type_levelup");
+                    bool ok = t != null && !top && Pay(type, I(t, "money_value_levelup"));
+                    if (ok) acc["power_spring_level"] = I(acc, "power_spring_level") + 1;
+                    Reply(c, 13064, new W().U8(ok ? 0 : 1).I16(I(acc, "power_spring_level")).I32(Now).I32(I(acc, "power")).U8(type).I32(Total(type))
+                        .I32(ServerConfig("PROTECT_TIME_GEM_GEM")).Bytes());
+                    return true;
+                }
+                case 13015: // power refresh: the kept power, refreshed now
+                    Reply(c, 13016, new W().I32(I(acc, "power")).I32(Now).Bytes());
+                    return true;
+                case 13123: // buy protection: the server config's PROTECT_TIME_GEM_GEM diamonds for PROTECT_TIME_GEM_TIMES seconds more
+                {
+                    bool ok = Pay((int)PRODUCT_TYPE.MONEY_DIAMOND, ServerConfig("PROTECT_TIME_GEM_GEM"));
+                    if (ok) acc["protect_time"] = Math.Max(Now, I(acc, "protect_time")) + ServerConfig("PROTECT_TIME_GEM_TIMES");
+                    Reply(c, 13124, new W().U8(ok ? 0 : 1).I16((int)PRODUCT_TYPE.MONEY_DIAMOND).I32(I(acc, "credits")).I32(I(acc, "protect_time"))
+                        .I32(ServerConfig("PROTECT_TIME_GEM_GEM")).Bytes());
+                    return true;
+                }
+                case 13231: // star stones {index}: the world boss's star_stones row at that index (0 the first): its price in
+                {           // diamonds, its count of the star stone item added
+                    JsonArray rows = seed["world_boss"]?["star_stones"] as JsonArray ?? new JsonArray();
+                    int i = I32(b, 0);
+                    JsonNode row = i >= 0 && i < rows.Count ? rows[i] : null;
+                    bool ok = row != null && Pay((int)PRODUCT_TYPE.MONEY_DIAMOND, I(row, "price"));
+                    JsonNode it = ok ? AddItem(I(seed["world_boss"], "star_stone_id"), I(row, "count")) : Find("items", "item_id", I(seed["world_boss"], "star_stone_id"));
+                    Reply(c, 13232, new W().U8(ok ? 0 : 1).I32(I(it, "pos")).I32(I(it, "count")).I32(I(acc, "credits")).Bytes());
+                    return true;
+                }
+                case 10351: // mall goods {shop_area u8}: the seed's "mall" goods of that area
+                {
+                    int area = b.Length >= 1 ? b[0] : 0;
+                    var goods = new List<JsonNode>();
+                    foreach (JsonNode g in Seed("mall")) if (I(g, "shop_area") == area) goods.Add(g);
+                    var w = new W().U8(area).I16(goods.Count);
+                    foreach (JsonNode g in goods)
+                        w.I32(I(g, "shop_id")).I32(I(g, "item_id")).U8(I(g, "item_type")).I16(I(g, "money_type")).I32(I(g, "money_value"))
+                         .I16(I(g, "show_tag")).I16(I(g, "show_order")).U8(1).I16(I(g, "vip_limit")).I32(I(g, "item_cnt")).I32(I(g, "item_bonus"))
+                         .U8(I(g, "shop_type")).I32(0).I32(0).U8(0).I32(I(g, "limit_type")).I32(I(g, "limit_value"));
+                    Reply(c, 10352, w.Bytes());
+                    return true;
+                }
+                case 10353: // buy a good {shop_id}: its price taken (money_type 0 gold, 1 diamonds), the good (item_cnt of its item,
+                {           // or of the total its item_type names) added; real-money goods (3) are the billing SDK's: not sold here
+                    JsonNode g = Find("mall", "shop_id", I32(b, 0));
+                    int mt = I(g, "money_type");
+                    BUY_MALL_ITEM_CHECK r = g == null ? BUY_MALL_ITEM_CHECK.BUY_MALL_ITEM_NOT_EXIST
+                        : Money(mt) == null || mt > 1 ? BUY_MALL_ITEM_CHECK.BUY_MALL_ITEM_NOT_SUPPORT_SHOP
+                        : !Pay(mt, I(g, "money_value")) ? BUY_MALL_ITEM_CHECK.BUY_MALL_ITEM_NOT_ENOUGH_MONEY : BUY_MALL_ITEM_CHECK.BUY_MALL_ITEM_SUCCESS;
+                    var w = new W().I16((int)r).I32(I32(b, 0)).I16(mt).I32(Total(mt)).I32(0).I32(0);
+                    if (r != BUY_MALL_ITEM_CHECK.BUY_MALL_ITEM_SUCCESS) w.I16(0);
+                    else if (I(g, "item_id") != 0) Reward(w.I16(1), (int)PRODUCT_TYPE.OBJECT_ITEM, I(g, "item_id"), I(g, "item_cnt"));
+                    else Reward(w.I16(1), I(g, "item_type"), 0, I(g, "item_cnt"));
+                    Reply(c, 10354, w.Bytes());
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        // The row of a seed list whose key has that value.
+        static JsonNode Row(JsonArray rows, string key, int value)
+        {
+            if (rows != null) foreach (JsonNode r in rows) if (I(r, key) == value) return r;
+            return null;
+        }
+
+        // A kept limit counter of the character {type, id, value} (LIMIT_TYPE; made at 0 on first use), sent in 13204.
+        static JsonNode Limit(int type, int limitId)
+        {
+            foreach (JsonNode l in A("limits")) if (I(l, "type") == type && I(l, "id") == limitId) return l;
+            var n = new JsonObject { ["type"] = type, ["id"] = limitId, ["value"] = 0 };
+            A("limits").Add(n);
+            return n;
+        }
+
+        // When the character's stamina was last refreshed (its first login counts as one).
+        static int StrengthTime()
+        {
+            if (cur["strength_refresh_time"] == null) cur["strength_refresh_time"] = Now;
+            return I(cur, "strength_refresh_time");
+        }
+    }
+}
