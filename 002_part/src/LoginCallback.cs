@@ -659,8 +659,8 @@ class LoginCallback : PNetCallback
         }
         needLoadSoldier.Add(GameController.Instance.LocalPlayer.get_player_model_id());
 
-        // The count includes models that are already cached. Those never raise a completion event,
-        // so the count cannot reach 0 through OnLoadModelEvent alone when any model is cached.
+        // Every model is counted; one already cached raises no completion event, so it is taken off
+        // the count here, and OnLoadModelEvent takes off each one the loader brings in.
         needDownLoadCount = needLoadSoldier.Count;
 
         foreach (int hero_3DModel in needLoadSoldier)
@@ -672,6 +672,10 @@ class LoginCallback : PNetCallback
                 HLoaderListenerUnit Loader = new HLoaderListenerUnit("SolRes" + hero_3DModel, OnLoadModelEvent, needLoadSoldierRes);
                 ResManager.Instance.ForceStartDownloadItemGroup(needLoadSoldierRes, 100);
                 ResManager.Instance.AddGroupItemsListeners(Loader);
+            }
+            else
+            {
+                needDownLoadCount--;
             }
         }
     }

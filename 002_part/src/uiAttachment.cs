@@ -191,10 +191,37 @@ public class uiAttachment : MonoBehaviour
         {
             FindLoginScreen();
         }
+        else if (level == LOADING_LEVEL && GameController.Instance.IsLoadFromMainUI && LoadingScene.Instance != null)
+        {
+            StartDownloadGameRes();
+        }
         else if (level == BATTLE_LEVEL)
         {
             LoadBattleMap();
         }
+    }
+
+    /// <summary>
+    /// On the way into a battle: the "GameRes" group, the bundles the battle needs (the level's map and
+    /// scene data, each side's soldiers and effects, the soldiers' shadow), brought forward in the loader.
+    /// The loading scene hears its progress and starts the battle once it is complete.
+    /// </summary>
+    private void StartDownloadGameRes()
+    {
+        Hashtable haveToResList = null;
+        Hashtable selectableResList = null;
+        GameController.Instance.CollectAllResInLevel(ref haveToResList, ref selectableResList, new Dictionary<string, List<string>>());
+        List<string> resList = new List<string>();
+        foreach (string res in haveToResList.Keys)
+        {
+            resList.Add(res);
+        }
+        if (!resList.Contains(ResManager.NAME_SHADOW) && !ResManager.Instance.HaveCachedObjectInMainAsset(ResManager.NAME_SHADOW))
+        {
+            resList.Add(ResManager.NAME_SHADOW);
+        }
+        ResManager.Instance.ForceStartDownloadItemGroup(resList, 100);
+        ResManager.Instance.AddGroupItemsListeners(new HLoaderListenerUnit("GameRes", LoadingScene.Instance.OnResEvent, resList));
     }
 
     /// <summary>

@@ -839,6 +839,19 @@ namespace GameServer
                     Reply(c, 10366, new W().U8(0).I32(magic).Bytes());
                     return;
                 }
+                case 10433: // PVE end {pve_id i32, result i16, score i16, time i32, factor i16}: echoed; a win (1) has six soldier cards (the
+                {           // config's soldiers in turn) and the free pick, one of them at random, which joins the soldiers; no paid pick (0)
+                    int result = b.Length >= 8 ? BitConverter.ToInt16(b, 4) : 0, score = b.Length >= 8 ? BitConverter.ToInt16(b, 6) : 0;
+                    JsonArray conf = result == 1 ? ConfList("m_ConfSoldierTemplateClass", "m_SoldierBaseAttributes") : new JsonArray();
+                    int card = conf.Count == 0 ? 0 : I(conf[new Random().Next(conf.Count)], "ID"), uid = conf.Count == 0 ? 0 : NewSoldierId();
+                    if (uid != 0) A("soldiers").Add(new JsonObject { ["user_soldier_id"] = uid, ["soldier_id"] = card, ["level"] = 1, ["skill1"] = 1, ["skill2"] = 1, ["exp"] = 0, ["position"] = 0 });
+                    var w = new W().I32(I32(b, 0)).I32(1).I16(result).I16(score).I32(0).I32(0)
+                        .I16((int)PRODUCT_TYPE.OBJECT_SOLDIER).I32(card).I32(uid == 0 ? 0 : 1).I32(card).I32(uid).I32(0).I32(0).I32(0).I16(0).I32(0).I32(0);
+                    w.I16(conf.Count == 0 ? 0 : 6);
+                    for (int i = 0; i < 6 && conf.Count > 0; i++) w.I32(I(conf[i % conf.Count], "ID"));
+                    Reply(c, 10434, w.Bytes());
+                    return;
+                }
                 case 30003: // chat {len i16, text}: echoed to every chat connection
                 {
                     int n = b.Length >= 2 ? BitConverter.ToInt16(b, 0) : 0;

@@ -232,6 +232,8 @@ namespace PNet {
     public class pNetMsgPVEEndGameRespone : pNetMessage {
         public PVEEndInfo pve_end_info = new PVEEndInfo();
         public int next_credit;
+        // The settlement's cards (soldier ids), the free pick's random_reward_id among them.
+        public List<SoldierId> soldier_list = new List<SoldierId>();
         public pNetMsgPVEEndGameRespone() { msgId = 10434; }
         public override void FromBytes(byte[] data, int startIndex) {
             int n = startIndex;
@@ -252,6 +254,12 @@ namespace PNet {
             pve_end_info.RandomLevel = BitConverter.ToInt16(data, n); n += 2;
             pve_end_info.RandomCoin = BitConverter.ToInt32(data, n); n += 4;
             next_credit = BitConverter.ToInt32(data, n); n += 4;
+            short count_soldier_list = BitConverter.ToInt16(data, n); n += 2;
+            for (int i = 0; i < count_soldier_list; i++) {
+                SoldierId item = new SoldierId();
+                item.soldier_id = BitConverter.ToInt32(data, n); n += 4;
+                soldier_list.Add(item);
+            }
         }
     }
 

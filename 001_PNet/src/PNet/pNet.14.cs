@@ -1034,6 +1034,7 @@ namespace PNet
         void OnPVEEndGameRespone(Packet pack)
         {
             pNetMsgPVEEndGameRespone msg = (pNetMsgPVEEndGameRespone)Packet.GetMessage(pack);
+            m_pve_end_soldier_list = msg.soldier_list;
 
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_PVE_END_GAME;
