@@ -1,10 +1,10 @@
 // Stand-in for the game's servers (see Program.cs): the replies that carry the seed's lists, and the actions on them:
 // friends, follows and recommendations, friend visits and details, the rank lists, the qualifying arena, the activity
-// and its world boss, notice addresses, limits, sign-in and daily rewards, mail attachments, recruit costs. Other
+// and its world boss, the instances, notice addresses, limits, sign-in and daily rewards, mail attachments, recruit
+// costs. Other
 // players come from the seed's "players" (by user_id); the character's own entries from its lists. No game rules.
 using System;
 using System.Collections.Generic;
-using System.Text;
 using System.Text.Json.Nodes;
 using PNet;
 
@@ -42,7 +42,7 @@ namespace GameServer
         {
             var all = new List<JsonNode>();
             foreach (JsonNode q in Seed("qualifying")) all.Add(q);
-            if (I(cur["qualifying"], "ranking") > 0) all.Add(new JsonObject { ["user_id"] = I(cur, "user_id"), ["ranking"] = I(cur["qualifying"], "ranking") });
+            if (I(cur["arena"], "ranking") > 0) all.Add(new JsonObject { ["user_id"] = I(cur, "user_id"), ["ranking"] = I(cur["arena"], "ranking") });
             all.Sort((x, y) => I(x, "ranking").CompareTo(I(y, "ranking")));
             return all;
         }
@@ -51,7 +51,7 @@ namespace GameServer
         static List<JsonNode> Challengers()
         {
             var above = new List<JsonNode>();
-            int mine = I(cur["qualifying"], "ranking");
+            int mine = I(cur["arena"], "ranking");
             foreach (JsonNode q in Arena()) if (I(q, "user_id") != I(cur, "user_id") && (mine == 0 || I(q, "ranking") < mine)) above.Add(q);
             return above.GetRange(Math.Max(0, above.Count - 4), Math.Min(4, above.Count));
         }
@@ -113,6 +113,22 @@ namespace GameServer
                     if (id == 13077) w.I32(uid).I16(I(p, "vip_level"));
                     else w.U8(I(f, "relation")).I32(uid).I16(I(p, "vip_level"));
                     Reply(c, id + 1, w.Bytes());
+                    return true;
+                }
+                case 13199: // friend stamina {friend_id, type u8: 0 send, 1 get}: a friend's stamina is sent once (its send_state); one
+                {           // it sent (get_state 1) is taken once, the seed's "friend_gift_strength" added (13202 tells the client);
+                            // not a friend, or done already: 1
+                    JsonNode f = Find("friends", "user_id", I32(b, 0));
+                    int type = b.Length >= 5 ? b[4] : 0;
+                    string state = type == 0 ? "send_state" : "get_state";
+                    bool ok = f != null && I(f, "relation") == (int)SOCIAL_RELATION_TYPE.SOCIAL_FRIEND && I(f, state) == type;
+                    if (ok) f[state] = type + 1;
+                    Reply(c, 13200, new W().U8(ok ? 0 : 1).U8(type).Bytes());
+                    if (ok && type == 1)
+                    {
+                        acc["strength"] = I(acc, "strength") + I(seed, "friend_gift_strength");
+                        Reply(c, 13202, new W().I16(I(seed, "friend_gift_strength")).Bytes());
+                    }
                     return true;
                 }
                 case 13033: // unfriend / unfollow {target_user_id, social_type u8}: that relation gone, else 1
@@ -211,23 +227,24 @@ namespace GameServer
                 }
                 case 13139: // challenge result {isRobot u8, targetRanking, targetUserID, bResult u8}: a win over a better ranked player
                 {           // swaps the two rankings
-                    JsonNode q = Find("qualifying", "user_id", I32(b, 5)), mine = acc["qualifying"];
+                    JsonNode q = Find("qualifying", "user_id", I32(b, 5)), mine = acc["arena"];
                     bool won = b.Length >= 10 && b[9] == (byte)PVE_RESULT_TYPE.PVE_RESULT_WIN;
                     if (won && q != null && (I(mine, "ranking") == 0 || I(q, "ranking") < I(mine, "ranking")))
                     {
-                        int r = I(q, "ranking");
-                        q["ranking"] = I(mine, "ranking") == 0 ? r + Seed("qualifying").Count : I(mine, "ranking");
+                        int r = I(q, "ranking"), last = 0;
+                        foreach (JsonNode x in Arena()) last = Math.Max(last, I(x, "ranking"));
+                        q["ranking"] = I(mine, "ranking") == 0 ? last + 1 : I(mine, "ranking");     // unranked: the loser goes last
                         mine["ranking"] = r;
                     }
                     Reply(c, 13140, new W().I32(0).I32(I(mine, "ranking")).Bytes());
                     return true;
                 }
                 case 13141: // the character's qualifying ranking and whether its reward waits
-                    Reply(c, 13142, new W().I32(I(acc["qualifying"], "ranking")).U8(I(acc["qualifying"], "can_get_reward")).Bytes());
+                    Reply(c, 13142, new W().I32(I(acc["arena"], "ranking")).U8(I(acc["arena"], "can_get_reward")).Bytes());
                     return true;
                 case 13143: // take the qualifying reward: the character's waiting "reward" {type, id, count}; none waiting answers 1
                 {
-                    JsonNode mine = acc["qualifying"];
+                    JsonNode mine = acc["arena"];
                     if (I(mine, "can_get_reward") == 0 || mine["reward"] == null)
                     {
                         Reply(c, 13144, Failed(13144, 1));
@@ -252,12 +269,12 @@ namespace GameServer
                     Reply(c, 13166, w.Bytes());
                     return true;
                 }
-                case 13221: // the world boss: the seed's "world_boss", open for an hour either side, its star stones, damage rewards
-                {           // and recommended soldiers
+                case 13221: // the world boss: the seed's "world_boss", open for an hour either side, the character's star stones
+                {           // (the item), the stones on sale, damage rewards and recommended soldiers
                     JsonNode wb = seed["world_boss"];
                     Func<string, JsonArray> list = k => wb?[k] as JsonArray ?? new JsonArray();
                     var w = new W().I32(I(wb, "id")).I32(I(wb, "hp")).I16(I(wb, "attack_factor")).I16(I(wb, "defense_factor")).I16(I(wb, "hp_factor"))
-                        .I32(0).I16(list("star_stones").Count).I32(0).I32(0).I32(Now - 3600).I32(Now + 3600).I32(I(wb, "star_stone_id"));
+                        .I32(0).I16(I(Find("items", "item_id", I(wb, "star_stone_id")), "count")).I32(0).I32(0).I32(Now - 3600).I32(Now + 3600).I32(I(wb, "star_stone_id"));
                     w.I16(list("star_stones").Count);
                     foreach (JsonNode x in list("star_stones")) w.I32(I(x, "count")).I32(I(x, "price"));
                     w.I16(list("damage_rewards").Count);
@@ -384,7 +401,7 @@ namespace GameServer
                 case 13235: // the daily first recharge's rewards: the seed's "first_recharge"
                 {
                     var w = new W().I16(Seed("first_recharge").Count);
-                    foreach (JsonNode r in Seed("first_recharge")) w.U8(I(r, "type")).I32(I(r, "id")).I32(I(r, "value"));
+                    foreach (JsonNode r in Seed("first_recharge")) w.U8(I(r, "type")).I32(I(r, "id")).I32(I(r, "count"));
                     Reply(c, 13236, w.Bytes());
                     return true;
                 }
@@ -393,6 +410,43 @@ namespace GameServer
                     var w = new W().I16(Seed("level_rewards").Count);
                     foreach (JsonNode r in Seed("level_rewards")) w.I16(I(r, "level")).I32(I(r, "id"));
                     Reply(c, 13242, w.Bytes());
+                    return true;
+                }
+                case 13175: // the instances (FuBen): the seed's "instances"
+                {
+                    var w = new W().I16(Seed("instances").Count);
+                    foreach (JsonNode x in Seed("instances"))
+                    {
+                        w.I32(I(x, "id")).I16(I(x, "layers")).LStr(S(x, "name")).LStr(S(x, "remarks")).LStr(S(x, "boss_pic")).U8(I(x, "status"))
+                         .I16(I(x, "level_limit")).I32(0);
+                        for (int i = 0; i < 5; i++) w.I32(x["rewards"] is JsonArray ra && i < ra.Count ? (int)ra[i] : 0);
+                        w.I32(I(x, "times_limit")).I32(I(x, "desc_id"));
+                    }
+                    Reply(c, 13176, w.Bytes());
+                    return true;
+                }
+                case 13177: // the instances' layers: the seed's "instance_layers"
+                {
+                    var w = new W().I16(Seed("instance_layers").Count);
+                    foreach (JsonNode x in Seed("instance_layers"))
+                        w.I32(I(x, "id")).I16(I(x, "layer")).U8(I(x, "cost_strength")).U8(I(x, "is_boss")).I32(I(x, "reward_gift")).I32(I(x, "reward_loot"));
+                    Reply(c, 13178, w.Bytes());
+                    return true;
+                }
+                case 13179: // the character's progress in the instances: its "instances" (layer reached, passed)
+                {
+                    var w = new W().I16(A("instances").Count);
+                    foreach (JsonNode x in A("instances")) w.I32(I(x, "id")).I16(I(x, "layer")).I32(0).U8(I(x, "passed"));
+                    Reply(c, 13180, w.Bytes());
+                    return true;
+                }
+                case 13183: // enter an instance's layer {id, layer i16}: the layer's cost_strength in stamina (no such layer, too
+                {           // little stamina: 1)
+                    int iid = I32(b, 0), layer = b.Length >= 6 ? BitConverter.ToInt16(b, 4) : 0;
+                    JsonNode l = null;
+                    foreach (JsonNode x in Seed("instance_layers")) if (I(x, "id") == iid && I(x, "layer") == layer) l = x;
+                    bool ok = l != null && Pay((int)PRODUCT_TYPE.MONEY_STRENGTH, I(l, "cost_strength"));
+                    Reply(c, 13184, new W().I32(ok ? 0 : 1).I32(iid).I16(layer).Bytes());
                     return true;
                 }
                 case 13215: // stamina activities of the day: the seed's "vit_acts" (hours)

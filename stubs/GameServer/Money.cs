@@ -4,7 +4,6 @@
 // bundle names; too little of the money answers the reply's failure result and changes nothing. No game rules.
 using System;
 using System.Collections.Generic;
-using System.Text.Json;
 using System.Text.Json.Nodes;
 using PNet;
 
@@ -49,22 +48,37 @@ namespace GameServer
             it["count"] = I(it, "count") + count;
             return it;
         }
-        // A reward {type, id, count} of the seed or the config, added to the account; written as a Reward_info
-        // (type i16, id, the count added, bag position, expire time, item type), which the client adds to its own.
-        static W Reward(W w, int type, int id, int count)
+        // How a reply writes a reward: Reward_info (type i16, id, count, position, expire time, item type), the quest's
+        // (the same with a one-byte type), or Reward_info carrying the new total (of the money, or of the item) in place
+        // of the count added.
+        enum RewardForm { Full, ByteType, Total }
+
+        // A reward {type, id, count} of the seed or the config, added to the account and written in the reply's form; the
+        // count written is the one added (a soldier: its new user_soldier_id), which the client adds to its own.
+        static W Reward(W w, int type, int id, int count, RewardForm form = RewardForm.Full)
         {
             int pos = 0, itemType = 0;
-            if (Money(type) != null) cur[Money(type)] = Total(type) + count;
-            else if (type == (int)PRODUCT_TYPE.OBJECT_ITEM) { JsonNode it = AddItem(id, count); pos = I(it, "pos"); itemType = I(it, "type"); }
+            if (Money(type) != null)
+            {
+                cur[Money(type)] = Total(type) + count;
+                if (form == RewardForm.Total) count = Total(type);
+            }
+            else if (type == (int)PRODUCT_TYPE.OBJECT_ITEM)
+            {
+                JsonNode it = AddItem(id, count);
+                pos = I(it, "pos"); itemType = I(it, "type");
+                if (form == RewardForm.Total) count = I(it, "count");
+            }
             else if (type == (int)PRODUCT_TYPE.OBJECT_SOLDIER)
                 A("soldiers").Add(new JsonObject { ["user_soldier_id"] = count = NewSoldierId(), ["soldier_id"] = id, ["level"] = 1, ["skill1"] = 1, ["skill2"] = 0, ["exp"] = 0, ["position"] = 0 });
-            return w.I16(type).I32(id).I32(count).I32(pos).I32(0).I32(itemType);
+            (form == RewardForm.ByteType ? w.U8(type) : w.I16(type)).I32(id).I32(count).I32(pos);
+            return w.I32(0).I32(itemType);
         }
-        static W Rewards(W w, JsonNode list)
+        static W Rewards(W w, JsonNode list, RewardForm form = RewardForm.Full)
         {
             JsonArray a = list as JsonArray ?? new JsonArray();
             w.I16(a.Count);
-            foreach (JsonNode r in a) Reward(w, I(r, "type"), I(r, "id"), I(r, "count"));
+            foreach (JsonNode r in a) Reward(w, I(r, "type"), I(r, "id"), I(r, "count"), form);
             return w;
         }
 

@@ -147,7 +147,7 @@ namespace GameServer
         static string S(JsonNode n, string k) { JsonNode v = n?[k]; return v == null ? "" : v.GetValueKind() == JsonValueKind.String ? v.GetValue<string>() : v.ToJsonString(); }
         static int I(JsonNode n, string k) { JsonNode v = n?[k]; return v == null ? 0 : v.GetValueKind() == JsonValueKind.Number ? v.GetValue<int>() : int.TryParse(v.GetValue<string>(), out int r) ? r : 0; }
         // A list of the current character's when the character holds it, else the seed's (the servers' own).
-        static JsonArray A(string k) { JsonObject o = cur != null && cur[k] != null ? cur : seed; if (!(o[k] is JsonArray a)) o[k] = a = new JsonArray(); return a; }
+        static JsonArray A(string k) { JsonObject o = cur?[k] is JsonArray ? cur : seed; if (!(o[k] is JsonArray a)) o[k] = a = new JsonArray(); return a; }
         static JsonArray Seed(string k) { if (!(seed[k] is JsonArray a)) seed[k] = a = new JsonArray(); return a; }
         static JsonArray Characters(JsonNode acct) { if (!(acct["characters"] is JsonArray a)) acct["characters"] = a = new JsonArray(); return a; }
         static JsonObject Acc { get { return cur; } }
@@ -352,7 +352,7 @@ namespace GameServer
         static void Handle(Conn c, int id, byte[] b)
         {
             JsonObject acc = Acc;
-            if (Money(c, id, b) || Lists(c, id, b)) return;
+            if (Money(c, id, b) || Lists(c, id, b) || Rewards(c, id, b)) return;
             switch (id)
             {
                 case 12001: // global login: {userName char[64], device_id char[64], from_id u8, try_times i16}: the account of that
@@ -448,13 +448,14 @@ namespace GameServer
                     Reply(c, 13086, w.Bytes());
                     return;
                 }
-                case 10185: // mail page {userid i32, startIdx i32, num i32}
-                {
+                case 10185: // mail page {userid i32, startIdx i32, num i32}: the character's mails; a mail's "attach" is its attachment
+                {           // text as the mail type writes it (a system gift, a battle log…); "age" dates it before the start
                     var page = Page(A("mails"), b.Length >= 12 ? b[4..] : b);
                     var w = new W().I16(page.Count);
                     foreach (JsonNode m in page)
                         w.Fixed(S(m, "hash"), 32).U8(I(m, "read")).Fixed(S(m, "from"), 32).I32(I(m, "from_id")).U8(I(m, "type"))
-                         .LStr(S(m, "title")).LStr(S(m, "content")).I32(I(m, "time")).U8(1).U8(0).I16(0);
+                         .LStr(S(m, "title")).LStr(S(m, "content")).I32(m["age"] != null ? started - I(m, "age") : I(m, "time"))
+                         .U8(1).U8(m["attach"] != null ? 1 : 0).LStr(m["attach"] != null ? S(m, "attach") : "");
                     Reply(c, 10186, w.Bytes());
                     return;
                 }
@@ -468,11 +469,17 @@ namespace GameServer
                 }
                 case 10507: // accept a quest {quest_id}: added as being done, its goals from the config bundle at 0
                 case 10505: // update a quest {quest_id, type char[64], objID char[64], value char[64]}: kept
-                case 10503: // complete a quest {quest_id, ...}: finished; no rewards (no game rules)
+                case 10503: // complete a quest {quest_id, ...}: finished, the config quest's m_listRewardComplete added; a quest not
+                            // held or already finished answers 1
                 {
                     int qid = b.Length >= 4 ? BitConverter.ToInt32(b, 0) : 0;
                     JsonNode q = null;
                     foreach (JsonNode x in A("quests")) if (I(x, "id") == qid) q = x;
+                    if (id == 10503 && (q == null || I(q, "state") == 2))
+                    {
+                        Reply(c, 10504, Failed(10504, 1));
+                        return;
+                    }
                     if (q == null)
                     {
                         q = new JsonObject { ["id"] = qid, ["state"] = 0, ["type"] = "", ["obj"] = "", ["value"] = "" };
@@ -492,7 +499,10 @@ namespace GameServer
                     if (id == 10503)
                     {
                         q["state"] = 2;
-                        Reply(c, 10504, new W().U8(0).I32(qid).I16(0).I16(0).Bytes());
+                        JsonArray rewards = FindQuestConf(LoadConfig(), qid)?["m_listRewardComplete"] as JsonArray ?? new JsonArray();
+                        var w = new W().U8(0).I32(qid).I16(rewards.Count);
+                        foreach (JsonNode r in rewards) Reward(w, E(r, "m_eRewardType"), I(r, "m_iRewardID"), I(r, "m_iRewardValue"), RewardForm.ByteType);
+                        Reply(c, 10504, w.I16(0).Bytes());
                         return;
                     }
                     Reply(c, id + 1, new W().U8(0).I32(qid).Fixed(S(q, "type"), 64).Fixed(S(q, "obj"), 64).Fixed(S(q, "value"), 64).U8(I(q, "state")).Bytes());
@@ -527,28 +537,27 @@ namespace GameServer
                     Reply(c, 10184, new W().U8(0).U8(process).LStr(mail == null ? "" : S(mail, "content")).Bytes());
                     return;
                 }
-                case 13025: // offline duel targets {need_refesh u8}: the seed's defence teams, in pNetMsgOfflineChallengeTargetRespone's order
-                {
-                    var w = new W().U8(0).U8(0).I32(0).I16(Seed("offline_targets").Count);
-                    foreach (JsonNode t in Seed("offline_targets")) Target(w, t);
-                    Reply(c, 13026, w.Bytes());
+                case 13261: // snipe/revenge start {playerId i32}: the server config's SNIPED_DIMOND_COST diamonds (too few: 1), with
+                {           // the target's defence team (its "offline_targets" entry, else the player's own data; an unknown one: 2)
+                    JsonNode t = Find("offline_targets", "user_id", I32(b, 0)) ?? Player(I32(b, 0));
+                    int result = t == null ? 2 : !Pay((int)PRODUCT_TYPE.MONEY_DIAMOND, ServerConfig("SNIPED_DIMOND_COST")) ? 1 : 0;
+                    Reply(c, 13262, Target(new W().I32(result), t).Bytes());
                     return;
                 }
-                case 13261: // snipe/revenge start {playerId i32}: allowed, with the target's defence team (its "offline_targets" entry)
-                    Reply(c, 13262, Target(new W().I32(0), Find("offline_targets", "user_id", I32(b, 0))).Bytes());
-                    return;
-                case 13063: // power spring level-up: one level up, kept for the next login; power and golds as they are
-                    acc["power_spring_level"] = I(acc, "power_spring_level") + 1;
-                    Reply(c, 13064, new W().U8(0).I16(I(acc, "power_spring_level")).I32(Now).I32(I(acc, "power")).U8(0).I32(I(acc, "golds")).I32(0).Bytes());
-                    return;
                 case 13227: // world boss battle {type u8, pos i32}: allowed, the request's type and pos echoed
                     Reply(c, 13228, new W().U8(0).U8(b.Length >= 1 ? b[0] : 0).I32(b.Length >= 5 ? BitConverter.ToInt32(b, 1) : 0).Bytes());
                     return;
                 case 13127: // real-money order id {shop_item_id i32, channel_id u8}: "serverId_n"; the payment is the billing SDK's
                     Reply(c, 13128, new W().U8(0).LStr(S(Seed("server_list")[0], "server_id") + "_" + (++orderSeq)).Bytes());
                     return;
-                case 13121: // soul shop refresh {position i32, flag u8, shop_type u8}: the seed's "soul_shop" goods of that shop type;
-                {           // the reply carries the player's credits, which the client takes
+                case 13121: // soul shop refresh {position i32, flag u8, shop_type u8}: the character's "soul_shop" goods of that shop
+                {           // type; a forced refresh (flag 1) costs the server config's SOUL_REFRESH_COST diamonds (too few: 1); the reply
+                            // carries the player's credits, which the client takes
+                    if (b.Length >= 5 && b[4] == 1 && !Pay((int)PRODUCT_TYPE.MONEY_DIAMOND, ServerConfig("SOUL_REFRESH_COST")))
+                    {
+                        Reply(c, 13122, Failed(13122, 1));
+                        return;
+                    }
                     var goods = new List<JsonNode>();
                     foreach (JsonNode g in A("soul_shop")) if (I(g, "shop_type") == (b.Length >= 6 ? b[5] : 0)) goods.Add(g);
                     var w = new W().U8(0).I32(I32(b, 0)).I32(I(acc, "credits")).I32(0).I16(goods.Count);
@@ -839,19 +848,6 @@ namespace GameServer
                     Reply(c, 10366, new W().U8(0).I32(magic).Bytes());
                     return;
                 }
-                case 10433: // PVE end {pve_id i32, result i16, score i16, time i32, factor i16}: echoed; a win (1) has six soldier cards (the
-                {           // config's soldiers in turn) and the free pick, one of them at random, which joins the soldiers; no paid pick (0)
-                    int result = b.Length >= 8 ? BitConverter.ToInt16(b, 4) : 0, score = b.Length >= 8 ? BitConverter.ToInt16(b, 6) : 0;
-                    JsonArray conf = result == 1 ? ConfList("m_ConfSoldierTemplateClass", "m_SoldierBaseAttributes") : new JsonArray();
-                    int card = conf.Count == 0 ? 0 : I(conf[new Random().Next(conf.Count)], "ID"), uid = conf.Count == 0 ? 0 : NewSoldierId();
-                    if (uid != 0) A("soldiers").Add(new JsonObject { ["user_soldier_id"] = uid, ["soldier_id"] = card, ["level"] = 1, ["skill1"] = 1, ["skill2"] = 1, ["exp"] = 0, ["position"] = 0 });
-                    var w = new W().I32(I32(b, 0)).I32(1).I16(result).I16(score).I32(0).I32(0)
-                        .I16((int)PRODUCT_TYPE.OBJECT_SOLDIER).I32(card).I32(uid == 0 ? 0 : 1).I32(card).I32(uid).I32(0).I32(0).I32(0).I16(0).I32(0).I32(0);
-                    w.I16(conf.Count == 0 ? 0 : 6);
-                    for (int i = 0; i < 6 && conf.Count > 0; i++) w.I32(I(conf[i % conf.Count], "ID"));
-                    Reply(c, 10434, w.Bytes());
-                    return;
-                }
                 case 30003: // chat {len i16, text}: echoed to every chat connection
                 {
                     int n = b.Length >= 2 ? BitConverter.ToInt16(b, 0) : 0;
@@ -863,7 +859,11 @@ namespace GameServer
                 }
             }
             int reply = ReplyId(id);
-            if (reply != 0) Reply(c, reply, ZeroBody(reply));
+            if (reply != 0)
+            {
+                Console.WriteLine(c.Role + ": " + id + " has nothing to carry: the zero reply");
+                Reply(c, reply, ZeroBody(reply));
+            }
             else Console.WriteLine(c.Role + ": no reply for " + id);
         }
 
@@ -947,7 +947,7 @@ namespace GameServer
                 .Fixed(S(a, "nick"), 20).I16(I(a, "hero_level")).I32(I(a, "hero_exp")).I16(I(a, "vip_level")).U8(1)
                 .I32(I(a, "fight_score")).I32(I(a, "golds")).I32(I(a, "credits")).I32(I(a, "prestige")).I16(I(a, "head_icon"))
                 .I16(0).I32(0).I32(0).I32(0).I32(0).I32(0) // online_reward, rank clear/update, pvp win/lose/escape
-                .I16(0).I16(0).I32(0).I32(0).I16(0).I16(0) // pvp win times, got counts, max wins
+                .I16(0).I16(0).I32(I(a, "pvp_normal_hasgot")).I32(I(a, "pvp_elite_hasgot")).I16(0).I16(0) // pvp win times, chests taken, max wins
                 .I32(I(a, "power")).I32(Now).I16(I(a, "power_spring_level")).Fixed(S(a, "invite_code"), 12)
                 .I32(I(a, "protect_time")).I32(0).I32(0).I32(Now).I16(I(a, "strength")).I32(StrengthTime()).I32(0).Fixed(S(a, "share_code"), 12);
             JsonNode g = seed["servers"]["game"], ch = seed["servers"]["chat"];

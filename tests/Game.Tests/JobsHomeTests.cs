@@ -802,8 +802,9 @@ namespace Game.Tests
             }
         }
 
-        // Job 22: the hero soul shop (ExchangeItemScreen.OnRefreshClick, 13121) lists the server's goods; exchanging one
-        // (ExchangeItemInfo.OnExchangeBtnClick, 13119) pays its 100 credits and adds its soldier (pNet's OnSoulRecruitRespone).
+        // Job 22: the hero soul shop (ExchangeItemScreen.OnRefreshClick, 13121, a paid refresh) lists the server's goods;
+        // exchanging one (ExchangeItemInfo.OnExchangeBtnClick, 13119) pays its 100 credits and adds its soldier (pNet's
+        // OnSoulRecruitRespone).
         [Fact]
         public void Job22_SoulShop_RefreshListsTheGoods_AndAnExchangeBuysOne()
         {
@@ -827,7 +828,16 @@ namespace Game.Tests
                 Call(info, "OnExchangeBtnClick");
                 Assert.True(Pump(() => me.GetSoldierCount() == 5));
                 Assert.Equal(1011, me.GetSoldierInfoById(5).soldier_id);
-                Assert.Equal(100, me.GetCredits());
+                Assert.Equal(80, me.GetCredits());                  // 200, less the forced refresh's 20 and the good's 100
+
+                // the sold-out good (the second): the server answers MESSAGE_WRONG and nothing is paid
+                PNetTests.CallbackRecorder rec = (PNetTests.CallbackRecorder)(object)DispatchProxy.Create<IPNetCallback, PNetTests.CallbackRecorder>();
+                pNet.Instance.SetCallback((IPNetCallback)(object)rec);
+                me.SoulRecruitRequest(4, 2, 0, 0, 300);             // the seed's good 2: three of item 2002 for 300 gold
+                object[] call = null;
+                Assert.True(Pump(() => (call = rec.Find("NotifyActionResult", a => ((IPNetAction)a[0]).GetActionType() == pNetActionType.PNET_ACTION_SOUL_RECRUIT2)) != null));
+                Assert.Equal((byte)MESSAGE_RESULT.MESSAGE_WRONG, ((pNetMsgSoulRecruitRespone)((IPNetAction)call[0]).GetActionData()).result);
+                Assert.Equal(80, me.GetCredits());
             }
             finally
             {

@@ -234,6 +234,14 @@ namespace Game.Tests
                 object mails = GameType("uiMailMgr").GetProperty("Instance").GetValue(null);
                 Call(mails, "InitMailList");
                 Assert.Contains((List<HiccupMailInfo>)Call(mails, "get_listAllMaill"), m => m.mailHash == "mail0001" && m.mailTitle == "Welcome");
+                // the battle log that the revenge (job 32) reads: the attacker and its team
+                HiccupMailInfo log = Me.GetMailList().Find(m => m.mailHash == "mail0004");
+                Assert.Equal(100003, log.fromPlayerID);
+                Assert.Equal(1002, log.soldierID[1]);
+                // the gift's attachment: its 500 gold, the mail gone
+                pNet.Instance.GetMailItemRequest("mail0003", 0);
+                Await(rec, pNetActionType.PNET_ACTION_GETMAILITEMRESULT);
+                Assert.Equal(5500, Me.GetGolds());
                 int count = Me.GetMailList().Count;
 
                 Call(mails, "sendDeleteMail", "mail0001");
@@ -255,6 +263,9 @@ namespace Game.Tests
                 // the seed's PVP list: three players, the local one third
                 Assert.Equal(RANK_TYPE.RANK_PVP, (RANK_TYPE)Convert.ToInt32(rank.GetActionData()));
                 Assert.Equal(new[] { "Rival", "Warden", "Hero" }, Me.GetCachedRankListByRankType(RANK_TYPE.RANK_PVP).ConvertAll(u => u.userName).ToArray());
+                // the player's own places (RankListScreen.FillSelfInfo asks again while there are none)
+                pNet.Instance.GetUserRankInfo();
+                Assert.True(Pump(() => Me.GetSelfRankInfo().Exists(r => r.rank_type == RANK_TYPE.RANK_PVP && r.ranking == 2)));
             }
             finally { LogOut(); }
         }
@@ -437,12 +448,12 @@ namespace Game.Tests
             try
             {
                 Attachment();
-                Assert.Equal(20, Me.GetStrength());                         // seed
+                Assert.Equal(60, Me.GetStrength());                         // seed
                 Component screen = Popup("StrengthBuy");
                 pNet.Instance.SetCallback((IPNetCallback)(object)rec);
                 Click(screen, "sheet2/button");
                 Assert.Equal((byte)0, Convert.ToByte(Await(rec, pNetActionType.PNET_ACTION_BUY_STRENGTH).GetActionData()));
-                Assert.Equal(50, Me.GetStrength());                         // the reply's stamina replaces it: 30 bought
+                Assert.Equal(90, Me.GetStrength());                         // the reply's stamina replaces it: 30 bought
                 Assert.Equal(180, Me.GetCredits());                         // for the seed's first price, 20 diamonds
                 UnityEngine.Object.Destroy(screen.gameObject);
             }

@@ -1,0 +1,207 @@
+// Stand-in for the game's servers (see Program.cs): the campaign's results and sweeps, and the replies that hand out
+// rewards: gift codes, the win-streak chest, stamina activities, level, first-recharge and world-boss damage rewards,
+// gift bags, instance layers; and the PVP robot.
+// What is given is what the seed or the config bundle names (m_LevelRewardTemplates, m_GiftTemplates,
+// m_ContinuousRewardTemplates); a reward already taken or not open answers the failure result. No game rules.
+using System;
+using System.Collections.Generic;
+using System.Text;
+using System.Text.Json.Nodes;
+using PNet;
+
+namespace GameServer
+{
+    public static partial class Program
+    {
+        // A config gift's rewards, as {type, id, count}.
+        static JsonArray Gift(int giftId)
+        {
+            var list = new JsonArray();
+            if (ConfFind("m_ConfGiftTemplate", "m_GiftTemplates", "m_ID", giftId)?["rewards"] is JsonArray rewards)
+                foreach (JsonNode r in rewards) list.Add(new JsonObject { ["type"] = E(r, "RewardType"), ["id"] = I(r, "Item_id"), ["count"] = I(r, "Num") });
+            return list;
+        }
+
+        // A reward taken once: false when the character took it already (then it stays taken).
+        static bool Once(string what)
+        {
+            if (!(cur["taken"] is JsonArray taken)) cur["taken"] = taken = new JsonArray();
+            foreach (JsonNode t in taken) if ((string)t == what) return false;
+            taken.Add(what);
+            return true;
+        }
+
+        // The character's record of a campaign level {pve_id, stars, times (sweeps today), play_times}, made on first use.
+        static JsonNode Pve(int pveId)
+        {
+            JsonNode p = Find("pve", "pve_id", pveId);
+            if (p == null) A("pve").Add(p = new JsonObject { ["pve_id"] = pveId, ["stars"] = 0, ["times"] = 0, ["play_times"] = 0 });
+            return p;
+        }
+
+        static bool Rewards(Conn c, int id, byte[] b)
+        {
+            JsonObject acc = cur;
+            switch (id)
+            {
+                case 13265: // the campaign levels played {start, num}: the character's "pve" records, with the config's daily limit
+                {
+                    var page = Page(A("pve"), b);
+                    var w = new W().I16(page.Count);
+                    foreach (JsonNode p in page)
+                        w.I32(I(p, "pve_id")).I16(I(p, "stars")).I32(I(p, "times")).U8(0).I32(I(p, "play_times"))
+                         .I32(I(ConfFind("m_ConfLevelRewardTemplate", "m_LevelRewardTemplates", "LevelID", I(p, "pve_id")), "times_perday"));
+                    Reply(c, 13266, w.Bytes());
+                    return true;
+                }
+                case 10431: // start a campaign level {pve_id}: its m_LevelRewardTemplates money_cost in stamina (too little: 1)
+                {
+                    JsonNode t = ConfFind("m_ConfLevelRewardTemplate", "m_LevelRewardTemplates", "LevelID", I32(b, 0));
+                    bool ok = Pay((int)PRODUCT_TYPE.MONEY_STRENGTH, I(t, "money_cost"));
+                    Reply(c, 10432, new W().I16(ok ? 0 : 1).I32(I32(b, 0)).Bytes());
+                    return true;
+                }
+                case 10433: // a campaign level's end {pve_id, pve_result i16, pve_score i16, spend_time, pve_factor i16}: a win adds the
+                {           // level's RewardGold and RewardExp, keeps the stars (the score) and has six soldier cards (the config's
+                            // soldiers in turn) with the free pick, one of them at random, which joins the soldiers; no paid pick (0)
+                    int pveId = I32(b, 0), result = b.Length >= 6 ? BitConverter.ToInt16(b, 4) : 0, score = b.Length >= 8 ? BitConverter.ToInt16(b, 6) : 0;
+                    JsonNode t = ConfFind("m_ConfLevelRewardTemplate", "m_LevelRewardTemplates", "LevelID", pveId), p = Pve(pveId);
+                    bool won = result == (int)PVE_RESULT_TYPE.PVE_RESULT_WIN;
+                    int coin = won ? I(t, "RewardGold") : 0, exp = won ? I(t, "RewardExp") : 0;
+                    acc["golds"] = I(acc, "golds") + coin;
+                    acc["hero_exp"] = I(acc, "hero_exp") + exp;
+                    p["play_times"] = I(p, "play_times") + 1;
+                    if (won) p["stars"] = Math.Max(I(p, "stars"), score);
+                    JsonArray conf = won ? ConfList("m_ConfSoldierTemplateClass", "m_SoldierBaseAttributes") : new JsonArray();
+                    int card = conf.Count == 0 ? 0 : I(conf[new Random().Next(conf.Count)], "ID"), uid = conf.Count == 0 ? 0 : NewSoldierId();
+                    if (uid != 0) A("soldiers").Add(new JsonObject { ["user_soldier_id"] = uid, ["soldier_id"] = card, ["level"] = 1, ["skill1"] = 1, ["skill2"] = 1, ["exp"] = 0, ["position"] = 0 });
+                    var w = new W().I32(pveId).I32(I(p, "play_times")).I16(result).I16(score).I32(coin).I32(exp)
+                        .I16((int)PRODUCT_TYPE.OBJECT_SOLDIER).I32(card).I32(uid == 0 ? 0 : 1).I32(card).I32(uid).I32(0).I32(0).I32(0).I16(0).I32(0).I32(0);
+                    w.I16(conf.Count == 0 ? 0 : 6);
+                    for (int i = 0; i < 6 && conf.Count > 0; i++) w.I32(I(conf[i % conf.Count], "ID"));
+                    Reply(c, 10434, w.Bytes());
+                    return true;
+                }
+                case 13111: // sweep a level {pve_id, times i16}: times × its money_cost in stamina, its RewardGold and RewardExp times
+                {           // over; a level not won, the day's LevelLimitTimes used up or too little stamina answer 1
+                    int pveId = I32(b, 0), times = b.Length >= 6 ? BitConverter.ToInt16(b, 4) : 0;
+                    JsonNode t = ConfFind("m_ConfLevelRewardTemplate", "m_LevelRewardTemplates", "LevelID", pveId), p = Find("pve", "pve_id", pveId);
+                    bool ok = t != null && p != null && I(p, "stars") > 0 && times > 0 && I(p, "times") + times <= I(t, "LevelLimitTimes")
+                        && Pay((int)PRODUCT_TYPE.MONEY_STRENGTH, times * I(t, "money_cost"));
+                    if (ok) p["times"] = I(p, "times") + times;
+                    var w = new W().U8(ok ? 0 : 1).I32(I(acc, "credits")).I32(I(acc, "strength")).I32(I(t, "LevelLimitTimes") - I(p, "times"));
+                    if (!ok) w.I16(0);
+                    else Rewards(w, new JsonArray { new JsonObject { ["type"] = 0, ["id"] = 0, ["count"] = times * I(t, "RewardGold") },
+                                                     new JsonObject { ["type"] = 3, ["id"] = 0, ["count"] = times * I(t, "RewardExp") } });
+                    Reply(c, 13112, w.Bytes());
+                    return true;
+                }
+                case 13130: // a gift code {len i16, text}: the seed's "gift_codes" rewards, once a character; an empty or unknown code
+                {           // or one used already answers 1
+                    int n = b.Length >= 2 ? BitConverter.ToInt16(b, 0) : 0;
+                    string code = Encoding.UTF8.GetString(b, Math.Min(2, b.Length), Math.Max(0, Math.Min(n, b.Length - 2))).TrimEnd('\0');
+                    JsonNode g = null;
+                    foreach (JsonNode x in Seed("gift_codes")) if (code.Length > 0 && S(x, "code") == code) g = x;
+                    bool ok = g != null && Once("code " + code);
+                    if (ok) Rewards(new W(), g["rewards"]);
+                    Reply(c, 13131, new W().U8(ok ? 0 : 1).Bytes());
+                    return true;
+                }
+                case 13075: // the win-streak chest {the chest's bit (1 << index), match_type i16}: the index-th win count of that mode
+                {           // in the config's m_ContinuousRewardTemplates names a gift; its rewards, once (the chest bits kept for the
+                            // gateway login; no such chest, or taken: 1)
+                    int bit = I32(b, 0), mode = b.Length >= 6 ? BitConverter.ToInt16(b, 4) : 0, index = 0;
+                    while (index < 31 && (1 << index) != bit) index++;
+                    var firsts = new List<JsonNode>();
+                    foreach (JsonNode x in ConfList("m_ConfContinuousRewardTemplate", "m_ContinuousRewardTemplates"))
+                        if (I(x, "PVPMode") == mode && !firsts.Exists(f => I(f, "winTimes") == I(x, "winTimes"))) firsts.Add(x);
+                    string got = mode == (int)PVP_MATCH_TYPE.ELITE ? "pvp_elite_hasgot" : "pvp_normal_hasgot";
+                    bool ok = index < firsts.Count && (I(acc, got) & bit) == 0;
+                    if (ok) acc[got] = I(acc, got) | bit;
+                    Reply(c, 13076, ok ? Rewards(new W().U8(0), Gift(I(firsts[index], "giftID"))).Bytes() : Failed(13076, 1));
+                    return true;
+                }
+                case 13217: // a stamina activity's reward {id}: the seed's "vit_acts" entry's rewards, in its hours, once a day here
+                {
+                    JsonNode a = Row(Seed("vit_acts"), "id", I32(b, 0));
+                    int hour = DateTimeOffset.FromUnixTimeSeconds(Now).ToLocalTime().Hour;
+                    bool ok = a != null && I(a, "begin") <= hour && hour < I(a, "end") && Once("vit " + I32(b, 0));
+                    Reply(c, 13218, ok ? Rewards(new W().I32(0).I32(I32(b, 0)), a["rewards"]).Bytes() : Failed(13218, 1));
+                    return true;
+                }
+                case 13237: // the daily first recharge's reward: only after a recharge that day; the billing stand-in answers unpaid,
+                {           // so none: 1
+                    bool ok = I(acc, "recharged_today") != 0 && Once("first recharge");
+                    var w = new W().U8(ok ? 0 : 1);
+                    if (ok) Rewards(w, Seed("first_recharge"));
+                    else w.I16(0);
+                    Reply(c, 13238, w.I32((int)LIMIT_TYPE.LIMIT_FIRST_RECHARGE_TYPE).I32(0).I32(ok ? 1 : 0).Bytes());
+                    return true;
+                }
+                case 13243: // a level reward {level i16}: the seed's "level_rewards" row of that level names a config gift; the
+                {           // character's level below it, or taken: 1
+                    int level = b.Length >= 2 ? BitConverter.ToInt16(b, 0) : 0;
+                    JsonNode r = Row(Seed("level_rewards"), "level", level);
+                    bool ok = r != null && I(acc, "hero_level") >= level && Once("level " + level);
+                    var w = ok ? Rewards(new W().U8(0), Gift(I(r, "id"))) : new W().U8(1).I16(0);
+                    Reply(c, 13244, w.I32(0).I32(level).I32(ok ? 1 : 0).Bytes());
+                    return true;
+                }
+                case 13233: // a world-boss damage reward {index}: the boss's damage_rewards row of that index, once the character's
+                {           // best damage reaches it (else, or taken: 1)
+                    JsonNode r = Row(seed["world_boss"]?["damage_rewards"] as JsonArray, "index", I32(b, 0));
+                    bool ok = r != null && I(acc["world_boss_damage"], "max") >= I(r, "damage") && Once("damage " + I32(b, 0));
+                    var w = ok ? Rewards(new W().U8(0), new JsonArray { new JsonObject { ["type"] = I(r, "type"), ["id"] = I(r, "id"), ["count"] = I(r, "value") } })
+                               : new W().U8(1).I16(0);
+                    Reply(c, 13234, w.I32(0).I32(I32(b, 0)).I32(ok ? 1 : 0).Bytes());
+                    return true;
+                }
+                case 13255: // a level's gift bag {pve_id, gift_id}: the config gift's rewards (the reply carries the new totals), once a
+                {           // level; a level not won, an unknown gift or one taken: 1
+                    int pveId = I32(b, 0), gift = I32(b, 4);
+                    bool ok = I(Find("pve", "pve_id", pveId), "stars") > 0 && Gift(gift).Count > 0 && Once("bag " + pveId);
+                    var w = new W().U8(ok ? 0 : 1).I32(pveId);
+                    Reply(c, 13256, (ok ? Rewards(w, Gift(gift), RewardForm.Total) : w.I16(0)).Bytes());
+                    return true;
+                }
+                case 13185: // an instance layer's end {id, layer i16, result u8}: a win keeps the layer reached (the last one: passed)
+                {           // and adds the layer's reward_gift (a config gift); a loss changes nothing
+                    int iid = I32(b, 0), layer = b.Length >= 6 ? BitConverter.ToInt16(b, 4) : 0;
+                    bool won = b.Length >= 7 && b[6] == (byte)PVE_RESULT_TYPE.PVE_RESULT_WIN;
+                    JsonNode l = null, inst = Row(Seed("instances"), "id", iid), mine = Find("instances", "id", iid);
+                    foreach (JsonNode x in Seed("instance_layers")) if (I(x, "id") == iid && I(x, "layer") == layer) l = x;
+                    if (mine == null) A("instances").Add(mine = new JsonObject { ["id"] = iid, ["layer"] = 0, ["passed"] = 0 });
+                    if (won && l != null)
+                    {
+                        mine["layer"] = Math.Max(I(mine, "layer"), layer);
+                        if (layer >= I(inst, "layers")) mine["passed"] = 1;
+                    }
+                    var w = new W().I32(l == null ? 1 : 0).I32(iid).I16(I(mine, "layer")).I32(0).U8(I(mine, "passed"));
+                    Reply(c, 13186, (won && l != null ? Rewards(w, Gift(I(l, "reward_gift"))) : w.I16(0)).Bytes());
+                    return true;
+                }
+                case 13219: // reset an instance's daily runs {instanceID}: the server config's HERO_INSTANCE_TIMES_GEM_CONSUME diamonds;
+                {           // the runs counted (limit type 6) back to 0
+                    int iid = I32(b, 0);
+                    bool ok = Row(Seed("instances"), "id", iid) != null && Pay((int)PRODUCT_TYPE.MONEY_DIAMOND, ServerConfig("HERO_INSTANCE_TIMES_GEM_CONSUME"));
+                    JsonNode runs = Limit(6, iid);
+                    if (ok) runs["value"] = 0;
+                    Reply(c, 13220, new W().U8(ok ? 0 : 1).I32(I(acc, "credits")).I32(iid).I32(I(runs, "value")).I32(0).Bytes());
+                    return true;
+                }
+                case 13074: // PVP against the server's robot {match_type i16}: the seed's "robot" player; no cost here, the stamina kept
+                {
+                    JsonNode p = Player(I(seed, "robot"));
+                    JsonArray soldiers = p?["soldiers"] as JsonArray ?? new JsonArray(), magics = p?["magic_ids"] as JsonArray ?? new JsonArray();
+                    var w = new W().Fixed(S(p, "nick"), 20).I16(I(p, "level")).I16(I(p, "head_icon")).I32(1);
+                    for (int i = 0; i < 3; i++) w.I32(i < magics.Count ? (int)magics[i] : 0);
+                    w.I16(soldiers.Count);
+                    foreach (JsonNode s in soldiers) w.I32(I(s, "soldier_id")).I16(I(s, "level")).I32(I(s, "skill1")).I32(I(s, "skill2")).I32(0).I32(0).I32(0).I32(0);
+                    Reply(c, 10610, w.I16((int)PRODUCT_TYPE.MONEY_STRENGTH).I32(0).I16(I(acc, "strength")).Bytes());
+                    return true;
+                }
+            }
+            return false;
+        }
+    }
+}
