@@ -8,14 +8,15 @@ using UnityEngine;
 [System.Serializable]
 public class NewAILevelTemplate
 {
+	// The PVE screen's tabs Tag_1, Tag_4 and Tag_5 carry these values; the easy tab is the main line.
 	public enum eLevelType1
 	{
 		eUnknown = 0,
 		eMain = 1,
-		eGeneral = 2,
-		eEasy = 3,
-		eDifficult = 4,
-		eBoss = 5,
+		eGeneral = 4,
+		eEasy = 1,
+		eDifficult = 5,
+		eBoss = 2,
 	}
 
 	public enum eLevelType2

@@ -112,7 +112,7 @@ namespace Game.Tests
             LoadShippedConfig();
             GameConf.Instance.refrashNewAILevel();         // as the main screen does on entry
             Assert.Equal(17, GameConf.m_listNewAiLevel.Length);
-            Assert.Equal(new[] { 110101, 110102 }, GameConf.m_listNewAiLevel[0].ConvertAll(l => l.LevelRealID).ToArray());
+            Assert.Equal(new[] { 110101, 110102, 110103, 110104, 110105 }, GameConf.m_listNewAiLevel[0].ConvertAll(l => l.LevelRealID).ToArray());
             Assert.Equal(new[] { 110401 }, GameConf.m_listNewAiLevel[3].ConvertAll(l => l.LevelRealID).ToArray());
             Assert.Equal(1117, GameConf.m_listNewAiLevel[16][0].LandRealID);
             Assert.NotNull(GameConf.Instance.GetNewAILevelByID(uiAttachment.JUQING_LEVEL_ID));   // the prologue is still found by id

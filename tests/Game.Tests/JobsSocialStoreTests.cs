@@ -522,6 +522,7 @@ namespace Game.Tests
                 UnlockMoudleManager.Instance.Init();
                 // shipped table: social opens at level 5, the instance's third squad at 10
                 Assert.True(UnlockMoudleManager.Instance.IsMoudleUnlocked(eGameSystemType.eGST_Social, eGameMoudleType.eGMT_Social));
+                Assert.True(UnlockMoudleManager.Instance.IsSettingUnlock());     // found by the sorted lookup
                 Assert.True(UnlockMoudleManager.Instance.IsFuBenPeiZhiUnlockBySlot(2));
                 Assert.False(UnlockMoudleManager.Instance.IsFuBenPeiZhiUnlockBySlot(3));
 
