@@ -22,7 +22,7 @@ namespace UnityEngine
             return a == "UnityEngine" || a == "Plugins";
         }
 
-        internal static void Fill(Component c)
+        internal static void Fill(Component c, ICollection<string> inspectorSet)
         {
             if (IsStandIn(c.GetType()) || s_depth > 3) return;
             s_depth++;
@@ -33,6 +33,7 @@ namespace UnityEngine
                 {
                     Type t = f.FieldType;
                     if (IsStandIn(f.DeclaringType) || !typeof(Object).IsAssignableFrom(t) || (Object)f.GetValue(c) != null) continue;
+                    if (inspectorSet != null && inspectorSet.Contains(f.Name)) continue;
                     if (Stored(f.DeclaringType).Contains(f.MetadataToken)) continue;
                     if (t == typeof(GameObject))
                         f.SetValue(c, Child(c, f.Name, false));

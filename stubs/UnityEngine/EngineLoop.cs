@@ -32,6 +32,10 @@ namespace UnityEngine
         /// OnEnable come once it returns, so it may set flags, components and fields first, as a scene file does.</summary>
         public static Action<int> LevelBuilder;
 
+        /// <summary>Set by the Player: gives a blank prefab loaded by name the scripts and objects the prefab held (its table
+        /// beside the levels), before any copy of it is made.</summary>
+        public static Action<GameObject> PrefabBuilder;
+
         // ---- the frame
         /// <summary>Runs one frame of deltaSeconds (unscaled): Start, FixedUpdate, Update, Invoke, coroutines, LateUpdate, end of frame, Destroy, level load.</summary>
         public static void Step(float deltaSeconds)
@@ -127,7 +131,10 @@ namespace UnityEngine
         /// <summary>What the engine gives a script of a missing scene or prefab: its serialized fields' defaults ("" strings,
         /// empty arrays and lists, new [Serializable] objects) and, for each reference its inspector must have set, a blank
         /// object (see Blank).</summary>
-        public static void FillBlank(Component c) { Blank.Fill(c); }
+        public static void FillBlank(Component c) { Blank.Fill(c, null); }
+
+        /// <summary>As FillBlank, leaving alone the named fields, which the inspector set (to an object or to none).</summary>
+        public static void FillBlank(Component c, ICollection<string> inspectorSet) { Blank.Fill(c, inspectorSet); }
 
         // ---- lifecycle
         internal static void EnabledChanged(Behaviour b) { Sync(b); }

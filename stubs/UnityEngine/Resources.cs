@@ -1,6 +1,7 @@
 // Stands in for UnityEngine.Resources (Unity 4). The game's art and prefabs are not here: a prefab asked for by name is a
 // blank placeholder prefab (a GameObject outside the scene; children and components asked of it are made blank on first
-// ask, and Instantiate copies carry that on). Other asset types are blank objects of that type.
+// ask, and Instantiate copies carry that on) with the scripts that the Player's prefab table gives it (PrefabBuilder).
+// Other asset types are blank objects of that type.
 using System;
 using System.Collections.Generic;
 
@@ -19,6 +20,7 @@ namespace UnityEngine
             go.m_asset = true;
             go.m_placeholder = true;
             EngineLoop.Unregister(go);
+            if (EngineLoop.PrefabBuilder != null) EngineLoop.PrefabBuilder(go);
             return go;
         }
 
