@@ -308,8 +308,8 @@ public class NetEventManager : MonoBehaviour
         }
         GameObject go = new GameObject("PlayerSkill_" + evt.m_iJineng);
         PlayerSkillController skill = go.AddComponent<PlayerSkillController>();
-        skill.ChoosedSoldierID = evt.m_iSoldierID;
         skill.Init(template, evt.m_iParty, evt.m_iSeat, evt.m_iButtonID, false, new Point(evt.m_vPositionX, evt.m_vPositionZ));
+        skill.ChoosedSoldierID = evt.m_iSoldierID;      // after Init: the setter reads the skill's template
         skill.CommonOperation();
     }
 }

@@ -1,7 +1,7 @@
 using PNet;
 
 /// <summary>
-/// Network replies for the power spring screen: the level-up request and the power refresh.
+/// Network replies for the power spring screen: the level-up request, the power refresh and the protection bought.
 /// </summary>
 class PowerSpringCallback : PNetCallback
 {
@@ -43,6 +43,24 @@ class PowerSpringCallback : PNetCallback
         else if (action.GetActionType() == pNetActionType.PNET_ACTION_POWER_REFRESH)
         {
             m_screen.RefreshSpringInfo();
+        }
+        else if (action.GetActionType() == pNetActionType.PNET_ACTION_BUY_PROTECT_TIME)
+        {
+            // The screen's buy button showed the loading notice (OnBtnBuyProtectTimeClick).
+            if (LoadingNotify.Instance != null)
+            {
+                LoadingNotify.Instance.Show(false);
+            }
+            int result = (int)(byte)action.GetActionData();
+            if (result == 0)
+            {
+                m_screen.SetBtnBuyProtectTimeInfo();
+                ResourceScript.Instance.Refresh();
+            }
+            else if (NotifyScreen.Instance != null)
+            {
+                NotifyScreen.Instance.ShowError(result);
+            }
         }
 
         base.NotifyActionResult(action, rst);

@@ -24,7 +24,8 @@ namespace GameServer
             return p;
         }
 
-        // A QualifyingPlayerInfo: robot flag, ranking, id, name, head, level, vip, the soldiers (SoldierBaseInfo), magic ids.
+        // A QualifyingPlayerInfo: robot flag, ranking, id, name, head, level, vip, the soldiers (SoldierBaseInfo), the three magic
+        // slots' ids (0 for an empty one).
         static W Qualifier(W w, JsonNode p, int ranking)
         {
             JsonArray soldiers = p?["soldiers"] as JsonArray ?? new JsonArray(), magics = p?["magic_ids"] as JsonArray ?? new JsonArray();
@@ -32,8 +33,8 @@ namespace GameServer
             for (int i = 0; i < soldiers.Count; i++)
                 w.I32(i + 1).I32(I(soldiers[i], "soldier_id")).I16(I(soldiers[i], "level")).I32(I(soldiers[i], "skill1")).I32(I(soldiers[i], "skill2"))
                  .I32(0).I32(0).I32(0).I32(0).I32(0).U8(0).I32(0).U8(0).I32(0).I32(0).I32(0);
-            w.I16(magics.Count);
-            foreach (JsonNode m in magics) w.I32((int)m);
+            w.I16(3);
+            for (int i = 0; i < 3; i++) w.I32(i < magics.Count ? (int)magics[i] : 0);
             return w;
         }
 
@@ -218,17 +219,19 @@ namespace GameServer
                     Reply(c, 13208, Qualifiers(new W().I32(ok ? 0 : 1).I32(ServerConfig("QUALIFYING_REFRESH")), ok ? Challengers() : new List<JsonNode>()).Bytes());
                     return true;
                 }
-                case 13137: // challenge {isRobot u8, targetRanking, targetUserID}: a player of the challengers goes ahead, else 1
-                {
-                    JsonNode q = null;
+                case 13137: // challenge {isRobot u8, targetRanking, targetUserID}: a player of the challengers goes ahead and the day's
+                {           // challenges count one more; not a challenger: 1, none left of the day's "daily_times": 4
+                    JsonNode q = null, mine = acc["arena"];
                     foreach (JsonNode x in Challengers()) if (I(x, "user_id") == I32(b, 5)) q = x;
-                    Reply(c, 13138, q == null ? Failed(13138, 1) : Qualifier(new W().U8(0), Player(I(q, "user_id")), I(q, "ranking")).Bytes());
+                    int result = q == null ? 1 : I(mine, "challenge_times") >= I(mine, "daily_times") ? 4 : 0;
+                    if (result == 0) mine["challenge_times"] = I(mine, "challenge_times") + 1;
+                    Reply(c, 13138, result != 0 ? Failed(13138, result) : Qualifier(new W().U8(0), Player(I(q, "user_id")), I(q, "ranking")).Bytes());
                     return true;
                 }
-                case 13139: // challenge result {isRobot u8, targetRanking, targetUserID, bResult u8}: a win over a better ranked player
-                {           // swaps the two rankings
+                case 13139: // challenge result {isRobot u8, targetRanking, targetUserID, bResult u8 (0 won, 1 lost, 2 gave up)}: a win over
+                {           // a better ranked player swaps the two rankings; the reply carries the day's challenges
                     JsonNode q = Find("qualifying", "user_id", I32(b, 5)), mine = acc["arena"];
-                    bool won = b.Length >= 10 && b[9] == (byte)PVE_RESULT_TYPE.PVE_RESULT_WIN;
+                    bool won = b.Length >= 10 && b[9] == 0;
                     if (won && q != null && (I(mine, "ranking") == 0 || I(q, "ranking") < I(mine, "ranking")))
                     {
                         int r = I(q, "ranking"), last = 0;
@@ -236,11 +239,12 @@ namespace GameServer
                         q["ranking"] = I(mine, "ranking") == 0 ? last + 1 : I(mine, "ranking");     // unranked: the loser goes last
                         mine["ranking"] = r;
                     }
-                    Reply(c, 13140, new W().I32(0).I32(I(mine, "ranking")).Bytes());
+                    Reply(c, 13140, new W().I32(0).I32(I(mine, "ranking")).I16(I(mine, "challenge_times")).Bytes());
                     return true;
                 }
-                case 13141: // the character's qualifying ranking and whether its reward waits
-                    Reply(c, 13142, new W().I32(I(acc["arena"], "ranking")).U8(I(acc["arena"], "can_get_reward")).Bytes());
+                case 13141: // the character's qualifying ranking, whether its reward waits, the challenges made today and the day's number
+                    Reply(c, 13142, new W().I32(I(acc["arena"], "ranking")).U8(I(acc["arena"], "can_get_reward")).I16(I(acc["arena"], "challenge_times"))
+                        .U8(I(acc["arena"], "daily_times")).Bytes());
                     return true;
                 case 13143: // take the qualifying reward: the character's waiting "reward" {type, id, count}; none waiting answers 1
                 {
@@ -254,10 +258,11 @@ namespace GameServer
                     Reply(c, 13144, Reward(new W().I32(0), I(mine["reward"], "type"), I(mine["reward"], "id"), I(mine["reward"], "count")).Bytes());
                     return true;
                 }
-                case 13145: // buy challenges: the server config's HERO_INSTANCE_TIMES_GEM_CONSUME in gold (what the screen checks)
-                {
+                case 13145: // buy challenges: the server config's HERO_INSTANCE_TIMES_GEM_CONSUME in gold (what the screen checks) buys the
+                {           // day's challenges anew; the reply carries the challenges made today
                     bool ok = Pay((int)PRODUCT_TYPE.MONEY_GOLD, ServerConfig("HERO_INSTANCE_TIMES_GEM_CONSUME"));
-                    Reply(c, 13146, new W().U8(ok ? 0 : 2).I32(ServerConfig("HERO_INSTANCE_TIMES_GEM_CONSUME")).Bytes());
+                    if (ok) acc["arena"]["challenge_times"] = 0;
+                    Reply(c, 13146, new W().U8(ok ? 0 : 2).I32(ServerConfig("HERO_INSTANCE_TIMES_GEM_CONSUME")).I16(I(acc["arena"], "challenge_times")).Bytes());
                     return true;
                 }
                 case 13165: // activities: the seed's "activities" (one-time, from start_age before the start, lasting "lasts"), their

@@ -186,10 +186,10 @@ namespace GameServer
                 case 13015: // power refresh: the kept power, refreshed now
                     Reply(c, 13016, new W().I32(I(acc, "power")).I32(Now).Bytes());
                     return true;
-                case 13123: // buy protection: the server config's PROTECT_TIME_GEM_GEM diamonds for PROTECT_TIME_GEM_TIMES seconds more
-                {
+                case 13123: // buy protection: the server config's PROTECT_TIME_GEM_GEM diamonds for PROTECT_TIME_GEM_TIMES hours more (the
+                {           // power spring shows it in hours); the kept protection ends at a server time in seconds
                     bool ok = Pay((int)PRODUCT_TYPE.MONEY_DIAMOND, ServerConfig("PROTECT_TIME_GEM_GEM"));
-                    if (ok) acc["protect_time"] = Math.Max(Now, I(acc, "protect_time")) + ServerConfig("PROTECT_TIME_GEM_TIMES");
+                    if (ok) acc["protect_time"] = Math.Max(Now, I(acc, "protect_time")) + ServerConfig("PROTECT_TIME_GEM_TIMES") * 3600;
                     Reply(c, 13124, new W().U8(ok ? 0 : 1).I16((int)PRODUCT_TYPE.MONEY_DIAMOND).I32(I(acc, "credits")).I32(I(acc, "protect_time"))
                         .I32(ServerConfig("PROTECT_TIME_GEM_GEM")).Bytes());
                     return true;

@@ -6,7 +6,10 @@
 // config bundle names) and the seed's lists; an action that can't be done (too little money, sold out, unknown id)
 // answers its failure result. Replies with nothing to carry are an all-zero body of the smallest length the project's
 // own reply class (pNetMessage.GetFromMsgId) parses. What an action changes is kept in memory. No game rules.
-// Run: dotnet run --project stubs/GameServer [-- --seed FILE] (default: seed.json beside this file). It prints the
+// Run: dotnet run --project stubs/GameServer [-- --seed FILE] [--app-version V] [--drop-after S] (default: seed.json beside
+// this file; --app-version: the app version the version check answers instead of the seed's app_version; --drop-after: S
+// seconds after the first gateway login the session ends, as when a server restarts: the connection is closed and its
+// reconnect (13153) refused, until a new global login). It prints the
 // addresses it listens on and stops on Ctrl-C or when standard input closes.
 using System;
 using System.Collections.Generic;
@@ -63,6 +66,9 @@ namespace GameServer
         static HttpListener http;
         static readonly Dictionary<int, int> zeroLength = new Dictionary<int, int>();
         static int orderSeq;
+        // --drop-after: seconds from the first gateway login to the session's end (0: never); ended until a new global login.
+        static int dropAfter;
+        static bool sessionEnded;
         // The 21 ints of a BattleConf after its id and name, in wire order.
         static readonly (string, int)[] confParts = { ("user_soldier_ids", 5), ("skills", 3), ("items", 3), ("levels", 5), ("soldier_ids", 5) };
         // Pairs whose reply is not request + 1 (DefaultMessageIDs: ID_DJ_USEITEM_*, ID_PVP_MATCH_ROBOT_*; 10048 logs in like 10001).
@@ -70,13 +76,16 @@ namespace GameServer
 
         static int Main(string[] args)
         {
-            string seedPath = null;
-            for (int i = 0; i + 1 < args.Length; i++) if (args[i] == "--seed") seedPath = args[i + 1];
+            string seedPath = null, appVersion = null;
+            for (int i = 0; i + 1 < args.Length; i++)
+                if (args[i] == "--seed") seedPath = args[i + 1];
+                else if (args[i] == "--app-version") appVersion = args[i + 1];
+                else if (args[i] == "--drop-after") dropAfter = int.Parse(args[i + 1]);
             seedPath = seedPath ?? FindSeed();
             if (seedPath == null || !File.Exists(seedPath)) { Console.Error.WriteLine("seed file not found; use --seed FILE"); return 2; }
             var stop = new ManualResetEventSlim();
             Console.CancelKeyPress += (s, e) => { e.Cancel = true; stop.Set(); };
-            try { Start(seedPath, false); }
+            try { Start(seedPath, false); if (appVersion != null) seed["app_version"] = appVersion; }
             catch (Exception e) when (e is SocketException || e is HttpListenerException)
             {
                 Console.Error.WriteLine("cannot listen: " + e.Message + " (another server running?)");
@@ -372,6 +381,7 @@ namespace GameServer
                     foreach (string r in new[] { "gateway", "game", "chat" })
                         w.LStr(S(seed["servers"][r], "host")).I16(I(seed["servers"][r], "port"));
                     Reply(c, 12002, w.Bytes());
+                    sessionEnded = false;
                     return;
                 }
                 case 10001: // gateway login {user_id i32, userName char[64], ...}: that character of the account; with an id it
@@ -389,8 +399,12 @@ namespace GameServer
                     cur = ch;
                     Console.WriteLine(c.Role + ": character " + I(cur, "user_id") + " \"" + S(cur, "nick") + "\" of account " + S(account, "name"));
                     Reply(c, 10002, GatewayLogin());
+                    if (dropAfter > 0) DropLater(c);
                     return;
                 }
+                case 13153: // reconnect after a drop {user_id, session}: refused (1) once the session has ended, else 0
+                    Reply(c, 13154, new W().U8(sessionEnded ? 1 : 0).Bytes());
+                    return;
                 case 10048: // login again (its body is RSA, not readable here): the character logged in last
                     Reply(c, 10002, GatewayLogin());
                     return;
@@ -522,6 +536,19 @@ namespace GameServer
                     Reply(c, 10802, new W().I16(taken ? 1 : 0).Fixed(nick, 20).Bytes());
                     return;
                 }
+                case 13163: // invite code at registration {shareCode char[12]}: another player's or character's share code answers
+                {           // 0 (no reward here), any other 1
+                    string code = Tools.ParseString(b, 0, Math.Min(12, b.Length)).TrimEnd('\0');
+                    bool known = false;
+                    foreach (JsonNode x in Seed("players")) known |= code.Length > 0 && S(x, "share_code") == code;
+                    foreach (JsonNode a in Seed("accounts")) foreach (JsonNode x in Characters(a)) known |= code.Length > 0 && x != cur && S(x, "share_code") == code;
+                    Reply(c, 13164, new W().U8(known ? 0 : 1).U8(0).I32(0).Bytes());
+                    return;
+                }
+                case 13195: // the device's push token {len i16, token}: kept for the character, answered with the zero reply
+                    acc["device_token"] = Encoding.UTF8.GetString(b, 2, Math.Max(0, Math.Min(b.Length >= 2 ? BitConverter.ToInt16(b, 0) : 0, b.Length - 2)));
+                    Console.WriteLine(c.Role + ": device token \"" + S(acc, "device_token") + "\" kept");
+                    break;
                 case 10803: // head picture {headPic_id i16}: kept, answered with the zero (success) reply
                     acc["head_icon"] = b.Length >= 2 ? BitConverter.ToInt16(b, 0) : 0;
                     break;
@@ -625,14 +652,23 @@ namespace GameServer
                 }
                 // ---- roster and item actions: the request's fields as its ToBytes writes them; the reply in its class's order,
                 // result 0 (success), the ids echoed; what changed is kept in the seed.
-                case 10303: // feed soldiers {target i32, n i16, ids i32[n]}: target one level up, the fed ones gone
+                case 10303: // feed soldiers {target i32, n i16, ids i32[n]}: the target's exp up by the fed ones' recycle_exp
+                            // (the config's row of their soldier and level), its level the config's row that exp reaches;
+                            // the fed ones gone
                 case 13167: // evolve {user_soldier_id i32, n i16, ids i32[n]}: a new soldier of the config's NextSoldierId
                 {           // (a new user_soldier_id, the rest kept) in place of the old one, the used ones gone
-                    int target = I32(b, 0), n = b.Length >= 6 ? BitConverter.ToInt16(b, 4) : 0;
+                    int target = I32(b, 0), n = b.Length >= 6 ? BitConverter.ToInt16(b, 4) : 0, gained = 0;
                     JsonNode s = Find("soldiers", "user_soldier_id", target);
                     if (s == null) break;
                     var eaten = new List<int>();
-                    for (int i = 0; i < n; i++) { int e = I32(b, 6 + 4 * i); eaten.Add(e); A("soldiers").Remove(Find("soldiers", "user_soldier_id", e)); }
+                    for (int i = 0; i < n; i++)
+                    {
+                        int e = I32(b, 6 + 4 * i);
+                        JsonNode fed = Find("soldiers", "user_soldier_id", e);
+                        eaten.Add(e);
+                        gained += I(LevelRow(I(fed, "soldier_id"), I(fed, "level")), "recycle_exp");
+                        A("soldiers").Remove(fed);
+                    }
                     var w = new W().U8(0);
                     if (id == 13167)
                     {
@@ -643,7 +679,9 @@ namespace GameServer
                     }
                     else
                     {
-                        s["level"] = I(s, "level") + 1;
+                        s["exp"] = I(s, "exp") + gained;
+                        foreach (JsonNode r in ConfList("m_ConfSoldierTemplateClass", "m_SoldierLevelupAttributes"))
+                            if (I(r, "ID") == I(s, "soldier_id") && I(r, "needed_exp") <= I(s, "exp") && I(r, "SoldierLevel") > I(s, "level")) s["level"] = I(r, "SoldierLevel");
                         w.I32(target).I16(I(s, "level")).I32(I(s, "exp"));
                     }
                     w.I16(eaten.Count);
@@ -652,11 +690,20 @@ namespace GameServer
                     return;
                 }
                 case 10301: // soldier skill {user_soldier_id, skill_id, trainerType, trainerID}: the skill (the soldier's
-                {           // config skill_id_1 or _2) one level up, kept for the next soldier list; the ids echoed
+                {           // config skill_id_1 or _2) one level up for its level's money_levelup_needed, kept for the next
+                            // soldier list; the ids echoed (too little money: result 1)
                     JsonNode s = Find("soldiers", "user_soldier_id", I32(b, 0));
                     JsonNode t = ConfFind("m_ConfSoldierTemplateClass", "m_SoldierBaseAttributes", "ID", I(s, "soldier_id"));
                     string k = t != null && I(t, "skill_id_1") == I32(b, 4) ? "skill1" : t != null && I(t, "skill_id_2") == I32(b, 4) ? "skill2" : null;
                     if (k == null) break;
+                    JsonNode lv = null;
+                    foreach (JsonNode r in ConfList("m_ConfSoldierSkillTemplate", "m_soldierSkillTemplates"))
+                        if (I(r, "skill_id") == I32(b, 4) && I(r, "skill_level") == I(s, k)) lv = r;
+                    if (lv != null && !Pay(E(lv, "money_type_levelup_needed"), I(lv, "money_levelup_needed")))
+                    {
+                        Reply(c, 10302, new W().U8(1).I32(I32(b, 0)).I32(I32(b, 4)).Bytes());
+                        return;
+                    }
                     s[k] = I(s, k) + 1;
                     Reply(c, 10302, new W().U8(0).I32(I32(b, 0)).I32(I32(b, 4)).Bytes());
                     return;
@@ -867,9 +914,29 @@ namespace GameServer
             else Console.WriteLine(c.Role + ": no reply for " + id);
         }
 
+        // --drop-after: the session ends that many seconds from now (once): the connection closes.
+        static void DropLater(Conn c)
+        {
+            int seconds = dropAfter;
+            dropAfter = 0;
+            new Thread(() =>
+            {
+                Thread.Sleep(seconds * 1000);
+                lock (state) sessionEnded = true;
+                Console.WriteLine(c.Role + ": the session ends (--drop-after " + seconds + "): connection closed");
+                c.Tcp.Close();
+            }) { IsBackground = true }.Start();
+        }
+
         static int I32(byte[] b, int at) { return b.Length >= at + 4 ? BitConverter.ToInt32(b, at) : 0; }
         static JsonNode Find(string list, string key, int value) { foreach (JsonNode x in A(list)) if (I(x, key) == value) return x; return null; }
         static JsonArray ConfList(string group, string list) { return LoadConfig()?["assets"]?["gameconf"]?["fields"]?[group]?[list] as JsonArray ?? new JsonArray(); }
+        // The config's level row of a soldier (m_SoldierLevelupAttributes: ID and SoldierLevel).
+        static JsonNode LevelRow(int soldierId, int level)
+        {
+            foreach (JsonNode r in ConfList("m_ConfSoldierTemplateClass", "m_SoldierLevelupAttributes")) if (I(r, "ID") == soldierId && I(r, "SoldierLevel") == level) return r;
+            return null;
+        }
         static JsonNode ConfFind(string group, string list, string key, int value) { foreach (JsonNode x in ConfList(group, list)) if (I(x, key) == value) return x; return null; }
         // Notes a character's highest user_soldier_id, so that ids of soldiers gone are not given again.
         static JsonNode KeepSoldierIds(JsonNode ch)

@@ -4,7 +4,8 @@
 // UnitySendMessage to the code's own callbacks. Sign-in signs in StandInSdk.Account; billing answers unpaid (no
 // purchase is made, nothing is sent back); device checks answer plainly: no mod app installed, enough memory, Wi-Fi on.
 // The push registration hands its device token (SetDeviceToken) when the activity is reached; the exit dialog
-// (ExitDialog) stands in as confirmed: the app quits.
+// (ExitDialog) stands in as confirmed: the app quits. The account change (ChangeAccount) signs the account out and hands
+// the game back to its login (OnReLogin), where signing in again signs in the same account.
 using UnityEngine;
 
 public static class AndroidActivityStandIn
@@ -55,13 +56,16 @@ public static class AndroidActivityStandIn
 			case "ExitDialog":
 				StandInSdk.Post(Application.Quit);
 				return null;
+			case "ChangeAccount":
+				StandInSdk.SendToScripts("OnReLogin", "");
+				return null;
 			case "PayItem":
 			case "ShowChargeWithPrice":
 				Debug.Log("Billing stand-in: " + member + " " + string.Join(",", args) + (StandInSdk.Paid ? " paid" : " unpaid"));
 				return null;
 			default:
 				// CheckModInstalled (none installed), DoShowAlert, RunInBackGround, OnGoogleLogout,
-				// ChangeAccount, SwitchAccount, Show/HideFloatView, EnterGameCenter, SetXiaomiBundle, SetExtraBundle
+				// SwitchAccount, Show/HideFloatView, EnterGameCenter, SetXiaomiBundle, SetExtraBundle
 				return null;
 		}
 	}

@@ -612,7 +612,8 @@ namespace Game.Tests
         }
 
         // Job 14: feeding soldier 2 to soldier 1 on the soldier detail screen (OnEatClick → pNet.UpgradeSoldier, 10303):
-        // soldier 1 comes back one level up and soldier 2 is gone (pNet's OnSoldierUpgradeRespone).
+        // soldier 1 comes back with soldier 2's recycle exp (40, to 600), the config's level 4 for it, and soldier 2 is gone
+        // (pNet's OnSoldierUpgradeRespone).
         [Fact]
         public void Job14_SoldierDetailEat_LevelsTheSoldierUp_AndTheFedSoldierIsGone()
         {
@@ -629,6 +630,7 @@ namespace Game.Tests
 
                 Call(screen, "OnEatClick");
                 Assert.True(Pump(() => me.GetSoldierInfoById(1).SoldierLevel == 4));
+                Assert.Equal(600, me.GetSoldierInfoById(1).Exp);
                 Assert.Equal(3, me.GetSoldierCount());
             }
             finally
@@ -639,7 +641,8 @@ namespace Game.Tests
         }
 
         // Job 16: the skill upgrade on the soldier detail screen (OnSkillUpgradeClick → pNet.UpgradeSoldierSkill, 10301)
-        // raises the soldier's first skill at once: the reply's handler keeps the level that the screen redraws from.
+        // raises the soldier's first skill at once: the reply's handler keeps the level that the screen redraws from, and
+        // takes the level's price (100 gold) off the total.
         [Fact]
         public void Job16_SoldierSkillUpgrade_RaisesTheSkillLevel()
         {
@@ -658,6 +661,7 @@ namespace Game.Tests
                 // 10301 out, 10302 back: the screen's redraw (HiccupPlayer.OnUpgradeSoldierSkillRespone) shows level 2
                 Assert.True(Pump(() => DataSaver.GetSoldierAttribute(1).skill_template_1.skill_level == 2));
                 Assert.Equal(2, me.GetSoldierInfoById(1).skill1_lv);
+                Assert.Equal(4900, me.GetGolds());
             }
             finally
             {

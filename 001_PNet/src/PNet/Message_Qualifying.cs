@@ -194,11 +194,13 @@ namespace PNet {
     public class pNetMsgQualifyingChallengeResultRespone : pNetMessage {
         public int result;
         public int cur_ranking;
+        public short challenge_times;       // the challenges made today
         public pNetMsgQualifyingChallengeResultRespone() { msgId = 13140; }
         public override void FromBytes(byte[] data, int startIndex) {
             int n = startIndex;
             result = BitConverter.ToInt32(data, n); n += 4;
             cur_ranking = BitConverter.ToInt32(data, n); n += 4;
+            challenge_times = BitConverter.ToInt16(data, n); n += 2;
         }
     }
 
@@ -209,11 +211,15 @@ namespace PNet {
     public class pNetMsgQualifyingInfoRespone : pNetMessage {
         public int cur_ranking;
         public bool can_get_reward;
+        public short challenge_times;       // the challenges made today
+        public byte daily_challenge_count;  // the challenges of a day
         public pNetMsgQualifyingInfoRespone() { msgId = 13142; }
         public override void FromBytes(byte[] data, int startIndex) {
             int n = startIndex;
             cur_ranking = BitConverter.ToInt32(data, n); n += 4;
             can_get_reward = data[n++] != 0;
+            challenge_times = BitConverter.ToInt16(data, n); n += 2;
+            daily_challenge_count = data[n++];
         }
     }
 
@@ -244,11 +250,13 @@ namespace PNet {
     public class pNetMsgQualifyingTimesBuyRespone : pNetMessage {
         public byte result;
         public int cost;
+        public short challenge_times;       // the challenges made today
         public pNetMsgQualifyingTimesBuyRespone() { msgId = 13146; }
         public override void FromBytes(byte[] data, int startIndex) {
             int n = startIndex;
             result = data[n++];
             cost = BitConverter.ToInt32(data, n); n += 4;
+            challenge_times = BitConverter.ToInt16(data, n); n += 2;
         }
     }
 

@@ -1224,6 +1224,7 @@ namespace PNet
             if (msg.result == 0)
             {
                 m_curLocalPlayer.SetCurQualifyingRanking(msg.cur_ranking);
+                m_curLocalPlayer.SetChallengeCount(msg.challenge_times);
             }
 
             pNetAction action = new pNetAction();
@@ -1242,6 +1243,8 @@ namespace PNet
 
             m_curLocalPlayer.SetCurQualifyingRanking(msg.cur_ranking);
             m_curLocalPlayer.SetCanGetQualifyingReward(msg.can_get_reward);
+            m_curLocalPlayer.SetChallengeCount(msg.challenge_times);
+            SetDailyChallengeCount(msg.daily_challenge_count);
 
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_QUALIFYING_INFO;
@@ -1299,6 +1302,11 @@ namespace PNet
         void OnQualifyingTimesBuyRespone(Packet pack)
         {
             pNetMsgQualifyingTimesBuyRespone msg = (pNetMsgQualifyingTimesBuyRespone)Packet.GetMessage(pack);
+
+            if (msg.result == 0)
+            {
+                m_curLocalPlayer.SetChallengeCount(msg.challenge_times);
+            }
 
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_QUALIFYING_TIMES_BUY;
@@ -1569,10 +1577,17 @@ namespace PNet
 
             // The stored soldier takes the new skill level first, as the feed reply's level does: the
             // callers redraw from it. The reply names the skill (the soldier's config skill_id_1 or _2).
+            // The price of the level it had (the config's money_levelup_needed) comes off the total, as
+            // the server takes it; the reply carries no total.
             if (msg.result == 0)
             {
                 SoldierBaseInfo soldier = m_curLocalPlayer.GetSoldierInfoById(msg.user_soldier_id);
                 SoldierBaseAttributeTemplate template = GameConf.Instance.GetSoldierBaseAttributeTemplateByID(soldier.soldier_id);
+                SoldierSkillTemplate price = GameConf.Instance.GetSoldierSkillTemplateBySkillTypeIdAndLevel(msg.skillId, template.skill_id_1 == msg.skillId ? soldier.skill1_lv : soldier.skill2_lv);
+                if (price != null)
+                {
+                    m_curLocalPlayer.SetMoney(m_curLocalPlayer.GetMoney(price.money_type_levelup_needed) - price.money_levelup_needed, price.money_type_levelup_needed);
+                }
                 if (template.skill_id_1 == msg.skillId)
                 {
                     soldier.skill1_lv++;

@@ -845,6 +845,7 @@ namespace PNet
         // ---- values the replies set ----
         public void SetCurQualifyingRanking(int ranking) { m_CurQualifyingRanking = ranking; }
         public void SetCanGetQualifyingReward(bool canGet) { m_CanGetQualifyingReward = canGet; }
+        public void SetChallengeCount(short count) { m_ChallengeCount = count; }
         public void SetChallengerPlayer(QualifyingPlayerInfo player) { m_ChallengerPlayer = player; }
         public void SetWorldBossInfo(WorldBossInfo info) { m_WorldBossInfo = info; }
         public void SetWorldBossTime(WorldBossTimeInfo info) { m_WorldBossTime = info; }
