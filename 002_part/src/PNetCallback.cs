@@ -850,7 +850,7 @@ class PNetCallback : PNet.IPNetCallback
                 break;
 
             // jinji block
-            case PNet.pNetActionType.PNET_ACTION_LEARN_MAGIC:       // 95
+            case PNet.pNetActionType.PNET_ACTION_GET_USER_RECIPE:       // 95
                 {
                     // get heronewcomposelist
                     if (PNet.pNet.Instance.GetLocalPlayer().HasGotUserItemInfo() &&

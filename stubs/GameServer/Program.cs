@@ -442,7 +442,8 @@ namespace GameServer
                     var w = new W().I16(A("soldiers").Count);
                     foreach (JsonNode s in A("soldiers"))
                         w.I32(I(s, "user_soldier_id")).I32(I(s, "soldier_id")).I16(I(s, "level")).I32(I(s, "skill1")).I32(I(s, "skill2"))
-                         .I32(0).I32(0).I32(0).I32(0).I32(I(s, "exp")).U8(0).I32(I(s, "position")).U8(0).I32(0).I32(0).I32(0);
+                         .I32(0).I32(0).I32(0).I32(0).I32(I(s, "exp")).U8(0).I32(I(s, "position")).U8(0)
+                         .I32(Worn(I(s, "user_soldier_id"), "POS_WEAPON")).I32(Worn(I(s, "user_soldier_id"), "POS_ARMOR")).I32(Worn(I(s, "user_soldier_id"), "POS_ACCESSORIES"));
                     Reply(c, 10306, w.Bytes());
                     return;
                 }
@@ -708,13 +709,15 @@ namespace GameServer
                     Reply(c, 10302, new W().U8(0).I32(I32(b, 0)).I32(I32(b, 4)).Bytes());
                     return;
                 }
-                case 13087: // install equipment {user_soldier_id, pos}: worn by the soldier
-                case 13089: // unload equipment {user_soldier_id, euId}: worn by nobody
+                case 13087: // install equipment {user_soldier_id, pos}: worn by the soldier, in place of the piece it wore in that
+                case 13089: // slot (the reply's old one); unload equipment {user_soldier_id, euId}: worn by nobody
                 {
                     JsonNode e = Find("equipment", "pos", I32(b, 4));
+                    int old = e != null && id == 13087 ? Worn(I32(b, 0), Slot(e)) : 0;
+                    if (old != 0) Find("equipment", "pos", old)["user_soldier_id"] = 0;
                     if (e != null) e["user_soldier_id"] = id == 13087 ? I32(b, 0) : 0;
                     var w = new W().U8(e == null ? 1 : 0).I32(I32(b, 0)).I32(I32(b, 4));
-                    Reply(c, id + 1, (id == 13087 ? w.I32(0) : w).Bytes());
+                    Reply(c, id + 1, (id == 13087 ? w.I32(old) : w).Bytes());
                     return;
                 }
                 case 13091: // strengthen equipment {pos i32, cost_type i16, cost_pos i32}: the config's next enhance row (same
@@ -815,8 +818,11 @@ namespace GameServer
                     return;
                 }
                 case 13059: // start a compound {target item id, n i16 (pos, id, count) materials, two more such lists}: the config recipe
-                {           // of that target; the materials named used; the target (equipment: its level-1 enhance id) put in the bag with
-                            // the recipe's m_CompoundTime as cooldown, until 13053 collects it
+                {           // of that target; the materials named used (too few: 1, nothing used). Equipment is made at once: its
+                            // level-1 enhance id joins the equipment list, sent as the reply's item (type 3, its equipment pos). Another
+                            // item cools on its bag stack (count as it is) for the recipe's m_CompoundTime, kept as "compounding" (one at
+                            // a time) until 13053 collects it. The item's expire field carries the outcome the client reads (1: made;
+                            // the recipes' m_SuccessRate is 100)
                     JsonNode recipe = ConfFind("m_ConfRecipeInfoTemplate", "m_RecipeInfoTemplates", "m_targetItemID", I32(b, 0));
                     if (recipe == null || acc["compounding"] is JsonObject) break;
                     int n = b.Length >= 6 ? BitConverter.ToInt16(b, 4) : 0;
@@ -824,41 +830,52 @@ namespace GameServer
                     for (int i = 0; i < n; i++)
                     {
                         JsonNode it = Find("items", "item_id", I32(b, 10 + 12 * i));
-                        if (it == null) continue;
-                        it["count"] = Math.Max(0, I(it, "count") - I32(b, 14 + 12 * i));
+                        if (I(it, "count") < I32(b, 14 + 12 * i))
+                        {
+                            Reply(c, 13060, Failed(13060, 1));
+                            return;
+                        }
                         used.Add(it);
                     }
+                    for (int i = 0; i < n; i++) used[i]["count"] = I(used[i], "count") - I32(b, 14 + 12 * i);
                     bool equip = S(recipe, "m_TargetType") == "IIT_Equipment";
                     int target = I32(b, 0);
-                    if (equip) foreach (JsonNode t in ConfList("m_confEquipTemplate", "m_equipEnhanceTemplates")) if (I(t, "equipClassID") == target && I(t, "equipLevel") == 1) target = I(t, "equipID");
-                    var made = new JsonObject { ["pos"] = NextPos(), ["item_id"] = target, ["count"] = 1, ["type"] = equip ? 3 : 4, ["cd_time"] = Now + I(recipe, "m_CompoundTime"), ["recipe_id"] = I(recipe, "m_ID") };
-                    acc["compounding"] = made;
-                    var w = new W().U8(0).I32(I(acc, "golds")).I32(I(acc, "credits")).I32(I(acc, "power")).I32(I(made, "recipe_id")).I32(0)
-                        .I32(I(made, "pos")).I32(target).I32(1).I32(I(made, "type")).I32(I(made, "cd_time")).I32(0).I16(used.Count);
+                    JsonNode made;
+                    if (equip)
+                    {
+                        foreach (JsonNode t in ConfList("m_confEquipTemplate", "m_equipEnhanceTemplates")) if (I(t, "equipClassID") == target && I(t, "equipLevel") == 1) target = I(t, "equipID");
+                        int pos = 0;
+                        foreach (JsonNode e in A("equipment")) pos = Math.Max(pos, I(e, "pos"));
+                        A("equipment").Add(new JsonObject { ["pos"] = ++pos, ["equip_id"] = target, ["level"] = 1, ["user_soldier_id"] = 0 });
+                        made = new JsonObject { ["pos"] = pos, ["item_id"] = target, ["count"] = 1, ["type"] = 3, ["cd_time"] = 0 };
+                    }
+                    else
+                    {
+                        JsonNode stack = Find("items", "item_id", target);
+                        made = new JsonObject { ["pos"] = stack != null ? I(stack, "pos") : NextPos(), ["item_id"] = target, ["count"] = I(stack, "count"), ["type"] = stack != null ? I(stack, "type")
+                            : (int)Enum.Parse(typeof(ITEM_TYPE), S(ConfFind("m_ConfItemInfoTemplate", "m_ItemInfoTemplates", "m_ID", target), "m_ItemType")) };
+                        made["cd_time"] = Now + I(recipe, "m_CompoundTime");
+                        acc["compounding"] = made;
+                    }
+                    var w = new W().U8(0).I32(I(acc, "golds")).I32(I(acc, "credits")).I32(I(acc, "power")).I32(I(recipe, "m_ID")).I32(0)
+                        .I32(I(made, "pos")).I32(target).I32(I(made, "count")).I32(I(made, "type")).I32(I(made, "cd_time")).I32(1).I16(used.Count);
                     foreach (JsonNode it in used) w.I32(I(it, "pos")).I32(I(it, "item_id")).I32(I(it, "count"));
                     Reply(c, 13060, w.I16(0).Bytes());
                     return;
                 }
-                case 13053: // collect the compound {item_id, item_pos}: the made item joins the bag (equipment: the equipment list)
-                {
-                    if (!(acc["compounding"] is JsonObject made)) break;
+                case 13053: // collect the compound {item_id, item_pos}: the cooled item joins its bag stack (no compound, or one still
+                {           // cooling: 1)
+                    if (!(acc["compounding"] is JsonObject made) || Now < I(made, "cd_time"))
+                    {
+                        Reply(c, 13054, Failed(13054, 1));
+                        return;
+                    }
                     acc.Remove("compounding");
-                    var w = new W().U8(0);
-                    if (I(made, "type") == 3)
-                    {
-                        int pos = 0;
-                        foreach (JsonNode e in A("equipment")) pos = Math.Max(pos, I(e, "pos"));
-                        A("equipment").Add(new JsonObject { ["pos"] = ++pos, ["equip_id"] = I(made, "item_id"), ["level"] = 1, ["user_soldier_id"] = 0 });
-                        w.I32(0).I32(0).I32(0).I32(0);      // nothing for the bag of items
-                    }
-                    else
-                    {
-                        JsonNode it = Find("items", "item_id", I(made, "item_id"));
-                        if (it == null) A("items").Add(it = new JsonObject { ["pos"] = I(made, "pos"), ["item_id"] = I(made, "item_id"), ["count"] = 0, ["type"] = I(made, "type") });
-                        it["count"] = I(it, "count") + 1;
-                        w.I32(I(it, "pos")).I32(I(it, "item_id")).I32(I(it, "count")).I32(I(it, "type"));
-                    }
-                    Reply(c, 13054, w.I32(0).I32(0).I32(I(made, "item_id")).I32(I(made, "pos")).Bytes());
+                    JsonNode it = Find("items", "item_id", I(made, "item_id"));
+                    if (it == null) A("items").Add(it = new JsonObject { ["pos"] = I(made, "pos"), ["item_id"] = I(made, "item_id"), ["count"] = 0, ["type"] = I(made, "type") });
+                    it["count"] = I(it, "count") + 1;
+                    Reply(c, 13054, new W().U8(0).I32(I(it, "pos")).I32(I(it, "item_id")).I32(I(it, "count")).I32(I(it, "type")).I32(0).I32(0)
+                        .I32(I(made, "item_id")).I32(I(made, "pos")).Bytes());
                     return;
                 }
                 case 13213: // which key opens which chest: the seed's
@@ -876,11 +893,17 @@ namespace GameServer
                     return;
                 }
                 case 10361: // magic (gift) upgrade {magicID, a skill template ID}: the config's next template (same classID,
-                {           // Level + 1) in its place, answered with its ID and level
+                {           // Level + 1) in its place, answered with its ID and level; the current template's money_levelup_needed
+                            // paid in its money_type_levelup_needed (RESOURCE_TYPE, numbered as PRODUCT_TYPE; too little: 2)
                     JsonNode g = Find("gifts", "id", I32(b, 0)), cur = ConfFind("m_ConfPlayerSkillTemplate", "m_PlayerJinengTems", "ID", I32(b, 0)), next = null;
                     foreach (JsonNode t in ConfList("m_ConfPlayerSkillTemplate", "m_PlayerJinengTems"))
                         if (cur != null && I(t, "classID") == I(cur, "classID") && I(t, "Level") == I(cur, "Level") + 1) next = t;
                     if (g == null || next == null) break;
+                    if (!Pay((int)Enum.Parse(typeof(RESOURCE_TYPE), S(cur, "money_type_levelup_needed")), I(cur, "money_levelup_needed")))
+                    {
+                        Reply(c, 10362, Failed(10362, 2));
+                        return;
+                    }
                     g["id"] = I(next, "ID");
                     g["level"] = I(next, "Level");
                     Reply(c, 10362, new W().U8(0).I32(I(g, "id")).I32(I(g, "level")).Bytes());
@@ -955,6 +978,9 @@ namespace GameServer
             cur["last_user_soldier_id"] = ++uid;
             return uid;
         }
+        // The config's equipPosition of a piece's class (its equip_id / 100), and the pos of what a soldier wears there (0: none).
+        static string Slot(JsonNode e) { return S(ConfFind("m_confEquipTemplate", "m_equipTemplates", "equipClassID", I(e, "equip_id") / 100), "equipPosition"); }
+        static int Worn(int uid, string slot) { foreach (JsonNode e in A("equipment")) if (I(e, "user_soldier_id") == uid && Slot(e) == slot) return I(e, "pos"); return 0; }
         static int NextPos() { int p = 0; foreach (JsonNode x in A("items")) p = Math.Max(p, I(x, "pos")); return p + 1; }
 
         // The config bundle in its data form (Assets/StreamingAssets), read for the goals of a newly accepted quest.

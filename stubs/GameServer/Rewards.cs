@@ -44,13 +44,15 @@ namespace GameServer
             JsonObject acc = cur;
             switch (id)
             {
-                case 13265: // the campaign levels played {start, num}: the character's "pve" records, with the config's daily limit
+                case 13265: // the campaign levels played {start, num}: the character's "pve" records, with the config's daily limit,
+                            // then the next stamina buy's price
                 {
                     var page = Page(A("pve"), b);
                     var w = new W().I16(page.Count);
                     foreach (JsonNode p in page)
                         w.I32(I(p, "pve_id")).I16(I(p, "stars")).I32(I(p, "times")).U8(0).I32(I(p, "play_times"))
                          .I32(I(ConfFind("m_ConfLevelRewardTemplate", "m_LevelRewardTemplates", "LevelID", I(p, "pve_id")), "times_perday"));
+                    w.I32(I(Row(Seed("buy_strength"), "times", I(acc, "strength_buys") + 1), "cost"));   // the next stamina buy's price
                     Reply(c, 13266, w.Bytes());
                     return true;
                 }

@@ -94,10 +94,10 @@ namespace Game.Tests
             Assert.Null(conf.GetSoldierSkillTemplateByIDAndLevel(999, 1));
             Assert.Equal(new[] { 101, 102 }, conf.GetSoldierSkillIdBySoldierIdAndLevel(1001, 3));
 
-            EquipEnhanceTemplate first = conf.GetEquipEnhanceTemplateByEquipID(30011);
+            EquipEnhanceTemplate first = conf.GetEquipEnhanceTemplateByEquipID(300101);
             EquipEnhanceTemplate second = conf.GetNextLevelEquipEnhanceTemplateByCurEquipID(first);
-            Assert.Equal(30012, second.equipID);
-            Assert.Equal(3, conf.GetEnhanceStoneCountByEquipEnhanceTemplate(conf.GetEquipEnhanceTemplateByEquipID(30013)));
+            Assert.Equal(300102, second.equipID);
+            Assert.Equal(3, conf.GetEnhanceStoneCountByEquipEnhanceTemplate(conf.GetEquipEnhanceTemplateByEquipID(300103)));
             Assert.Equal(EQUIP_POSITION.POS_ARMOR, conf.GetEquipTemplateByEquipClassID(3002).equipPosition);
 
             Assert.Equal(ITEM_TYPE.IIT_Totem, conf.GetItemInfoTemplateByID(2003).m_ItemType);

@@ -694,7 +694,7 @@ namespace Game.Tests
                 Assert.True(Pump(() => me.GetEquipmentInfoByPos(1).user_soldier_id == 1));
 
                 Call(screen, "OnImprovedEquipClick");
-                Assert.True(Pump(() => me.GetEquipmentInfoByPos(1).equip_id == 30012));
+                Assert.True(Pump(() => me.GetEquipmentInfoByPos(1).equip_id == 300102));
                 Assert.Equal(2, me.GetEquipmentInfoByPos(1).equip_level);
                 Assert.Equal(4800, me.GetGolds());
                 Assert.Equal(4, me.GetUserItemById(GlobalDef.EnhanceStoneId).itemCount);
@@ -765,7 +765,7 @@ namespace Game.Tests
                 Set(screen, "m_item", me.GetUserItemByPosition(3));     // the chest
                 Call(screen, "OnOpenChestClick");
                 Assert.True(Pump(() => me.GetUserItemByPosition(3).itemCount == 1));
-                Assert.Equal(2, me.GetUserItemByPosition(4).itemCount);    // the key
+                Assert.Equal(0, me.GetUserItemByPosition(4).itemCount);    // the key, the only one
                 Assert.Equal(4, me.GetUserItemByPosition(1).itemCount);    // the chest's potion
             }
             finally
@@ -911,10 +911,11 @@ namespace Game.Tests
             }
         }
 
-        // Job 20: crafting (CompoundMgr.StartCompoundItem, as the compound screen's page starts it; 13059) puts the recipe's
-        // sword (the config's level-1 enhance id of class 3001) in the bag with the recipe's cooldown.
+        // Job 20: the login's recipe list readies the crafting data (PNetCallback, on 13066); crafting the sword (CompoundMgr.
+        // StartCompoundItem, as the compound menu's start sends it; 13059) makes it at once: the config's level-1 enhance id of
+        // class 3001 joins the equipment list, and the recipe's three iron ores are used.
         [Fact]
-        public void Job20_Compound_StartsTheRecipe_PuttingTheSwordInTheBagWithItsCooldown()
+        public void Job20_Compound_MakesTheSwordAtOnce_UsingItsOre()
         {
             GameObject root = null;
             try
@@ -922,13 +923,11 @@ namespace Game.Tests
                 LoggedIn();
                 root = MainScene();
                 IPNetPlayer me = pNet.Instance.GetLocalPlayer();
-                Assert.True(Pump(() => me.GetUserRecipeData().Count == 1 && me.HasGotUserItemInfo()));     // fetched by the login
-                CompoundMgr.Instance.Init();                    // as PNetCallback does once the recipes and items are in
-                CompoundMgr.Instance.RefreshCompoundItemInfo();
+                Assert.True(Pump(() => CompoundMgr.Instance.HasGotServerInfo));
 
                 Assert.True(CompoundMgr.Instance.StartCompoundItem(3001, 1, new System.Collections.Generic.List<material_info>(), new System.Collections.Generic.List<material_info>()));
-                Assert.True(Pump(() => me.GetUserItemById(30011).cd_time > 0));
-                Assert.InRange((long)me.GetUserItemById(30011).cd_time - (long)pNet.Instance.GetCurrentGatewayTime(), 50, 70);   // m_CompoundTime 60
+                Assert.True(Pump(() => me.GetUserEquipmentList().Exists(e => e.equip_id == 300101 && e.pos == 3)));
+                Assert.Equal(1, me.GetUserItemById(2002).itemCount);
             }
             finally
             {

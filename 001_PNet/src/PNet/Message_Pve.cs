@@ -534,6 +534,8 @@ namespace PNet {
 
     public class pNetMsgPVEUserListRespone : pNetMessage {
         public List<PVEInfo> pve_list = new List<PVEInfo>();
+        /// <summary> the next stamina buy's price (StrengthBuy shows it as uiAttachment.strength_cost) </summary>
+        public int buy_cost;
         public pNetMsgPVEUserListRespone() { msgId = 13266; }
         public override void FromBytes(byte[] data, int startIndex) {
             int n = startIndex;
@@ -548,6 +550,7 @@ namespace PNet {
                 item.max_times = BitConverter.ToInt32(data, n); n += 4;
                 pve_list.Add(item);
             }
+            buy_cost = BitConverter.ToInt32(data, n); n += 4;
         }
     }
 

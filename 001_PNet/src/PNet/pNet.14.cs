@@ -1035,6 +1035,13 @@ namespace PNet
         {
             pNetMsgPVEEndGameRespone msg = (pNetMsgPVEEndGameRespone)Packet.GetMessage(pack);
             m_pve_end_soldier_list = msg.soldier_list;
+            // A won level joins the levels played with its best score (HUD_Callback counts a new one, PVEScreen opens the next).
+            if (msg.pve_end_info.battle_result == (short)PVE_RESULT_TYPE.PVE_RESULT_WIN)
+            {
+                short best;
+                m_local_pve_dic.TryGetValue(msg.pve_end_info.pve_id, out best);
+                ModifyPVEDic(msg.pve_end_info.pve_id, System.Math.Max(best, msg.pve_end_info.pve_score));
+            }
 
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_PVE_END_GAME;
@@ -1061,11 +1068,16 @@ namespace PNet
                 return;
             }
             m_have_got_pve_list = true;
+            // The levels played, with their best score, are the ones the screens count as open.
+            foreach (PVEInfo info in m_first_got_pve_list)
+            {
+                ModifyPVEDic(info.pve_id, info.pve_level);
+            }
 
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_PVE_LIST;
             action.ActionData = m_first_got_pve_list;
-            action.AppendData = m_curLocalPlayer.GetStrength();
+            action.AppendData = msg.buy_cost;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);

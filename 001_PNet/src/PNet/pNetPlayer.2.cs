@@ -814,9 +814,25 @@ namespace PNet
         }
         public void OnCompoundStartRespone(pNetMsgStartCompoundRespone msg)
         {
-            if (msg.result == 0) ModifyItemData(msg.item_data);
+            if (msg.result != 0) return;
+            AddMadeItem(msg.item_data);
+            foreach (material_info m in msg.arr_material_info) ModifyUserItems(m.item_postion, m.item_count);
         }
-        public void OnStartMultyCompoundRespone(pNetMsgStartMultyCompoundRespone msg) { foreach (ItemData item in msg.item_list) ModifyItemData(item); }
+        public void OnStartMultyCompoundRespone(pNetMsgStartMultyCompoundRespone msg) { foreach (ItemData item in msg.item_list) AddMadeItem(item); }
+        // A made item of type 3 is equipment: a new level-1 unworn piece at its pos, as the reward replies add one; others go to the bag.
+        void AddMadeItem(ItemData item)
+        {
+            if (item.itemType != 3)
+            {
+                ModifyItemData(item);
+                return;
+            }
+            UserEquipmentInfo info = new UserEquipmentInfo();
+            info.equip_id = item.itemId;
+            info.equip_level = 1;
+            info.pos = item.itemPos;
+            AddUserEquipment(info);
+        }
         public void OnRefreshCompoundRespone(pNetMsgUpdateCompoundCDRespone msg)
         {
             if (msg.result == 0 && msg.item_data.itemPos > 0) ModifyItemData(msg.item_data);
