@@ -116,11 +116,11 @@ namespace GameServer
                     Reply(c, id + 1, w.Bytes());
                     return true;
                 }
-                case 13199: // friend stamina {friend_id, type u8: 0 send, 1 get}: a friend's stamina is sent once (its send_state); one
-                {           // it sent (get_state 1) is taken once, the seed's "friend_gift_strength" added (13202 tells the client);
-                            // not a friend, or done already: 1
+                case 13199: // friend stamina {friend_id, type u8: 1 send, 2 get}, answered with type 0 send, 1 get (eStrengthType): a
+                {           // friend's stamina is sent once (its send_state); one it sent (get_state 1) is taken once, the seed's
+                            // "friend_gift_strength" added (13202 tells the client); not a friend, or done already: 1
                     JsonNode f = Find("friends", "user_id", I32(b, 0));
-                    int type = b.Length >= 5 ? b[4] : 0;
+                    int type = b.Length >= 5 ? b[4] - 1 : 0;
                     string state = type == 0 ? "send_state" : "get_state";
                     bool ok = f != null && I(f, "relation") == (int)SOCIAL_RELATION_TYPE.SOCIAL_FRIEND && I(f, state) == type;
                     if (ok) f[state] = type + 1;
@@ -368,13 +368,15 @@ namespace GameServer
                     Reply(c, 10097, Rewards(new W().U8(0), r["rewards"]).Bytes());
                     return true;
                 }
-                case 10189: // a mail's attachment {userid, mailType u8, hash char[32]}: a system mail's "attach" (count-type-id-…)
-                {           // added; the reply carries the new total, and the mail goes. No such mail or attachment answers 2
+                case 10189: // a mail's attachment {userid, mailType u8, hash char[32]}: a system mail's "attach" (count-type-id-…), a
+                {           // hire mail's (first-type-count-…) added; the reply carries the new total, and the mail goes. No such
+                            // mail or attachment answers 2
                     string hash = b.Length >= 37 ? Tools.ParseString(b, 5, 32).TrimEnd('\0') : "";
                     JsonNode mail = Find2("mails", "hash", hash);
                     string[] parts = S(mail, "attach").Split('-');
                     int count = 0, type = -1, item = 0;
                     if (mail != null && I(mail, "type") == 1 && parts.Length >= 3 && int.TryParse(parts[0], out count) && int.TryParse(parts[1], out type)) int.TryParse(parts[2], out item);
+                    if (mail != null && I(mail, "type") == 3 && parts.Length >= 3 && int.TryParse(parts[2], out count)) int.TryParse(parts[1], out type);
                     if (type < 0 || (Money(type) == null && type != (int)PRODUCT_TYPE.OBJECT_ITEM))
                     {
                         Reply(c, 10190, new W().U8(2).U8(b.Length >= 5 ? b[4] : 0).U8(1).Fixed(hash, 32).I16(0).Bytes());

@@ -918,12 +918,13 @@ namespace GameServer
                     Reply(c, 10366, new W().U8(0).I32(magic).Bytes());
                     return;
                 }
-                case 30003: // chat {len i16, text}: echoed to every chat connection
-                {
+                case 30003: // chat {len i16, text}: the sender gets its send's result with the message (30004), every chat
+                {           // connection the message with its sender (30013)
                     int n = b.Length >= 2 ? BitConverter.ToInt16(b, 0) : 0;
                     string text = Encoding.UTF8.GetString(b, 2, Math.Max(0, Math.Min(n, b.Length - 2)));
-                    byte[] msg = new W().U8(0).I32(Now).Fixed(S(acc, "nick"), 20).LStr(text).Bytes();
-                    lock (chatConns) foreach (Conn cc in chatConns) { try { cc.Send(30004, msg); } catch (Exception) { } }
+                    Reply(c, 30004, new W().U8(0).I32(Now).Fixed(S(acc, "nick"), 20).LStr(text).Bytes());
+                    byte[] msg = new W().I32(I(acc, "user_id")).Fixed(S(acc, "nick"), 20).I32(I(acc, "hero_level")).I32(Now).LStr(text).Bytes();
+                    lock (chatConns) foreach (Conn cc in chatConns) { try { cc.Send(30013, msg); } catch (Exception) { } }
                     Console.WriteLine("chat: " + text);
                     return;
                 }

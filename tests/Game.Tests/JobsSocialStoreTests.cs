@@ -156,6 +156,12 @@ namespace Game.Tests
                 pNet.Instance.InviteFriendByCode("SHR123");                 // the player's own: refused
                 Assert.True(Pump(() => rec.Find("NotifyActionResult", a => ((IPNetAction)a[0]).GetActionType() == pNetActionType.PNET_ACTION_INVITE_CODE
                     && Convert.ToByte(((IPNetAction)a[0]).GetActionData()) == 1) != null));
+
+                // stamina sent to a friend, as FriendScreenUI.OnSendBtnClick asks (1 sends): answered as a send
+                pNet.Instance.SendFriendInterRequest(100002, 1);
+                pNetMsgFriendInterRespone sent = (pNetMsgFriendInterRespone)Await(rec, pNetActionType.PNET_ACTION_FRIEND_INTERACTION).GetActionData();
+                Assert.Equal(0, sent.result);
+                Assert.Equal(eStrengthType.SEND, (eStrengthType)sent.type);
             }
             finally { LogOut(); }
         }
@@ -172,6 +178,10 @@ namespace Game.Tests
                 Assert.Equal((byte)0, Convert.ToByte(visit.GetActionData()));
                 // the friend's soldiers (the seed player's two) are kept under its id
                 Assert.Equal(new[] { 1002, 1003 }, Me.GetFriendSoldierList(100002).ConvertAll(x => x.soldier_id).ToArray());
+
+                // the challenge (MainUIScreenCallback.ChallengeFriend, type 2): its reply is the one the main screen starts the battle on
+                Assert.True(pNet.Instance.BeginOfflineChallenge(100005, 0, 2, 0));
+                Assert.Equal(0, (int)Await(rec, pNetActionType.ENTER_OFFLINE_CHALLENGE).GetActionData());
             }
             finally { LogOut(); }
         }
@@ -213,6 +223,10 @@ namespace Game.Tests
                 Chat_Message_Info got = (Chat_Message_Info)((IPNetAction)ack[0]).GetActionData();
                 Assert.Equal(text, got.chat_msg);
                 Assert.Equal("Hero", got.player_nick);
+                // the chat's broadcast of it, flagged as the player's own: the chat screen lists it and empties its input line
+                IPNetAction shown = Await(rec, pNetActionType.PNET_ACTION_CHAT);
+                Assert.True((bool)shown.GetAppendData());
+                Assert.Equal(text, ((List<Chat_Message_Info>)shown.GetAppendData2())[0].chat_msg);
             }
             finally
             {
@@ -233,7 +247,9 @@ namespace Game.Tests
                 Await(rec, pNetActionType.PNET_ACTION_GETMAILLIST);
                 object mails = GameType("uiMailMgr").GetProperty("Instance").GetValue(null);
                 Call(mails, "InitMailList");
-                Assert.Contains((List<HiccupMailInfo>)Call(mails, "get_listAllMaill"), m => m.mailHash == "mail0001" && m.mailTitle == "Welcome");
+                // the mailbox's messages (system, friend request, hire rewards), as MailBoxScreen lists them
+                Assert.Contains((List<HiccupMailInfo>)Call(mails, "get_listMailMsg"), m => m.mailHash == "mail0001" && m.mailTitle == "Welcome");
+                Assert.Contains((List<HiccupMailInfo>)Call(mails, "get_listMailMsg"), m => m.mailHash == "mail0002" && m.fromPlayerName == "Ranger");
                 // the battle log that the revenge (job 32) reads: the attacker and its team
                 HiccupMailInfo log = Me.GetMailList().Find(m => m.mailHash == "mail0004");
                 Assert.Equal(100003, log.fromPlayerID);

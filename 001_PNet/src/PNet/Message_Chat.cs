@@ -65,6 +65,8 @@ namespace PNet {
             chat_info.time = BitConverter.ToInt32(data, n); n += 4;
             chat_info.chat_length = BitConverter.ToInt16(data, n); n += 2;
             chat_info.chat_msg = Tools.ParseString(data, n, chat_info.chat_length); n += chat_info.chat_length;
+            // a player's message, as the send's own reply (pNetMsgChatBroadcastResponse) tags it
+            chat_info.chat_type = ChatType.eNormalChat;
         }
     }
 

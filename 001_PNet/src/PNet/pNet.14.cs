@@ -111,7 +111,8 @@ namespace PNet
             info.head_icon_id = msg.head_icon;
             info.vip_level = msg.vipLevel;
             info.social_relation_type = msg.type;
-            if (msg.result == 0 && msg.type == SOCIAL_RELATION_TYPE.SOCIAL_FRIEND)
+            // The follow (a friend when followed back) joins its list: the add page counts follows and friends.
+            if (msg.result == 0)
             {
                 m_curLocalPlayer.AddSocialHuman(info, msg.type);
             }
@@ -164,7 +165,8 @@ namespace PNet
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_CHAT;
             action.ActionData = (byte)0;
-            action.AppendData = false;
+            // the player's own message: the chat screen empties its input line
+            action.AppendData = msg.chat_info.player_id == m_curLocalPlayer.GetPlayerId();
             action.AppendData2 = new List<Chat_Message_Info>() { msg.chat_info };
             if (null != Callback)
             {
@@ -903,6 +905,12 @@ namespace PNet
             info.nick = msg.nick_name;
             info.head_icon_id = msg.head_icon;
             info.vip_level = msg.vipLevel;
+            // the code's owner is a friend at once (the quest counts the friends list)
+            info.social_relation_type = SOCIAL_RELATION_TYPE.SOCIAL_FRIEND;
+            if (msg.result == 0)
+            {
+                m_curLocalPlayer.AddSocialHuman(info, info.social_relation_type);
+            }
 
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_INVITE_CODE;

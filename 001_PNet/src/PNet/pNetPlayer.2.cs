@@ -685,7 +685,16 @@ namespace PNet
         {
             return SocialList(m_SocialLists, social_type).Find(h => h.user_id == user_id);
         }
-        public void AddSocialHuman(SocialHumanInfo info, SOCIAL_RELATION_TYPE type) { ModifySocialHuman(info, type); }
+        public void AddSocialHuman(SocialHumanInfo info, SOCIAL_RELATION_TYPE type)
+        {
+            // A follow or a fan who becomes a friend leaves the list it was on.
+            if (type == SOCIAL_RELATION_TYPE.SOCIAL_FRIEND)
+            {
+                DeleteSocialHuman(info.user_id, SOCIAL_RELATION_TYPE.SOCIAL_FOLLOWS);
+                DeleteSocialHuman(info.user_id, SOCIAL_RELATION_TYPE.SOCIAL_FANS);
+            }
+            ModifySocialHuman(info, type);
+        }
         public void ModifySocialHuman(SocialHumanInfo info, SOCIAL_RELATION_TYPE type)
         {
             List<SocialHumanInfo> list = SocialList(m_SocialLists, type);

@@ -1,11 +1,14 @@
 // Stands in for NGUI's UIInput: a text field. Its value (text is its older name) is shown on its label; there is no
-// keyboard, so the Player sets the value and calls Submit, which runs onSubmit with current set to this input.
+// keyboard, so the Player sets the value of the input it selects; the return key on the selected input calls Submit,
+// which runs onSubmit with current set to this input.
 using System.Collections.Generic;
 using UnityEngine;
 
 public class UIInput : MonoBehaviour
 {
     public static UIInput current;
+    /// <summary>The input that has the focus (UICamera's selected object).</summary>
+    public static UIInput selection;
 
     public UILabel mLabel;
     public Color activeTextColor = Color.white;
@@ -36,6 +39,19 @@ public class UIInput : MonoBehaviour
     }
 
     public string text { get { return value; } set { this.value = value; } }
+
+    public bool isSelected { get { return selection == this; } }
+
+    void OnSelect(bool isSelected)
+    {
+        if (isSelected) selection = this;
+        else if (selection == this) selection = null;
+    }
+
+    void Update()
+    {
+        if (isSelected && (Input.GetKeyDown(KeyCode.Return) || Input.GetKeyDown(KeyCode.KeypadEnter))) Submit();
+    }
 
     /// <summary>The text is entered (the return key).</summary>
     public void Submit()
