@@ -48,7 +48,7 @@ public class TotemEventCenter
 
             foreach (Delegate d in delegates)
             {
-                if (d == callBack)
+                if (d.Equals(callBack))
                 {
                     return false;
                 }

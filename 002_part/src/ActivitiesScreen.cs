@@ -4,8 +4,9 @@ using UnityEngine;
 
 /// <summary>
 /// The activities screen (UI Root (2D)/ActivitiesScreen): one page per ACTIVITY_TYPE, each a child
-/// named after its type, shown one at a time. It opens on GameController.CurActivityType, takes
-/// the activity replies through ActivitiesCallback and starts the world boss battle.
+/// named after its type, shown one at a time, switched by its tags. It opens on
+/// GameController.CurActivityType, takes the activity replies through ActivitiesCallback and starts
+/// the world boss battle.
 /// </summary>
 public class ActivitiesScreen : MonoBehaviour
 {
@@ -23,10 +24,21 @@ public class ActivitiesScreen : MonoBehaviour
         get { return m_curType; }
     }
 
+    // The tags (Tags/<page>, those the screen holds) switch the pages.
+    void Awake()
+    {
+        foreach (Transform tag in transform.FindChild("Tags"))
+        {
+            UIEventListener.Get(tag.gameObject).onClick = OnTagClick;
+        }
+    }
+
     void OnEnable()
     {
         initVitAct = true;
         InitCallback();
+        // The stamina windows: the first reply keeps them (uiAttachment.Vitacts) for the stamina page.
+        pNet.Instance.SendVitActRequest();
         ShowTagsHalo(GameController.Instance.CurActivityType);
         RefreshResourceValue(m_curType);
     }
@@ -71,17 +83,39 @@ public class ActivitiesScreen : MonoBehaviour
     }
 
     /// <summary>
-    /// Lists the stamina windows of the day, marking those already taken.
+    /// Lists the stamina windows of the day, one row each (Item_<i>) with its hours, marked when already
+    /// taken, and its GetBtn that asks for the window's stamina (the server answers whether it is open).
     /// </summary>
     public void ShowStrengthTime()
     {
-        string text = string.Empty;
-        foreach (VitActInfo act in uiAttachment.Instance.Vitacts)
+        for (int i = 0; i < uiAttachment.Instance.Vitacts.Count; i++)
         {
+            VitActInfo act = uiAttachment.Instance.Vitacts[i];
             bool taken = uiAttachment.Instance.Strength_get_or_not.ContainsKey(act.Id);
-            text += act.BeginTime + ":00-" + act.EndTime + ":00" + (taken ? " *" : string.Empty) + "\n";
+            SetPageLabel(ACTIVITY_TYPE.STRENGTH, "Item_" + i + "/Time", act.BeginTime + ":00-" + act.EndTime + ":00" + (taken ? " *" : string.Empty));
+            UIEventListener.Get(transform.FindChild(ACTIVITY_TYPE.STRENGTH + "/Item_" + i + "/GetBtn").gameObject).onClick = OnGetStrengthClick;
         }
-        SetPageLabel(ACTIVITY_TYPE.STRENGTH, "Time", text);
+    }
+
+    private void OnGetStrengthClick(GameObject go)
+    {
+        string row = go.transform.parent.name;
+        pNet.Instance.SendVitActGetRequest(uiAttachment.Instance.Vitacts[int.Parse(row.Substring(row.IndexOf("Item_") + 5))].Id);
+    }
+
+    /// <summary>
+    /// A tag shows its page, with the page's data: the stamina windows, the daily first recharge's rewards.
+    /// </summary>
+    private void OnTagClick(GameObject go)
+    {
+        ACTIVITY_TYPE type = (ACTIVITY_TYPE)System.Enum.Parse(typeof(ACTIVITY_TYPE), go.name);
+        ShowTagsHalo(type);
+        RefreshResourceValue(type);
+        if (type == ACTIVITY_TYPE.DAILY_FIRST_RECHARGE)
+        {
+            pNet.Instance.SendDailyFirstRechargeRequest();
+            SetGetRechargeRewardBtnState();
+        }
     }
 
     public void RefreshBossHP(int hp, int total, bool refresh)

@@ -185,6 +185,14 @@ public class uiAttachment : MonoBehaviour
         }
     }
 
+    // TTime and StrengthMgr are no behaviours: the app's object ticks them (the frame time that StrengthMgr, the
+    // battle's auto fight and the soldiers' talk read; the stamina refresh request when due).
+    void Update()
+    {
+        TTime.Update();
+        StrengthMgr.Instance.Update();
+    }
+
     void OnLevelWasLoaded(int level)
     {
         if (level == LOGIN_LEVEL)
@@ -829,7 +837,8 @@ public class uiAttachment : MonoBehaviour
     }
 
     /// <summary>
-    /// A sweep counts as one more play of the level.
+    /// After a sweep: the level's sweeps today are the server's count (pveFarmTimes, set from the
+    /// sweep's reply), which PVEScreen.SetFarmBtnState takes from the daily limit.
     /// </summary>
     public void UpdatePVEInfoListByPVEId(int pve_id)
     {
@@ -838,7 +847,7 @@ public class uiAttachment : MonoBehaviour
             if (m_listPVEInfo[i].pve_id == pve_id)
             {
                 PVEInfo pve = m_listPVEInfo[i];
-                pve.play_times++;
+                pve.times = pveFarmTimes;
                 m_listPVEInfo[i] = pve;
                 return;
             }

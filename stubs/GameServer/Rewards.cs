@@ -65,7 +65,8 @@ namespace GameServer
                 }
                 case 10433: // a campaign level's end {pve_id, pve_result i16, pve_score i16, spend_time, pve_factor i16}: a win adds the
                 {           // level's RewardGold and RewardExp, keeps the stars (the score) and has six soldier cards (the config's
-                            // soldiers in turn) with the free pick, one of them at random, which joins the soldiers; no paid pick (0)
+                            // soldiers in turn) with the free pick, one of them at random, which joins the soldiers; the others are
+                            // kept for the paid picks, the first at the seed's first "pve_pick_costs"
                     int pveId = I32(b, 0), result = b.Length >= 6 ? BitConverter.ToInt16(b, 4) : 0, score = b.Length >= 8 ? BitConverter.ToInt16(b, 6) : 0;
                     JsonNode t = ConfFind("m_ConfLevelRewardTemplate", "m_LevelRewardTemplates", "LevelID", pveId), p = Pve(pveId);
                     bool won = result == (int)PVE_RESULT_TYPE.PVE_RESULT_WIN;
@@ -78,20 +79,45 @@ namespace GameServer
                     int card = conf.Count == 0 ? 0 : I(conf[new Random().Next(conf.Count)], "ID"), uid = conf.Count == 0 ? 0 : NewSoldierId();
                     if (uid != 0) A("soldiers").Add(new JsonObject { ["user_soldier_id"] = uid, ["soldier_id"] = card, ["level"] = 1, ["skill1"] = 1, ["skill2"] = 1, ["exp"] = 0, ["position"] = 0 });
                     var w = new W().I32(pveId).I32(I(p, "play_times")).I16(result).I16(score).I32(coin).I32(exp)
-                        .I16((int)PRODUCT_TYPE.OBJECT_SOLDIER).I32(card).I32(uid == 0 ? 0 : 1).I32(card).I32(uid).I32(0).I32(0).I32(0).I16(0).I32(0).I32(0);
-                    w.I16(conf.Count == 0 ? 0 : 6);
-                    for (int i = 0; i < 6 && conf.Count > 0; i++) w.I32(I(conf[i % conf.Count], "ID"));
+                        .I16((int)PRODUCT_TYPE.OBJECT_SOLDIER).I32(card).I32(uid == 0 ? 0 : 1).I32(card).I32(uid).I32(0).I32(0).I32(0).I16(0).I32(0).I32(won && Seed("pve_pick_costs").Count > 0 ? (int)Seed("pve_pick_costs")[0] : 0);
+                    var rest = new JsonArray();
+                    for (int i = 0; i < 6 && conf.Count > 0; i++) rest.Add(I(conf[i % conf.Count], "ID"));
+                    w.I16(rest.Count);
+                    foreach (JsonNode x in rest) w.I32((int)x);
+                    for (int i = 0; i < rest.Count; i++) if ((int)rest[i] == card) { rest.RemoveAt(i); break; }
+                    acc["pve_cards"] = rest;
+                    acc["pve_picks"] = 0;
                     Reply(c, 10434, w.Bytes());
                     return true;
                 }
+                case 13189: // the settlement's paid pick: one of the last won level's cards left, at random, joins the soldiers for
+                {           // the seed's "pve_pick_costs" of this pick in diamonds; the reply names the next pick's cost (0: none);
+                            // no card or cost left, or too few diamonds: 1
+                    JsonArray rest = acc["pve_cards"] as JsonArray ?? new JsonArray(), costs = Seed("pve_pick_costs");
+                    int picks = I(acc, "pve_picks"), cost = picks < costs.Count ? (int)costs[picks] : 0;
+                    bool ok = rest.Count > 0 && cost > 0 && Pay((int)PRODUCT_TYPE.MONEY_DIAMOND, cost);
+                    int card = 0;
+                    if (ok)
+                    {
+                        int k = new Random().Next(rest.Count);
+                        card = (int)rest[k];
+                        rest.RemoveAt(k);
+                        acc["pve_picks"] = ++picks;
+                        A("soldiers").Add(new JsonObject { ["user_soldier_id"] = NewSoldierId(), ["soldier_id"] = card, ["level"] = 1, ["skill1"] = 1, ["skill2"] = 1, ["exp"] = 0, ["position"] = 0 });
+                    }
+                    int next = rest.Count > 0 && picks < costs.Count ? (int)costs[picks] : 0;
+                    Reply(c, 13190, new W().U8(ok ? 0 : 1).I32(0).I32(0).I16((int)PRODUCT_TYPE.OBJECT_SOLDIER).I32(card).I32(ok ? 1 : 0).I32(next).Bytes());
+                    return true;
+                }
                 case 13111: // sweep a level {pve_id, times i16}: times × its money_cost in stamina, its RewardGold and RewardExp times
-                {           // over; a level not won, the day's LevelLimitTimes used up or too little stamina answer 1
+                {           // over, and the level's sweeps today; a level not won, the day's LevelLimitTimes used up or too little
+                            // stamina answer 1
                     int pveId = I32(b, 0), times = b.Length >= 6 ? BitConverter.ToInt16(b, 4) : 0;
                     JsonNode t = ConfFind("m_ConfLevelRewardTemplate", "m_LevelRewardTemplates", "LevelID", pveId), p = Find("pve", "pve_id", pveId);
                     bool ok = t != null && p != null && I(p, "stars") > 0 && times > 0 && I(p, "times") + times <= I(t, "LevelLimitTimes")
                         && Pay((int)PRODUCT_TYPE.MONEY_STRENGTH, times * I(t, "money_cost"));
                     if (ok) p["times"] = I(p, "times") + times;
-                    var w = new W().U8(ok ? 0 : 1).I32(I(acc, "credits")).I32(I(acc, "strength")).I32(I(t, "LevelLimitTimes") - I(p, "times"));
+                    var w = new W().U8(ok ? 0 : 1).I32(I(acc, "credits")).I32(I(acc, "strength")).I32(I(p, "times"));
                     if (!ok) w.I16(0);
                     else Rewards(w, new JsonArray { new JsonObject { ["type"] = 0, ["id"] = 0, ["count"] = times * I(t, "RewardGold") },
                                                      new JsonObject { ["type"] = 3, ["id"] = 0, ["count"] = times * I(t, "RewardExp") } });
@@ -158,10 +184,11 @@ namespace GameServer
                     Reply(c, 13234, w.I32(0).I32(I32(b, 0)).I32(ok ? 1 : 0).Bytes());
                     return true;
                 }
-                case 13255: // a level's gift bag {pve_id, gift_id}: the config gift's rewards (the reply carries the new totals), once a
-                {           // level; a level not won, an unknown gift or one taken: 1
+                case 13255: // a gift-bag level's bag {pve_id, gift_id}: the config gift's rewards (the reply carries the new totals), once
+                {           // a level, kept as a record of the level (the list then shows it taken); an unknown gift or one taken: 1
                     int pveId = I32(b, 0), gift = I32(b, 4);
-                    bool ok = I(Find("pve", "pve_id", pveId), "stars") > 0 && Gift(gift).Count > 0 && Once("bag " + pveId);
+                    bool ok = Gift(gift).Count > 0 && Once("bag " + pveId);
+                    if (ok) Pve(pveId);
                     var w = new W().U8(ok ? 0 : 1).I32(pveId);
                     Reply(c, 13256, (ok ? Rewards(w, Gift(gift), RewardForm.Total) : w.I16(0)).Bytes());
                     return true;

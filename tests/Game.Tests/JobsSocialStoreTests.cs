@@ -405,7 +405,8 @@ namespace Game.Tests
             {
                 Assert.Equal(5000, Me.GetGolds());                          // seed
                 pNet.Instance.ForceSendMallItemListRequest(7);              // the item shop: the seed's goods
-                List<MallItemInfo> goods = (List<MallItemInfo>)Await(rec, pNetActionType.PNET_ACTION_MALL).GetActionData();
+                // raised under the name MallCallback reads for that area's list
+                List<MallItemInfo> goods = (List<MallItemInfo>)Await(rec, pNetActionType.PNET_GET_LIST_ITEM_ITEM).GetActionData();
                 Assert.Equal(new[] { 3, 4 }, goods.ConvertAll(g => g.shop_id).ToArray());
                 pNet.Instance.SendBuyItemRequest(3);                        // five of item 2001 for 100 gold
                 IPNetAction buy = Await(rec, pNetActionType.PNET_ACTION_BUY_MALL);
@@ -458,7 +459,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job50_BuyStamina_FromThePopup_TakesTheServersStaminaTotal()
+        public void Job50_BuyStamina_FromThePopup_TakesTheServersStaminaTotal_AndTheRefillAsksTheServer()
         {
             Recorder rec = LogIn();
             try
@@ -472,8 +473,20 @@ namespace Game.Tests
                 Assert.Equal(90, Me.GetStrength());                         // the reply's stamina replaces it: 30 bought
                 Assert.Equal(180, Me.GetCredits());                         // for the seed's first price, 20 diamonds
                 UnityEngine.Object.Destroy(screen.gameObject);
+
+                // the refill over time: the app's object ticks StrengthMgr, whose minute's check asks the server for the
+                // stamina once the refresh period is past (here at once)
+                GameController.Instance.IsLogined = true;
+                uiAttachment.Instance.REFRASH_STRENGTH_TIME = 0;
+                TTime.m_lastTime = TTime.SystemMSTime - 61000;
+                Await(rec, pNetActionType.PNET_ACTION_STRENGTH_REFRESH);
             }
-            finally { LogOut(); }
+            finally
+            {
+                GameController.Instance.IsLogined = false;
+                uiAttachment.Instance.REFRASH_STRENGTH_TIME = 360;
+                LogOut();
+            }
         }
 
         [Fact]
@@ -544,9 +557,21 @@ namespace Game.Tests
 
                 pNet.Instance.SendTutorialStepRequest(3);
                 Assert.Equal((byte)0, Convert.ToByte(Await(rec, pNetActionType.PNET_ACTION_TUTORIAL_STEP).GetActionData()));
+
+                // the guide's listener, registered again at each screen's start (NewTutorialManager.StartTutorial), hears a
+                // screen's post once
+                int heard = m_heard;
+                TotemEventCenter.RegisterListener(eTotemEventType.eFirstTime, Heard);
+                TotemEventCenter.RegisterListener(eTotemEventType.eFirstTime, Heard);
+                TotemEventCenter.ReceiveEvent(new TotemEvent(eTotemEventType.eFirstTime));
+                TotemEventCenter.UnRegisterListener(eTotemEventType.eFirstTime, Heard);
+                Assert.Equal(heard + 1, m_heard);
             }
             finally { LogOut(); }
         }
+
+        int m_heard;
+        void Heard(TotemEvent e) { m_heard++; }
 
         // Job 54: the push registration's device token (native → uiAttachment.SetDeviceToken) is sent by the main
         // screen (MainUIScreen.Update → SendDeviceTokenRequest, 13195) once.

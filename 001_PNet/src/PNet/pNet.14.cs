@@ -952,6 +952,11 @@ namespace PNet
 
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_MALL;
+            // The list is raised under its area's name, as SendMallItemListRequest raises a kept list.
+            pNetActionType[] areaTypes = { pNetActionType.PNET_ACTION_MALL, pNetActionType.PNET_ACTION_MALL_HOT_LIST, pNetActionType.PNET_ACTION_MALL_FIRST_SHOPPING_LIST,
+                pNetActionType.PNET_ACTION_MALL_STONE, pNetActionType.PNET_ACTION_MALL_GOLD, pNetActionType.PNET_ACTION_MALL_GIFT, pNetActionType.PNET_ACTION_MALL_STRENGTH,
+                pNetActionType.PNET_ACTION_MALL_ITEM, pNetActionType.PNET_ACTION_MALL_SPECIAL_OFFER };
+            if (msg.shop_area < areaTypes.Length) action.Type = areaTypes[msg.shop_area];
             action.ActionData = msg.item_list;
             action.AppendData = (int)msg.shop_area;
             if (null != Callback)
