@@ -102,8 +102,9 @@ public class uiAttachment : MonoBehaviour
     public Dictionary<int, int> m_evolution_ten_card_cost_infos = new Dictionary<int, int>();
     public int strength_cost;
     public int offline_cost;
-    public int MAX_STRENGTH = 100;
-    public int REFRASH_STRENGTH_TIME = 360;
+    // The stamina cap and its refill period: the server's config (13126 MAX_STRENGTH, STRENGTH_FRASH_TIME) as pNet keeps it.
+    public int MAX_STRENGTH { get { return pNet.Instance.GetMaxStrength(); } }
+    public int REFRASH_STRENGTH_TIME { get { return pNet.Instance.GetRefrashStrengthTime(); } }
     public int m_protectTime;
     public string NotifyTexURL;
     public Texture2D m_ActivityPic;
@@ -382,6 +383,9 @@ public class uiAttachment : MonoBehaviour
         }
         pNet.Instance.DisconnectAll();
         pNet.NetInstance.ResetState();
+        // DisconnectAll gives pNet a new local player: the game's local player follows it, or the next login's data
+        // (soldiers, squads) would go to the old one.
+        GameController.Instance.LocalPlayer.PNetPlayer = pNet.Instance.GetLocalPlayer();
         NetEventManager.Instance.ResetNetEvent();
         GameController.Instance.IsLogined = false;
         GameController.Instance.IsAtHome = false;

@@ -359,6 +359,7 @@ namespace Game.Tests
 
                 Click(dialog.transform, "Btn_ok");
                 Assert.Equal(pNetState.PNET_STATE_IDLE, pNet.Instance.GetState());
+                Assert.Same(pNet.Instance.GetLocalPlayer(), GameController.Instance.LocalPlayer.PNetPlayer);    // the next login's data goes to it
                 Assert.False(GameController.Instance.IsLogined);
                 EngineLoop.Step(Frame);
                 Assert.Equal(0, Application.loadedLevel);
@@ -463,6 +464,7 @@ namespace Game.Tests
                 // at home: the left road sign leads to the campaign, the bottom one to training
                 Assert.Equal("quest", mainUI.transform.Find("surround/PVE/Sign").GetComponent<UISprite>().spriteName);
                 Assert.Equal("training", mainUI.transform.Find("surround/Trainning/Sign").GetComponent<UISprite>().spriteName);
+                Assert.Equal(100, uiAttachment.Instance.MAX_STRENGTH);     // the server's stamina cap (13126): the banner's and its refill's
 
                 uiAttachment.Instance.mainui_notify = false;
                 string url = "http://127.0.0.1:9/notice.png";
