@@ -477,14 +477,14 @@ namespace Game.Tests
                 // the refill over time: the app's object ticks StrengthMgr, whose minute's check asks the server for the
                 // stamina once the refresh period is past (here at once)
                 GameController.Instance.IsLogined = true;
-                uiAttachment.Instance.REFRASH_STRENGTH_TIME = 0;
+                pNet.NetInstance.RefrashStrengthTime = 0;
                 TTime.m_lastTime = TTime.SystemMSTime - 61000;
                 Await(rec, pNetActionType.PNET_ACTION_STRENGTH_REFRESH);
             }
             finally
             {
                 GameController.Instance.IsLogined = false;
-                uiAttachment.Instance.REFRASH_STRENGTH_TIME = 360;
+                pNet.NetInstance.RefrashStrengthTime = 360;
                 LogOut();
             }
         }
