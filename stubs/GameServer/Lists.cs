@@ -397,9 +397,9 @@ namespace GameServer
                     Reply(c, 10190, w.Bytes());
                     return true;
                 }
-                case 13117: // recruit costs: the seed's "recruit" types, each at the server config's summon cost in diamonds
-                {
-                    var w = new W().U8(0).I32(0).I32(0).I32(0).I32(0).I32(0).I32(0).U8(0).I16(Seed("recruit").Count);
+                case 13117: // recruit info: the free times of the three summons (the character's), the seed's "recruit" types, each at
+                {           // the server config's summon cost in diamonds
+                    var w = new W().U8(0).I32(RecruitFree(1)).I32(RecruitFree(2)).I32(RecruitFree(3)).I32(0).I32(0).I32(0).U8(0).I16(Seed("recruit").Count);
                     foreach (JsonNode r in Seed("recruit"))
                         w.U8(I(r, "type")).U8((int)PRODUCT_TYPE.MONEY_DIAMOND).I32(I(Row(seed["server_config"]?["summon_infos"] as JsonArray, "type", I(r, "type")), "cost"));
                     Reply(c, 13118, w.Bytes());

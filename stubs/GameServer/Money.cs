@@ -122,11 +122,10 @@ namespace GameServer
                 }
                 case 13197: // ten-card summon {type u16, count u32, pos u32}: item draw (CONSUME_TENCARD_TYPE.ITEM_TYPE) uses the server
                 {           // config summon cost of its type in tickets from the bag position, others that cost in diamonds (the
-                            // evolution draw: evolution_ten_card_cost_infos of the quality in count); the seed's "ten_card" soldiers join.
-                            // The evolution draw's type is the mall's second draw's too: a count of 1 reads as the mall's.
+                            // evolution draw: evolution_ten_card_cost_infos of the quality in count); the seed's "ten_card" soldiers join
                     int type = b.Length >= 2 ? BitConverter.ToUInt16(b, 0) : 0, count = I32(b, 2), pos = I32(b, 6);
                     JsonNode conf = seed["server_config"];
-                    bool evolve = type == (int)CONSUME_TENCARD_TYPE.EVOLVE_TYPE && count != 1;
+                    bool evolve = type == (int)CONSUME_TENCARD_TYPE.EVOLVE_TYPE;
                     int cost = I(evolve ? Row(conf?["evolution_ten_card_cost_infos"] as JsonArray, "quality", count) : Row(conf?["summon_infos"] as JsonArray, "type", type), "cost");
                     JsonNode ticket = type == (int)CONSUME_TENCARD_TYPE.ITEM_TYPE ? Find("items", "pos", pos) : null;
                     bool ok = ticket != null ? I(ticket, "count") >= cost : pos == 0 && Pay((int)PRODUCT_TYPE.MONEY_DIAMOND, cost);

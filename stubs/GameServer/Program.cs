@@ -578,18 +578,18 @@ namespace GameServer
                 case 13127: // real-money order id {shop_item_id i32, channel_id u8}: "serverId_n"; the payment is the billing SDK's
                     Reply(c, 13128, new W().U8(0).LStr(S(Seed("server_list")[0], "server_id") + "_" + (++orderSeq)).Bytes());
                     return;
-                case 13121: // soul shop refresh {position i32, flag u8, shop_type u8}: the character's "soul_shop" goods of that shop
-                {           // type; a forced refresh (flag 1) costs the server config's SOUL_REFRESH_COST diamonds (too few: 1); the reply
-                            // carries the player's credits, which the client takes
+                case 13121: // soul shop refresh {position i32, flag u8, shop_type u8}: the character's "soul_shop" goods of every shop
+                {           // (each names its own; the client shows those of the shop open); a forced refresh (flag 1) costs the server
+                            // config's SOUL_REFRESH_COST diamonds (too few: 1); the next refresh time is kept, the seed's
+                            // soul_shop_refresh_every seconds on; the reply carries the player's credits, which the client takes
                     if (b.Length >= 5 && b[4] == 1 && !Pay((int)PRODUCT_TYPE.MONEY_DIAMOND, ServerConfig("SOUL_REFRESH_COST")))
                     {
                         Reply(c, 13122, Failed(13122, 1));
                         return;
                     }
-                    var goods = new List<JsonNode>();
-                    foreach (JsonNode g in A("soul_shop")) if (I(g, "shop_type") == (b.Length >= 6 ? b[5] : 0)) goods.Add(g);
-                    var w = new W().U8(0).I32(I32(b, 0)).I32(I(acc, "credits")).I32(0).I16(goods.Count);
-                    foreach (JsonNode g in goods)
+                    if (I(acc, "soul_shop_refresh_time") <= Now) acc["soul_shop_refresh_time"] = Now + I(seed, "soul_shop_refresh_every");
+                    var w = new W().U8(0).I32(I32(b, 0)).I32(I(acc, "credits")).I32(I(acc, "soul_shop_refresh_time")).I16(A("soul_shop").Count);
+                    foreach (JsonNode g in A("soul_shop"))
                         w.U8(I(g, "shop_type")).I32(I(g, "index")).U8(I(g, "obj_type")).I32(I(g, "obj_id")).I32(I(g, "obj_value")).U8(I(g, "quality"))
                          .I32(I(g, "cost_item_id")).I32(I(g, "cost_item_value")).U8(I(g, "cost_type")).U8(I(g, "is_purchase"));
                     Reply(c, 13122, w.Bytes());
@@ -780,20 +780,24 @@ namespace GameServer
                     return;
                 }
                 case 13115: // recruit {type u8, pos i32 (the ticket or coupon used, 0 for none)}: the seed's "recruit" soldier of
-                {           // that type joins (a new user_soldier_id); one ticket used, or without one the server config's summon cost
-                            // of that type in diamonds (too few: 1); no cooldowns here
-                    JsonNode r = Find("recruit", "type", b.Length >= 1 ? b[0] : 0), ticket = Find("items", "pos", I32(b, 1));
-                    int cost = I(Row(seed["server_config"]?["summon_infos"] as JsonArray, "type", b.Length >= 1 ? b[0] : 0), "cost");
-                    if (r == null || (ticket == null ? !Pay((int)PRODUCT_TYPE.MONEY_DIAMOND, cost) : I(ticket, "count") < 1))
+                {           // that type joins (a new user_soldier_id); one ticket used, or without one free when the type's free
+                            // time (RecruitFree) has come, the next one its "free_every" seconds on, else the server config's summon
+                            // cost of that type in diamonds (too few: 1)
+                    int type = b.Length >= 1 ? b[0] : 0;
+                    JsonNode r = Find("recruit", "type", type), ticket = Find("items", "pos", I32(b, 1));
+                    int cost = I(Row(seed["server_config"]?["summon_infos"] as JsonArray, "type", type), "cost");
+                    bool free = ticket == null && I(r, "free_every") > 0 && RecruitFree(type) <= Now;
+                    if (r == null || (ticket == null ? !free && !Pay((int)PRODUCT_TYPE.MONEY_DIAMOND, cost) : I(ticket, "count") < 1))
                     {
                         Reply(c, 13116, Failed(13116, 1));
                         return;
                     }
+                    if (free) ((JsonObject)acc["recruit_free"])[type.ToString()] = Now + I(r, "free_every");
                     int uid = NewSoldierId();
                     var s = new JsonObject { ["user_soldier_id"] = uid, ["soldier_id"] = I(r, "soldier_id"), ["level"] = 1, ["skill1"] = 1, ["skill2"] = 1, ["exp"] = 0, ["position"] = 0 };
                     A("soldiers").Add(s);
                     if (ticket != null) ticket["count"] = I(ticket, "count") - 1;
-                    Reply(c, 13116, new W().U8(0).U8(b[0]).U8(0).I32(I(acc, "credits")).I32(0).U8(6).I32(I(s, "soldier_id")).I32(uid).I32(0)
+                    Reply(c, 13116, new W().U8(0).U8(type).U8(0).I32(I(acc, "credits")).I32(RecruitFree(type)).U8(6).I32(I(s, "soldier_id")).I32(uid).I32(0)
                         .I32(I(s, "skill1")).I32(I(s, "skill2")).I32(I(s, "soldier_id")).I32(I(ticket, "count")).I32(ticket == null ? 0 : I(ticket, "pos")).Bytes());
                     return;
                 }
@@ -982,6 +986,12 @@ namespace GameServer
         // The config's equipPosition of a piece's class (its equip_id / 100), and the pos of what a soldier wears there (0: none).
         static string Slot(JsonNode e) { return S(ConfFind("m_confEquipTemplate", "m_equipTemplates", "equipClassID", I(e, "equip_id") / 100), "equipPosition"); }
         static int Worn(int uid, string slot) { foreach (JsonNode e in A("equipment")) if (I(e, "user_soldier_id") == uid && Slot(e) == slot) return I(e, "pos"); return 0; }
+        // When the character's next free summon of a recruit type comes (0: now), kept in "recruit_free" by type.
+        static int RecruitFree(int type)
+        {
+            if (!(cur["recruit_free"] is JsonObject f)) cur["recruit_free"] = f = new JsonObject();
+            return I(f, type.ToString());
+        }
         static int NextPos() { int p = 0; foreach (JsonNode x in A("items")) p = Math.Max(p, I(x, "pos")); return p + 1; }
 
         // The config bundle in its data form (Assets/StreamingAssets), read for the goals of a newly accepted quest.

@@ -64,9 +64,10 @@ namespace GameServer
                     return true;
                 }
                 case 10433: // a campaign level's end {pve_id, pve_result i16, pve_score i16, spend_time, pve_factor i16}: a win adds the
-                {           // level's RewardGold and RewardExp, keeps the stars (the score) and has six soldier cards (the config's
-                            // soldiers in turn) with the free pick, one of them at random, which joins the soldiers; the others are
-                            // kept for the paid picks, the first at the seed's first "pve_pick_costs"
+                {           // level's RewardGold and RewardExp, keeps the stars (the score), counts one more of the day's clears (the
+                            // record's times, which sweeps count too) and has six soldier cards (the config's soldiers in turn) with
+                            // the free pick, one of them at random, which joins the soldiers; the others are kept for the paid
+                            // picks, the first at the seed's first "pve_pick_costs"
                     int pveId = I32(b, 0), result = b.Length >= 6 ? BitConverter.ToInt16(b, 4) : 0, score = b.Length >= 8 ? BitConverter.ToInt16(b, 6) : 0;
                     JsonNode t = ConfFind("m_ConfLevelRewardTemplate", "m_LevelRewardTemplates", "LevelID", pveId), p = Pve(pveId);
                     bool won = result == (int)PVE_RESULT_TYPE.PVE_RESULT_WIN;
@@ -75,6 +76,7 @@ namespace GameServer
                     acc["hero_exp"] = I(acc, "hero_exp") + exp;
                     p["play_times"] = I(p, "play_times") + 1;
                     if (won) p["stars"] = Math.Max(I(p, "stars"), score);
+                    if (won) p["times"] = I(p, "times") + 1;
                     JsonArray conf = won ? ConfList("m_ConfSoldierTemplateClass", "m_SoldierBaseAttributes") : new JsonArray();
                     int card = conf.Count == 0 ? 0 : I(conf[new Random().Next(conf.Count)], "ID"), uid = conf.Count == 0 ? 0 : NewSoldierId();
                     if (uid != 0) A("soldiers").Add(new JsonObject { ["user_soldier_id"] = uid, ["soldier_id"] = card, ["level"] = 1, ["skill1"] = 1, ["skill2"] = 1, ["exp"] = 0, ["position"] = 0 });

@@ -808,7 +808,29 @@ namespace Game.Tests
             }
         }
 
-        // Job 22: the hero soul shop (ExchangeItemScreen.OnRefreshClick, 13121, a paid refresh) lists the server's goods;
+        // Job 21: the mall's ten-card draw of its third column (MallScreen.OnTenCardClick, type 2; 13197) pays its server config
+        // summon cost (180 of the 200 diamonds), not the evolution draw's (type 4), and brings the seed's ten soldiers.
+        [Fact]
+        public void Job21_MallTenCardDraw_PaysItsSummonCost()
+        {
+            GameObject root = null;
+            try
+            {
+                LoggedIn();
+                root = MainScene();
+                IPNetPlayer me = pNet.Instance.GetLocalPlayer();
+                pNet.Instance.SendTenCardRequest(2);
+                Assert.True(Pump(() => me.GetSoldierCount() == 14));
+                Assert.Equal(20, me.GetCredits());
+            }
+            finally
+            {
+                Close(root, null);
+                StopAll();
+            }
+        }
+
+        // Job 22: the hero instance's soul shop (ExchangeItemScreen.OnRefreshClick, 13121, a paid refresh) lists the server's goods;
         // exchanging one (ExchangeItemInfo.OnExchangeBtnClick, 13119) pays its 100 credits and adds its soldier (pNet's
         // OnSoulRecruitRespone).
         [Fact]
@@ -822,11 +844,11 @@ namespace Game.Tests
                 LoggedIn();
                 root = MainScene();
                 IPNetPlayer me = pNet.Instance.GetLocalPlayer();
-                uiAttachment.Instance.ShopType = PIECES_SHOP_TYPE.HERO;
+                uiAttachment.Instance.ShopType = PIECES_SHOP_TYPE.ELITE_INSTANCE_BASIC_PIECES_SHOP;
                 screen = Screen("View Popup", "ExchangeItemScreen", "ExchangeItemScreen", true);
 
                 Call(screen, "OnRefreshClick");
-                Assert.True(Pump(() => me.GetPiecesShopInfoList().Count == 2));
+                Assert.True(Pump(() => me.GetPiecesShopInfoList(PIECES_SHOP_TYPE.ELITE_INSTANCE_BASIC_PIECES_SHOP).Count == 4));
                 Assert.Equal(1011, me.GetPiecesShopInfoList()[0].obj_id);
 
                 info = Screen("PopScreen", "ExchangeItemInfo", "ExchangeItemInfo", true);
