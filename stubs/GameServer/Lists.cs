@@ -1,8 +1,8 @@
 // Stand-in for the game's servers (see Program.cs): the replies that carry the seed's lists, and the actions on them:
 // friends, follows and recommendations, friend visits and details, the rank lists, the qualifying arena, the activity
 // and its world boss, the instances, notice addresses, limits, sign-in and daily rewards, mail attachments, recruit
-// costs. Other
-// players come from the seed's "players" (by user_id); the character's own entries from its lists. No game rules.
+// costs. Other players come from the seed's "players" (by user_id); the character's own entries from its lists. No game
+// rules.
 using System;
 using System.Collections.Generic;
 using System.Text.Json.Nodes;
