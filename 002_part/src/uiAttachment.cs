@@ -731,24 +731,24 @@ public class uiAttachment : MonoBehaviour
     }
 
     /// <summary>
-    /// The instance (FuBen) request was accepted: the battle is fought against the instance's
-    /// defenders on a two-player map.
+    /// The instance (FuBen) request was accepted: the layer's battle is fought against its
+    /// defenders (the FuBen level of the instance and layer, which FuBenInit and the loading
+    /// scene read from the local player's map and level ids) on the level's map.
     /// </summary>
     public void startFuben(int layer, int id)
     {
         HLog.Log("uiAttachment startFuben id " + id + " layer " + layer);
-        int levelId = 0;
-        foreach (ConfLogicLevel level in GameConf.Instance.ConfLevelTemplates)
+        FuBenLevelTemplate fuben = GameConf.Instance.GetFuBenLevelByLevelID(id, layer);
+        if (fuben == null)
         {
-            if (level.m_isCanUsing && level.m_iMaxPlayer == 2)
-            {
-                levelId = level.m_iLeveID;
-                break;
-            }
+            HLog.LogError("uiAttachment startFuben: no FuBen level " + id + "/" + layer);
+            return;
         }
+        GameController.Instance.LocalPlayer.CurrentMapId = id;
+        GameController.Instance.LocalPlayer.CurrentLevelId = layer;
         GameController.Instance.gamePlayMode = GamePlayMode.eGPM_FuBen;
         GameController.Instance.CurGameMode = GameMode.eGM_SinglePlayer;
-        GameController.Instance.PreparePlayers(levelId);
+        GameController.Instance.PreparePlayers(fuben.MapID);
         PreStartGame(true);
     }
 

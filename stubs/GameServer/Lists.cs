@@ -447,6 +447,21 @@ namespace GameServer
                     Reply(c, 13180, w.Bytes());
                     return true;
                 }
+                case 13181: // the instance line-ups {n i16, n × (config_id u8, 5 user_soldier_ids, 3 magics)}: kept as those battle
+                {           // configurations, the soldiers' ids from the character's soldiers
+                    JsonArray confs = A("battle_confs");
+                    for (int k = 0, at = 2; k < (b.Length >= 2 ? BitConverter.ToInt16(b, 0) : 0) && at + 33 <= b.Length; k++, at += 33)
+                    {
+                        JsonArray users = new JsonArray(), ids = new JsonArray(), magics = new JsonArray();
+                        for (int i = 0; i < 5; i++) users.Add(I32(b, at + 1 + 4 * i));
+                        foreach (JsonNode u in users) ids.Add(I(Find("soldiers", "user_soldier_id", (int)u), "soldier_id"));
+                        for (int i = 0; i < 3; i++) magics.Add(I32(b, at + 21 + 4 * i));
+                        for (int i = confs.Count - 1; i >= 0; i--) if (I(confs[i], "conf_id") == b[at]) confs.RemoveAt(i);
+                        confs.Add(new JsonObject { ["conf_id"] = (int)b[at], ["user_soldier_ids"] = users, ["skills"] = magics, ["soldier_ids"] = ids });
+                    }
+                    Reply(c, 13182, new W().U8(0).Bytes());
+                    return true;
+                }
                 case 13183: // enter an instance's layer {id, layer i16}: the layer's cost_strength in stamina (no such layer, too
                 {           // little stamina: 1)
                     int iid = I32(b, 0), layer = b.Length >= 6 ? BitConverter.ToInt16(b, 4) : 0;

@@ -195,10 +195,11 @@ namespace GameServer
                     Reply(c, 13256, (ok ? Rewards(w, Gift(gift), RewardForm.Total) : w.I16(0)).Bytes());
                     return true;
                 }
-                case 13185: // an instance layer's end {id, layer i16, result u8}: a win keeps the layer reached (the last one: passed)
-                {           // and adds the layer's reward_gift (a config gift); a loss changes nothing
+                case 13185: // an instance layer's end {id, layer i16, result u8: 0 won, 1 lost, as PVESettlement and RootScript send
+                {           // it}: a win keeps the layer reached (the last one: passed) and adds the layer's reward_gift (a config
+                            // gift); a loss changes nothing
                     int iid = I32(b, 0), layer = b.Length >= 6 ? BitConverter.ToInt16(b, 4) : 0;
-                    bool won = b.Length >= 7 && b[6] == (byte)PVE_RESULT_TYPE.PVE_RESULT_WIN;
+                    bool won = b.Length >= 7 && b[6] == 0;
                     JsonNode l = null, inst = Row(Seed("instances"), "id", iid), mine = Find("instances", "id", iid);
                     foreach (JsonNode x in Seed("instance_layers")) if (I(x, "id") == iid && I(x, "layer") == layer) l = x;
                     if (mine == null) A("instances").Add(mine = new JsonObject { ["id"] = iid, ["layer"] = 0, ["passed"] = 0 });

@@ -468,6 +468,7 @@ namespace PNet {
 		ePNetAction_StartPVE = PNET_ACTION_PVE_START_GAME,
 		ePNetAction_StoryEnd = PNET_ACTION_STORY_STEP,
 		pNet_EliteInstanceStart = PNET_ACTION_INSTANCE_START,
+		pNet_RefreshEliteInstanceSoldier = PNET_ACTION_INSTANCE_SET_BATTLE_ARRAY,
 		// Callers' names for raised actions, as the callers' own numbers (PNetCallback "//101" etc.) and payloads show.
 		PNET_ACTION_NEW_BATTLE = PNET_ACTION_GET_FIGHT_CAPACITY,
 		PNET_ACTION_BATTLE_END = PNET_ACTION_PVP_GAME_RESULT,
@@ -544,7 +545,6 @@ namespace PNet {
 		PNET_SPEED_UP,
 		PNET_USE_ITEM,
 		UP_NOTIFY_TEX,
-		pNet_RefreshEliteInstanceSoldier,
 		pNet_UnlockEliteInstance
 	}
 

@@ -874,7 +874,7 @@ namespace PNet
 
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_INSTANCE_SET_BATTLE_ARRAY;
-            action.ActionData = msg.result;
+            action.ActionData = (int)msg.result;
             action.AppendData = msg;
             if (null != Callback)
             {

@@ -419,14 +419,16 @@ namespace PNet
         public List<BattleConf> GetInstanceBattleConf() { return m_InstanceBattleConf; }
 
         /// <summary>
-        /// The instance confs are every conf that is neither the default nor the offline defense.
+        /// The instance confs are the three squads of the instance line-up, conf ids 10, 11 and 12 in that order (as
+        /// HiccupPlayer.ResetInstanceBattleConf writes them); a conf the server has not sent is left out.
         /// </summary>
         public void SetInstanceBattleConf()
         {
             m_InstanceBattleConf.Clear();
-            foreach (BattleConf conf in m_BattleConfDict.Values)
+            for (int id = 10; id <= 12; id++)
             {
-                if (conf.conf_id != m_DefaultBattleConfId && conf.conf_id != m_OfflineDefenseBattleConfId)
+                BattleConf conf;
+                if (m_BattleConfDict.TryGetValue(id, out conf))
                 {
                     m_InstanceBattleConf.Add(conf);
                 }
