@@ -31,6 +31,7 @@ public class ActivitiesScreen : MonoBehaviour
         {
             UIEventListener.Get(tag.gameObject).onClick = OnTagClick;
         }
+        InitBossPage();
     }
 
     void OnEnable()
@@ -41,6 +42,52 @@ public class ActivitiesScreen : MonoBehaviour
         pNet.Instance.SendVitActRequest();
         ShowTagsHalo(GameController.Instance.CurActivityType);
         RefreshResourceValue(m_curType);
+    }
+
+    /// <summary>
+    /// The boss page's buttons: the normal and strong attacks and the star-stone shop.
+    /// </summary>
+    private void InitBossPage()
+    {
+        UIEventListener.Get(transform.FindChild(ACTIVITY_TYPE.BOSS + "/NormalBtn").gameObject).onClick = OnNormalAttackClick;
+        UIEventListener.Get(transform.FindChild(ACTIVITY_TYPE.BOSS + "/CriticalBtn").gameObject).onClick = OnCriticalAttackClick;
+        UIEventListener.Get(transform.FindChild(ACTIVITY_TYPE.BOSS + "/StarStoneBtn").gameObject).onClick = OnStarStoneShopClick;
+        transform.FindChild("Tags/" + ACTIVITY_TYPE.BOSS + "/Label").GetComponent<TotemUILabel>().SetText(new TotemString(10001106));
+        transform.FindChild(ACTIVITY_TYPE.BOSS + "/NormalBtn/Label").GetComponent<TotemUILabel>().SetText(new TotemString(10001167));
+        transform.FindChild(ACTIVITY_TYPE.BOSS + "/CriticalBtn/Label").GetComponent<TotemUILabel>().SetText(new TotemString(10001166));
+        transform.FindChild(ACTIVITY_TYPE.BOSS + "/StarStoneBtn/Label").GetComponent<TotemUILabel>().SetText(new TotemString(10001140));
+    }
+
+    private void OnNormalAttackClick(GameObject go)
+    {
+        AttackBoss(0);
+    }
+
+    private void OnCriticalAttackClick(GameObject go)
+    {
+        AttackBoss(1);
+    }
+
+    /// <summary>
+    /// Asks to fight the world boss with the star stones of the bag (their position, as
+    /// PVESettlement reports it); the reply starts the battle (StartWorldBossBattle) or tells why not.
+    /// </summary>
+    private void AttackBoss(byte type)
+    {
+        IPNetPlayer local = pNet.Instance.GetLocalPlayer();
+        pNet.Instance.SendWorldBossStartBattleRequest(type, local.GetUserItemById(local.GetStarStoneId()).itemPos);
+        LoadingNotify.Instance.Show(true);
+    }
+
+    private void OnStarStoneShopClick(GameObject go)
+    {
+        GameObject.Find("View Popup").transform.Find("StarStoneShopScreen").gameObject.SetActive(true);
+    }
+
+    private void ShowStarStoneCount()
+    {
+        IPNetPlayer local = pNet.Instance.GetLocalPlayer();
+        SetPageLabel(ACTIVITY_TYPE.BOSS, "StarStone", new TotemString(10001176).GetSystemString() + local.GetUserItemById(local.GetStarStoneId()).itemCount);
     }
 
     public void InitCallback()
@@ -73,6 +120,10 @@ public class ActivitiesScreen : MonoBehaviour
         if (type == ACTIVITY_TYPE.STRENGTH)
         {
             ShowStrengthTime();
+        }
+        else if (type == ACTIVITY_TYPE.BOSS)
+        {
+            ShowStarStoneCount();
         }
     }
 
@@ -115,6 +166,12 @@ public class ActivitiesScreen : MonoBehaviour
         {
             pNet.Instance.SendDailyFirstRechargeRequest();
             SetGetRechargeRewardBtnState();
+        }
+        else if (type == ACTIVITY_TYPE.BOSS)
+        {
+            // The boss's health comes with the reply (ActivitiesCallback, RefreshBossHP).
+            LoadingNotify.Instance.Show(true);
+            pNet.Instance.SendWorldBossHPRequest();
         }
     }
 

@@ -572,9 +572,26 @@ namespace GameServer
                     Reply(c, 13262, Target(new W().I32(result), t).Bytes());
                     return;
                 }
-                case 13227: // world boss battle {type u8, pos i32}: allowed, the request's type and pos echoed
-                    Reply(c, 13228, new W().U8(0).U8(b.Length >= 1 ? b[0] : 0).I32(b.Length >= 5 ? BitConverter.ToInt32(b, 1) : 0).Bytes());
+                case 13227: // world boss battle {type u8, pos i32}: the world boss's attack_costs[type] star stones used from the bag
+                {           // (the request's type and pos echoed); a boss without hit points: 2, too few star stones at pos: 4
+                    JsonNode wb = seed["world_boss"], it = Find("items", "pos", I32(b, 1));
+                    int type = b.Length >= 1 ? b[0] : 0, cost = wb?["attack_costs"] is JsonArray ac && type < ac.Count ? (int)ac[type] : 1;
+                    bool stones = I(it, "item_id") == I(wb, "star_stone_id") && I(it, "count") >= cost;
+                    int result = I(wb, "cur_hp") <= 0 ? 2 : !stones ? 4 : 0;
+                    if (result == 0) it["count"] = I(it, "count") - cost;
+                    Reply(c, 13228, new W().U8(result).U8(type).I32(I32(b, 1)).Bytes());
                     return;
+                }
+                case 13229: // world boss result {pos i32, damage i32}: the damage kept (the character's today and best, the boss's
+                {           // hit points); flag 1 when the boss has none left
+                    JsonNode wb = seed["world_boss"], d = acc["world_boss_damage"] as JsonObject ?? (JsonObject)(acc["world_boss_damage"] = new JsonObject());
+                    int damage = Math.Max(0, I32(b, 4));
+                    d["today"] = I(d, "today") + damage;
+                    d["max"] = Math.Max(I(d, "max"), damage);
+                    wb["cur_hp"] = Math.Max(0, I(wb, "cur_hp") - damage);
+                    Reply(c, 13230, new W().U8(0).I32(I(wb, "cur_hp") == 0 ? 1 : 0).Bytes());
+                    return;
+                }
                 case 13127: // real-money order id {shop_item_id i32, channel_id u8}: "serverId_n"; the payment is the billing SDK's
                     Reply(c, 13128, new W().U8(0).LStr(S(Seed("server_list")[0], "server_id") + "_" + (++orderSeq)).Bytes());
                     return;
