@@ -116,6 +116,11 @@ public class NetEventManager : MonoBehaviour
     public void SendNetEvent(NetEvent evt, IPNetPlayer player, bool isRobot)
     {
         evt.endPlayer = player;
+        // In a networked battle, the seat it comes from: the robot's (played here) or this device's player's.
+        if (isRobot || !IsLocal)
+        {
+            evt.sendSeat = (byte)(isRobot ? GameController.Instance.RobotSeat : pNet.Instance.GetLocalPlayer().GetSeat());
+        }
         evt.timeSendMS = curTime;
         evt.timeMS = evt.timeSendMS;
         if (IsLocal || isRobot)
@@ -267,10 +272,46 @@ public class NetEventManager : MonoBehaviour
                 to.Coins += exchange.m_iCoin;
             }
         }
+        else if (evt is NetEventPlayerConf)
+        {
+            ApplyPlayerConf((NetEventPlayerConf)evt);
+        }
+        else if (evt is NetEventEndPlaying)
+        {
+            // A networked battle is over (GameController.GameEnd): its play ends (HUD_Callback shows the result).
+            pNet.Instance.EndGame();
+        }
         else
         {
             HLog.Log("NetEventManager: event " + evt.nID + " from seat " + evt.sendSeat);
         }
+    }
+
+    /// <summary>
+    /// A networked battle's player, seated blank (GameController.PreparePlayers), takes the
+    /// line-up its seat sends (PVPScreenCallback, LoadingCallback): soldiers, skills, items,
+    /// equipment, and its hero's hit points by its level and gifts.
+    /// </summary>
+    private void ApplyPlayerConf(NetEventPlayerConf evt)
+    {
+        HiccupPlayer player = GameController.Instance.getPlayerBySeat(evt.sendSeat);
+        if (player == null)
+        {
+            return;
+        }
+        for (int i = 0; i < evt.SoldierIDs.Length; i++)
+        {
+            player.SoldierBaseinfo(i, evt.SoldierIDs[i]);
+        }
+        player.SelectedJinengs.Clear();
+        player.SelectedJinengs.AddRange(evt.JinengIDs);
+        evt.DaoJuIDs.CopyTo(player.ItemID_Array_Conf, 0);
+        player.EquipList = evt.equipIDs;
+        if (player.PNetPlayer != null)
+        {
+            player.ComputeOtherHeroHPByScience(player.PNetPlayer.GetPlayerGifts());
+        }
+        player.FillConfig = true;
     }
 
     /// <summary>

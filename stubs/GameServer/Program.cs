@@ -39,6 +39,8 @@ namespace GameServer
     class Conn
     {
         public string Role; public TcpClient Tcp; public NetworkStream S; public uint Seq;
+        // The PVP search under way on this connection (a match request's number; a cancel or the search's end moves it on).
+        public int Search;
         public void Send(int id, byte[] body)
         {
             byte[] f = new byte[12 + body.Length];
@@ -362,6 +364,11 @@ namespace GameServer
         {
             JsonObject acc = Acc;
             if (Money(c, id, b) || Lists(c, id, b) || Rewards(c, id, b)) return;
+            if (id >= 40000)    // a battle's event (NetEvent): relayed to the battle's players, here the sender alone (a robot
+            {                   // opponent is played on the sender's device)
+                Reply(c, id, b);
+                return;
+            }
             switch (id)
             {
                 case 12001: // global login: {userName char[64], device_id char[64], from_id u8, try_times i16}: the account of that
@@ -409,7 +416,21 @@ namespace GameServer
                     Reply(c, 10002, GatewayLogin());
                     return;
                 case 30001: Reply(c, 30002, new W().I16(0).Bytes()); return;
-                case 16001: Reply(c, 16002, new W().U8(0).I32(Now).I32(0).I32(0).I32(0).I32(0).Bytes()); return;
+                case 16001: Reply(c, 16002, EliteWindows(new W().U8(0).I32(Now)).Bytes()); return;   // game server login: its time
+                case 16003: // PVP match {match_type}: accepted (1); nobody else searches here, so after the seed's "match_search"
+                {           // seconds the search ends without a player (16005: 0), unless it is cancelled (16011) first
+                    Reply(c, 16004, EliteWindows(new W().U8(1)).Bytes());
+                    int search = ++c.Search;
+                    System.Threading.Tasks.Task.Delay(1000 * I(seed, "match_search")).ContinueWith(t =>
+                    {
+                        lock (state) if (c.Search == search) { c.Search++; Reply(c, 16005, new W().U8(0).Bytes()); }
+                    });
+                    return;
+                }
+                case 16011: c.Search++; return; // cancel the PVP search
+                case 20011: // a player's state in its room {state i16}: broadcast to the room, here the player alone (20012)
+                    Reply(c, 20012, new W().I32(I(acc, "user_id")).I16(b.Length >= 2 ? BitConverter.ToInt16(b, 0) : 0).Bytes());
+                    return;
                 case 20017: Reply(c, 20018, new W().I32(b.Length >= 4 ? BitConverter.ToInt32(b, 0) : Now).Bytes()); return;
                 case 13001: // battle configurations (squads)
                 {
@@ -1043,6 +1064,16 @@ namespace GameServer
             return w.I32(I(t, "reward_honor")).U8(I(t, "is_robot")).I32(0).I32(0).I32(0).I32(0).I32(I(t, "cost_money")).I32(0);
         }
 
+        // The elite PVP match's two daily windows, start then end of each: the seed's "elite_match" (from start_age before
+        // the stand-in's start, lasting "lasts").
+        static W EliteWindows(W w)
+        {
+            JsonArray e = seed["elite_match"] as JsonArray ?? new JsonArray();
+            for (int i = 0; i < 2; i++)
+                w.I32(i < e.Count ? started - I(e[i], "start_age") : 0).I32(i < e.Count ? started - I(e[i], "start_age") + I(e[i], "lasts") : 0);
+            return w;
+        }
+
         // A BattleConf: id, name char[20], then the 21 ints of confParts.
         static W Conf(W w, JsonNode bc)
         {
@@ -1068,7 +1099,7 @@ namespace GameServer
                 .Fixed(S(a, "nick"), 20).I16(I(a, "hero_level")).I32(I(a, "hero_exp")).I16(I(a, "vip_level")).U8(1)
                 .I32(I(a, "fight_score")).I32(I(a, "golds")).I32(I(a, "credits")).I32(I(a, "prestige")).I16(I(a, "head_icon"))
                 .I16(0).I32(0).I32(0).I32(0).I32(0).I32(0) // online_reward, rank clear/update, pvp win/lose/escape
-                .I16(0).I16(0).I32(I(a, "pvp_normal_hasgot")).I32(I(a, "pvp_elite_hasgot")).I16(0).I16(0) // pvp win times, chests taken, max wins
+                .I16(0).I16(0).I32(I(a, "pvp_normal_hasgot")).I32(I(a, "pvp_elite_hasgot")).I16(I(a, "pvp_normal_max_win")).I16(I(a, "pvp_elite_max_win")) // pvp win times, chests taken, max wins
                 .I32(I(a, "power")).I32(Now).I16(I(a, "power_spring_level")).Fixed(S(a, "invite_code"), 12)
                 .I32(I(a, "protect_time")).I32(0).I32(0).I32(Now).I16(I(a, "strength")).I32(StrengthTime()).I32(0).Fixed(S(a, "share_code"), 12);
             JsonNode g = seed["servers"]["game"], ch = seed["servers"]["chat"];
