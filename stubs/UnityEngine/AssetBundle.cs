@@ -70,7 +70,8 @@ namespace UnityEngine
             JsonElement asset;
             if (m_destroyed || !Find(name, out key, out asset)) return null;
             Object o;
-            if (!m_loaded.TryGetValue(key, out o))
+            // An asset destroyed since (DestroyImmediate with allowDestroyingAssets) is read from the bundle again.
+            if (!m_loaded.TryGetValue(key, out o) || o == null)
             {
                 o = Make(key, asset);
                 if (o == null) return null;
