@@ -593,6 +593,15 @@ namespace GameServer
                     Reply(c, 13262, Target(new W().I32(result), t).Bytes());
                     return;
                 }
+                case 13263: // snipe/revenge result {target_user_id, is_win u8 (0 won, 1 lost)}: a win adds the target's reward_honor (its
+                {           // "offline_targets" entry) to the character's; the reply: 0, the honor the target loses (SNIPED_HONOR_REMOVE), the
+                            // honor gained
+                    JsonNode t = Find("offline_targets", "user_id", I32(b, 0));
+                    bool won = b.Length >= 5 && b[4] == 0;
+                    if (won) acc["prestige"] = I(acc, "prestige") + I(t, "reward_honor");
+                    Reply(c, 13264, new W().U8(0).I32(won ? ServerConfig("SNIPED_HONOR_REMOVE") : 0).I32(won ? I(t, "reward_honor") : 0).Bytes());
+                    return;
+                }
                 case 13227: // world boss battle {type u8, pos i32}: the world boss's attack_costs[type] star stones used from the bag
                 {           // (the request's type and pos echoed); a boss without hit points: 2, too few star stones at pos: 4
                     JsonNode wb = seed["world_boss"], it = Find("items", "pos", I32(b, 1));

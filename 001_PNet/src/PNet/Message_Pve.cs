@@ -508,10 +508,14 @@ namespace PNet {
 
     public class pNetMsgSnipeGameResultRespone : pNetMessage {
         public byte result;
+        public int lose_honor;      // the honor the target lost
+        public int get_honor;       // the honor gained
         public pNetMsgSnipeGameResultRespone() { msgId = 13264; }
         public override void FromBytes(byte[] data, int startIndex) {
             int n = startIndex;
             result = data[n++];
+            lose_honor = BitConverter.ToInt32(data, n); n += 4;
+            get_honor = BitConverter.ToInt32(data, n); n += 4;
         }
     }
 

@@ -1527,8 +1527,9 @@ namespace PNet
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_SNIPE_RESULT;
             action.ActionData = (int)msg.result;
-            action.AppendData = (int)msg.result;
-            action.AppendData2 = 0;
+            // SettlementScreen.ShowSnipeGameResult(loseHonor, getHonro) takes the two
+            action.AppendData = msg.lose_honor;
+            action.AppendData2 = msg.get_honor;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
