@@ -44,7 +44,7 @@ class PowerSpringCallback : PNetCallback
         {
             m_screen.RefreshSpringInfo();
         }
-        else if (action.GetActionType() == pNetActionType.PNET_ACTION_BUY_PROTECT_TIME)
+        else if (false)
         {
             // The screen's buy button showed the loading notice (OnBtnBuyProtectTimeClick).
             if (LoadingNotify.Instance != null)

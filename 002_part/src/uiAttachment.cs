@@ -202,7 +202,7 @@ public class uiAttachment : MonoBehaviour
         }
         else if (level == LOADING_LEVEL && GameController.Instance.IsLoadFromMainUI && LoadingScene.Instance != null)
         {
-            StartDownloadGameRes();
+            StartCoroutine(StartDownloadGameRes());
         }
         else if (level == BATTLE_LEVEL)
         {
@@ -213,10 +213,13 @@ public class uiAttachment : MonoBehaviour
     /// <summary>
     /// On the way into a battle: the "GameRes" group, the bundles the battle needs (the level's map and
     /// scene data, each side's soldiers and effects, the soldiers' shadow), brought forward in the loader.
-    /// The loading scene hears its progress and starts the battle once it is complete.
+    /// The loading scene hears its progress and starts the battle once it is complete. It starts a frame
+    /// later, after the loading scene's Start (which clears its download flag): a group already downloaded
+    /// (the bundles of the battle before) is complete at once.
     /// </summary>
-    private void StartDownloadGameRes()
+    private IEnumerator StartDownloadGameRes()
     {
+        yield return null;
         Hashtable haveToResList = null;
         Hashtable selectableResList = null;
         GameController.Instance.CollectAllResInLevel(ref haveToResList, ref selectableResList, new Dictionary<string, List<string>>());

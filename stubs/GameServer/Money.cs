@@ -157,12 +157,13 @@ namespace GameServer
                 }
                 case 13031: // offline duel begin {target_user_id, target_user_level i16, offline_type u8, friend_user_id}: the config's
                 {           // m_offline_pvp_get_lose_templates row of the opponent's level names its cost; no reward. The reinforcing
-                            // friend is kept as used (the social list's is_used); one used already: 5, not a friend: 6
+                            // friend is kept as used (the social list's is_used); one used already: 5, not a friend: 6; a target under
+                            // protection (its "protected" entry): 4
                     JsonNode t = ConfFind("m_conf_offline_pvp_template", "m_offline_pvp_get_lose_templates", "opponent_level", b.Length >= 6 ? BitConverter.ToInt16(b, 4) : 0);
                     int type = t == null ? (int)PRODUCT_TYPE.MONEY_STRENGTH : E(t, "money_type_challenge"), friendId = b.Length >= 11 ? I32(b, 7) : 0;
                     JsonNode f = null;
                     foreach (JsonNode x in A("friends")) if (I(x, "user_id") == friendId) f = x;
-                    int result = friendId == 0 ? 0 : f == null ? 6 : I(f, "is_used") != 0 ? 5 : 0;
+                    int result = I(Find("offline_targets", "user_id", I32(b, 0)), "protected") != 0 ? 4 : friendId == 0 ? 0 : f == null ? 6 : I(f, "is_used") != 0 ? 5 : 0;
                     if (result == 0 && !Pay(type, I(t, "money_value_challenge"))) result = 4;
                     if (result == 0 && f != null) f["is_used"] = 1;
                     Reply(c, 13032, new W().U8(result).U8(type).I32(Total(type)).I32(I(acc, "strength")).I32(0).I32(0).I32(0).I32(0).I32(0).Bytes());

@@ -272,8 +272,8 @@ namespace UnityEngine
         {
             foreach (GameObject go in Roots())
                 if (!go.m_keepOnLoad) DestroyNow(go);
-            s_objects.RemoveAll(g => g.m_destroyed);
-            s_scripts.RemoveAll(m => m.m_destroyed);
+            // what their OnDestroy let go of (a kept object destroyed with the level it was held for) is gone before the new level
+            RunDestroys();
             Application.s_loadedLevel = index;
             Time.s_levelLoadTime = Time.s_time;
             if (LevelBuilder != null)

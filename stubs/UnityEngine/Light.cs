@@ -29,7 +29,9 @@ namespace UnityEngine
 
 	public sealed class LightmapSettings : Object
 	{
-		public static LightmapData[] lightmaps { get; set; } = new LightmapData[0];
+		static LightmapData[] s_lightmaps = new LightmapData[0];
+		// none set (null) reads back as none
+		public static LightmapData[] lightmaps { get { return s_lightmaps; } set { s_lightmaps = value ?? new LightmapData[0]; } }
 		public static LightmapsMode lightmapsMode { get; set; }
 	}
 }
