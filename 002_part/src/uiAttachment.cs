@@ -1145,6 +1145,11 @@ public class uiAttachment : MonoBehaviour
 
     public void DestroyAllGameObject(Transform parent)
     {
+        // StoryScreen.RemoveAllRole walks its role places from slot 0, which holds none.
+        if (parent == null)
+        {
+            return;
+        }
         for (int i = parent.childCount - 1; i >= 0; i--)
         {
             Destroy(parent.GetChild(i).gameObject);

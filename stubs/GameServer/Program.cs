@@ -1114,7 +1114,10 @@ namespace GameServer
             JsonNode g = seed["servers"]["game"], ch = seed["servers"]["chat"];
             w.I32(1).I16(I(g, "port")).I16(0).LStr(S(g, "host"));
             w.I32(1).I16(I(ch, "port")).I16(0).LStr(S(ch, "host"));
-            w.I32(I(a, "sign_tag")).I32(I(a, "sign_day")).I16(0).I16(0);
+            JsonArray stories = a["story_bitmap"] as JsonArray ?? new JsonArray();
+            w.I32(I(a, "sign_tag")).I32(I(a, "sign_day")).I16(stories.Count);
+            foreach (JsonNode x in stories) w.I32((int)x);
+            w.I16(0);
             return w.Bytes();
         }
     }

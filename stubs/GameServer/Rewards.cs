@@ -92,23 +92,38 @@ namespace GameServer
                     Reply(c, 10434, w.Bytes());
                     return true;
                 }
+                case 10201: // a story's end {story id}: its bit (its index in the config's m_story_templates) joins the character's
+                {           // "story_bitmap", which the gateway login sends; no reward; an unknown story: 1
+                    int index = -1, k = 0;
+                    foreach (JsonNode x in ConfList("m_conf_story_template", "m_story_templates")) { if (I(x, "story_id") == I32(b, 0)) index = k; k++; }
+                    if (index >= 0)
+                    {
+                        if (!(acc["story_bitmap"] is JsonArray bits)) acc["story_bitmap"] = bits = new JsonArray();
+                        while (bits.Count <= index / 32) bits.Add(0);
+                        bits[index / 32] = (int)bits[index / 32] | (1 << (index % 32));
+                    }
+                    Reply(c, 10202, new W().U8(index >= 0 ? 0 : 1).I16(0).I32(Math.Max(index, 0)).I32(I32(b, 0)).I16((int)PRODUCT_TYPE.UNKNOWN).Bytes());
+                    return true;
+                }
                 case 13189: // the settlement's paid pick: one of the last won level's cards left, at random, joins the soldiers for
                 {           // the seed's "pve_pick_costs" of this pick in diamonds; the reply names the next pick's cost (0: none);
                             // no card or cost left, or too few diamonds: 1
                     JsonArray rest = acc["pve_cards"] as JsonArray ?? new JsonArray(), costs = Seed("pve_pick_costs");
                     int picks = I(acc, "pve_picks"), cost = picks < costs.Count ? (int)costs[picks] : 0;
                     bool ok = rest.Count > 0 && cost > 0 && Pay((int)PRODUCT_TYPE.MONEY_DIAMOND, cost);
-                    int card = 0;
+                    int card = 0, uid = 0;
                     if (ok)
                     {
                         int k = new Random().Next(rest.Count);
                         card = (int)rest[k];
                         rest.RemoveAt(k);
                         acc["pve_picks"] = ++picks;
-                        A("soldiers").Add(new JsonObject { ["user_soldier_id"] = NewSoldierId(), ["soldier_id"] = card, ["level"] = 1, ["skill1"] = 1, ["skill2"] = 1, ["exp"] = 0, ["position"] = 0 });
+                        uid = NewSoldierId();
+                        A("soldiers").Add(new JsonObject { ["user_soldier_id"] = uid, ["soldier_id"] = card, ["level"] = 1, ["skill1"] = 1, ["skill2"] = 1, ["exp"] = 0, ["position"] = 0 });
                     }
                     int next = rest.Count > 0 && picks < costs.Count ? (int)costs[picks] : 0;
-                    Reply(c, 13190, new W().U8(ok ? 0 : 1).I32(0).I32(0).I16((int)PRODUCT_TYPE.OBJECT_SOLDIER).I32(card).I32(ok ? 1 : 0).I32(next).Bytes());
+                    // (a soldier reward's count field carries its user soldier id, as the gift bags' do)
+                    Reply(c, 13190, new W().U8(ok ? 0 : 1).I32(0).I32(0).I16((int)PRODUCT_TYPE.OBJECT_SOLDIER).I32(card).I32(uid).I32(next).Bytes());
                     return true;
                 }
                 case 13111: // sweep a level {pve_id, times i16}: times × its money_cost in stamina, its RewardGold and RewardExp times

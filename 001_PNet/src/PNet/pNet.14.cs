@@ -1048,12 +1048,17 @@ namespace PNet
         {
             pNetMsgPVEEndGameRespone msg = (pNetMsgPVEEndGameRespone)Packet.GetMessage(pack);
             m_pve_end_soldier_list = msg.soldier_list;
-            // A won level joins the levels played with its best score (HUD_Callback counts a new one, PVEScreen opens the next).
-            if (msg.pve_end_info.battle_result == (short)PVE_RESULT_TYPE.PVE_RESULT_WIN)
+            // A won level joins the levels played with its best score (HUD_Callback counts a new one, PVEScreen opens the next);
+            // its gold and experience and the free card's soldier are the player's.
+            PVEEndInfo info = msg.pve_end_info;
+            if (info.battle_result == (short)PVE_RESULT_TYPE.PVE_RESULT_WIN)
             {
                 short best;
-                m_local_pve_dic.TryGetValue(msg.pve_end_info.pve_id, out best);
-                ModifyPVEDic(msg.pve_end_info.pve_id, System.Math.Max(best, msg.pve_end_info.pve_score));
+                m_local_pve_dic.TryGetValue(info.pve_id, out best);
+                ModifyPVEDic(info.pve_id, System.Math.Max(best, info.pve_score));
+                m_curLocalPlayer.SetMoney(m_curLocalPlayer.GetMoney(PRODUCT_TYPE.MONEY_GOLD) + info.base_coin, PRODUCT_TYPE.MONEY_GOLD);
+                m_curLocalPlayer.SetMoney(m_curLocalPlayer.GetMoney(PRODUCT_TYPE.MONEY_EXP) + info.base_exp, PRODUCT_TYPE.MONEY_EXP);
+                AddCardSoldier(info.user_soldier_id_reward, info.soldier_id_reward);
             }
 
             pNetAction action = new pNetAction();
@@ -1097,9 +1102,32 @@ namespace PNet
             }
         }
 
+        /// <summary>
+        /// A settlement card's soldier (its user id and soldier id) joins the player's soldiers, at level 1.
+        /// </summary>
+        void AddCardSoldier(int user_soldier_id, int soldier_id)
+        {
+            if (user_soldier_id <= 0 || soldier_id <= 0)
+            {
+                return;
+            }
+            SoldierBaseInfo soldier = new SoldierBaseInfo();
+            soldier.user_soldier_id = user_soldier_id;
+            soldier.soldier_id = soldier_id;
+            soldier.skill1_lv = 1;
+            soldier.skill2_lv = 1;
+            soldier.SoldierLevel = 1;
+            soldier.soldier_state = SOLDIER_STATE.SOLDIER_IDLE;
+            m_curLocalPlayer.AddNewSoldier(soldier, true);
+        }
+
         void OnPVEPickCardRespone(Packet pack)
         {
             pNetMsgPVEPickCardRespone msg = (pNetMsgPVEPickCardRespone)Packet.GetMessage(pack);
+            if (msg.result == 0)
+            {
+                AddCardSoldier(msg.reward.reward_count, msg.reward.reward_id);
+            }
 
             pNetAction action = new pNetAction();
             // The settlement's paid pick (ACTION_TYPE_REQUEST_PVE_PAID_END_ACK) reads the result,
