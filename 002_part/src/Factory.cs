@@ -262,6 +262,7 @@ public class Factory : MonoBehaviour {
 					//irregular monster size
 					if(GameController.Instance.gamePlayMode == GamePlayMode.eGPM_WorldBoss)
 					{
+						soldier_controller.isWorldBoss = !hiccup_player.IsLocalPlayer;
 						// World boss NPCs are looked up by soldier_id from the config array. Their
 						// own players' soldiers are looked up later by user_soldier_id.
 						int iNpcID = hiccup_player.SoldierBaseInfo_Array_Conf[iInfoIdx].soldier_id;

@@ -612,10 +612,10 @@ namespace GameServer
                     Reply(c, 13228, new W().U8(result).U8(type).I32(I32(b, 1)).Bytes());
                     return;
                 }
-                case 13229: // world boss result {pos i32, damage i32}: the damage kept (the character's today and best, the boss's
-                {           // hit points); flag 1 when the boss has none left
+                case 13229: // world boss result {pos i32, damage i32, XORed with 140313 as GameController.GetHurt's encrypt path
+                {           // gives it}: the damage kept (the character's today and best, the boss's hit points); flag 1 when none left
                     JsonNode wb = seed["world_boss"], d = acc["world_boss_damage"] as JsonObject ?? (JsonObject)(acc["world_boss_damage"] = new JsonObject());
-                    int damage = Math.Max(0, I32(b, 4));
+                    int damage = Math.Max(0, I32(b, 4) ^ 140313);
                     d["today"] = I(d, "today") + damage;
                     d["max"] = Math.Max(I(d, "max"), damage);
                     wb["cur_hp"] = Math.Max(0, I(wb, "cur_hp") - damage);
