@@ -65,7 +65,7 @@ namespace GameServer
                 }
                 case 10433: // a campaign level's end {pve_id, pve_result i16, pve_score i16, spend_time, pve_factor i16}: a win adds the
                 {           // level's RewardGold and RewardExp, keeps the stars (the score), counts one more of the day's clears (the
-                            // record's times, which sweeps count too) and has six soldier cards (the config's soldiers in turn) with
+                            // record's times, which sweeps count too) and has six soldier cards (the codex's soldiers in turn) with
                             // the free pick, one of them at random, which joins the soldiers; the others are kept for the paid
                             // picks, the first at the seed's first "pve_pick_costs"
                     int pveId = I32(b, 0), result = b.Length >= 6 ? BitConverter.ToInt16(b, 4) : 0, score = b.Length >= 8 ? BitConverter.ToInt16(b, 6) : 0;
@@ -77,7 +77,8 @@ namespace GameServer
                     p["play_times"] = I(p, "play_times") + 1;
                     if (won) p["stars"] = Math.Max(I(p, "stars"), score);
                     if (won) p["times"] = I(p, "times") + 1;
-                    JsonArray conf = won ? ConfList("m_ConfSoldierTemplateClass", "m_SoldierBaseAttributes") : new JsonArray();
+                    JsonArray conf = new JsonArray();
+                    if (won) foreach (JsonNode x in ConfList("m_ConfSoldierTemplateClass", "m_SoldierBaseAttributes")) if (I(x, "IsIllustrationShow") != 0) conf.Add(x.DeepClone());
                     int card = conf.Count == 0 ? 0 : I(conf[new Random().Next(conf.Count)], "ID"), uid = conf.Count == 0 ? 0 : NewSoldierId();
                     if (uid != 0) A("soldiers").Add(new JsonObject { ["user_soldier_id"] = uid, ["soldier_id"] = card, ["level"] = 1, ["skill1"] = 1, ["skill2"] = 1, ["exp"] = 0, ["position"] = 0 });
                     var w = new W().I32(pveId).I32(I(p, "play_times")).I16(result).I16(score).I32(coin).I32(exp)
