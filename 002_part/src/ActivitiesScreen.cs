@@ -45,17 +45,19 @@ public class ActivitiesScreen : MonoBehaviour
     }
 
     /// <summary>
-    /// The boss page's buttons: the normal and strong attacks and the star-stone shop.
+    /// The boss page's buttons: the normal and strong attacks, the star-stone shop and the damage rewards.
     /// </summary>
     private void InitBossPage()
     {
         UIEventListener.Get(transform.FindChild(ACTIVITY_TYPE.BOSS + "/NormalBtn").gameObject).onClick = OnNormalAttackClick;
         UIEventListener.Get(transform.FindChild(ACTIVITY_TYPE.BOSS + "/CriticalBtn").gameObject).onClick = OnCriticalAttackClick;
         UIEventListener.Get(transform.FindChild(ACTIVITY_TYPE.BOSS + "/StarStoneBtn").gameObject).onClick = OnStarStoneShopClick;
+        UIEventListener.Get(transform.FindChild(ACTIVITY_TYPE.BOSS + "/RewardBtn").gameObject).onClick = OnDamageRewardsClick;
         transform.FindChild("Tags/" + ACTIVITY_TYPE.BOSS + "/Label").GetComponent<TotemUILabel>().SetText(new TotemString(10001106));
         transform.FindChild(ACTIVITY_TYPE.BOSS + "/NormalBtn/Label").GetComponent<TotemUILabel>().SetText(new TotemString(10001167));
         transform.FindChild(ACTIVITY_TYPE.BOSS + "/CriticalBtn/Label").GetComponent<TotemUILabel>().SetText(new TotemString(10001166));
         transform.FindChild(ACTIVITY_TYPE.BOSS + "/StarStoneBtn/Label").GetComponent<TotemUILabel>().SetText(new TotemString(10001140));
+        transform.FindChild(ACTIVITY_TYPE.BOSS + "/RewardBtn/Label").GetComponent<TotemUILabel>().SetText(new TotemString(10001210));
     }
 
     private void OnNormalAttackClick(GameObject go)
@@ -71,9 +73,11 @@ public class ActivitiesScreen : MonoBehaviour
     /// <summary>
     /// Asks to fight the world boss with the star stones of the bag (their position, as
     /// PVESettlement reports it); the reply starts the battle (StartWorldBossBattle) or tells why not.
+    /// The strong attack (1) is the battle's critical one (uiAttachment.bHuiXin, its damage multiplied).
     /// </summary>
     private void AttackBoss(byte type)
     {
+        uiAttachment.Instance.bHuiXin = type == 1;
         IPNetPlayer local = pNet.Instance.GetLocalPlayer();
         pNet.Instance.SendWorldBossStartBattleRequest(type, local.GetUserItemById(local.GetStarStoneId()).itemPos);
         LoadingNotify.Instance.Show(true);
@@ -82,6 +86,11 @@ public class ActivitiesScreen : MonoBehaviour
     private void OnStarStoneShopClick(GameObject go)
     {
         GameObject.Find("View Popup").transform.Find("StarStoneShopScreen").gameObject.SetActive(true);
+    }
+
+    private void OnDamageRewardsClick(GameObject go)
+    {
+        GameObject.Find("View Popup").transform.Find("WorldBossRewards").gameObject.SetActive(true);
     }
 
     private void ShowStarStoneCount()
@@ -193,10 +202,12 @@ public class ActivitiesScreen : MonoBehaviour
     /// <summary>
     /// The server let the player attack the world boss: the current boss's level is fought at
     /// once. pos is the star stone's bag position the request named (echoed, as PVESettlement
-    /// sends it with the result); the boss is the one the server's boss info names.
+    /// sends it with the result); the boss is the one the server's boss info names. The bag is asked
+    /// for again: the star stones the attack used are gone from it.
     /// </summary>
     public void StartWorldBossBattle(int pos)
     {
+        pNet.Instance.GetLocalPlayer().GetUserItemInfo();
         int bossId = pNet.Instance.GetLocalPlayer().GetWorldBossInfo().id;
         WorldBossTemplate boss = GameConf.Instance.GetWorldBossInfoByID(bossId);
         if (boss == null)

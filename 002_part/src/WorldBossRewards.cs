@@ -3,8 +3,9 @@ using PNet;
 using UnityEngine;
 
 /// <summary>
-/// The world boss rank rewards pop-up (View Popup/WorldBossRewards): the players ranked on the boss
-/// and the rank rewards still to take, fed by WorldBossRewardsCallback.
+/// The world boss rewards pop-up (View Popup/WorldBossRewards): the damage rewards (its
+/// WorldBossDamageAward), the players ranked on the boss and the rank rewards still to take, fed by
+/// WorldBossRewardsCallback.
 /// </summary>
 public class WorldBossRewards : MonoBehaviour
 {
@@ -19,13 +20,22 @@ public class WorldBossRewards : MonoBehaviour
         RefreshGetBossRankRewardBtn();
     }
 
+    // Closed over the activities screen: its callback takes the replies again.
+    void OnDisable()
+    {
+        GameController.Instance.GetLocalPlayer().InitActivitiesScreenCallback();
+    }
+
     /// <summary>
-    /// The rewards of the ranks, as the server listed them.
+    /// The damage rewards' rows, built again (as after a claim, HiccupPlayer.GetDamageRewardRespone).
     /// </summary>
     public void InitItemList()
     {
-        List<WorldBossRankRewordInfo> rewards = pNet.Instance.GetLocalPlayer().GetWorldBossRankRewordList();
-        SetLabel("RewardCount", rewards.Count.ToString());
+        WorldBossDamageAward damageAward = GetComponent<WorldBossDamageAward>();
+        if (damageAward != null)
+        {
+            damageAward.InitItemList();
+        }
     }
 
     /// <summary>
