@@ -170,10 +170,12 @@ namespace GameServer
                     return true;
                 }
                 case 13027: // offline duel result {target_user_id, target_user_level i16, is_win u8}: a win adds the target's
-                {           // reward_honor (its seed entry); the totals as kept
+                {           // reward_honor and power_can_get (its seed entry; the energy taken); the totals as kept
                     JsonNode t = Find("offline_targets", "user_id", I32(b, 0));
+                    int got = b.Length >= 7 && b[6] != 0 ? I(t, "power_can_get") : 0;
                     if (b.Length >= 7 && b[6] != 0) acc["prestige"] = I(acc, "prestige") + I(t, "reward_honor");
-                    Reply(c, 13028, new W().U8(0).I32(I(acc, "power")).I32(0).I32(I(acc, "prestige")).I32(I(acc, "hero_exp")).I16(I(acc, "strength"))
+                    acc["power"] = I(acc, "power") + got;
+                    Reply(c, 13028, new W().U8(0).I32(I(acc, "power")).I32(got).I32(I(acc, "prestige")).I32(I(acc, "hero_exp")).I16(I(acc, "strength"))
                         .U8((int)PRODUCT_TYPE.MONEY_GOLD).I32(I(acc, "golds")).I32(0).Bytes());
                     return true;
                 }

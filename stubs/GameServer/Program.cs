@@ -1070,7 +1070,7 @@ namespace GameServer
                 JsonNode s = t?["soldiers"] is JsonArray sa && i < sa.Count ? sa[i] : null;
                 w.I32(I(s, "soldier_id")).I32(I(s, "level")).I32(0).I32(0).I32(0).I32(0).I32(0);
             }
-            return w.I32(I(t, "reward_honor")).U8(I(t, "is_robot")).I32(0).I32(0).I32(0).I32(0).I32(I(t, "cost_money")).I32(0);
+            return w.I32(I(t, "reward_honor")).U8(I(t, "is_robot")).I32(I(t, "power_can_get")).I32(0).I32(0).I32(0).I32(I(t, "cost_money")).I32(0);
         }
 
         // The elite PVP match's two daily windows, start then end of each: the seed's "elite_match" (from start_age before
