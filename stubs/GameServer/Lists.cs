@@ -440,10 +440,10 @@ namespace GameServer
                     Reply(c, 13178, w.Bytes());
                     return true;
                 }
-                case 13179: // the character's progress in the instances: its "instances" (layer reached, passed)
+                case 13179: // the character's progress in the instances: its "instances" (layer reached, cooldown, passed)
                 {
                     var w = new W().I16(A("instances").Count);
-                    foreach (JsonNode x in A("instances")) w.I32(I(x, "id")).I16(I(x, "layer")).I32(0).U8(I(x, "passed"));
+                    foreach (JsonNode x in A("instances")) w.I32(I(x, "id")).I16(I(x, "layer")).I32(CdTime(x)).U8(I(x, "passed"));
                     Reply(c, 13180, w.Bytes());
                     return true;
                 }

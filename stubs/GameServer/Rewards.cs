@@ -1,6 +1,6 @@
-// Stand-in for the game's servers (see Program.cs): the campaign's results and sweeps, and the replies that hand out
+// Stand-in for the game's servers (see Program.cs): the campaign's results, sweeps and area sweeps, and the replies that hand out
 // rewards: gift codes, the win-streak chest, stamina activities, level, first-recharge and world-boss damage rewards,
-// gift bags, instance layers; and the PVP robot.
+// gift bags, instance layers and sweeps, an instance's cooldown sped up; and the PVP robot.
 // What is given is what the seed or the config bundle names (m_LevelRewardTemplates, m_GiftTemplates,
 // m_ContinuousRewardTemplates); a reward already taken or not open answers the failure result. No game rules.
 using System;
@@ -31,6 +31,9 @@ namespace GameServer
             return true;
         }
 
+        // When the character's instance record cools down until (absolute time): the seed's "cd_left" counts from the start.
+        static int CdTime(JsonNode mine) { return mine?["cd_left"] != null ? started + I(mine, "cd_left") : I(mine, "cd_time"); }
+
         // The character's record of a campaign level {pve_id, stars, times (sweeps today), play_times}, made on first use.
         static JsonNode Pve(int pveId)
         {
@@ -38,6 +41,37 @@ namespace GameServer
             if (p == null) A("pve").Add(p = new JsonObject { ["pve_id"] = pveId, ["stars"] = 0, ["times"] = 0, ["play_times"] = 0 });
             return p;
         }
+
+        // The levels an area sweep {map_id i16, level_type i16} takes: the config's levels of that land and tab (not its
+        // chests) that the character holds at three stars.
+        static List<JsonNode> AreaLevels(byte[] b)
+        {
+            int map = b.Length >= 2 ? BitConverter.ToInt16(b, 0) : 0, type = b.Length >= 4 ? BitConverter.ToInt16(b, 2) : 0;
+            var list = new List<JsonNode>();
+            foreach (JsonNode x in ConfList("m_ConfAILevelTemplate", "m_NewAILevelTemplates"))
+                if (I(x, "LandRealID") == map && I(x, "LevelType1") == type && I(x, "LevelType2") != 4 && I(Find("pve", "pve_id", I(x, "LevelRealID")), "stars") >= 3)
+                    list.Add(x);
+            return list;
+        }
+        // An area sweep's rewards: its levels' RewardGold and RewardExp, and each level's first drop ("type,id") once.
+        static JsonArray AreaRewards(List<JsonNode> levels)
+        {
+            int gold = 0, exp = 0;
+            var drops = new JsonArray();
+            foreach (JsonNode l in levels)
+            {
+                JsonNode t = ConfFind("m_ConfLevelRewardTemplate", "m_LevelRewardTemplates", "LevelID", I(l, "LevelRealID"));
+                gold += I(t, "RewardGold");
+                exp += I(t, "RewardExp");
+                string[] drop = ((string)l["arrItemExpat"]?[0] ?? "").Split(',');
+                if (drop.Length == 2) drops.Add(new JsonObject { ["type"] = int.Parse(drop[0]), ["id"] = int.Parse(drop[1]), ["count"] = 1 });
+            }
+            var list = new JsonArray { new JsonObject { ["type"] = 0, ["id"] = 0, ["count"] = gold }, new JsonObject { ["type"] = 3, ["id"] = 0, ["count"] = exp } };
+            foreach (JsonNode d in drops) list.Add(d.DeepClone());
+            return list;
+        }
+        // The seed's "map_farm_credits" of the n-th diamond price (0: the sweep, then each sweep again); 0 past its end.
+        static int AreaCredits(int n) { return n < Seed("map_farm_credits").Count ? (int)Seed("map_farm_credits")[n] : 0; }
 
         static bool Rewards(Conn c, int id, byte[] b)
         {
@@ -142,6 +176,60 @@ namespace GameServer
                     Reply(c, 13112, w.Bytes());
                     return true;
                 }
+                case 13267: // an area sweep's price {map_id i16, level_type i16}: the stamina of its levels' money_cost, the first
+                {           // "map_farm_credits" diamonds, the levels; none at three stars: 2
+                    List<JsonNode> levels = AreaLevels(b);
+                    int strength = 0;
+                    foreach (JsonNode l in levels) strength += I(ConfFind("m_ConfLevelRewardTemplate", "m_LevelRewardTemplates", "LevelID", I(l, "LevelRealID")), "money_cost");
+                    var w = new W().U8(levels.Count > 0 ? 0 : 2).I32(strength).I32(AreaCredits(0)).I16(levels.Count);
+                    foreach (JsonNode l in levels) w.I32(I(l, "LevelRealID"));
+                    Reply(c, 13268, w.Bytes());
+                    return true;
+                }
+                case 13269: // an area sweep {map_id i16, level_type i16}: that price paid, each level's sweeps today counted (the
+                {           // list keeps its play_times), the area's rewards (as new totals) and the next price; none at three
+                            // stars or a level's LevelLimitTimes used up or too few diamonds: 2, too little stamina: 1
+                    List<JsonNode> levels = AreaLevels(b);
+                    int strength = 0, result = levels.Count > 0 ? 0 : 2;
+                    foreach (JsonNode l in levels)
+                    {
+                        JsonNode t = ConfFind("m_ConfLevelRewardTemplate", "m_LevelRewardTemplates", "LevelID", I(l, "LevelRealID"));
+                        strength += I(t, "money_cost");
+                        if (I(Find("pve", "pve_id", I(l, "LevelRealID")), "times") >= I(t, "LevelLimitTimes")) result = 2;
+                    }
+                    if (result == 0 && Total((int)PRODUCT_TYPE.MONEY_STRENGTH) < strength) result = 1;
+                    if (result == 0 && Total((int)PRODUCT_TYPE.MONEY_DIAMOND) < AreaCredits(0)) result = 2;
+                    var w = new W().U8(result).I32(result == 0 ? AreaCredits(1) : 0);
+                    if (result != 0)
+                    {
+                        Reply(c, 13270, w.I16(0).I16(0).Bytes());
+                        return true;
+                    }
+                    Pay((int)PRODUCT_TYPE.MONEY_STRENGTH, strength);
+                    Pay((int)PRODUCT_TYPE.MONEY_DIAMOND, AreaCredits(0));
+                    acc["area_sweep"] = new JsonObject { ["map"] = (int)BitConverter.ToInt16(b, 0), ["type"] = (int)BitConverter.ToInt16(b, 2), ["again"] = 0 };
+                    w.I16(levels.Count);
+                    foreach (JsonNode l in levels)
+                    {
+                        JsonNode p = Find("pve", "pve_id", I(l, "LevelRealID"));
+                        p["times"] = I(p, "times") + 1;
+                        w.I32(I(p, "pve_id")).I32(I(p, "play_times"));
+                    }
+                    Reply(c, 13270, Rewards(w, AreaRewards(levels), RewardForm.Total).Bytes());
+                    return true;
+                }
+                case 13277: // an area sweep's rewards again {map_id i16, level_type i16}: after a sweep of that area, the next
+                {           // "map_farm_credits" diamonds for its rewards once more (the new totals, the next price); no sweep
+                            // there or no next price: 2, too few diamonds: 1
+                    JsonNode last = acc["area_sweep"];
+                    int n = I(last, "again") + 1, map = b.Length >= 2 ? BitConverter.ToInt16(b, 0) : 0, type = b.Length >= 4 ? BitConverter.ToInt16(b, 2) : 0;
+                    int result = last == null || I(last, "map") != map || I(last, "type") != type || AreaCredits(n) <= 0 ? 2
+                        : !Pay((int)PRODUCT_TYPE.MONEY_DIAMOND, AreaCredits(n)) ? 1 : 0;
+                    if (result == 0) last["again"] = n;
+                    var w = new W().U8(result).I32(I(acc, "credits")).I32(result == 0 ? AreaCredits(n + 1) : 0);
+                    Reply(c, 13278, (result == 0 ? Rewards(w, AreaRewards(AreaLevels(b)), RewardForm.Total) : w.I16(0)).Bytes());
+                    return true;
+                }
                 case 13130: // a gift code {len i16, text}: the seed's "gift_codes" rewards, once a character; an empty or unknown code
                 {           // or one used already answers 1
                     int n = b.Length >= 2 ? BitConverter.ToInt16(b, 0) : 0;
@@ -228,6 +316,54 @@ namespace GameServer
                     }
                     var w = new W().I32(l == null ? 1 : 0).I32(iid).I16(I(mine, "layer")).I32(0).U8(I(mine, "passed"));
                     Reply(c, 13186, (won && l != null ? Rewards(w, Gift(I(l, "reward_gift"))) : w.I16(0)).Bytes());
+                    return true;
+                }
+                case 13273: // an instance's sweep price {instance_id}: its layers' cost_strength and its "farm_credit" diamonds (not passed: 7)
+                {
+                    int iid = I32(b, 0), strength = 0;
+                    JsonNode inst = Row(Seed("instances"), "id", iid), mine = Find("instances", "id", iid);
+                    foreach (JsonNode x in Seed("instance_layers")) if (I(x, "id") == iid) strength += I(x, "cost_strength");
+                    Reply(c, 13274, new W().U8(I(mine, "passed") == 1 ? 0 : 7).I32(strength).I32(I(inst, "farm_credit")).Bytes());
+                    return true;
+                }
+                case 13271: // sweep a passed instance {instance_id}: that price paid, each layer's reward_gift added (the reply carries the
+                {           // new totals, the stamina's and diamonds' too), the instance's "cd" seconds of cooldown kept; not passed or
+                            // cooling: 7, too little stamina or diamonds: 1
+                    int iid = I32(b, 0), strength = 0;
+                    JsonNode inst = Row(Seed("instances"), "id", iid), mine = Find("instances", "id", iid);
+                    var gifts = new JsonArray();
+                    foreach (JsonNode x in Seed("instance_layers"))
+                        if (I(x, "id") == iid)
+                        {
+                            strength += I(x, "cost_strength");
+                            foreach (JsonNode r in Gift(I(x, "reward_gift"))) gifts.Add(r.DeepClone());
+                        }
+                    int result = I(mine, "passed") != 1 || CdTime(mine) > Now ? 7 : Total((int)PRODUCT_TYPE.MONEY_STRENGTH) < strength || Total((int)PRODUCT_TYPE.MONEY_DIAMOND) < I(inst, "farm_credit") ? 1 : 0;
+                    if (result == 0)
+                    {
+                        Pay((int)PRODUCT_TYPE.MONEY_STRENGTH, strength);
+                        Pay((int)PRODUCT_TYPE.MONEY_DIAMOND, I(inst, "farm_credit"));
+                        mine.AsObject().Remove("cd_left");
+                        mine["cd_time"] = Now + I(inst, "cd");
+                        gifts.Add(new JsonObject { ["type"] = (int)PRODUCT_TYPE.MONEY_STRENGTH, ["count"] = 0 });
+                        gifts.Add(new JsonObject { ["type"] = (int)PRODUCT_TYPE.MONEY_DIAMOND, ["count"] = 0 });
+                    }
+                    var w = new W().U8(result).I32(iid).I16(I(mine, "layer")).I32(CdTime(mine)).U8(I(mine, "passed")).I32(I(Limit(6, iid), "value"));
+                    Reply(c, 13272, (result == 0 ? Rewards(w, gifts, RewardForm.Total) : w.I16(0)).Bytes());
+                    return true;
+                }
+                case 13013: // speed up an instance's cooldown {instanceID}: the diamonds the screen shows for the time left
+                {           // (TotemTools.GetCostForClearTiredTime), the cooldown ended; too few diamonds: 1, not cooling: 7
+                    int iid = I32(b, 0);
+                    JsonNode mine = Find("instances", "id", iid);
+                    int left = CdTime(mine) - Now;
+                    int result = left <= 0 ? 7 : Pay((int)PRODUCT_TYPE.MONEY_DIAMOND, TotemTools.GetCostForClearTiredTime(left)) ? 0 : 1;
+                    if (result == 0)
+                    {
+                        mine.AsObject().Remove("cd_left");
+                        mine["cd_time"] = 0;
+                    }
+                    Reply(c, 13014, new W().U8(result).I32(I(acc, "credits")).I32(iid).Bytes());
                     return true;
                 }
                 case 13219: // reset an instance's daily runs {instanceID}: the server config's HERO_INSTANCE_TIMES_GEM_CONSUME diamonds;
