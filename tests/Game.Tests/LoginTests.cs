@@ -111,7 +111,7 @@ namespace Game.Tests
                 GameObject popScreen = Placeholder("PopScreen", true);
                 GameObject screenGo = Child(uiRoot, "StartScreen", false);
                 GameObject announceGo = Child(uiRoot, "AndroidAnnouncementPop", false);
-                GameObject serverListGo = Child(uiRoot, "ServerList", false);
+                GameObject serverListGo = Child(popScreen, "ServerList", false);    // beside PopScreenCamera
                 Component screen = Add(screenGo, "StartScreen");
                 Component announce = Add(announceGo, "AndroidAnnouncementPop");
                 ServerListScreen serverList = serverListGo.AddComponent<ServerListScreen>();
@@ -136,8 +136,11 @@ namespace Game.Tests
                 server.server_domain = "127.0.0.1";
                 server.server_port = GameServer.Program.Port("login");
                 server.status = (int)ServerState.HOT;
-                uiAttachment.Instance.CurServerInfo = server;
-                screen.GetType().GetMethod("RefreshCurServerBtn").Invoke(screen, null);
+                serverList.SetServertInfoList(new System.Collections.Generic.List<ServerListInfo> { server });
+                GameObject popCamera = Child(popScreen, "PopScreenCamera", false);  // the list shows it beside itself
+                serverListGo.SetActive(true);                   // the server button (OnEnterServerListClick)
+                Assert.True(popCamera.activeSelf);
+                Click(serverListGo.transform.Find("AllServer/DragAreaParent(Clone)/DragArea/List/Table/item_0").gameObject);
 
                 // 12001 → 12002: OnGlobalLogin shows the announcement.
                 Assert.True(Pump(() => announceGo.activeSelf, 10f), "the announcement did not show after the global login");
