@@ -18,6 +18,9 @@ public class ActivitiesScreen : MonoBehaviour
     private List<ItemInfo> m_rechargeRewards = new List<ItemInfo>();
     private List<MallItemInfo> m_limitTimeItems = new List<MallItemInfo>();
     private List<int> m_consumeIds = new List<int>();
+    // The claim buttons last clicked, greyed by the replies (SetLevelRewardBtnGray, SetLibaoBtnGray).
+    private GameObject m_levelRewardBtn;
+    private GameObject m_consumeGiftBtn;
 
     public ACTIVITY_TYPE CurType
     {
@@ -32,6 +35,7 @@ public class ActivitiesScreen : MonoBehaviour
             UIEventListener.Get(tag.gameObject).onClick = OnTagClick;
         }
         InitBossPage();
+        UIEventListener.Get(transform.FindChild(ACTIVITY_TYPE.DAILY_FIRST_RECHARGE + "/GetBtn").gameObject).onClick = OnGetRechargeRewardClick;
     }
 
     void OnEnable()
@@ -164,7 +168,9 @@ public class ActivitiesScreen : MonoBehaviour
     }
 
     /// <summary>
-    /// A tag shows its page, with the page's data: the stamina windows, the daily first recharge's rewards.
+    /// A tag shows its page, with the page's data: the stamina windows, the daily first recharge's rewards, the level
+    /// rewards, the consume gifts and the diamonds spent, the reward mails, the limited-time gifts (the mall's list of
+    /// PNET_ACTION_MALL_STONE, which PNetCallback hands to InitLimitTime).
     /// </summary>
     private void OnTagClick(GameObject go)
     {
@@ -181,6 +187,137 @@ public class ActivitiesScreen : MonoBehaviour
             // The boss's health comes with the reply (ActivitiesCallback, RefreshBossHP).
             LoadingNotify.Instance.Show(true);
             pNet.Instance.SendWorldBossHPRequest();
+        }
+        else if (type == ACTIVITY_TYPE.LEVEL_REWARD)
+        {
+            InitLevelRewardList();
+        }
+        else if (type == ACTIVITY_TYPE.TOTAL_COST)
+        {
+            InitConsumeGiftList();
+            LoadingNotify.Instance.Show(true);
+            pNet.Instance.SendConsumeInfoRequest();
+        }
+        else if (type == ACTIVITY_TYPE.GETREWARD)
+        {
+            uiMailMgr.Instance.InitMailList();
+            AsyncInitRewardList();
+        }
+        else if (type == ACTIVITY_TYPE.LIMIT_TIME_LIBAO)
+        {
+            LoadingNotify.Instance.Show(true);
+            pNet.Instance.SendMallItemListRequest(3, false);
+        }
+    }
+
+    /// <summary>
+    /// The level rewards (pNet's list, asked at login): a row each (Item_<i>) with its level and gift, its GetBtn asking
+    /// for it; the reply (ActivitiesCallback) greys the button or tells why not.
+    /// </summary>
+    private void InitLevelRewardList()
+    {
+        List<LevelRewardInfo> rewards = pNet.Instance.GetLocalPlayer().GetLevelRewardList();
+        for (int i = 0; i < rewards.Count; i++)
+        {
+            SetPageLabel(ACTIVITY_TYPE.LEVEL_REWARD, "Item_" + i + "/Level", "Lv." + rewards[i].level);
+            SetPageLabel(ACTIVITY_TYPE.LEVEL_REWARD, "Item_" + i + "/Name", GiftName(rewards[i].id));
+            InitGetBtn(ACTIVITY_TYPE.LEVEL_REWARD, i, OnGetLevelRewardClick);
+        }
+        ShowRows(ACTIVITY_TYPE.LEVEL_REWARD, rewards.Count);
+    }
+
+    private void OnGetLevelRewardClick(GameObject go)
+    {
+        m_levelRewardBtn = go;
+        LoadingNotify.Instance.Show(true);
+        pNet.Instance.SendLevelRewardRequest(pNet.Instance.GetLocalPlayer().GetLevelRewardList()[RowIndex(go)].level);
+    }
+
+    /// <summary>
+    /// The consume gifts (pNet's list of this page's type, asked at login): a row each with its gift and the diamonds to
+    /// spend, its GetBtn asking for it; the reply (FINISHED_COMMERCIAL_REWARD_MESSAGE) greys the button.
+    /// </summary>
+    private void InitConsumeGiftList()
+    {
+        List<GiftInfo> gifts = pNet.Instance.GetLocalPlayer().GetConsumeGiftList((int)ACTIVITY_TYPE.TOTAL_COST);
+        for (int i = 0; i < gifts.Count; i++)
+        {
+            SetPageLabel(ACTIVITY_TYPE.TOTAL_COST, "Item_" + i + "/Name", GiftName(gifts[i].gift_id));
+            SetPageLabel(ACTIVITY_TYPE.TOTAL_COST, "Item_" + i + "/Count", gifts[i].count.ToString());
+            InitGetBtn(ACTIVITY_TYPE.TOTAL_COST, i, OnGetConsumeGiftClick);
+        }
+        ShowRows(ACTIVITY_TYPE.TOTAL_COST, gifts.Count);
+    }
+
+    private void OnGetConsumeGiftClick(GameObject go)
+    {
+        GiftInfo gift = pNet.Instance.GetLocalPlayer().GetConsumeGiftList((int)ACTIVITY_TYPE.TOTAL_COST)[RowIndex(go)];
+        m_consumeGiftBtn = go;
+        LoadingNotify.Instance.Show(true);
+        pNet.Instance.SendGetConsumeGiftRequest(gift.type, gift.count);
+    }
+
+    /// <summary>
+    /// The daily first recharge's reward: the reply goes to HiccupPlayer.ShowDailyRechargeReward.
+    /// </summary>
+    private void OnGetRechargeRewardClick(GameObject go)
+    {
+        pNet.Instance.SendDailyFirstRechargeRewardRequest();
+    }
+
+    /// <summary>
+    /// A reward mail's attachment, asked for as the mailbox asks (its collider off until the list is made again).
+    /// </summary>
+    private void OnGetMailRewardClick(GameObject go)
+    {
+        HiccupMailInfo mail = uiMailMgr.Instance.RewardMailList[RowIndex(go)];
+        go.GetComponent<BoxCollider>().enabled = false;
+        LoadingNotify.Instance.Show(true);
+        pNet.Instance.GetMailItemRequest(mail.mailHash, mail.mailType);
+    }
+
+    private string GiftName(int giftId)
+    {
+        GiftTemplate gift = GameConf.Instance.GetGiftTemplateByID(giftId);
+        return gift != null ? new TotemString(gift.m_NameID).GetSystemString() : string.Empty;
+    }
+
+    // The row's index, from its name (Item_<i>).
+    private int RowIndex(GameObject go)
+    {
+        string row = go.transform.parent.name;
+        return int.Parse(row.Substring(row.IndexOf("Item_") + 5));
+    }
+
+    private void InitGetBtn(ACTIVITY_TYPE page, int i, UIEventListener.VoidDelegate onClick)
+    {
+        Transform button = transform.FindChild(page + "/Item_" + i + "/GetBtn");
+        UIEventListener.Get(button.gameObject).onClick = onClick;
+        if (button.GetComponent<BoxCollider>().enabled)
+        {
+            button.FindChild("Label").GetComponent<TotemUILabel>().SetText(new TotemString(10000375));
+        }
+    }
+
+    // Shows the page's first count rows, hides the others.
+    private void ShowRows(ACTIVITY_TYPE page, int count)
+    {
+        foreach (Transform row in transform.FindChild(page.ToString()))
+        {
+            if (row.name.StartsWith("Item_"))
+            {
+                row.gameObject.SetActive(int.Parse(row.name.Substring(5)) < count);
+            }
+        }
+    }
+
+    // A claimed row's button: greyed, its collider off.
+    private void SetClaimed(GameObject button)
+    {
+        if (button != null)
+        {
+            button.GetComponent<BoxCollider>().enabled = false;
+            button.transform.FindChild("Label").GetComponent<TotemUILabel>().SetText(new TotemString(10000376));
         }
     }
 
@@ -222,20 +359,24 @@ public class ActivitiesScreen : MonoBehaviour
         uiAttachment.Instance.PreStartGame(true);
     }
 
+    /// <summary>
+    /// The consume info (diamonds spent, diamonds topped up, as MallScreen reads it): the diamonds spent.
+    /// </summary>
     public void ConsumeCallback(List<int> msgIds)
     {
         m_consumeIds = msgIds;
-        SetPageLabel(ACTIVITY_TYPE.TOTAL_COST, "Value", string.Join(" / ", m_consumeIds.ConvertAll(id => id.ToString()).ToArray()));
+        SetPageLabel(ACTIVITY_TYPE.TOTAL_COST, "Value", new TotemString(10000720).GetSystemString() + m_consumeIds[0]);
     }
 
     public void SetLevelRewardBtnGray()
     {
-        SetButtonEnabled(ACTIVITY_TYPE.LEVEL_REWARD, false);
+        SetClaimed(m_levelRewardBtn);
     }
 
+    // The consume gift claimed (its reply is FINISHED_COMMERCIAL_REWARD_MESSAGE).
     public void SetLibaoBtnGray()
     {
-        SetButtonEnabled(ACTIVITY_TYPE.LIMIT_TIME_LIBAO, false);
+        SetClaimed(m_consumeGiftBtn);
     }
 
     public void InitExcahngeShopBtn()
@@ -272,9 +413,22 @@ public class ActivitiesScreen : MonoBehaviour
         RefreshResourceValue(m_curType);
     }
 
+    /// <summary>
+    /// The reward mails (uiMailMgr's RewardMailList: system mails with attachments, public rewards): a row each with its
+    /// title and content, its GetBtn asking for the attachment; made again when a mail's attachment is taken.
+    /// </summary>
     public void AsyncInitRewardList()
     {
         ShowTagsHalo(ACTIVITY_TYPE.GETREWARD);
+        List<HiccupMailInfo> mails = uiMailMgr.Instance.RewardMailList;
+        for (int i = 0; i < mails.Count; i++)
+        {
+            SetPageLabel(ACTIVITY_TYPE.GETREWARD, "Item_" + i + "/Title", mails[i].mailTitle);
+            SetPageLabel(ACTIVITY_TYPE.GETREWARD, "Item_" + i + "/Content", mails[i].mailContent);
+            transform.FindChild(ACTIVITY_TYPE.GETREWARD + "/Item_" + i + "/GetBtn").GetComponent<BoxCollider>().enabled = true;
+            InitGetBtn(ACTIVITY_TYPE.GETREWARD, i, OnGetMailRewardClick);
+        }
+        ShowRows(ACTIVITY_TYPE.GETREWARD, mails.Count);
     }
 
     public void NotifyMailAttachResult(List<GameRewardInfo> rewards)
@@ -296,13 +450,20 @@ public class ActivitiesScreen : MonoBehaviour
     {
         m_limitTimeItems = items;
         SetPageLabel(ACTIVITY_TYPE.LIMIT_TIME_LIBAO, "Count", m_limitTimeItems.Count.ToString());
+        for (int i = 0; i < items.Count; i++)
+        {
+            SetPageLabel(ACTIVITY_TYPE.LIMIT_TIME_LIBAO, "Item_" + i + "/Label", items[i].item_cnt.ToString());
+            SetPageLabel(ACTIVITY_TYPE.LIMIT_TIME_LIBAO, "Item_" + i + "/Price", items[i].money_value.ToString());
+        }
+        ShowRows(ACTIVITY_TYPE.LIMIT_TIME_LIBAO, items.Count);
     }
 
+    // A mail's attachments: the gain of each (item_offset, as pNet works it out for display).
     private void ShowRewards(List<GameRewardInfo> rewards)
     {
         foreach (GameRewardInfo reward in rewards)
         {
-            NotifyScreen.Instance.ShowMessage("+" + reward.reward_count + " " + reward.reward_type, Color.green);
+            NotifyScreen.Instance.ShowMessage("+" + reward.item_offset + " " + reward.reward_type, Color.green);
         }
     }
 

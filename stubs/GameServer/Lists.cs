@@ -419,6 +419,16 @@ namespace GameServer
                     Reply(c, 13242, w.Bytes());
                     return true;
                 }
+                case 13257: // consume gifts: the seed's "consume_gifts" (type, config gift id, the diamonds to spend)
+                {
+                    var w = new W().I16(Seed("consume_gifts").Count);
+                    foreach (JsonNode r in Seed("consume_gifts")) w.U8(I(r, "type")).I32(I(r, "gift_id")).I32(I(r, "count"));
+                    Reply(c, 13258, w.Bytes());
+                    return true;
+                }
+                case 13169: // the consume info: the character's diamonds spent and topped up
+                    Reply(c, 13170, new W().I16(2).I32(I(acc, "diamonds_spent")).I32(I(acc, "diamonds_topped_up")).Bytes());
+                    return true;
                 case 13175: // the instances (FuBen): the seed's "instances"
                 {
                     var w = new W().I16(Seed("instances").Count);

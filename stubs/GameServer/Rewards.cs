@@ -1,5 +1,5 @@
 // Stand-in for the game's servers (see Program.cs): the campaign's results, sweeps and area sweeps, and the replies that hand out
-// rewards: gift codes, the win-streak chest, stamina activities, level, first-recharge and world-boss damage rewards,
+// rewards: gift codes, the win-streak chest, stamina activities, level, first-recharge, consume and world-boss damage rewards,
 // gift bags, instance layers and sweeps, an instance's cooldown sped up; and the PVP robot.
 // What is given is what the seed or the config bundle names (m_LevelRewardTemplates, m_GiftTemplates,
 // m_ContinuousRewardTemplates); a reward already taken or not open answers the failure result. No game rules.
@@ -263,22 +263,34 @@ namespace GameServer
                     Reply(c, 13218, ok ? Rewards(new W().I32(0).I32(I32(b, 0)), a["rewards"]).Bytes() : Failed(13218, 1));
                     return true;
                 }
-                case 13237: // the daily first recharge's reward: only after a recharge that day; the billing stand-in answers unpaid,
-                {           // so none: 1
-                    bool ok = I(acc, "recharged_today") != 0 && Once("first recharge");
-                    var w = new W().U8(ok ? 0 : 1);
-                    if (ok) Rewards(w, Seed("first_recharge"));
+                case 13237: // the daily first recharge's reward (the reply carries the new totals): only after a recharge that day (the
+                {           // character's first-recharge limit 1; the billing stand-in answers unpaid, so none but the seed's): 1,
+                            // taken (the limit then 2): 2
+                    JsonNode limit = Limit((int)LIMIT_TYPE.LIMIT_FIRST_RECHARGE_TYPE, 0);
+                    int result = I(limit, "value") == 2 ? 2 : I(limit, "value") != 1 ? 1 : 0;
+                    if (result == 0) limit["value"] = 2;
+                    var w = new W().U8(result);
+                    if (result == 0) Rewards(w, Seed("first_recharge"), RewardForm.Total);
                     else w.I16(0);
-                    Reply(c, 13238, w.I32((int)LIMIT_TYPE.LIMIT_FIRST_RECHARGE_TYPE).I32(0).I32(ok ? 1 : 0).Bytes());
+                    Reply(c, 13238, w.I32((int)LIMIT_TYPE.LIMIT_FIRST_RECHARGE_TYPE).I32(0).I32(I(limit, "value")).Bytes());
                     return true;
                 }
-                case 13243: // a level reward {level i16}: the seed's "level_rewards" row of that level names a config gift; the
-                {           // character's level below it, or taken: 1
+                case 13243: // a level reward {level i16}: the seed's "level_rewards" row of that level names a config gift (the reply
+                {           // carries the new totals); the character's level below it: 1, taken: 2
                     int level = b.Length >= 2 ? BitConverter.ToInt16(b, 0) : 0;
                     JsonNode r = Row(Seed("level_rewards"), "level", level);
-                    bool ok = r != null && I(acc, "hero_level") >= level && Once("level " + level);
-                    var w = ok ? Rewards(new W().U8(0), Gift(I(r, "id"))) : new W().U8(1).I16(0);
-                    Reply(c, 13244, w.I32(0).I32(level).I32(ok ? 1 : 0).Bytes());
+                    int result = r == null || I(acc, "hero_level") < level ? 1 : !Once("level " + level) ? 2 : 0;
+                    var w = result == 0 ? Rewards(new W().U8(0), Gift(I(r, "id")), RewardForm.Total) : new W().U8(result).I16(0);
+                    Reply(c, 13244, w.I32(0).I32(level).I32(result == 0 ? 1 : 0).Bytes());
+                    return true;
+                }
+                case 13259: // a consume gift {type u8, count}: the seed's "consume_gifts" row names a config gift, once the character's
+                {           // diamonds spent reach its count; not reached or taken: 1
+                    JsonNode r = null;
+                    foreach (JsonNode x in Seed("consume_gifts")) if (b.Length >= 5 && I(x, "type") == b[0] && I(x, "count") == I32(b, 1)) r = x;
+                    bool ok = r != null && I(acc, "diamonds_spent") >= I(r, "count") && Once("consume " + b[0] + " " + I32(b, 1));
+                    var w = new W().U8(ok ? 0 : 1).U8(b.Length >= 1 ? b[0] : 0);
+                    Reply(c, 13260, (ok ? Rewards(w, Gift(I(r, "gift_id"))) : w.I16(0)).Bytes());
                     return true;
                 }
                 case 13233: // a world-boss damage reward {index}: the boss's damage_rewards row of that index, once the character's

@@ -355,6 +355,16 @@ namespace Game.Tests
                 Assert.NotNull(Await(rec, pNetActionType.PNET_ACTION_FIRST_RECHARGE).GetActionData());
                 pNet.Instance.SendLevelRewardInfoRequest();
                 Await(rec, pNetActionType.PNET_ACTION_LEVEL_REWARD_INFO);
+                // the claims reach ActivitiesCallback's branches: the level reward's code 0 (the gift's gold as the new
+                // total), a consume gift's (the list kept from its reply)
+                pNet.Instance.SendLevelRewardRequest(5);
+                Assert.Equal(0, Await(rec, pNetActionType.GetTaofanQuanInfo).GetActionData());
+                Assert.Equal(5500, Me.GetGolds());
+                pNet.Instance.SendConsumeGiftInfoRequest();
+                Assert.True(Pump(() => Me.GetConsumeGiftList((int)ACTIVITY_TYPE.TOTAL_COST).Count == 2));
+                GiftInfo gift = Me.GetConsumeGiftList((int)ACTIVITY_TYPE.TOTAL_COST)[0];
+                pNet.Instance.SendGetConsumeGiftRequest(gift.type, gift.count);
+                Assert.Equal(0, Await(rec, pNetActionType.FINISHED_COMMERCIAL_REWARD_MESSAGE).GetActionData());
             }
             finally { LogOut(); }
         }

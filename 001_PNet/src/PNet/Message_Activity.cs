@@ -154,7 +154,19 @@ namespace PNet {
     }
 
     public class pNetMsgConsumeGiftInfoRespone : pNetMessage {
+        public List<GiftInfo> gift_list = new List<GiftInfo>();
         public pNetMsgConsumeGiftInfoRespone() { msgId = 13258; }
+        public override void FromBytes(byte[] data, int startIndex) {
+            int n = startIndex;
+            short count_gift_list = BitConverter.ToInt16(data, n); n += 2;
+            for (int i = 0; i < count_gift_list; i++) {
+                GiftInfo item = new GiftInfo();
+                item.type = data[n++];
+                item.gift_id = BitConverter.ToInt32(data, n); n += 4;
+                item.count = BitConverter.ToInt32(data, n); n += 4;
+                gift_list.Add(item);
+            }
+        }
     }
 
     public class pNetMsgGetConsumeGiftRequest : pNetMessage {

@@ -349,6 +349,9 @@ namespace PNet
         void OnConsumeGiftInfoRespone(Packet pack)
         {
             pNetMsgConsumeGiftInfoRespone msg = (pNetMsgConsumeGiftInfoRespone)Packet.GetMessage(pack);
+            // kept for the activities screen's consume gifts (GetConsumeGiftList)
+            m_curLocalPlayer.GetConsumeGiftList().Clear();
+            m_curLocalPlayer.GetConsumeGiftList().AddRange(msg.gift_list);
 
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_CONSUME_GIFT_INFO_MESSAGE;
@@ -607,8 +610,9 @@ namespace PNet
 
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_GET_CONSUME_GIFT_MESSAGE;
-            action.ActionData = msg.result;
-            action.AppendData = msg.reward_list;
+            // as ActivitiesCallback reads it (FINISHED_COMMERCIAL_REWARD_MESSAGE): the result and the gift's type
+            action.ActionData = (int)msg.result;
+            action.AppendData = (int)msg.gift_type;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
