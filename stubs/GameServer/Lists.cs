@@ -97,15 +97,15 @@ namespace GameServer
                 }
                 case 13021: // follow {target_user_id}: a known player is followed (kept; a relation already held stays), else 1
                 case 13023: // accept {target_user_id}: the player becomes a friend (kept), else 1
-                case 13077: // add by code {inviteCode char[12]}: the player or character of that share code becomes a friend; none, an
-                {           // empty code or the own code answer 1
+                case 13077: // add by code {inviteCode char[12]}: the player or character of that invite code (the one its friends' code
+                {           // page shows) becomes a friend; none, an empty code or the own code answer 1
                     int uid = I32(b, 0);
                     if (id == 13077)
                     {
                         string code = Tools.ParseString(b, 0, Math.Min(12, b.Length)).TrimEnd('\0');
                         uid = 0;
-                        foreach (JsonNode x in Seed("players")) if (code.Length > 0 && S(x, "share_code") == code) uid = I(x, "user_id");
-                        foreach (JsonNode a in Seed("accounts")) foreach (JsonNode x in Characters(a)) if (code.Length > 0 && x != cur && S(x, "share_code") == code) uid = I(x, "user_id");
+                        foreach (JsonNode x in Seed("players")) if (code.Length > 0 && S(x, "invite_code") == code) uid = I(x, "user_id");
+                        foreach (JsonNode a in Seed("accounts")) foreach (JsonNode x in Characters(a)) if (code.Length > 0 && x != cur && S(x, "invite_code") == code) uid = I(x, "user_id");
                     }
                     JsonNode p = uid == I(acc, "user_id") ? null : Player(uid), f = Find("friends", "user_id", uid);
                     if (p != null && f == null) A("friends").Add(f = new JsonObject { ["user_id"] = uid, ["relation"] = (int)SOCIAL_RELATION_TYPE.SOCIAL_FOLLOWS });

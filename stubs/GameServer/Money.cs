@@ -87,10 +87,17 @@ namespace GameServer
             JsonObject acc = cur;
             switch (id)
             {
-                case 13109: // stamina refresh: the kept stamina, refreshed now
-                    acc["strength_refresh_time"] = Now;
+                case 13109: // stamina refresh: one stamina for each whole period of the server config's STRENGTH_FRASH_TIME since the
+                {           // kept refill time (up to its MAX_STRENGTH; more, as bought, stays), the refill time moved on by those periods
+                    int every = ServerConfig("STRENGTH_FRASH_TIME"), periods = every > 0 ? (Now - StrengthTime()) / every : 0;
+                    if (periods > 0)
+                    {
+                        acc["strength"] = Math.Max(I(acc, "strength"), Math.Min(ServerConfig("MAX_STRENGTH"), I(acc, "strength") + periods));
+                        acc["strength_refresh_time"] = StrengthTime() + periods * every;
+                    }
                     Reply(c, 13110, new W().I32(I(acc, "strength")).I32(StrengthTime()).Bytes());
                     return true;
+                }
                 case 13113: // buy stamina {strength i16}: the seed's "buy_strength" row of the character's next buy (its count kept):
                 {           // its cost in diamonds, its stamina added; the reply names the next buy's cost and the buys left
                     int times = I(acc, "strength_buys") + 1;

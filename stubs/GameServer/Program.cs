@@ -868,6 +868,9 @@ namespace GameServer
                     Reply(c, 13058, w.Bytes());
                     return;
                 }
+                case 13205: // start count compounds {target item id, count, then 13059's lists}: as 13059, count times over (the
+                            // materials named, the client's recipe times count); the reply lists each item made (count pieces of
+                            // equipment; an item's stack count times, cooling as one compound of count)
                 case 13059: // start a compound {target item id, n i16 (pos, id, count) materials, two more such lists}: the config recipe
                 {           // of that target; the materials named used (too few: 1, nothing used). Equipment is made at once: its
                             // level-1 enhance id joins the equipment list, sent as the reply's item (type 3, its equipment pos). Another
@@ -876,46 +879,55 @@ namespace GameServer
                             // the recipes' m_SuccessRate is 100)
                     JsonNode recipe = ConfFind("m_ConfRecipeInfoTemplate", "m_RecipeInfoTemplates", "m_targetItemID", I32(b, 0));
                     if (recipe == null || acc["compounding"] is JsonObject) break;
-                    int n = b.Length >= 6 ? BitConverter.ToInt16(b, 4) : 0;
+                    int count = id == 13205 ? Math.Max(1, I32(b, 4)) : 1, at = id == 13205 ? 8 : 4;
+                    int n = b.Length >= at + 2 ? BitConverter.ToInt16(b, at) : 0;
                     var used = new List<JsonNode>();
                     for (int i = 0; i < n; i++)
                     {
-                        JsonNode it = Find("items", "item_id", I32(b, 10 + 12 * i));
-                        if (I(it, "count") < I32(b, 14 + 12 * i))
+                        JsonNode it = Find("items", "item_id", I32(b, at + 6 + 12 * i));
+                        if (I(it, "count") < I32(b, at + 10 + 12 * i))
                         {
-                            Reply(c, 13060, Failed(13060, 1));
+                            Reply(c, id + 1, Failed(id + 1, 1));
                             return;
                         }
                         used.Add(it);
                     }
-                    for (int i = 0; i < n; i++) used[i]["count"] = I(used[i], "count") - I32(b, 14 + 12 * i);
+                    for (int i = 0; i < n; i++) used[i]["count"] = I(used[i], "count") - I32(b, at + 10 + 12 * i);
                     bool equip = S(recipe, "m_TargetType") == "IIT_Equipment";
                     int target = I32(b, 0);
-                    JsonNode made;
+                    var made = new List<JsonNode>();
                     if (equip)
                     {
                         foreach (JsonNode t in ConfList("m_confEquipTemplate", "m_equipEnhanceTemplates")) if (I(t, "equipClassID") == target && I(t, "equipLevel") == 1) target = I(t, "equipID");
                         int pos = 0;
                         foreach (JsonNode e in A("equipment")) pos = Math.Max(pos, I(e, "pos"));
-                        A("equipment").Add(new JsonObject { ["pos"] = ++pos, ["equip_id"] = target, ["level"] = 1, ["user_soldier_id"] = 0 });
-                        made = new JsonObject { ["pos"] = pos, ["item_id"] = target, ["count"] = 1, ["type"] = 3, ["cd_time"] = 0 };
+                        for (int i = 0; i < count; i++)
+                        {
+                            A("equipment").Add(new JsonObject { ["pos"] = ++pos, ["equip_id"] = target, ["level"] = 1, ["user_soldier_id"] = 0 });
+                            made.Add(new JsonObject { ["pos"] = pos, ["item_id"] = target, ["count"] = 1, ["type"] = 3, ["cd_time"] = 0 });
+                        }
                     }
                     else
                     {
                         JsonNode stack = Find("items", "item_id", target);
-                        made = new JsonObject { ["pos"] = stack != null ? I(stack, "pos") : NextPos(), ["item_id"] = target, ["count"] = I(stack, "count"), ["type"] = stack != null ? I(stack, "type")
+                        var item = new JsonObject { ["pos"] = stack != null ? I(stack, "pos") : NextPos(), ["item_id"] = target, ["count"] = I(stack, "count"), ["type"] = stack != null ? I(stack, "type")
                             : (int)Enum.Parse(typeof(ITEM_TYPE), S(ConfFind("m_ConfItemInfoTemplate", "m_ItemInfoTemplates", "m_ID", target), "m_ItemType")) };
-                        made["cd_time"] = Now + I(recipe, "m_CompoundTime");
-                        acc["compounding"] = made;
+                        item["cd_time"] = Now + I(recipe, "m_CompoundTime");
+                        item["made"] = count;
+                        acc["compounding"] = item;
+                        for (int i = 0; i < count; i++) made.Add(item);
                     }
-                    var w = new W().U8(0).I32(I(acc, "golds")).I32(I(acc, "credits")).I32(I(acc, "power")).I32(I(recipe, "m_ID")).I32(0)
-                        .I32(I(made, "pos")).I32(target).I32(I(made, "count")).I32(I(made, "type")).I32(I(made, "cd_time")).I32(1).I16(used.Count);
+                    var w = new W().U8(0).I32(I(acc, "golds")).I32(I(acc, "credits")).I32(I(acc, "power")).I32(I(recipe, "m_ID")).I32(0);
+                    if (id == 13205) w.I16(made.Count);
+                    foreach (JsonNode m in id == 13205 ? made : made.GetRange(0, 1))
+                        w.I32(I(m, "pos")).I32(target).I32(I(m, "count")).I32(I(m, "type")).I32(I(m, "cd_time")).I32(1);
+                    w.I16(used.Count);
                     foreach (JsonNode it in used) w.I32(I(it, "pos")).I32(I(it, "item_id")).I32(I(it, "count"));
-                    Reply(c, 13060, w.I16(0).Bytes());
+                    Reply(c, id + 1, w.I16(0).Bytes());
                     return;
                 }
-                case 13053: // collect the compound {item_id, item_pos}: the cooled item joins its bag stack (no compound, or one still
-                {           // cooling: 1)
+                case 13053: // collect the compound {item_id, item_pos}: the cooled items (its "made" count) join their bag stack (no
+                {           // compound, or one still cooling: 1)
                     if (!(acc["compounding"] is JsonObject made) || Now < I(made, "cd_time"))
                     {
                         Reply(c, 13054, Failed(13054, 1));
@@ -924,7 +936,7 @@ namespace GameServer
                     acc.Remove("compounding");
                     JsonNode it = Find("items", "item_id", I(made, "item_id"));
                     if (it == null) A("items").Add(it = new JsonObject { ["pos"] = I(made, "pos"), ["item_id"] = I(made, "item_id"), ["count"] = 0, ["type"] = I(made, "type") });
-                    it["count"] = I(it, "count") + 1;
+                    it["count"] = I(it, "count") + Math.Max(1, I(made, "made"));
                     Reply(c, 13054, new W().U8(0).I32(I(it, "pos")).I32(I(it, "item_id")).I32(I(it, "count")).I32(I(it, "type")).I32(0).I32(0)
                         .I32(I(made, "item_id")).I32(I(made, "pos")).Bytes());
                     return;
@@ -945,19 +957,21 @@ namespace GameServer
                 }
                 case 10361: // magic (gift) upgrade {magicID, a skill template ID}: the config's next template (same classID,
                 {           // Level + 1) in its place, answered with its ID and level; the current template's money_levelup_needed
-                            // paid in its money_type_levelup_needed (RESOURCE_TYPE, numbered as PRODUCT_TYPE; too little: 2)
+                            // paid in its money_type_levelup_needed (RESOURCE_TYPE, numbered as PRODUCT_TYPE; too little: 2), the
+                            // reply naming that money and its kept total
                     JsonNode g = Find("gifts", "id", I32(b, 0)), cur = ConfFind("m_ConfPlayerSkillTemplate", "m_PlayerJinengTems", "ID", I32(b, 0)), next = null;
                     foreach (JsonNode t in ConfList("m_ConfPlayerSkillTemplate", "m_PlayerJinengTems"))
                         if (cur != null && I(t, "classID") == I(cur, "classID") && I(t, "Level") == I(cur, "Level") + 1) next = t;
                     if (g == null || next == null) break;
-                    if (!Pay((int)Enum.Parse(typeof(RESOURCE_TYPE), S(cur, "money_type_levelup_needed")), I(cur, "money_levelup_needed")))
+                    int type = (int)Enum.Parse(typeof(RESOURCE_TYPE), S(cur, "money_type_levelup_needed"));
+                    if (!Pay(type, I(cur, "money_levelup_needed")))
                     {
                         Reply(c, 10362, Failed(10362, 2));
                         return;
                     }
                     g["id"] = I(next, "ID");
                     g["level"] = I(next, "Level");
-                    Reply(c, 10362, new W().U8(0).I32(I(g, "id")).I32(I(g, "level")).Bytes());
+                    Reply(c, 10362, new W().U8(0).I32(I(g, "id")).I32(I(g, "level")).U8(type).I32(Total(type)).Bytes());
                     return;
                 }
                 case 10365: // magic unlock {magicID}: learned, at its template's level
@@ -1117,7 +1131,9 @@ namespace GameServer
             JsonArray stories = a["story_bitmap"] as JsonArray ?? new JsonArray();
             w.I32(I(a, "sign_tag")).I32(I(a, "sign_day")).I16(stories.Count);
             foreach (JsonNode x in stories) w.I32((int)x);
-            w.I16(0);
+            JsonArray guides = a["tutorial_bitmap"] as JsonArray ?? new JsonArray();
+            w.I16(guides.Count);
+            foreach (JsonNode x in guides) w.I32((int)x);
             return w.Bytes();
         }
     }

@@ -140,6 +140,18 @@ namespace GameServer
                     Reply(c, 10202, new W().U8(index >= 0 ? 0 : 1).I16(0).I32(Math.Max(index, 0)).I32(I32(b, 0)).I16((int)PRODUCT_TYPE.UNKNOWN).Bytes());
                     return true;
                 }
+                case 13161: // a guide's key step {guide id}: the guide's bit (its id - 1, as NewTutorialManager sets it) joins the
+                {           // character's "tutorial_bitmap", which the gateway login sends, so a finished guide is not played again
+                    int index = I32(b, 0) - 1;
+                    if (index >= 0)
+                    {
+                        if (!(acc["tutorial_bitmap"] is JsonArray bits)) acc["tutorial_bitmap"] = bits = new JsonArray();
+                        while (bits.Count <= index / 32) bits.Add(0);
+                        bits[index / 32] = (int)bits[index / 32] | (1 << (index % 32));
+                    }
+                    Reply(c, 13162, new W().U8(index >= 0 ? 0 : 1).Bytes());
+                    return true;
+                }
                 case 13189: // the settlement's paid pick: one of the last won level's cards left, at random, joins the soldiers for
                 {           // the seed's "pve_pick_costs" of this pick in diamonds; the reply names the next pick's cost (0: none);
                             // no card or cost left, or too few diamonds: 1

@@ -5,7 +5,8 @@
 // purchase is made, nothing is sent back); device checks answer plainly: no mod app installed, enough memory, Wi-Fi on.
 // The push registration hands its device token (SetDeviceToken) when the activity is reached; the exit dialog
 // (ExitDialog) stands in as confirmed: the app quits. The account change (ChangeAccount) signs the account out and hands
-// the game back to its login (OnReLogin), where signing in again signs in the same account.
+// the game back to its login (OnReLogin), where signing in again signs in the same account. The game center's entry
+// (EnterGameCenter) says in the log that it was asked.
 using UnityEngine;
 
 public static class AndroidActivityStandIn
@@ -63,9 +64,12 @@ public static class AndroidActivityStandIn
 			case "ShowChargeWithPrice":
 				Debug.Log("Billing stand-in: " + member + " " + string.Join(",", args) + (StandInSdk.Paid ? " paid" : " unpaid"));
 				return null;
+			case "EnterGameCenter":
+				Debug.Log("Game center stand-in: EnterGameCenter asked");
+				return null;
 			default:
 				// CheckModInstalled (none installed), DoShowAlert, RunInBackGround, OnGoogleLogout,
-				// SwitchAccount, Show/HideFloatView, EnterGameCenter, SetXiaomiBundle, SetExtraBundle
+				// SwitchAccount, Show/HideFloatView, SetXiaomiBundle, SetExtraBundle
 				return null;
 		}
 	}

@@ -715,7 +715,8 @@ namespace Game.Tests
         }
 
         // Job 18: the login unlocks the magics the player's level allows (LoginCallback.CheckDataIntegrity, 10365); the
-        // magic screen's upgrade (PlayerMagicScreen.OnItemClick, 10361) turns magic 210101 into its next level, 210102.
+        // magic screen's upgrade (PlayerMagicScreen.OnItemClick, 10361) turns magic 210101 into its next level, 210102, and
+        // takes the gold total its reply names.
         [Fact]
         public void Job18_MagicUnlockAtLogin_AndMagicUpgrade()
         {
@@ -734,6 +735,7 @@ namespace Game.Tests
                 Call(screen, "OnItemClick");
                 Assert.True(Pump(() => me.GetPlayerGifts().ContainsKey(210102)));
                 Assert.Equal(2, me.GetPlayerGifts()[210102].level);
+                Assert.Equal(4700, me.GetGolds());                                  // its price, 300 gold, as the reply's total
                 GameController.Instance.LocalPlayer.ComputeCurrentPlayerMagicList();
                 Assert.Equal(210102, GameController.Instance.LocalPlayer.PlayerMagicList[2101].ID);
             }

@@ -151,9 +151,9 @@ namespace Game.Tests
                 Assert.Equal(new[] { "Sage" }, Me.GetSocialRelationList(SOCIAL_RELATION_TYPE.SOCIAL_FOLLOWS).ConvertAll(h => h.nick).ToArray());
                 Assert.Equal(100003, Me.GetSocialHumanInfo(100003, SOCIAL_RELATION_TYPE.SOCIAL_RELATION_ENEMY).user_id);
 
-                pNet.Instance.InviteFriendByCode("ALLY01");                 // a player's share code
+                pNet.Instance.InviteFriendByCode("DEF456");                 // Scout's invite code, as his code page shows it
                 Assert.Equal((byte)0, Convert.ToByte(Await(rec, pNetActionType.PNET_ACTION_INVITE_CODE).GetActionData()));
-                pNet.Instance.InviteFriendByCode("SHR123");                 // the player's own: refused
+                pNet.Instance.InviteFriendByCode("ABC123");                 // the player's own: refused
                 Assert.True(Pump(() => rec.Find("NotifyActionResult", a => ((IPNetAction)a[0]).GetActionType() == pNetActionType.PNET_ACTION_INVITE_CODE
                     && Convert.ToByte(((IPNetAction)a[0]).GetActionData()) == 1) != null));
 

@@ -446,12 +446,16 @@ namespace PNet {
         public byte result;
         public int magicID;
         public int level;
+        public PRODUCT_TYPE money_type = PRODUCT_TYPE.UNKNOWN;
+        public int money_value;
         public pNetMsgGiftUpgradeRespone() { msgId = 10362; }
         public override void FromBytes(byte[] data, int startIndex) {
             int n = startIndex;
             result = data[n++];
             magicID = BitConverter.ToInt32(data, n); n += 4;
             level = BitConverter.ToInt32(data, n); n += 4;
+            money_type = (PRODUCT_TYPE)data[n++];
+            money_value = BitConverter.ToInt32(data, n); n += 4;
         }
     }
 

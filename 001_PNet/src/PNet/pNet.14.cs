@@ -750,6 +750,7 @@ namespace PNet
                 gift.id = msg.magicID;
                 gift.level = msg.level;
                 m_curLocalPlayer.GetPlayerGifts()[msg.magicID] = gift;
+                m_curLocalPlayer.SetMoney(msg.money_value, msg.money_type);
             }
 
             pNetAction action = new pNetAction();
