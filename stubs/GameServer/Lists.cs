@@ -24,6 +24,12 @@ namespace GameServer
             return p;
         }
 
+        // A rank entry's value: the seed's, but the character's kept prestige in its own row of the honour list.
+        static int Ranked(int type, JsonNode e)
+        {
+            return type == (int)RANK_TYPE.RANK_HONOUR && I(e, "user_id") == I(cur, "user_id") ? I(cur, "prestige") : I(e, "value");
+        }
+
         // A QualifyingPlayerInfo: robot flag, ranking, id, name, head, level, vip, the soldiers (SoldierBaseInfo), the three magic
         // slots' ids (0 for an empty one).
         static W Qualifier(W w, JsonNode p, int ranking)
@@ -160,7 +166,8 @@ namespace GameServer
                     return true;
                 }
                 case 13101: // a rank list page {rank_type i16, startRank i16, rankNum i16}: the seed's "ranks" entries of that type in
-                {           // that range (ranking from 0), each with the player's public data
+                {           // that range (ranking from 0), each with the player's public data; the character's own honour row
+                            // (RANK_HONOUR) has its kept prestige
                     int type = b.Length >= 2 ? BitConverter.ToInt16(b, 0) : 0, start = b.Length >= 4 ? BitConverter.ToInt16(b, 2) : 0, num = b.Length >= 6 ? BitConverter.ToInt16(b, 4) : 0;
                     JsonArray entries = Row(Seed("ranks"), "type", type)?["entries"] as JsonArray ?? new JsonArray();
                     var page = new List<int>();
@@ -171,7 +178,7 @@ namespace GameServer
                         JsonNode e = entries[i], p = Player(I(e, "user_id"));
                         JsonArray soldiers = p?["soldiers"] as JsonArray ?? new JsonArray();
                         w.I16(i).I32(I(e, "user_id")).Fixed(S(p, "nick"), 20).I16(I(p, "head_icon")).I16(I(p, "level")).I16(I(p, "vip_level")).U8(0)
-                         .I32(I(p, "honor")).I32(I(e, "value")).I32(0).I16(soldiers.Count);
+                         .I32(I(p, "honor")).I32(Ranked(type, e)).I32(0).I16(soldiers.Count);
                         foreach (JsonNode s in soldiers) w.I32(I(s, "soldier_id")).I16(I(s, "level"));
                     }
                     Reply(c, 13102, w.Bytes());
@@ -184,7 +191,7 @@ namespace GameServer
                     {
                         int ranking = 0, value = 0;
                         JsonArray entries = r["entries"] as JsonArray ?? new JsonArray();
-                        for (int i = 0; i < entries.Count; i++) if (I(entries[i], "user_id") == I(acc, "user_id")) { ranking = i; value = I(entries[i], "value"); }
+                        for (int i = 0; i < entries.Count; i++) if (I(entries[i], "user_id") == I(acc, "user_id")) { ranking = i; value = Ranked(I(r, "type"), entries[i]); }
                         w.I16(I(r, "type")).I32(ranking).I32(value);
                     }
                     Reply(c, 13104, w.Bytes());
@@ -275,7 +282,7 @@ namespace GameServer
                     return true;
                 }
                 case 13221: // the world boss: the seed's "world_boss", open for an hour either side, the character's star stones
-                {           // (the item), the stones on sale, damage rewards and recommended soldiers
+                {           // (the item), the stones on sale, damage rewards, rank rewards (each tier's last rank) and recommended soldiers
                     JsonNode wb = seed["world_boss"];
                     Func<string, JsonArray> list = k => wb?[k] as JsonArray ?? new JsonArray();
                     var w = new W().I32(I(wb, "id")).I32(I(wb, "hp")).I16(I(wb, "attack_factor")).I16(I(wb, "defense_factor")).I16(I(wb, "hp_factor"))
@@ -284,6 +291,8 @@ namespace GameServer
                     foreach (JsonNode x in list("star_stones")) w.I32(I(x, "count")).I32(I(x, "price"));
                     w.I16(list("damage_rewards").Count);
                     foreach (JsonNode x in list("damage_rewards")) w.U8(I(x, "index")).I32(I(x, "damage")).U8(I(x, "type")).I32(I(x, "id")).I32(I(x, "value"));
+                    w.I16(list("rank_rewards").Count);
+                    foreach (JsonNode x in list("rank_rewards")) w.I32(I(x, "rank")).U8(I(x, "type")).I32(I(x, "id")).I32(I(x, "value"));
                     w.I16(list("recommend_soldiers").Count);
                     foreach (JsonNode x in list("recommend_soldiers")) w.I32(I(x, "id")).I16(I(x, "factor"));
                     Reply(c, 13222, w.Bytes());

@@ -428,6 +428,21 @@ namespace GameServer
                     return;
                 }
                 case 16011: c.Search++; return; // cancel the PVP search
+                case 10451: // a PVP match's result {result i16, match_type i16, rank, spend_time} (a robot match's) or, to the game
+                case 16009: // server, {result u8}: the match's end (16010) with the seed's "pvp_results" rewards of that result
+                {           // (won 1, lost 0) added, the honor among them, and the character's row {id, exp, honor, result, stamina}
+                    int result = b.Length >= 1 ? b[0] : 0, honor = 0, exp = 0;
+                    JsonArray rewards = Row(Seed("pvp_results"), "result", result)?["rewards"] as JsonArray ?? new JsonArray();
+                    foreach (JsonNode r in rewards)
+                    {
+                        if (I(r, "type") == (int)PRODUCT_TYPE.MONEY_PRESTIGE) honor += I(r, "count");
+                        if (I(r, "type") == (int)PRODUCT_TYPE.MONEY_EXP) exp += I(r, "count");
+                    }
+                    var w = new W().U8(result).I16(1).I32(I(acc, "user_id")).I32(exp).I32(honor).U8(result).I16(I(acc, "strength"))
+                        .I16((int)PRODUCT_TYPE.PRODUCT_NONE).I32(0).I32(0).I32(0).I32(0).I32(0);
+                    Reply(c, 16010, Rewards(w, rewards).Bytes());
+                    return;
+                }
                 case 20011: // a player's state in its room {state i16}: broadcast to the room, here the player alone (20012)
                     Reply(c, 20012, new W().I32(I(acc, "user_id")).I16(b.Length >= 2 ? BitConverter.ToInt16(b, 0) : 0).Bytes());
                     return;
@@ -674,12 +689,14 @@ namespace GameServer
                     Reply(c, 13120, w.I16(1).U8(ct).I32(costPos).I32(left).Bytes());
                     return;
                 }
-                case 13125: // server config: the seed's "server_config": values by GAME_CONFIG_ID name, the notice url, then its lists
-                {           // in pNetMsgServerConfigRespone's order
+                case 13125: // server config: the seed's "server_config": values by GAME_CONFIG_ID name and the elite match's two
+                {           // windows (as 16002 has them), the notice url, then its lists in pNetMsgServerConfigRespone's order
                     JsonNode conf = seed["server_config"];
                     JsonObject values = conf?["values"] as JsonObject ?? new JsonObject();
-                    var w = new W().I16(values.Count);
+                    var w = new W().I16(values.Count + 4);
                     foreach (var kv in values) w.I16((short)Enum.Parse(typeof(GAME_CONFIG_ID), kv.Key)).I32((int)kv.Value);
+                    w.I16((short)GAME_CONFIG_ID.ELITE_START_TIME).I32(EliteTime(0, false)).I16((short)GAME_CONFIG_ID.ELITE_END_TIME).I32(EliteTime(0, true))
+                     .I16((short)GAME_CONFIG_ID.COMMON_START_TIME).I32(EliteTime(1, false)).I16((short)GAME_CONFIG_ID.COMMON_END_TIME).I32(EliteTime(1, true));
                     w.LStr(S(conf, "url"));
                     Func<string, JsonArray> list = k => conf?[k] as JsonArray ?? new JsonArray();
                     w.I16(list("cost_infos").Count);
@@ -1091,10 +1108,13 @@ namespace GameServer
         // the stand-in's start, lasting "lasts").
         static W EliteWindows(W w)
         {
-            JsonArray e = seed["elite_match"] as JsonArray ?? new JsonArray();
-            for (int i = 0; i < 2; i++)
-                w.I32(i < e.Count ? started - I(e[i], "start_age") : 0).I32(i < e.Count ? started - I(e[i], "start_age") + I(e[i], "lasts") : 0);
+            for (int i = 0; i < 2; i++) w.I32(EliteTime(i, false)).I32(EliteTime(i, true));
             return w;
+        }
+        static int EliteTime(int i, bool end)
+        {
+            JsonArray e = seed["elite_match"] as JsonArray ?? new JsonArray();
+            return i < e.Count ? started - I(e[i], "start_age") + (end ? I(e[i], "lasts") : 0) : 0;
         }
 
         // A BattleConf: id, name char[20], then the 21 ints of confParts.

@@ -34,11 +34,13 @@ namespace GameServer
         // When the character's instance record cools down until (absolute time): the seed's "cd_left" counts from the start.
         static int CdTime(JsonNode mine) { return mine?["cd_left"] != null ? started + I(mine, "cd_left") : I(mine, "cd_time"); }
 
-        // The character's record of a campaign level {pve_id, stars, times (sweeps today), play_times}, made on first use.
+        // The character's record of a campaign level {pve_id, stars, times (sweeps today), play_times (fights left today)}, made
+        // on first use with the config's LevelLimitTimes fights left.
         static JsonNode Pve(int pveId)
         {
             JsonNode p = Find("pve", "pve_id", pveId);
-            if (p == null) A("pve").Add(p = new JsonObject { ["pve_id"] = pveId, ["stars"] = 0, ["times"] = 0, ["play_times"] = 0 });
+            if (p == null) A("pve").Add(p = new JsonObject { ["pve_id"] = pveId, ["stars"] = 0, ["times"] = 0,
+                ["play_times"] = I(ConfFind("m_ConfLevelRewardTemplate", "m_LevelRewardTemplates", "LevelID", pveId), "LevelLimitTimes") });
             return p;
         }
 
@@ -97,7 +99,8 @@ namespace GameServer
                     Reply(c, 10432, new W().I16(ok ? 0 : 1).I32(I32(b, 0)).Bytes());
                     return true;
                 }
-                case 10433: // a campaign level's end {pve_id, pve_result i16, pve_score i16, spend_time, pve_factor i16}: a win adds the
+                case 10433: // a campaign level's end {pve_id, pve_result i16, pve_score i16, spend_time, pve_factor i16}: one of the
+                            // record's fights left taken (play_times, which the reply carries); a win adds the
                 {           // level's RewardGold and RewardExp, keeps the stars (the score), counts one more of the day's clears (the
                             // record's times, which sweeps count too) and has six soldier cards (the codex's soldiers in turn) with
                             // the free pick, one of them at random, which joins the soldiers; the others are kept for the paid
@@ -108,7 +111,7 @@ namespace GameServer
                     int coin = won ? I(t, "RewardGold") : 0, exp = won ? I(t, "RewardExp") : 0;
                     acc["golds"] = I(acc, "golds") + coin;
                     acc["hero_exp"] = I(acc, "hero_exp") + exp;
-                    p["play_times"] = I(p, "play_times") + 1;
+                    p["play_times"] = I(p, "play_times") - 1;
                     if (won) p["stars"] = Math.Max(I(p, "stars"), score);
                     if (won) p["times"] = I(p, "times") + 1;
                     JsonArray conf = new JsonArray();

@@ -685,10 +685,40 @@ namespace PNet {
 
     public class pNetMsgGSPVPGameEndRespone : pNetMessage {
         public byte result;
+        public PVPGameRewardInfo reward_info = new PVPGameRewardInfo();
+        public List<Reward_info> reward_list = new List<Reward_info>();
         public pNetMsgGSPVPGameEndRespone() { msgId = 16010; }
         public override void FromBytes(byte[] data, int startIndex) {
             int n = startIndex;
             result = data[n++];
+            reward_info.user_count = BitConverter.ToInt16(data, n); n += 2;
+            reward_info.players_info = new List<Player_Detail_Info>();
+            for (int i = 0; i < reward_info.user_count; i++) {
+                Player_Detail_Info item = new Player_Detail_Info();
+                item.userID = BitConverter.ToInt32(data, n); n += 4;
+                item.exp = BitConverter.ToInt32(data, n); n += 4;
+                item.honor = BitConverter.ToInt32(data, n); n += 4;
+                item.game_result = (PVP_RESULT_TYPE)data[n++];
+                item.strength = BitConverter.ToInt16(data, n); n += 2;
+                reward_info.players_info.Add(item);
+            }
+            reward_info.random_reward_type = (PRODUCT_TYPE)BitConverter.ToInt16(data, n); n += 2;
+            reward_info.random_reward_id = BitConverter.ToInt32(data, n); n += 4;
+            reward_info.random_reward_count = BitConverter.ToInt32(data, n); n += 4;
+            reward_info.item_position = BitConverter.ToInt32(data, n); n += 4;
+            reward_info.item_expire_time = BitConverter.ToUInt32(data, n); n += 4;
+            reward_info.item_type = BitConverter.ToInt32(data, n); n += 4;
+            short count_reward_list = BitConverter.ToInt16(data, n); n += 2;
+            for (int i = 0; i < count_reward_list; i++) {
+                Reward_info item = new Reward_info();
+                item.obj_type = (PRODUCT_TYPE)BitConverter.ToInt16(data, n); n += 2;
+                item.Obj_id = BitConverter.ToInt32(data, n); n += 4;
+                item.obj_value = BitConverter.ToInt32(data, n); n += 4;
+                item.Position = BitConverter.ToInt32(data, n); n += 4;
+                item.Expire_time = BitConverter.ToUInt32(data, n); n += 4;
+                item.Item_type = BitConverter.ToInt32(data, n); n += 4;
+                reward_list.Add(item);
+            }
         }
     }
 

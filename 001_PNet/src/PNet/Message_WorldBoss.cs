@@ -15,6 +15,7 @@ namespace PNet {
         public int star_stone_id;
         public List<StarStoneInfo> star_stone_list = new List<StarStoneInfo>();
         public List<WorldBossDamageRewordInfo> damage_reword_list = new List<WorldBossDamageRewordInfo>();
+        public List<WorldBossRankRewordInfo> rank_reword_list = new List<WorldBossRankRewordInfo>();
         public List<WorldBossRecomendSoldierInfo> recomend_soldier_list = new List<WorldBossRecomendSoldierInfo>();
         public pNetMsgWorldBossInfoRespone() { msgId = 13222; }
         public override void FromBytes(byte[] data, int startIndex) {
@@ -47,6 +48,15 @@ namespace PNet {
                 item.id = BitConverter.ToInt32(data, n); n += 4;
                 item.value = BitConverter.ToInt32(data, n); n += 4;
                 damage_reword_list.Add(item);
+            }
+            short count_rank_reword_list = BitConverter.ToInt16(data, n); n += 2;
+            for (int i = 0; i < count_rank_reword_list; i++) {
+                WorldBossRankRewordInfo item = new WorldBossRankRewordInfo();
+                item.rank = BitConverter.ToInt32(data, n); n += 4;
+                item.type = data[n++];
+                item.id = BitConverter.ToInt32(data, n); n += 4;
+                item.value = BitConverter.ToInt32(data, n); n += 4;
+                rank_reword_list.Add(item);
             }
             short count_recomend_soldier_list = BitConverter.ToInt16(data, n); n += 2;
             for (int i = 0; i < count_recomend_soldier_list; i++) {

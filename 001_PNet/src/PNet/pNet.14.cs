@@ -585,11 +585,16 @@ namespace PNet
         {
             pNetMsgGSPVPGameEndRespone msg = (pNetMsgGSPVPGameEndRespone)Packet.GetMessage(pack);
 
+            foreach (Reward_info item in msg.reward_list)
+            {
+                ApplyReward(item);
+            }
+
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_PVP_GAME_RESULT;
             action.ActionData = msg.result;
-            action.AppendData = default(PVPGameRewardInfo);
-            action.AppendData2 = new List<Reward_info>();
+            action.AppendData = msg.reward_info;
+            action.AppendData2 = msg.reward_list;
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -2040,6 +2045,8 @@ namespace PNet
             m_curLocalPlayer.GetStarStoneList().AddRange(msg.star_stone_list);
             m_curLocalPlayer.GetWorldBossDamageRewordList().Clear();
             m_curLocalPlayer.GetWorldBossDamageRewordList().AddRange(msg.damage_reword_list);
+            m_curLocalPlayer.GetWorldBossRankRewordList().Clear();
+            m_curLocalPlayer.GetWorldBossRankRewordList().AddRange(msg.rank_reword_list);
             m_curLocalPlayer.GetRecomendSoldierList().Clear();
             m_curLocalPlayer.GetRecomendSoldierList().AddRange(msg.recomend_soldier_list);
 

@@ -12,6 +12,9 @@ public class SpringPanel : MonoBehaviour
 
     UIPanel mPanel;
 
+    // A spring stands still until Begin starts it (one asked of a placeholder before is disabled, as none is moving).
+    public SpringPanel() { enabled = false; }
+
     void Update()
     {
         if (mPanel == null) mPanel = GetComponent<UIPanel>();
