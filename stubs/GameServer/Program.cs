@@ -807,8 +807,15 @@ namespace GameServer
                     acc["golds"] = I(acc, "golds") + I(ConfFind("m_confEquipTemplate", "m_equipEnhanceTemplates", "equipID", I(e, "equip_id")), "saleEquipGetGold");
                     // the wearer; an unworn piece names the first soldier, since the client looks the soldier up unguarded
                     int wearer = I(e, "user_soldier_id") != 0 ? I(e, "user_soldier_id") : A("soldiers").Count > 0 ? I(A("soldiers")[0], "user_soldier_id") : 0;
-                    Reply(c, 13096, new W().U8(0).I32(wearer).I32(I(e, "pos")).I16(1)
-                        .I16(0).I32(0).I32(I(acc, "golds")).I32(0).I32(0).I32(0).Bytes());
+                    // the enhance stones its enhances took (the config's lower levels of its class), back as the stones' total
+                    JsonNode cur = ConfFind("m_confEquipTemplate", "m_equipEnhanceTemplates", "equipID", I(e, "equip_id")), stone = Find("items", "item_id", 13000201);
+                    int back = 0;
+                    foreach (JsonNode t in ConfList("m_confEquipTemplate", "m_equipEnhanceTemplates"))
+                        if (cur != null && I(t, "equipClassID") == I(cur, "equipClassID") && I(t, "equipLevel") < I(cur, "equipLevel")) back += I(t, "enhanceGoodsCount");
+                    if (back == 0) stone = null;
+                    if (stone != null) stone["count"] = I(stone, "count") + back;
+                    var sold = new W().U8(0).I32(wearer).I32(I(e, "pos")).I16(stone != null ? 2 : 1).I16(0).I32(0).I32(I(acc, "golds")).I32(0).I32(0).I32(0);
+                    Reply(c, 13096, (stone != null ? sold.I16(4).I32(13000201).I32(I(stone, "count")).I32(I(stone, "pos")).I32(0).I32(I(stone, "type")) : sold).Bytes());
                     return;
                 }
                 case 13209: // sell items {pos, num}: num fewer; golds up by the config's m_iItemCoinSell each

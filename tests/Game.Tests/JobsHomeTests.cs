@@ -675,7 +675,8 @@ namespace Game.Tests
 
         // Job 17: on the soldier detail screen's equipment page, the equip button unloads the sword soldier 1 wears, then
         // puts it on again (13089, 13087); strengthening (13091) makes it the config's next enhance level for 200 golds and
-        // one stone; sold (13095, the sell dialog's confirm) it leaves the bag for the config's sale price.
+        // one stone; sold (13095, the sell dialog's confirm) it leaves the bag for the config's sale price and gives the
+        // stone back.
         [Fact]
         public void Job17_Equipment_UnloadInstallStrengthenSell()
         {
@@ -706,6 +707,7 @@ namespace Game.Tests
                 Call(screen, "OnRealSellEquip");
                 Assert.True(Pump(() => !me.GetUserEquipmentList().Exists(e => e.pos == 1)));
                 Assert.Equal(4900, me.GetGolds());
+                Assert.Equal(5, me.GetUserItemById(GlobalDef.EnhanceStoneId).itemCount);     // the enhance's stone back
             }
             finally
             {

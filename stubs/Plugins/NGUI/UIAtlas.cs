@@ -1,5 +1,6 @@
 // Stands in for NGUI's UIAtlas: the sprite list and material of an atlas prefab. The art is missing, so an atlas with no
-// entries at all is a blank placeholder: the entry or material the code asks for is made blank on first ask.
+// entries at all is a blank placeholder: the entry or material the code asks for is made blank on first ask (its list,
+// read as a whole, holds one blank entry under the atlas's own name, as an icon's atlas holds that icon).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -9,7 +10,7 @@ public class UIAtlas : MonoBehaviour
     public List<UISpriteData> mSprites = new List<UISpriteData>();
     bool mBlank;
 
-    public List<UISpriteData> spriteList { get { return mSprites; } set { mSprites = value ?? new List<UISpriteData>(); } }
+    public List<UISpriteData> spriteList { get { if (mSprites.Count == 0) GetSprite(name); return mSprites; } set { mSprites = value ?? new List<UISpriteData>(); } }
 
     public Material spriteMaterial
     {
