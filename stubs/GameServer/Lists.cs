@@ -482,12 +482,12 @@ namespace GameServer
                     return true;
                 }
                 case 13183: // enter an instance's layer {id, layer i16}: the layer's cost_strength in stamina (no such layer, too
-                {           // little stamina: 1)
+                {           // little stamina: 1), the stamina kept
                     int iid = I32(b, 0), layer = b.Length >= 6 ? BitConverter.ToInt16(b, 4) : 0;
                     JsonNode l = null;
                     foreach (JsonNode x in Seed("instance_layers")) if (I(x, "id") == iid && I(x, "layer") == layer) l = x;
                     bool ok = l != null && Pay((int)PRODUCT_TYPE.MONEY_STRENGTH, I(l, "cost_strength"));
-                    Reply(c, 13184, new W().I32(ok ? 0 : 1).I32(iid).I16(layer).Bytes());
+                    Reply(c, 13184, new W().I32(ok ? 0 : 1).I32(iid).I16(layer).I32(I(acc, "strength")).Bytes());
                     return true;
                 }
                 case 13215: // stamina activities of the day: the seed's "vit_acts" (hours)

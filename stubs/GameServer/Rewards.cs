@@ -92,11 +92,12 @@ namespace GameServer
                     Reply(c, 13266, w.Bytes());
                     return true;
                 }
-                case 10431: // start a campaign level {pve_id}: its m_LevelRewardTemplates money_cost in stamina (too little: 1)
+                case 10431: // start a campaign level {pve_id}: its m_LevelRewardTemplates money_cost in stamina (too little: 1),
+                            // the stamina kept
                 {
                     JsonNode t = ConfFind("m_ConfLevelRewardTemplate", "m_LevelRewardTemplates", "LevelID", I32(b, 0));
                     bool ok = Pay((int)PRODUCT_TYPE.MONEY_STRENGTH, I(t, "money_cost"));
-                    Reply(c, 10432, new W().I16(ok ? 0 : 1).I32(I32(b, 0)).Bytes());
+                    Reply(c, 10432, new W().I16(ok ? 0 : 1).I32(I32(b, 0)).I32(I(acc, "strength")).Bytes());
                     return true;
                 }
                 case 10433: // a campaign level's end {pve_id, pve_result i16, pve_score i16, spend_time, pve_factor i16}: one of the
@@ -156,8 +157,8 @@ namespace GameServer
                     return true;
                 }
                 case 13189: // the settlement's paid pick: one of the last won level's cards left, at random, joins the soldiers for
-                {           // the seed's "pve_pick_costs" of this pick in diamonds; the reply names the next pick's cost (0: none);
-                            // no card or cost left, or too few diamonds: 1
+                {           // the seed's "pve_pick_costs" of this pick in diamonds; the reply names the next pick's cost (0: none) and
+                            // the diamonds kept; no card or cost left, or too few diamonds: 1
                     JsonArray rest = acc["pve_cards"] as JsonArray ?? new JsonArray(), costs = Seed("pve_pick_costs");
                     int picks = I(acc, "pve_picks"), cost = picks < costs.Count ? (int)costs[picks] : 0;
                     bool ok = rest.Count > 0 && cost > 0 && Pay((int)PRODUCT_TYPE.MONEY_DIAMOND, cost);
@@ -173,7 +174,7 @@ namespace GameServer
                     }
                     int next = rest.Count > 0 && picks < costs.Count ? (int)costs[picks] : 0;
                     // (a soldier reward's count field carries its user soldier id, as the gift bags' do)
-                    Reply(c, 13190, new W().U8(ok ? 0 : 1).I32(0).I32(0).I16((int)PRODUCT_TYPE.OBJECT_SOLDIER).I32(card).I32(uid).I32(next).Bytes());
+                    Reply(c, 13190, new W().U8(ok ? 0 : 1).I32(0).I32(0).I16((int)PRODUCT_TYPE.OBJECT_SOLDIER).I32(card).I32(uid).I32(next).I32(I(acc, "credits")).Bytes());
                     return true;
                 }
                 case 13111: // sweep a level {pve_id, times i16}: times × its money_cost in stamina, its RewardGold and RewardExp times

@@ -169,12 +169,14 @@ namespace PNet {
         public int result;
         public int id;
         public short layer;
+        public int strength;
         public pNetMsgInstanceStartRespone() { msgId = 13184; }
         public override void FromBytes(byte[] data, int startIndex) {
             int n = startIndex;
             result = BitConverter.ToInt32(data, n); n += 4;
             id = BitConverter.ToInt32(data, n); n += 4;
             layer = BitConverter.ToInt16(data, n); n += 2;
+            strength = BitConverter.ToInt32(data, n); n += 4;
         }
     }
 

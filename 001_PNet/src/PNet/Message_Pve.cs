@@ -198,11 +198,13 @@ namespace PNet {
     public class pNetMsgPVEStartGameRespone : pNetMessage {
         public short result;
         public int pve_id;
+        public int strength;
         public pNetMsgPVEStartGameRespone() { msgId = 10432; }
         public override void FromBytes(byte[] data, int startIndex) {
             int n = startIndex;
             result = BitConverter.ToInt16(data, n); n += 2;
             pve_id = BitConverter.ToInt32(data, n); n += 4;
+            strength = BitConverter.ToInt32(data, n); n += 4;
         }
     }
 
@@ -392,6 +394,7 @@ namespace PNet {
         public byte result;
         public PVE3StarReward2 reward = new PVE3StarReward2();
         public int next_cost;
+        public int credits;
         public pNetMsgPVEPickCardRespone() { msgId = 13190; }
         public override void FromBytes(byte[] data, int startIndex) {
             int n = startIndex;
@@ -402,6 +405,7 @@ namespace PNet {
             reward.reward_id = BitConverter.ToInt32(data, n); n += 4;
             reward.reward_count = BitConverter.ToInt32(data, n); n += 4;
             next_cost = BitConverter.ToInt32(data, n); n += 4;
+            credits = BitConverter.ToInt32(data, n); n += 4;
         }
     }
 

@@ -895,6 +895,10 @@ namespace PNet
         void OnInstanceStartRespone(Packet pack)
         {
             pNetMsgInstanceStartRespone msg = (pNetMsgInstanceStartRespone)Packet.GetMessage(pack);
+            if (msg.result == 0)
+            {
+                m_curLocalPlayer.SetStrength(msg.strength, true);
+            }
 
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_INSTANCE_START;
@@ -1137,6 +1141,7 @@ namespace PNet
             if (msg.result == 0)
             {
                 AddCardSoldier(msg.reward.reward_count, msg.reward.reward_id);
+                m_curLocalPlayer.SetCredits(msg.credits, true);
             }
 
             pNetAction action = new pNetAction();
@@ -1170,6 +1175,10 @@ namespace PNet
         void OnPVEStartGameRespone(Packet pack)
         {
             pNetMsgPVEStartGameRespone msg = (pNetMsgPVEStartGameRespone)Packet.GetMessage(pack);
+            if (msg.result == 0)
+            {
+                m_curLocalPlayer.SetStrength(msg.strength, true);
+            }
 
             pNetAction action = new pNetAction();
             action.Type = pNetActionType.PNET_ACTION_PVE_START_GAME;
