@@ -458,13 +458,44 @@ public class ActivitiesScreen : MonoBehaviour
         ShowRows(ACTIVITY_TYPE.LIMIT_TIME_LIBAO, items.Count);
     }
 
-    // A mail's attachments: the gain of each (item_offset, as pNet works it out for display).
+    // A mail's attachments: the gain of each (item_offset, as pNet works it out for display) and its name.
     private void ShowRewards(List<GameRewardInfo> rewards)
     {
         foreach (GameRewardInfo reward in rewards)
         {
-            NotifyScreen.Instance.ShowMessage("+" + reward.item_offset + " " + reward.reward_type, Color.green);
+            NotifyScreen.Instance.ShowMessage("+" + reward.item_offset + " " + GetRewardName(reward), Color.green);
         }
+    }
+
+    // Named as MailBoxScreen names a mail's rewards: gold, diamonds and energy by their texts, equipment, an item
+    // or a soldier by its template's name; a kind it doesn't name stays unnamed.
+    private string GetRewardName(GameRewardInfo reward)
+    {
+        int text_id = 0;
+        switch (reward.reward_type)
+        {
+            case PRODUCT_TYPE.MONEY_GOLD: text_id = 10000157; break;
+            case PRODUCT_TYPE.MONEY_DIAMOND: text_id = 10000158; break;
+            case PRODUCT_TYPE.MONEY_POWER: text_id = 10000162; break;
+            case PRODUCT_TYPE.OBJECT_ITEM:
+                if (reward.item_type == 3)
+                {
+                    EquipEnhanceTemplate enhance = GameConf.Instance.GetEquipEnhanceTemplateByEquipID(reward.reward_id);
+                    EquipTemplate equip = enhance != null ? GameConf.Instance.GetEquipTemplateByEquipClassID(enhance.equipClassID) : null;
+                    text_id = equip != null ? equip.equipNameID : 0;
+                }
+                else
+                {
+                    ItemInfoTemplate item = GameConf.Instance.GetItemInfoTemplateByID(reward.reward_id);
+                    text_id = item != null ? item.m_ItemName_ID : 0;
+                }
+                break;
+            case PRODUCT_TYPE.OBJECT_SOLDIER:
+                SoldierBaseAttributeTemplate soldier = GameConf.Instance.GetSoldierBaseAttributeTemplateByID(reward.reward_id);
+                text_id = soldier != null ? soldier.soldier_name_ID : 0;
+                break;
+        }
+        return text_id != 0 ? GameConf.Instance.GetRandomTextByID(text_id) : string.Empty;
     }
 
     private void SetPageLabel(ACTIVITY_TYPE page, string name, string text)

@@ -168,10 +168,11 @@ public class uiAttachment : MonoBehaviour
 
     void Awake()
     {
-        // A scene loaded again (relogin) brings its own copy; the one kept from before stays.
+        // Each scene brings its own copy; the one kept from before stays, and the copy goes at once (before the level's
+        // OnLevelWasLoaded and the next Update).
         if (m_instance != null && m_instance != this)
         {
-            Destroy(gameObject);
+            DestroyImmediate(gameObject);
             return;
         }
         m_instance = this;
@@ -1157,7 +1158,7 @@ public class uiAttachment : MonoBehaviour
     }
 
     /// <summary>
-    /// Puts the soldier's model under parent, in place of the one shown before.
+    /// Puts a copy of the soldier's cached model under parent, in place of the one shown before.
     /// </summary>
     public void ShowSoldier3DModel(int soldier_id, GameObject parent)
     {
@@ -1167,9 +1168,10 @@ public class uiAttachment : MonoBehaviour
         {
             return;
         }
-        m_soldierModel = ResManager.Instance.GetCachedSoldierGameObject(soldier.id_3d_model);
-        if (m_soldierModel != null)
+        GameObject cached = ResManager.Instance.GetCachedSoldierGameObject(soldier.id_3d_model);
+        if (cached != null)
         {
+            m_soldierModel = (GameObject)Instantiate(cached);
             m_soldierModel.transform.parent = parent.transform;
             m_soldierModel.transform.localPosition = Vector3.zero;
             m_soldierModel.SetActive(true);

@@ -26,11 +26,13 @@ namespace GameServer
             return null;
         }
         static int Total(int type) { return Money(type) == null ? 0 : I(cur, Money(type)); }
-        // Takes the cost from the total of that type; false (nothing taken) when the total is short.
+        // Takes the cost from the total of that type (diamonds also counted in diamonds_spent); false (nothing taken) when
+        // the total is short.
         static bool Pay(int type, int cost)
         {
             if (cost > 0 && (Money(type) == null || Total(type) < cost)) return false;
             if (Money(type) != null) cur[Money(type)] = Total(type) - cost;
+            if (type == (int)PRODUCT_TYPE.MONEY_DIAMOND) cur["diamonds_spent"] = I(cur, "diamonds_spent") + cost;
             return true;
         }
         // A config field that holds an enum's name (the bundle writes PRODUCT_TYPE names), as its number.

@@ -392,7 +392,8 @@ namespace GameServer
                     return;
                 }
                 case 10001: // gateway login {user_id i32, userName char[64], ...}: that character of the account; with an id it
-                {           // doesn't hold, its first; with none, a new character (new_character), kept once it has a name
+                {           // doesn't hold, its first; with none, a new character (new_character; its invite code its id in hex), kept
+                            // once it has a name
                     JsonObject ch = null;
                     foreach (JsonNode x in Characters(account)) if (I(x, "user_id") == I32(b, 0) || ch == null) ch = x.AsObject();
                     if (ch == null)
@@ -402,6 +403,7 @@ namespace GameServer
                         foreach (JsonNode x in Seed("players")) uid = Math.Max(uid, I(x, "user_id"));
                         ch = KeepSoldierIds(seed["new_character"].DeepClone()).AsObject();
                         ch["user_id"] = uid + 1;
+                        ch["invite_code"] = (uid + 1).ToString("X6");
                     }
                     cur = ch;
                     Console.WriteLine(c.Role + ": character " + I(cur, "user_id") + " \"" + S(cur, "nick") + "\" of account " + S(account, "name"));
@@ -428,6 +430,14 @@ namespace GameServer
                     return;
                 }
                 case 16011: c.Search++; return; // cancel the PVP search
+                case 16013: // the players on the match wheel: the seed's "players" {user_id, level i16, nick char[20], head i16,
+                {           // honor, vip i16}
+                    var w = new W().I16(Seed("players").Count);
+                    foreach (JsonNode p in Seed("players"))
+                        w.I32(I(p, "user_id")).I16(I(p, "level")).Fixed(S(p, "nick"), 20).I16(I(p, "head_icon")).I32(I(p, "honor")).I16(I(p, "vip_level"));
+                    Reply(c, 16014, w.Bytes());
+                    return;
+                }
                 case 10451: // a PVP match's result {result i16, match_type i16, rank, spend_time} (a robot match's) or, to the game
                 case 16009: // server, {result u8}: the match's end (16010) with the seed's "pvp_results" rewards of that result
                 {           // (won 1, lost 0) added, the honor among them, and the character's row {id, exp, honor, result, stamina}
@@ -603,9 +613,10 @@ namespace GameServer
                 }
                 case 13261: // snipe/revenge start {playerId i32}: the server config's SNIPED_DIMOND_COST diamonds (too few: 1), with
                 {           // the target's defence team (its "offline_targets" entry, else the player's own data; an unknown one: 2)
+                            // and the diamonds kept
                     JsonNode t = Find("offline_targets", "user_id", I32(b, 0)) ?? Player(I32(b, 0));
                     int result = t == null ? 2 : !Pay((int)PRODUCT_TYPE.MONEY_DIAMOND, ServerConfig("SNIPED_DIMOND_COST")) ? 1 : 0;
-                    Reply(c, 13262, Target(new W().I32(result), t).Bytes());
+                    Reply(c, 13262, Target(new W().I32(result), t).I32(I(acc, "credits")).Bytes());
                     return;
                 }
                 case 13263: // snipe/revenge result {target_user_id, is_win u8 (0 won, 1 lost)}: a win adds the target's reward_honor (its
@@ -670,6 +681,7 @@ namespace GameServer
                         return;
                     }
                     if (ct == 4) costItem["count"] = left; else acc[ct == 0 ? "golds" : "credits"] = left;
+                    if (ct == 1) acc["diamonds_spent"] = I(acc, "diamonds_spent") + price;
                     g["is_purchase"] = 1;
                     int value = I(g, "obj_value"), pos = 0, itemType = 0;
                     if (I(g, "obj_type") == 6)

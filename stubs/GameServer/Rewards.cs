@@ -310,12 +310,13 @@ namespace GameServer
                     return true;
                 }
                 case 13233: // a world-boss damage reward {index}: the boss's damage_rewards row of that index, once the character's
-                {           // best damage reaches it (else, or taken: 1); the taken ones kept as limit 8's bits (WorldBossDamageAward)
+                {           // best damage reaches it (else, or taken: 1); the taken ones kept as limit 8's bits (WorldBossDamageAward);
+                            // the reply carries the new totals
                     JsonNode r = Row(seed["world_boss"]?["damage_rewards"] as JsonArray, "index", I32(b, 0)), taken = Limit(8, 0);
                     int bit = 1 << I32(b, 0);
                     bool ok = r != null && I(acc["world_boss_damage"], "max") >= I(r, "damage") && (I(taken, "value") & bit) == 0;
                     if (ok) taken["value"] = I(taken, "value") | bit;
-                    var w = ok ? Rewards(new W().U8(0), new JsonArray { new JsonObject { ["type"] = I(r, "type"), ["id"] = I(r, "id"), ["count"] = I(r, "value") } })
+                    var w = ok ? Rewards(new W().U8(0), new JsonArray { new JsonObject { ["type"] = I(r, "type"), ["id"] = I(r, "id"), ["count"] = I(r, "value") } }, RewardForm.Total)
                                : new W().U8(1).I16(0);
                     Reply(c, 13234, w.I32(8).I32(0).I32(I(taken, "value")).Bytes());
                     return true;

@@ -37,6 +37,18 @@ namespace Game.Tests
             Assert.Same(attachment, uiAttachment.Instance);           // kept across the level load
         }
 
+        // Each scene brings its own copy of the app's object: the copy goes at once (no OnLevelWasLoaded or Update of its
+        // own), the kept one stays.
+        [Fact]
+        public void uiAttachment_ALevelsOwnCopy_GoesAtOnce_TheKeptOneStays()
+        {
+            uiAttachment attachment = Attachment();
+            GameObject copy = new GameObject("uiAttachment");
+            copy.AddComponent<uiAttachment>();
+            Assert.True(copy == null);
+            Assert.Same(attachment, uiAttachment.Instance);
+        }
+
         [Fact]
         public void PNetTimeOut_CallsBackAfterItsTime_UnlessShutDownFirst()
         {

@@ -325,6 +325,7 @@ namespace Game.Tests
                 Assert.False(register.FindChild("InputContent").gameObject.activeSelf);
                 int id = pNet.Instance.GetLocalPlayer().GetPlayerId();
                 Assert.True(id > 0);
+                Assert.NotEqual(string.Empty, pNet.Instance.GetLocalPlayer().GetInviteCode());   // its own, for its friends' code page
 
                 Object.Destroy(screen.transform.root.gameObject);
                 screen = GlobalLogin("newcomer");
@@ -415,7 +416,8 @@ namespace Game.Tests
         }
 
         // Job 12: leaving the barrack with a changed line-up (BarrackPage.CheckBattleConfIsChange) saves the squad on the
-        // server (10421): the squads fetched afterwards have the new line-up.
+        // server (10421) and keeps it as the client's squad (a spell upgrade rebuilds the line-up from it): the squads
+        // fetched afterwards have the new line-up.
         [Fact]
         public void Job12_BarrackLineupChange_IsSavedAndComesBackAsTheSquad()
         {
@@ -423,6 +425,10 @@ namespace Game.Tests
             try
             {
                 LoggedIn();
+                foreach (int text in new[] { 10000291, 10000263, 10000264 })     // MagicConfig's locked-slot messages
+                {
+                    Assert.NotEqual(string.Empty, GameConf.Instance.GetRandomTextByID(text));
+                }
                 Assert.Equal(3, pNet.Instance.GetLocalPlayer().GetBattleConfDict()[1].user_soldier_id_3);
                 GameController.Instance.LocalPlayer.SelectedSoldiers[2] = new HiccupPlayer.SoldierId();   // soldier 3 taken out
                 go = new GameObject("BarrackPage");
@@ -430,9 +436,13 @@ namespace Game.Tests
                 BarrackPage barrack = go.AddComponent<BarrackPage>();
 
                 barrack.CheckBattleConfIsChange();
+                Call(GameController.Instance.LocalPlayer, "ReGetSoldierFrompNet");     // as a spell upgrade's reply does
+                Assert.Equal(0, GameController.Instance.LocalPlayer.SelectedSoldiers[2].userSoldierId);
                 Pump(() => false, 0.3f);                    // 10421 out, 10422 back
+                pNet.Instance.GetLocalPlayer().GetBattleConfDict().Clear();
                 pNet.Instance.GetBattleConfRequest();       // the squads, as the next login fetches them
-                Assert.True(Pump(() => pNet.Instance.GetLocalPlayer().GetBattleConfDict()[1].user_soldier_id_3 == 0));
+                Assert.True(Pump(() => pNet.Instance.GetLocalPlayer().GetBattleConfDict().ContainsKey(1)));
+                Assert.Equal(0, pNet.Instance.GetLocalPlayer().GetBattleConfDict()[1].user_soldier_id_3);
                 Assert.Equal(1, pNet.Instance.GetLocalPlayer().GetBattleConfDict()[1].user_soldier_id_1);
                 Assert.Equal(2, pNet.Instance.GetLocalPlayer().GetBattleConfDict()[1].user_soldier_id_2);
             }
@@ -941,7 +951,8 @@ namespace Game.Tests
 
         // Job 20: the login's recipe list readies the crafting data (PNetCallback, on 13066); crafting the sword (CompoundMgr.
         // StartCompoundItem, as the compound menu's start sends it; 13059) makes it at once: the config's level-1 enhance id of
-        // class 3001 joins the equipment list, and the recipe's three iron ores are used.
+        // class 3001 joins the equipment list, and the recipe's three iron ores are used. Two swords, six ores of the four
+        // held, are refused before anything is sent.
         [Fact]
         public void Job20_Compound_MakesTheSwordAtOnce_UsingItsOre()
         {
@@ -953,6 +964,7 @@ namespace Game.Tests
                 IPNetPlayer me = pNet.Instance.GetLocalPlayer();
                 Assert.True(Pump(() => CompoundMgr.Instance.HasGotServerInfo));
 
+                Assert.False(CompoundMgr.Instance.StartCompoundItem(3001, 2, new System.Collections.Generic.List<material_info>(), new System.Collections.Generic.List<material_info>()));
                 Assert.True(CompoundMgr.Instance.StartCompoundItem(3001, 1, new System.Collections.Generic.List<material_info>(), new System.Collections.Generic.List<material_info>()));
                 Assert.True(Pump(() => me.GetUserEquipmentList().Exists(e => e.equip_id == 300101 && e.pos == 3)));
                 Assert.Equal(1, me.GetUserItemById(2002).itemCount);

@@ -365,6 +365,21 @@ namespace Game.Tests
                 GiftInfo gift = Me.GetConsumeGiftList((int)ACTIVITY_TYPE.TOTAL_COST)[0];
                 pNet.Instance.SendGetConsumeGiftRequest(gift.type, gift.count);
                 Assert.Equal(0, Await(rec, pNetActionType.FINISHED_COMMERCIAL_REWARD_MESSAGE).GetActionData());
+                pNet.Instance.BuyStrengthRequest(30);                       // diamonds paid count as spent: the seed's 120 and 20
+                Await(rec, pNetActionType.PNET_ACTION_BUY_STRENGTH);
+                pNet.Instance.SendConsumeInfoRequest();
+                Assert.Equal(140, ((List<int>)Await(rec, pNetActionType.PNET_ACTION_CONSUME_INFO_MESSAGE).GetActionData())[0]);
+                // a reward mail's claim on its page shows the reward's name, as the mail box names it
+                Component notify = Popup("NotifyScreen");
+                GameRewardInfo gold = new GameRewardInfo();
+                gold.item_offset = 500;
+                GameObject page = new GameObject("ActivitiesScreen");
+                page.SetActive(false);
+                page.AddComponent<ActivitiesScreen>().NotifyMailAttachResult(new List<GameRewardInfo> { gold });
+                EngineLoop.Step(Frame);
+                Assert.Contains("+500 Gold", notify.GetComponentInChildren<TotemUILabel>().text);
+                UnityEngine.Object.Destroy(notify.gameObject);
+                UnityEngine.Object.Destroy(page);
             }
             finally { LogOut(); }
         }

@@ -467,6 +467,7 @@ namespace PNet {
     public class pNetMsgSnipeStartGameRespone : pNetMessage {
         public int result;
         public OfflineChallengePlayInfo target_info;    // the target's defence team, in an offline target's order (13026)
+        public int credits;
         public pNetMsgSnipeStartGameRespone() { msgId = 13262; }
         public override void FromBytes(byte[] data, int startIndex) {
             int n = startIndex;
@@ -490,6 +491,7 @@ namespace PNet {
             info.cost_money = BitConverter.ToInt32(data, n); n += 4;
             info.money_can_get = BitConverter.ToInt32(data, n); n += 4;
             target_info = info;
+            credits = BitConverter.ToInt32(data, n); n += 4;
         }
     }
 

@@ -1589,6 +1589,7 @@ namespace PNet
             if (msg.result == 0)
             {
                 RefreshSnipePlayerInfo(msg.target_info);
+                m_curLocalPlayer.SetCredits(msg.credits, true);
             }
 
             pNetAction action = new pNetAction();

@@ -479,6 +479,7 @@ namespace PNet
         public void SaveBattleConfRequest(BattleConf conf) { SaveBattleConfRequest(conf, false, false); }
         public void SaveBattleConfRequest(BattleConf conf, bool is_default_conf, bool is_offline_defense_conf)
         {
+            m_BattleConfDict[conf.conf_id] = conf;
             pNet.NetInstance.SaveBattleConf(conf, is_default_conf, is_offline_defense_conf);
         }
 
@@ -513,6 +514,11 @@ namespace PNet
         public bool StartCompoundItem(int targetItemID, int targetItemCount, List<material_info> lstMaterial, List<material_info> lstDaoJuExist,
             List<material_info> lstDaoJuWantBuy, int gold, int credit, int energy)
         {
+            if (GetMoney(PRODUCT_TYPE.MONEY_GOLD) < gold || GetMoney(PRODUCT_TYPE.MONEY_DIAMOND) < credit || GetMoney(PRODUCT_TYPE.MONEY_POWER) < energy
+                || lstMaterial.Exists(m => GetItemCntByID(m.item_id, false) < m.item_count))
+            {
+                return false;
+            }
             if (targetItemCount > 1)
                 pNet.NetInstance.SendStartMultyCompoundRequest(targetItemID, targetItemCount, lstMaterial, lstDaoJuExist, lstDaoJuWantBuy);
             else
