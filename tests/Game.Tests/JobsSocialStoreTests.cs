@@ -322,6 +322,8 @@ namespace Game.Tests
                 Assert.Equal((byte)0, Convert.ToByte(Await(rec, pNetActionType.PNET_ACTION_SIGN).GetActionData()));
                 Assert.Equal(2, Me.GetSignDay());                           // the reply's day replaces it
                 Assert.Equal(2, Me.GetSignTag());                           // day 2's bit
+                // the honor ranks' daily rewards: a rank the list doesn't hold has none (its row shows no rewards)
+                Assert.Equal(-1, Me.GetDailyRewardByVip(3).VIPLevel);
                 UnityEngine.Object.Destroy(screen.gameObject);
             }
             finally { LogOut(); }

@@ -347,7 +347,7 @@ namespace PNet
         {
             foreach (Daily_Reward_Info info in m_DailyRewardList)
                 if (info.VIPLevel == vipLevel) return info;
-            return default(Daily_Reward_Info);
+            return new Daily_Reward_Info { VIPLevel = -1 };     // a rank without reward data: SignScreen leaves its slots unset
         }
         public List<Sign_Reward_Info> m_SignRewardList = new List<Sign_Reward_Info>();
         public List<Daily_Reward_Info> m_DailyRewardList = new List<Daily_Reward_Info>();
