@@ -93,7 +93,7 @@ public class NotifyScreen : MonoBehaviour
 
     public void ShowMoneyTip(PRODUCT_TYPE type)
     {
-        ShowMessage("Not enough " + type, Color.yellow);
+        ShowMessage(new TotemString(TextIdDefine.ID_STRENGTH_NOT_ENOUGH).GetSystemString(), Color.yellow);
     }
 
     public void ShowUnlockMoudleMessage(UnlockMoudleInfo info, OnMessageEndHandler handler)

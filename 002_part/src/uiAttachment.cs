@@ -883,15 +883,15 @@ public class uiAttachment : MonoBehaviour
 
     public void ShowGeneralRewards()
     {
-        if (m_generalRewards.Count == 0 || RootScript.Instance == null || RootScript.Instance.m_viewPopup2 == null)
+        if (m_generalRewards.Count == 0 || RootScript.Instance == null || RootScript.Instance.m_pveAnchor == null)
         {
             return;
         }
-        Transform rewards = RootScript.Instance.m_viewPopup2.transform.FindChild("MapFarmRewards");
-        if (rewards != null)
-        {
-            rewards.gameObject.SetActive(true);
-        }
+        // The campaign screen's reward pop-up: its gold and exp rows, its cards and its OK; a level's sweep has no next one.
+        PVEScreen pve = RootScript.Instance.m_pveAnchor.GetComponent<PVEScreen>();
+        pve.MapFarmRewardList = m_generalRewards;
+        pve.m_NextCredit = 0;
+        pve.InitMapFarmReward();
     }
 
     #endregion

@@ -24,10 +24,11 @@ namespace GameServer
             return p;
         }
 
-        // A rank entry's value: the seed's, but the character's kept prestige in its own row of the honour list.
+        // A rank entry's value: the seed's, but the character's kept prestige (honour list) or diamonds spent (buy list) in its own row.
         static int Ranked(int type, JsonNode e)
         {
-            return type == (int)RANK_TYPE.RANK_HONOUR && I(e, "user_id") == I(cur, "user_id") ? I(cur, "prestige") : I(e, "value");
+            if (I(e, "user_id") != I(cur, "user_id")) return I(e, "value");
+            return type == (int)RANK_TYPE.RANK_HONOUR ? I(cur, "prestige") : type == (int)RANK_TYPE.RANK_BUY ? I(cur, "diamonds_spent") : I(e, "value");
         }
 
         // A QualifyingPlayerInfo: robot flag, ranking, id, name, head, level, vip, the soldiers (SoldierBaseInfo), the three magic
@@ -184,12 +185,12 @@ namespace GameServer
                     Reply(c, 13102, w.Bytes());
                     return true;
                 }
-                case 13103: // the character's own rank in each list: its place in the seed's entries (0 when it has none)
-                {
+                case 13103: // the character's own rank in each list: its place in the seed's entries (0 when it has none, with its
+                {           // own row's value)
                     var w = new W().I16(Seed("ranks").Count);
                     foreach (JsonNode r in Seed("ranks"))
                     {
-                        int ranking = 0, value = 0;
+                        int ranking = 0, value = Ranked(I(r, "type"), acc);
                         JsonArray entries = r["entries"] as JsonArray ?? new JsonArray();
                         for (int i = 0; i < entries.Count; i++) if (I(entries[i], "user_id") == I(acc, "user_id")) { ranking = i; value = Ranked(I(r, "type"), entries[i]); }
                         w.I16(I(r, "type")).I32(ranking).I32(value);
@@ -501,11 +502,12 @@ namespace GameServer
             return false;
         }
 
-        // Three rewards (type i16, id, value), as the sign-in and daily lists carry them; missing ones zero.
+        // Three rewards (type i16, id, value), as the sign-in and daily lists carry them; a missing one has type -2, which no
+        // reward kind has (the rank window's SetReward shows nothing for it), and a zero count (the sign list skips it).
         static W Three(W w, JsonNode rewards)
         {
             JsonArray a = rewards as JsonArray ?? new JsonArray();
-            for (int i = 0; i < 3; i++) w.I16(i < a.Count ? I(a[i], "type") : 0).I32(i < a.Count ? I(a[i], "id") : 0).I32(i < a.Count ? I(a[i], "count") : 0);
+            for (int i = 0; i < 3; i++) w.I16(i < a.Count ? I(a[i], "type") : -2).I32(i < a.Count ? I(a[i], "id") : 0).I32(i < a.Count ? I(a[i], "count") : 0);
             return w;
         }
 

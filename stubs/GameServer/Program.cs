@@ -392,8 +392,8 @@ namespace GameServer
                     return;
                 }
                 case 10001: // gateway login {user_id i32, userName char[64], ...}: that character of the account; with an id it
-                {           // doesn't hold, its first; with none, a new character (new_character; its invite code its id in hex), kept
-                            // once it has a name
+                {           // doesn't hold, its first; with none, a new character (new_character; its invite code its id in hex, its
+                            // share code SHR and its id), kept once it has a name
                     JsonObject ch = null;
                     foreach (JsonNode x in Characters(account)) if (I(x, "user_id") == I32(b, 0) || ch == null) ch = x.AsObject();
                     if (ch == null)
@@ -404,6 +404,7 @@ namespace GameServer
                         ch = KeepSoldierIds(seed["new_character"].DeepClone()).AsObject();
                         ch["user_id"] = uid + 1;
                         ch["invite_code"] = (uid + 1).ToString("X6");
+                        ch["share_code"] = "SHR" + (uid + 1);
                     }
                     cur = ch;
                     Console.WriteLine(c.Role + ": character " + I(cur, "user_id") + " \"" + S(cur, "nick") + "\" of account " + S(account, "name"));
@@ -417,7 +418,16 @@ namespace GameServer
                 case 10048: // login again (its body is RSA, not readable here): the character logged in last
                     Reply(c, 10002, GatewayLogin());
                     return;
-                case 30001: Reply(c, 30002, new W().I16(0).Bytes()); return;
+                case 30001: // chat login {user_id}: accepted (0), then what was said before it: the seed's "chat" lines of its players,
+                {           // each as a line said (30013)
+                    Reply(c, 30002, new W().I16(0).Bytes());
+                    foreach (JsonNode l in Seed("chat"))
+                    {
+                        JsonNode p = Player(I(l, "user_id"));
+                        Reply(c, 30013, new W().I32(I(l, "user_id")).Fixed(S(p, "nick"), 20).I32(I(p, "level")).I32(started - I(l, "age")).LStr(S(l, "text")).Bytes());
+                    }
+                    return;
+                }
                 case 16001: Reply(c, 16002, EliteWindows(new W().U8(0).I32(Now)).Bytes()); return;   // game server login: its time
                 case 16003: // PVP match {match_type}: accepted (1); nobody else searches here, so after the seed's "match_search"
                 {           // seconds the search ends without a player (16005: 0), unless it is cancelled (16011) first

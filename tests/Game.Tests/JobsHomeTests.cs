@@ -871,6 +871,8 @@ namespace Game.Tests
                 Assert.True(Pump(() => me.GetSoldierCount() == 5));
                 Assert.Equal(1011, me.GetSoldierInfoById(5).soldier_id);
                 Assert.Equal(80, me.GetCredits());                  // 200, less the forced refresh's 20 and the good's 100
+                Assert.Equal("Hero Shop", screen.transform.Find("Top/Label_Title").GetComponent<UILabel>().text);
+                Assert.Equal("40", screen.transform.Find("Bottom/Pieces/Value").GetComponent<UILabel>().text);   // the hero pieces (2009)
 
                 // the sold-out good (the second): the server answers MESSAGE_WRONG and nothing is paid
                 PNetTests.CallbackRecorder rec = (PNetTests.CallbackRecorder)(object)DispatchProxy.Create<IPNetCallback, PNetTests.CallbackRecorder>();

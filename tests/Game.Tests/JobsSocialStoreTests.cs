@@ -223,10 +223,15 @@ namespace Game.Tests
                 Chat_Message_Info got = (Chat_Message_Info)((IPNetAction)ack[0]).GetActionData();
                 Assert.Equal(text, got.chat_msg);
                 Assert.Equal("Hero", got.player_nick);
+                // what was said before the chat login (the seed's lines of other players) came first, not the player's own
+                IPNetAction before = Await(rec, pNetActionType.PNET_ACTION_CHAT);
+                Assert.False((bool)before.GetAppendData());
+                Assert.Equal(100009, ((List<Chat_Message_Info>)before.GetAppendData2())[0].player_id);
                 // the chat's broadcast of it, flagged as the player's own: the chat screen lists it and empties its input line
-                IPNetAction shown = Await(rec, pNetActionType.PNET_ACTION_CHAT);
-                Assert.True((bool)shown.GetAppendData());
-                Assert.Equal(text, ((List<Chat_Message_Info>)shown.GetAppendData2())[0].chat_msg);
+                object[] shown = null;
+                Assert.True(Pump(() => (shown = rec.Find("NotifyActionResult", a => ((IPNetAction)a[0]).GetActionType() == pNetActionType.PNET_ACTION_CHAT
+                    && (bool)((IPNetAction)a[0]).GetAppendData())) != null));
+                Assert.Equal(text, ((List<Chat_Message_Info>)((IPNetAction)shown[0]).GetAppendData2())[0].chat_msg);
             }
             finally
             {
@@ -362,6 +367,7 @@ namespace Game.Tests
                 pNet.Instance.SendLevelRewardRequest(5);
                 Assert.Equal(0, Await(rec, pNetActionType.GetTaofanQuanInfo).GetActionData());
                 Assert.Equal(5500, Me.GetGolds());
+                Assert.Equal(0, Me.GetPlayerLimitByShopId(5).limit_id);    // its limit (type 0, id 5) is no shop's: mall shop 5 shows none
                 pNet.Instance.SendConsumeGiftInfoRequest();
                 Assert.True(Pump(() => Me.GetConsumeGiftList((int)ACTIVITY_TYPE.TOTAL_COST).Count == 2));
                 GiftInfo gift = Me.GetConsumeGiftList((int)ACTIVITY_TYPE.TOTAL_COST)[0];

@@ -228,10 +228,12 @@ namespace PNet
         {
             pNetMsgChatRespone msg = (pNetMsgChatRespone)Packet.GetMessage(pack);
 
+            // the answer to the chat's poll (SendGetChatMessages): the chat screen lists the lines kept so far
             pNetAction action = new pNetAction();
-            action.Type = pNetActionType.PNET_ACTION_CLIENT_SEND_MSG;
-            action.ActionData = msg;
-            action.AppendData = msg;
+            action.Type = pNetActionType.PNET_ACTION_CHAT;
+            action.ActionData = (byte)0;
+            action.AppendData = false;
+            action.AppendData2 = new List<Chat_Message_Info>();
             if (null != Callback)
             {
                 Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);

@@ -936,7 +936,7 @@ namespace PNet
             if (result == 0)
             {
                 // The chest and key counts come from the server. The rewards are then converted to
-                // final values so the interface shows the totals after each reward is added.
+                // final values so the interface shows a material's total after it is added.
                 m_curLocalPlayer.ModifyUserItems(msg.chest_pos, msg.chest_num);
                 m_curLocalPlayer.ModifyUserItems(msg.key_pos, msg.key_num);
 

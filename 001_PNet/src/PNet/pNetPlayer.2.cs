@@ -618,8 +618,8 @@ namespace PNet
         }
         public void OnRewardItemsRespone(ItemData item) { ModifyItemData(item); }
         /// <summary>
-        /// Applies a reward: money is added to its kind, an item to its bag slot. Returns the
-        /// new total.
+        /// Applies a reward: money is added to its kind, an item to its bag slot. Returns what the
+        /// screens show: money's gain, an item's new total in its slot.
         /// </summary>
         public int OnGetRewardFinal(GameRewardInfo reward)
         {
@@ -632,7 +632,7 @@ namespace PNet
                 case PRODUCT_TYPE.MONEY_PRESTIGE:
                 case PRODUCT_TYPE.MONEY_STRENGTH:
                     SetMoney(GetMoney(reward.reward_type) + reward.reward_count, reward.reward_type);
-                    return GetMoney(reward.reward_type);
+                    return reward.reward_count;
                 case PRODUCT_TYPE.OBJECT_SOLDIER:
                     return reward.reward_count;
             }
@@ -773,7 +773,7 @@ namespace PNet
         public void ClearWorldBossRankList() { m_WorldBossPlayerInfoList.Clear(); }
         public void ClearYesterdayWorldBossRankList() { m_WorldBossRankRewordList.Clear(); }
         public List<WorldBossRankRewordInfo> GetWorldBossRankRewordList() { return m_WorldBossRankRewordList; }
-        public LimitInfo GetPlayerLimitByShopId(int shopid) { return m_PlayerLimitList.Find(l => l.limit_id == shopid); }
+        public LimitInfo GetPlayerLimitByShopId(int shopid) { return m_PlayerLimitList.Find(l => l.limit_id == shopid && l.limit_type >= 1 && l.limit_type < GlobalDef.Limite_type.Length); }
         public LimitInfo GetPlayerLimitInfo(int type, int id)
         {
             int idx = m_PlayerLimitList.FindIndex(l => l.limit_type == type && l.limit_id == id);
