@@ -483,12 +483,14 @@ namespace GameServer
                     return true;
                 }
                 case 13183: // enter an instance's layer {id, layer i16}: the layer's cost_strength in stamina (no such layer, too
-                {           // little stamina: 1), the stamina kept
+                {           // little stamina: 1; a bounty or hero instance, ids above GlobalDef.InstanceValue1, with no attempts
+                            // left in its limit type 6: 3, RESULT_NOT_ENOUGH), the stamina kept
                     int iid = I32(b, 0), layer = b.Length >= 6 ? BitConverter.ToInt16(b, 4) : 0;
                     JsonNode l = null;
                     foreach (JsonNode x in Seed("instance_layers")) if (I(x, "id") == iid && I(x, "layer") == layer) l = x;
-                    bool ok = l != null && Pay((int)PRODUCT_TYPE.MONEY_STRENGTH, I(l, "cost_strength"));
-                    Reply(c, 13184, new W().I32(ok ? 0 : 1).I32(iid).I16(layer).I32(I(acc, "strength")).Bytes());
+                    int result = l == null ? 1 : iid > GlobalDef.InstanceValue1 && I(Limit(6, iid), "value") <= 0 ? 3
+                               : Pay((int)PRODUCT_TYPE.MONEY_STRENGTH, I(l, "cost_strength")) ? 0 : 1;
+                    Reply(c, 13184, new W().I32(result).I32(iid).I16(layer).I32(I(acc, "strength")).Bytes());
                     return true;
                 }
                 case 13215: // stamina activities of the day: the seed's "vit_acts" (hours)

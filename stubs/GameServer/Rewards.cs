@@ -332,10 +332,11 @@ namespace GameServer
                 }
                 case 13185: // an instance layer's end {id, layer i16, result u8: 0 won, 1 lost, as PVESettlement and RootScript send
                 {           // it}: a win keeps the layer reached (the last one: passed) and adds the layer's reward_gift (a config
-                            // gift); a loss changes nothing
+                            // gift); a bounty or hero fight, won or lost, takes one of its attempts (limit type 6), the attempts
+                            // left in the reply as the sweep's
                     int iid = I32(b, 0), layer = b.Length >= 6 ? BitConverter.ToInt16(b, 4) : 0;
                     bool won = b.Length >= 7 && b[6] == 0;
-                    JsonNode l = null, inst = Row(Seed("instances"), "id", iid), mine = Find("instances", "id", iid);
+                    JsonNode l = null, inst = Row(Seed("instances"), "id", iid), mine = Find("instances", "id", iid), runs = Limit(6, iid);
                     foreach (JsonNode x in Seed("instance_layers")) if (I(x, "id") == iid && I(x, "layer") == layer) l = x;
                     if (mine == null) A("instances").Add(mine = new JsonObject { ["id"] = iid, ["layer"] = 0, ["passed"] = 0 });
                     if (won && l != null)
@@ -343,7 +344,8 @@ namespace GameServer
                         mine["layer"] = Math.Max(I(mine, "layer"), layer);
                         if (layer >= I(inst, "layers")) mine["passed"] = 1;
                     }
-                    var w = new W().I32(l == null ? 1 : 0).I32(iid).I16(I(mine, "layer")).I32(0).U8(I(mine, "passed"));
+                    if (l != null && iid > GlobalDef.InstanceValue1) runs["value"] = Math.Max(0, I(runs, "value") - 1);
+                    var w = new W().I32(l == null ? 1 : 0).I32(iid).I16(I(mine, "layer")).I32(0).U8(I(mine, "passed")).I32(I(runs, "value"));
                     Reply(c, 13186, (won && l != null ? Rewards(w, Gift(I(l, "reward_gift"))) : w.I16(0)).Bytes());
                     return true;
                 }
@@ -396,11 +398,11 @@ namespace GameServer
                     return true;
                 }
                 case 13219: // reset an instance's daily runs {instanceID}: the server config's HERO_INSTANCE_TIMES_GEM_CONSUME diamonds;
-                {           // the runs counted (limit type 6) back to 0
+                {           // the attempts left (limit type 6) back to the instance's times_limit
                     int iid = I32(b, 0);
                     bool ok = Row(Seed("instances"), "id", iid) != null && Pay((int)PRODUCT_TYPE.MONEY_DIAMOND, ServerConfig("HERO_INSTANCE_TIMES_GEM_CONSUME"));
                     JsonNode runs = Limit(6, iid);
-                    if (ok) runs["value"] = 0;
+                    if (ok) runs["value"] = I(Row(Seed("instances"), "id", iid), "times_limit");
                     Reply(c, 13220, new W().U8(ok ? 0 : 1).I32(I(acc, "credits")).I32(iid).I32(I(runs, "value")).I32(0).Bytes());
                     return true;
                 }

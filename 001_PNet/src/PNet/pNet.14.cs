@@ -863,6 +863,7 @@ namespace PNet
             if (msg.result == 0)
             {
                 m_curLocalPlayer.ModifyUserInstanceInfo(msg.user_info);
+                m_curLocalPlayer.ModifyPlayerLimitInfo(6, msg.user_info.id, msg.times_limit);
                 foreach (Reward_info item in msg.reward_list)
                 {
                     ApplyReward(item);
