@@ -743,7 +743,7 @@ namespace GameServer
                             // (the config's row of their soldier and level), its level the config's row that exp reaches;
                             // the fed ones gone
                 case 13167: // evolve {user_soldier_id i32, n i16, ids i32[n]}: a new soldier of the config's NextSoldierId
-                {           // (a new user_soldier_id, the rest kept) in place of the old one, the used ones gone
+                {           // (a new user_soldier_id, the rest and its worn equipment kept) in place of the old one, the used ones gone
                     int target = I32(b, 0), n = b.Length >= 6 ? BitConverter.ToInt16(b, 4) : 0, gained = 0;
                     JsonNode s = Find("soldiers", "user_soldier_id", target);
                     if (s == null) break;
@@ -762,7 +762,8 @@ namespace GameServer
                         int next = I(ConfFind("m_ConfSoldierTemplateClass", "m_SoldierBaseAttributes", "ID", I(s, "soldier_id")), "NextSoldierId"), uid = NewSoldierId();
                         if (next != 0) s["soldier_id"] = next;
                         s["user_soldier_id"] = uid;
-                        w.I32(uid).I32(I(s, "soldier_id")).I32(I(s, "skill1")).I32(I(s, "skill2")).I32(0).I32(0).I32(0).I16(I(s, "level")).I32(I(s, "exp")).I32(target);
+                        w.I32(uid).I32(I(s, "soldier_id")).I32(I(s, "skill1")).I32(I(s, "skill2")).I32(Worn(target, "POS_WEAPON")).I32(Worn(target, "POS_ARMOR")).I32(Worn(target, "POS_ACCESSORIES")).I16(I(s, "level")).I32(I(s, "exp")).I32(target);
+                        foreach (JsonNode e in A("equipment")) if (I(e, "user_soldier_id") == target) e["user_soldier_id"] = uid;   // the pieces it wore go with it
                     }
                     else
                     {

@@ -125,8 +125,9 @@ namespace UnityEngine
             return res.ToArray();
         }
 
-        /// <summary>Marks an object as a placeholder: children and components asked of it are made blank on first ask.</summary>
-        public static void MarkPlaceholder(GameObject go) { go.m_placeholder = true; }
+        /// <summary>Marks an object as a placeholder: children and components asked of it are made blank on first ask (with
+        /// scriptsListed, children only: its scripts are those it was given).</summary>
+        public static void MarkPlaceholder(GameObject go, bool scriptsListed = false) { go.m_placeholder = true; go.m_scriptsListed = scriptsListed; }
 
         /// <summary>What the engine gives a script of a missing scene or prefab: its serialized fields' defaults ("" strings,
         /// empty arrays and lists, new [Serializable] objects) and, for each reference its inspector must have set, a blank

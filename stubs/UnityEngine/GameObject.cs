@@ -12,6 +12,7 @@ namespace UnityEngine
         internal bool m_activeSelf = true;
         internal bool m_keepOnLoad;
         internal bool m_placeholder;
+        internal bool m_scriptsListed;    // a placeholder whose scripts are those it was given: only its children are made on ask
         internal bool m_asset;        // a loaded prefab: not in the scene, never active in the hierarchy
         string m_tag = "Untagged";
 
@@ -98,7 +99,7 @@ namespace UnityEngine
         {
             if (type == null) return null;
             Component c = FindComponent(type);
-            if (c == null && m_placeholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
+            if (c == null && m_placeholder && !m_scriptsListed && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
                 c = AddComponent(type, true);
             return c;
         }
@@ -107,7 +108,7 @@ namespace UnityEngine
         {
             foreach (Component c in m_components)
                 if (!c.m_destroyed && c.GetType().Name == type) return c;
-            return m_placeholder ? AddComponent(EngineLoop.FindType(type), true) : null;
+            return m_placeholder && !m_scriptsListed ? AddComponent(EngineLoop.FindType(type), true) : null;
         }
         public Component[] GetComponents(Type type)
         {

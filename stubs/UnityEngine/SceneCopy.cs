@@ -48,6 +48,7 @@ namespace UnityEngine
             dst.tag = src.tag;
             dst.isStatic = src.isStatic;
             dst.m_placeholder = src.m_placeholder;
+            dst.m_scriptsListed = src.m_scriptsListed;
             map[src] = dst;
             map[src.transform] = dst.transform;
             dst.transform.localPosition = src.transform.localPosition;
