@@ -1087,10 +1087,11 @@ public class uiAttachment : MonoBehaviour
     }
 
     /// <summary>
-    /// Fills a reward icon: its sprite, its count and the container that a click reads.
+    /// Fills a reward icon: its sprite, its count and the container that a click reads; a slot without a reward is hidden.
     /// </summary>
     public void InitRewardItem(GameObject item, ItemInfo reward)
     {
+        item.SetActive(reward.value != 0);
         Transform icon = item.transform.FindChild("Icon");
         if (icon != null)
         {

@@ -150,6 +150,9 @@ namespace Game.Tests
                 Assert.Equal(new[] { "Ally", "Warden" }, Me.GetSocialRelationList(SOCIAL_RELATION_TYPE.SOCIAL_FRIEND).ConvertAll(h => h.nick).ToArray());
                 Assert.Equal(new[] { "Sage" }, Me.GetSocialRelationList(SOCIAL_RELATION_TYPE.SOCIAL_FOLLOWS).ConvertAll(h => h.nick).ToArray());
                 Assert.Equal(100003, Me.GetSocialHumanInfo(100003, SOCIAL_RELATION_TYPE.SOCIAL_RELATION_ENEMY).user_id);
+                // the chat's player card (ChatMessageList) counts those asked (READY2ADD) and friends (REMOTE) as added
+                Assert.Equal(new[] { "Sage" }, Me.GetSocialRelationList(SOCIAL_RELATION_TYPE.READY2ADD).ConvertAll(h => h.nick).ToArray());
+                Assert.Equal(new[] { "Ally", "Warden" }, Me.GetSocialRelationList(SOCIAL_RELATION_TYPE.REMOTE).ConvertAll(h => h.nick).ToArray());
 
                 pNet.Instance.InviteFriendByCode("DEF456");                 // Scout's invite code, as his code page shows it
                 Assert.Equal((byte)0, Convert.ToByte(Await(rec, pNetActionType.PNET_ACTION_INVITE_CODE).GetActionData()));

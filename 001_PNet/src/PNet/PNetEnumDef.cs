@@ -376,11 +376,11 @@ namespace PNet
         FANS = SOCIAL_FANS,
         INVALID = SOCIAL_UNKNOWN,
         SOCIAL_RELATION_FRIEND_REQ = 4,
-        READY2ADD,
-        SOCIAL_RELATION_ENEMY,
+        READY2ADD = SOCIAL_FOLLOWS,
+        SOCIAL_RELATION_ENEMY = 6,
         ASSISTANCE,
-        REMOTE,
-        SOCIAL_RELATION_ME
+        REMOTE = SOCIAL_FRIEND,
+        SOCIAL_RELATION_ME = 9
     }
     /// <summary>
     /// 特殊行为，用于与服务器处理特殊行为
