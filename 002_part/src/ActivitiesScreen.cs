@@ -46,6 +46,10 @@ public class ActivitiesScreen : MonoBehaviour
         pNet.Instance.SendVitActRequest();
         ShowTagsHalo(GameController.Instance.CurActivityType);
         RefreshResourceValue(m_curType);
+        if (m_curType == ACTIVITY_TYPE.BOSS)
+        {
+            pNet.Instance.SendWorldBossHPRequest();     // opened at the boss page: its health, as its tag asks for it
+        }
     }
 
     /// <summary>
