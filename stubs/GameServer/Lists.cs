@@ -484,13 +484,15 @@ namespace GameServer
                 }
                 case 13183: // enter an instance's layer {id, layer i16}: the layer's cost_strength in stamina (no such layer, too
                 {           // little stamina: 1; a bounty or hero instance, ids above GlobalDef.InstanceValue1, with no attempts
-                            // left in its limit type 6: 3, RESULT_NOT_ENOUGH), the stamina kept
+                            // left in its limit type 6: 3, RESULT_NOT_ENOUGH), the stamina kept; a bounty or hero fight takes one
+                            // of its attempts, those left in the reply (as the sweep's)
                     int iid = I32(b, 0), layer = b.Length >= 6 ? BitConverter.ToInt16(b, 4) : 0;
-                    JsonNode l = null;
+                    JsonNode l = null, runs = Limit(6, iid);
                     foreach (JsonNode x in Seed("instance_layers")) if (I(x, "id") == iid && I(x, "layer") == layer) l = x;
-                    int result = l == null ? 1 : iid > GlobalDef.InstanceValue1 && I(Limit(6, iid), "value") <= 0 ? 3
+                    int result = l == null ? 1 : iid > GlobalDef.InstanceValue1 && I(runs, "value") <= 0 ? 3
                                : Pay((int)PRODUCT_TYPE.MONEY_STRENGTH, I(l, "cost_strength")) ? 0 : 1;
-                    Reply(c, 13184, new W().I32(result).I32(iid).I16(layer).I32(I(acc, "strength")).Bytes());
+                    if (result == 0 && iid > GlobalDef.InstanceValue1) runs["value"] = I(runs, "value") - 1;
+                    Reply(c, 13184, new W().I32(result).I32(iid).I16(layer).I32(I(acc, "strength")).I32(I(runs, "value")).Bytes());
                     return true;
                 }
                 case 13215: // stamina activities of the day: the seed's "vit_acts" (hours)

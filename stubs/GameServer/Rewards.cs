@@ -332,11 +332,10 @@ namespace GameServer
                 }
                 case 13185: // an instance layer's end {id, layer i16, result u8: 0 won, 1 lost, as PVESettlement and RootScript send
                 {           // it}: a win keeps the layer reached (the last one: passed) and adds the layer's reward_gift (a config
-                            // gift); a bounty or hero fight, won or lost, takes one of its attempts (limit type 6), the attempts
-                            // left in the reply as the sweep's
+                            // gift); a loss changes nothing
                     int iid = I32(b, 0), layer = b.Length >= 6 ? BitConverter.ToInt16(b, 4) : 0;
                     bool won = b.Length >= 7 && b[6] == 0;
-                    JsonNode l = null, inst = Row(Seed("instances"), "id", iid), mine = Find("instances", "id", iid), runs = Limit(6, iid);
+                    JsonNode l = null, inst = Row(Seed("instances"), "id", iid), mine = Find("instances", "id", iid);
                     foreach (JsonNode x in Seed("instance_layers")) if (I(x, "id") == iid && I(x, "layer") == layer) l = x;
                     if (mine == null) A("instances").Add(mine = new JsonObject { ["id"] = iid, ["layer"] = 0, ["passed"] = 0 });
                     if (won && l != null)
@@ -344,8 +343,7 @@ namespace GameServer
                         mine["layer"] = Math.Max(I(mine, "layer"), layer);
                         if (layer >= I(inst, "layers")) mine["passed"] = 1;
                     }
-                    if (l != null && iid > GlobalDef.InstanceValue1) runs["value"] = Math.Max(0, I(runs, "value") - 1);
-                    var w = new W().I32(l == null ? 1 : 0).I32(iid).I16(I(mine, "layer")).I32(0).U8(I(mine, "passed")).I32(I(runs, "value"));
+                    var w = new W().I32(l == null ? 1 : 0).I32(iid).I16(I(mine, "layer")).I32(0).U8(I(mine, "passed"));
                     Reply(c, 13186, (won && l != null ? Rewards(w, Gift(I(l, "reward_gift"))) : w.I16(0)).Bytes());
                     return true;
                 }

@@ -170,6 +170,7 @@ namespace PNet {
         public int id;
         public short layer;
         public int strength;
+        public int times_limit;
         public pNetMsgInstanceStartRespone() { msgId = 13184; }
         public override void FromBytes(byte[] data, int startIndex) {
             int n = startIndex;
@@ -177,6 +178,7 @@ namespace PNet {
             id = BitConverter.ToInt32(data, n); n += 4;
             layer = BitConverter.ToInt16(data, n); n += 2;
             strength = BitConverter.ToInt32(data, n); n += 4;
+            times_limit = BitConverter.ToInt32(data, n); n += 4;
         }
     }
 
@@ -202,7 +204,6 @@ namespace PNet {
     public class pNetMsgInstanceResultRespone : pNetMessage {
         public int result;
         public UserInstanceInfo user_info = new UserInstanceInfo();
-        public int times_limit;
         public List<Reward_info> reward_list = new List<Reward_info>();
         public pNetMsgInstanceResultRespone() { msgId = 13186; }
         public override void FromBytes(byte[] data, int startIndex) {
@@ -212,7 +213,6 @@ namespace PNet {
             user_info.layer = BitConverter.ToInt16(data, n); n += 2;
             user_info.cd_time = BitConverter.ToInt32(data, n); n += 4;
             user_info.bPass = data[n++];
-            times_limit = BitConverter.ToInt32(data, n); n += 4;
             short count_reward_list = BitConverter.ToInt16(data, n); n += 2;
             for (int i = 0; i < count_reward_list; i++) {
                 Reward_info item = new Reward_info();

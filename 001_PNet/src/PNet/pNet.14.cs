@@ -863,7 +863,6 @@ namespace PNet
             if (msg.result == 0)
             {
                 m_curLocalPlayer.ModifyUserInstanceInfo(msg.user_info);
-                m_curLocalPlayer.ModifyPlayerLimitInfo(6, msg.user_info.id, msg.times_limit);
                 foreach (Reward_info item in msg.reward_list)
                 {
                     ApplyReward(item);
@@ -901,6 +900,7 @@ namespace PNet
             if (msg.result == 0)
             {
                 m_curLocalPlayer.SetStrength(msg.strength, true);
+                m_curLocalPlayer.ModifyPlayerLimitInfo(6, msg.id, msg.times_limit);
             }
 
             pNetAction action = new pNetAction();
