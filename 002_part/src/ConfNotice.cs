@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// 公告触发表的一行：事件类型与其关联 ID、数值。
+/// 公告触发表的一行：事件类型与其关联 ID、数值，及公告的文字 ID。
 /// </summary>
 [System.Serializable]
 public class ConfNotice
@@ -11,6 +11,7 @@ public class ConfNotice
 	public PNet.NoticeType noticeType;
 	public int relativeID;
 	public int relativeValue;
+	public int textID;
 
 	public ConfNotice(params object[] initobjs)
 	{
@@ -23,5 +24,6 @@ public class ConfNotice
 		noticeType = (PNet.NoticeType)(int)initobjs[num++];
 		relativeID = (int)initobjs[num++];
 		relativeValue = (int)initobjs[num++];
+		textID = (int)initobjs[num++];
 	}
 }

@@ -237,10 +237,10 @@ namespace GameServer
                     return true;
                 }
                 case 13139: // challenge result {isRobot u8, targetRanking, targetUserID, bResult u8 (0 won, 1 lost, 2 gave up)}: a win over
-                {           // a better ranked player swaps the two rankings; the reply carries the day's challenges
+                {           // a better ranked player swaps the two rankings; the reply carries the day's challenges, the changed lists follow
                     JsonNode q = Find("qualifying", "user_id", I32(b, 5)), mine = acc["arena"];
-                    bool won = b.Length >= 10 && b[9] == 0;
-                    if (won && q != null && (I(mine, "ranking") == 0 || I(q, "ranking") < I(mine, "ranking")))
+                    bool won = b.Length >= 10 && b[9] == 0, moved = won && q != null && (I(mine, "ranking") == 0 || I(q, "ranking") < I(mine, "ranking"));
+                    if (moved)
                     {
                         int r = I(q, "ranking"), last = 0;
                         foreach (JsonNode x in Arena()) last = Math.Max(last, I(x, "ranking"));
@@ -248,6 +248,7 @@ namespace GameServer
                         mine["ranking"] = r;
                     }
                     Reply(c, 13140, new W().I32(0).I32(I(mine, "ranking")).I16(I(mine, "challenge_times")).Bytes());
+                    if (moved) { Lists(c, 13135, b); Lists(c, 13133, b); }
                     return true;
                 }
                 case 13141: // the character's qualifying ranking, whether its reward waits, the challenges made today and the day's number
@@ -282,12 +283,13 @@ namespace GameServer
                     Reply(c, 13166, w.Bytes());
                     return true;
                 }
-                case 13221: // the world boss: the seed's "world_boss", open for an hour either side, the character's star stones
-                {           // (the item), the stones on sale, damage rewards, rank rewards (each tier's last rank) and recommended soldiers
+                case 13221: // the world boss: the seed's "world_boss", the item its shop counts, the character's star stones (the item),
+                {           // the least damage for a rank reward, open for an hour either side, the stones on sale, damage rewards, rank
+                            // rewards (each tier's last rank) and recommended soldiers
                     JsonNode wb = seed["world_boss"];
                     Func<string, JsonArray> list = k => wb?[k] as JsonArray ?? new JsonArray();
                     var w = new W().I32(I(wb, "id")).I32(I(wb, "hp")).I16(I(wb, "attack_factor")).I16(I(wb, "defense_factor")).I16(I(wb, "hp_factor"))
-                        .I32(0).I16(I(Find("items", "item_id", I(wb, "star_stone_id")), "count")).I32(0).I32(0).I32(Now - 3600).I32(Now + 3600).I32(I(wb, "star_stone_id"));
+                        .I32(I(wb, "soldier_stuff_id")).I16(I(Find("items", "item_id", I(wb, "star_stone_id")), "count")).I32(I(wb, "damage_min")).I32(0).I32(Now - 3600).I32(Now + 3600).I32(I(wb, "star_stone_id"));
                     w.I16(list("star_stones").Count);
                     foreach (JsonNode x in list("star_stones")) w.I32(I(x, "count")).I32(I(x, "price"));
                     w.I16(list("damage_rewards").Count);

@@ -234,13 +234,17 @@ namespace GameServer
                     return true;
                 }
                 case 10353: // buy a good {shop_id}: its price taken (money_type 0 gold, 1 diamonds), the good (item_cnt of its item,
-                {           // or of the total its item_type names) added; real-money goods (3) are the billing SDK's: not sold here
-                    JsonNode g = Find("mall", "shop_id", I32(b, 0));
+                {           // or of the total its item_type names) added; real-money goods (3) are the billing SDK's: not sold here.
+                            // A good the character holds a shop limit for (types 1-3, id its shop_id) takes one; none left refused
+                    JsonNode g = Find("mall", "shop_id", I32(b, 0)), lim = null;
+                    foreach (JsonNode l in A("limits")) if (I(l, "type") >= 1 && I(l, "type") <= 3 && I(l, "id") == I32(b, 0)) lim = l;
                     int mt = I(g, "money_type");
                     BUY_MALL_ITEM_CHECK r = g == null ? BUY_MALL_ITEM_CHECK.BUY_MALL_ITEM_NOT_EXIST
                         : Money(mt) == null || mt > 1 ? BUY_MALL_ITEM_CHECK.BUY_MALL_ITEM_NOT_SUPPORT_SHOP
+                        : lim != null && I(lim, "value") <= 0 ? BUY_MALL_ITEM_CHECK.BUY_MALL_ITEM_NOT_ENOUGH_LIMIT
                         : !Pay(mt, I(g, "money_value")) ? BUY_MALL_ITEM_CHECK.BUY_MALL_ITEM_NOT_ENOUGH_MONEY : BUY_MALL_ITEM_CHECK.BUY_MALL_ITEM_SUCCESS;
-                    var w = new W().I16((int)r).I32(I32(b, 0)).I16(mt).I32(Total(mt)).I32(0).I32(0);
+                    if (lim != null && r == BUY_MALL_ITEM_CHECK.BUY_MALL_ITEM_SUCCESS) lim["value"] = I(lim, "value") - 1;
+                    var w = new W().I16((int)r).I32(I32(b, 0)).I16(mt).I32(Total(mt)).I32(I(lim, "type")).I32(I(lim, "value"));
                     if (r != BUY_MALL_ITEM_CHECK.BUY_MALL_ITEM_SUCCESS) w.I16(0);
                     else if (I(g, "item_id") != 0) Reward(w.I16(1), (int)PRODUCT_TYPE.OBJECT_ITEM, I(g, "item_id"), I(g, "item_cnt"));
                     else Reward(w.I16(1), I(g, "item_type"), 0, I(g, "item_cnt"));

@@ -663,13 +663,15 @@ namespace GameServer
                     return;
                 case 13121: // soul shop refresh {position i32, flag u8, shop_type u8}: the character's "soul_shop" goods of every shop
                 {           // (each names its own; the client shows those of the shop open); a forced refresh (flag 1) costs the server
-                            // config's SOUL_REFRESH_COST diamonds (too few: 1); the next refresh time is kept, the seed's
-                            // soul_shop_refresh_every seconds on; the reply carries the player's credits, which the client takes
+                            // config's SOUL_REFRESH_COST diamonds (too few: 1) and offers that shop's goods anew (none sold out); the
+                            // next refresh time is kept, the seed's soul_shop_refresh_every seconds on; the reply carries the player's
+                            // credits, which the client takes
                     if (b.Length >= 5 && b[4] == 1 && !Pay((int)PRODUCT_TYPE.MONEY_DIAMOND, ServerConfig("SOUL_REFRESH_COST")))
                     {
                         Reply(c, 13122, Failed(13122, 1));
                         return;
                     }
+                    if (b.Length >= 6 && b[4] == 1) foreach (JsonNode g in A("soul_shop")) if (I(g, "shop_type") == b[5]) g["is_purchase"] = 0;
                     if (I(acc, "soul_shop_refresh_time") <= Now) acc["soul_shop_refresh_time"] = Now + I(seed, "soul_shop_refresh_every");
                     var w = new W().U8(0).I32(I32(b, 0)).I32(I(acc, "credits")).I32(I(acc, "soul_shop_refresh_time")).I16(A("soul_shop").Count);
                     foreach (JsonNode g in A("soul_shop"))
@@ -779,14 +781,15 @@ namespace GameServer
                 }
                 case 10301: // soldier skill {user_soldier_id, skill_id, trainerType, trainerID}: the skill (the soldier's
                 {           // config skill_id_1 or _2) one level up for its level's money_levelup_needed, kept for the next
-                            // soldier list; the ids echoed (too little money: result 1)
+                            // soldier list (a level without a row priced by level 1's, as the client does); the ids echoed
+                            // (too little money: result 1)
                     JsonNode s = Find("soldiers", "user_soldier_id", I32(b, 0));
                     JsonNode t = ConfFind("m_ConfSoldierTemplateClass", "m_SoldierBaseAttributes", "ID", I(s, "soldier_id"));
                     string k = t != null && I(t, "skill_id_1") == I32(b, 4) ? "skill1" : t != null && I(t, "skill_id_2") == I32(b, 4) ? "skill2" : null;
                     if (k == null) break;
                     JsonNode lv = null;
                     foreach (JsonNode r in ConfList("m_ConfSoldierSkillTemplate", "m_soldierSkillTemplates"))
-                        if (I(r, "skill_id") == I32(b, 4) && I(r, "skill_level") == I(s, k)) lv = r;
+                        if (I(r, "skill_id") == I32(b, 4) && (I(r, "skill_level") == I(s, k) || lv == null && I(r, "skill_level") == 1)) lv = r;
                     if (lv != null && !Pay(E(lv, "money_type_levelup_needed"), I(lv, "money_levelup_needed")))
                     {
                         Reply(c, 10302, new W().U8(1).I32(I32(b, 0)).I32(I32(b, 4)).Bytes());
@@ -1038,6 +1041,14 @@ namespace GameServer
                     byte[] msg = new W().I32(I(acc, "user_id")).Fixed(S(acc, "nick"), 20).I32(I(acc, "hero_level")).I32(Now).LStr(text).Bytes();
                     lock (chatConns) foreach (Conn cc in chatConns) { try { cc.Send(30013, msg); } catch (Exception) { } }
                     Console.WriteLine("chat: " + text);
+                    return;
+                }
+                case 30007: // a notice's event {type u8, relativeID, relativeValue}: taken (0), and every chat connection gets the
+                {           // notice with its sender (30009), as a line said
+                    Reply(c, 30008, new W().U8(0).Bytes());
+                    byte[] msg = new W().I32(Now).Fixed(S(acc, "nick"), 20).U8(b[0]).I32(I32(b, 1)).I32(I32(b, 5)).Bytes();
+                    lock (chatConns) foreach (Conn cc in chatConns) { try { cc.Send(30009, msg); } catch (Exception) { } }
+                    Console.WriteLine("chat: notice " + b[0] + " " + I32(b, 1) + " " + I32(b, 5));
                     return;
                 }
             }

@@ -178,14 +178,16 @@ namespace GameServer
                     return true;
                 }
                 case 13111: // sweep a level {pve_id, times i16}: times × its money_cost in stamina, its RewardGold and RewardExp times
-                {           // over, and the level's sweeps today; a level not won, the day's LevelLimitTimes used up or too little
-                            // stamina answer 1
+                {           // over, and the level's sweeps today; once the day's LevelLimitTimes are used, FARM_GEM_COST diamonds too
+                            // (too few: 4); a level not won, more than the sweeps left or too little stamina answer 1
                     int pveId = I32(b, 0), times = b.Length >= 6 ? BitConverter.ToInt16(b, 4) : 0;
                     JsonNode t = ConfFind("m_ConfLevelRewardTemplate", "m_LevelRewardTemplates", "LevelID", pveId), p = Find("pve", "pve_id", pveId);
-                    bool ok = t != null && p != null && I(p, "stars") > 0 && times > 0 && I(p, "times") + times <= I(t, "LevelLimitTimes")
-                        && Pay((int)PRODUCT_TYPE.MONEY_STRENGTH, times * I(t, "money_cost"));
+                    int gems = I(p, "times") >= I(t, "LevelLimitTimes") ? ServerConfig("FARM_GEM_COST") : 0;
+                    int result = t == null || p == null || I(p, "stars") == 0 || times <= 0 || (gems == 0 && I(p, "times") + times > I(t, "LevelLimitTimes"))
+                        || Total((int)PRODUCT_TYPE.MONEY_STRENGTH) < times * I(t, "money_cost") ? 1 : Pay((int)PRODUCT_TYPE.MONEY_DIAMOND, gems) ? 0 : 4;
+                    bool ok = result == 0 && Pay((int)PRODUCT_TYPE.MONEY_STRENGTH, times * I(t, "money_cost"));
                     if (ok) p["times"] = I(p, "times") + times;
-                    var w = new W().U8(ok ? 0 : 1).I32(I(acc, "credits")).I32(I(acc, "strength")).I32(I(p, "times"));
+                    var w = new W().U8(result).I32(I(acc, "credits")).I32(I(acc, "strength")).I32(I(p, "times"));
                     if (!ok) w.I16(0);
                     else Rewards(w, new JsonArray { new JsonObject { ["type"] = 0, ["id"] = 0, ["count"] = times * I(t, "RewardGold") },
                                                      new JsonObject { ["type"] = 3, ["id"] = 0, ["count"] = times * I(t, "RewardExp") } });
@@ -258,13 +260,14 @@ namespace GameServer
                     return true;
                 }
                 case 13075: // the win-streak chest {the chest's bit (1 << index), match_type i16}: the index-th win count of that mode
-                {           // in the config's m_ContinuousRewardTemplates names a gift; its rewards, once (the chest bits kept for the
-                            // gateway login; no such chest, or taken: 1)
+                {           // and the character's honor rank (socreLevel; the gateway login's vip_level) in the config's
+                            // m_ContinuousRewardTemplates names a gift; its rewards, once (the chest bits kept for the gateway login;
+                            // no such chest, or taken: 1)
                     int bit = I32(b, 0), mode = b.Length >= 6 ? BitConverter.ToInt16(b, 4) : 0, index = 0;
                     while (index < 31 && (1 << index) != bit) index++;
                     var firsts = new List<JsonNode>();
                     foreach (JsonNode x in ConfList("m_ConfContinuousRewardTemplate", "m_ContinuousRewardTemplates"))
-                        if (I(x, "PVPMode") == mode && !firsts.Exists(f => I(f, "winTimes") == I(x, "winTimes"))) firsts.Add(x);
+                        if (I(x, "PVPMode") == mode && I(x, "socreLevel") == I(acc, "vip_level") && !firsts.Exists(f => I(f, "winTimes") == I(x, "winTimes"))) firsts.Add(x);
                     string got = mode == (int)PVP_MATCH_TYPE.ELITE ? "pvp_elite_hasgot" : "pvp_normal_hasgot";
                     bool ok = index < firsts.Count && (I(acc, got) & bit) == 0;
                     if (ok) acc[got] = I(acc, got) | bit;
@@ -395,13 +398,19 @@ namespace GameServer
                     Reply(c, 13014, new W().U8(result).I32(I(acc, "credits")).I32(iid).Bytes());
                     return true;
                 }
-                case 13219: // reset an instance's daily runs {instanceID}: the server config's HERO_INSTANCE_TIMES_GEM_CONSUME diamonds;
-                {           // the attempts left (limit type 6) back to the instance's times_limit
+                case 13219: // reset an instance's daily runs {instanceID}: one of its resets left (limit type 14; none: 4) and the server
+                {           // config's HERO_INSTANCE_TIMES_GEM_CONSUME diamonds; the attempts left (limit type 6) back to the instance's
+                            // times_limit, the resets left carried
                     int iid = I32(b, 0);
-                    bool ok = Row(Seed("instances"), "id", iid) != null && Pay((int)PRODUCT_TYPE.MONEY_DIAMOND, ServerConfig("HERO_INSTANCE_TIMES_GEM_CONSUME"));
-                    JsonNode runs = Limit(6, iid);
-                    if (ok) runs["value"] = I(Row(Seed("instances"), "id", iid), "times_limit");
-                    Reply(c, 13220, new W().U8(ok ? 0 : 1).I32(I(acc, "credits")).I32(iid).I32(I(runs, "value")).I32(0).Bytes());
+                    JsonNode runs = Limit(6, iid), resets = Limit(14, iid);
+                    int result = Row(Seed("instances"), "id", iid) == null ? 1 : I(resets, "value") <= 0 ? 4
+                        : Pay((int)PRODUCT_TYPE.MONEY_DIAMOND, ServerConfig("HERO_INSTANCE_TIMES_GEM_CONSUME")) ? 0 : 1;
+                    if (result == 0)
+                    {
+                        runs["value"] = I(Row(Seed("instances"), "id", iid), "times_limit");
+                        resets["value"] = I(resets, "value") - 1;
+                    }
+                    Reply(c, 13220, new W().U8(result).I32(I(acc, "credits")).I32(iid).I32(I(runs, "value")).I32(I(resets, "value")).Bytes());
                     return true;
                 }
                 case 13074: // PVP against the server's robot {match_type i16}: the seed's "robot" player; no cost here, the stamina kept

@@ -425,7 +425,7 @@ namespace Game.Tests
             try
             {
                 LoggedIn();
-                foreach (int text in new[] { 10000291, 10000263, 10000264 })     // MagicConfig's locked-slot messages
+                foreach (int text in new[] { 10000291, 10000263, 10000264, GlobalDef.PrePageStr, GlobalDef.NextPageStr })     // MagicConfig's locked-slot messages, the page arrows
                 {
                     Assert.NotEqual(string.Empty, GameConf.Instance.GetRandomTextByID(text));
                 }
@@ -653,8 +653,8 @@ namespace Game.Tests
         }
 
         // Job 16: the skill upgrade on the soldier detail screen (OnSkillUpgradeClick → pNet.UpgradeSoldierSkill, 10301)
-        // raises the soldier's first skill at once: the reply's handler keeps the level that the screen redraws from, and
-        // takes the level's price (100 gold) off the total.
+        // raises a soldier's skill (the first, then the Archer's second) at once: the reply's handler keeps the level that
+        // the screen redraws from, and takes the level's price (100 gold) off the total.
         [Fact]
         public void Job16_SoldierSkillUpgrade_RaisesTheSkillLevel()
         {
@@ -674,6 +674,15 @@ namespace Game.Tests
                 Assert.True(Pump(() => DataSaver.GetSoldierAttribute(1).skill_template_1.skill_level == 2));
                 Assert.Equal(2, me.GetSoldierInfoById(1).skill1_lv);
                 Assert.Equal(4900, me.GetGolds());
+
+                Set(screen, "LastUserSoldierId", 2);            // the Archer's second skill: one level up for 100, paid on
+                GameUISettings.Instance.DefaultSkillId = 104;   // both sides (a gold buy brings the server's total)
+                Call(screen, "OnSkillUpgradeClick");
+                Assert.True(Pump(() => DataSaver.GetSoldierAttribute(2).skill_template_2.skill_level == 2));
+                Assert.Equal(4800, me.GetGolds());
+                pNet.Instance.SendFastBuyGoldRequest(1);
+                Assert.True(Pump(() => me.GetGolds() != 4800));
+                Assert.Equal(5800, me.GetGolds());
             }
             finally
             {
@@ -844,7 +853,7 @@ namespace Game.Tests
             }
         }
 
-        // Job 22: the hero instance's soul shop (ExchangeItemScreen.OnRefreshClick, 13121, a paid refresh) lists the server's goods;
+        // Job 22: the hero instance's soul shop (ExchangeItemScreen.OnRefreshClick, 13121, a paid refresh) offers the server's goods anew;
         // exchanging one (ExchangeItemInfo.OnExchangeBtnClick, 13119) pays its 100 credits and adds its soldier (pNet's
         // OnSoulRecruitRespone).
         [Fact]
@@ -862,8 +871,10 @@ namespace Game.Tests
                 screen = Screen("View Popup", "ExchangeItemScreen", "ExchangeItemScreen", true);
 
                 Call(screen, "OnRefreshClick");
-                Assert.True(Pump(() => me.GetPiecesShopInfoList(PIECES_SHOP_TYPE.ELITE_INSTANCE_BASIC_PIECES_SHOP).Count == 4));
+                Assert.True(Pump(() => me.GetCredits() == 180));
+                Assert.Equal(4, me.GetPiecesShopInfoList(PIECES_SHOP_TYPE.ELITE_INSTANCE_BASIC_PIECES_SHOP).Count);
                 Assert.Equal(1011, me.GetPiecesShopInfoList()[0].obj_id);
+                Assert.Equal(0, me.GetPiecesShopInfoList()[1].is_purchase);    // the seed's sold-out good 2, offered anew by the paid refresh
 
                 info = Screen("PopScreen", "ExchangeItemInfo", "ExchangeItemInfo", true);
                 ((ExchangeItemInfo)info).ShowDetailInfo(me.GetPiecesShopInfoList()[0]);
@@ -874,14 +885,26 @@ namespace Game.Tests
                 Assert.Equal("Hero Shop", screen.transform.Find("Top/Label_Title").GetComponent<UILabel>().text);
                 Assert.Equal("40", screen.transform.Find("Bottom/Pieces/Value").GetComponent<UILabel>().text);   // the hero pieces (2009)
 
-                // the sold-out good (the second): the server answers MESSAGE_WRONG and nothing is paid
+                // the seed's good 2 (three of item 2002 for 300 gold) bought, then sold out: the server answers MESSAGE_WRONG, nothing paid
                 PNetTests.CallbackRecorder rec = (PNetTests.CallbackRecorder)(object)DispatchProxy.Create<IPNetCallback, PNetTests.CallbackRecorder>();
                 pNet.Instance.SetCallback((IPNetCallback)(object)rec);
-                me.SoulRecruitRequest(4, 2, 0, 0, 300);             // the seed's good 2: three of item 2002 for 300 gold
-                object[] call = null;
-                Assert.True(Pump(() => (call = rec.Find("NotifyActionResult", a => ((IPNetAction)a[0]).GetActionType() == pNetActionType.PNET_ACTION_SOUL_RECRUIT2)) != null));
-                Assert.Equal((byte)MESSAGE_RESULT.MESSAGE_WRONG, ((pNetMsgSoulRecruitRespone)((IPNetAction)call[0]).GetActionData()).result);
-                Assert.Equal(80, me.GetCredits());
+                me.SoulRecruitRequest(4, 2, 0, 0, 300);
+                me.SoulRecruitRequest(4, 2, 0, 0, 300);
+                Assert.True(Pump(() => rec.Find("NotifyActionResult", a => ((IPNetAction)a[0]).GetActionData() is pNetMsgSoulRecruitRespone r
+                    && r.result == (byte)MESSAGE_RESULT.MESSAGE_WRONG) != null));
+                Assert.Equal(4700, me.GetGolds());
+
+                // the World Boss Shop (job 27): its goods priced in the pieces the boss's reply names (2010), one exchanged
+                Assert.Equal(1000, me.GetWorldBossInfo().damage_min);
+                uiAttachment.Instance.ShopType = PIECES_SHOP_TYPE.BOSS;
+                screen.gameObject.SetActive(false);
+                screen.gameObject.SetActive(true);
+                Assert.Equal("40", screen.transform.Find("Bottom/Pieces/Value").GetComponent<UILabel>().text);
+                PiecesShopInfo stones = me.GetPiecesShopInfoList(PIECES_SHOP_TYPE.BOSS)[1];   // three enhance stones for 10 pieces
+                Assert.Equal(2010, stones.cost_item_id);
+                ((ExchangeItemInfo)info).ShowDetailInfo(stones);
+                Call(info, "OnExchangeBtnClick");
+                Assert.True(Pump(() => me.GetUserItemById(2010).itemCount == 30));
             }
             finally
             {
@@ -895,7 +918,8 @@ namespace Game.Tests
         }
 
         // Job 15: evolving soldier 1 with three others on the soldier detail screen (OnHeroEvolutionClick, 13167) turns it
-        // into the config's next soldier (1001 → 1011) under a new id; the three used ones are gone (OnSoldierEvolutionRespone).
+        // into the config's next soldier (1001 → 1011) under a new id; the three used ones are gone (OnSoldierEvolutionRespone)
+        // and the bag keeps only its real pieces.
         [Fact]
         public void Job15_SoldierEvolution_MakesTheNextSoldier_AndUsesUpTheOthers()
         {
@@ -913,6 +937,8 @@ namespace Game.Tests
                 Assert.True(Pump(() => me.GetSoldierCount() == 1));
                 Assert.Equal(1011, me.GetSoldierInfoById(5).soldier_id);
                 Assert.Equal(3, me.GetSoldierInfoById(5).SoldierLevel);
+                Assert.Equal(2, me.GetUserEquipmentList().Count);      // the sword still worn, no blank piece for empty slots
+                Assert.Equal(5, me.GetEquipmentInfoByPos(1).user_soldier_id);
             }
             finally
             {

@@ -245,6 +245,57 @@ namespace Game.Tests
             }
         }
 
+        // Job 39's notices: a soldier's level-up with a notice row is submitted (30007) and comes back from the chat server
+        // (30009); one without a row sends nothing. SystemNotice shows them in turn, each a System line in the chat list.
+        [Fact]
+        public void Job39_Notice_SoldierLevelWithARow_ShownInTurnAndAddedToTheChat()
+        {
+            Recorder rec = LogIn();
+            GameObject line = null;
+            try
+            {
+                LoadConfig();
+                pNet.Instance.StartConnectToChatServer(0f);
+                Await(rec, pNetActionType.PNET_ACTION_CHAT);
+                GameActionMgr.Instance.Init();
+                uiChatBoxMgr.Instance.RegisterEvent();
+                SoldierBaseInfo s = new SoldierBaseInfo { user_soldier_id = 1, soldier_id = 1001 };
+                foreach (short lv in new short[] { 3, 4, 2 }) { s.SoldierLevel = lv; GameActionMgr.Instance.PostTotemAction(eCompleteType.eSoldierLevel, s); }
+                Func<int, List<Notice_Message_Info>> notice = v =>
+                {
+                    object[] c = rec.Find("NotifyActionResult", a => ((IPNetAction)a[0]).GetActionType() == pNetActionType.PNET_ACTION_SYSTEM_NOTICE
+                        && ((List<Notice_Message_Info>)((IPNetAction)a[0]).GetActionData())[0].relativeValue == v);
+                    return c == null ? null : (List<Notice_Message_Info>)((IPNetAction)c[0]).GetActionData();
+                };
+                Assert.True(Pump(() => notice(4) != null && notice(2) != null));
+                Assert.Null(notice(3));
+                // handed on as PNetCallback does (AddNotice), then taken by the notice line each frame
+                uiChatBoxMgr.Instance.AddNotice(notice(4));
+                uiChatBoxMgr.Instance.AddNotice(notice(2));
+                line = new GameObject("SystemNotice");
+                SystemNotice shown = line.AddComponent<SystemNotice>();
+                shown.m_label = new GameObject("Label").AddComponent<TotemUILabel>();
+                shown.m_label.transform.parent = line.transform;
+                shown.m_fShowTime = 0.3f;
+                EngineLoop.Step(Frame);
+                Assert.Contains("Hero's soldier has reached level 4!", shown.m_label.text);
+                Assert.Equal(1, uiChatBoxMgr.Instance.NoticeCount);
+                List<Chat_Message_Info> chat = pNet.Instance.GetChatMessageList();
+                Assert.Equal(ChatType.eSystem, chat[chat.Count - 1].chat_type);
+                Assert.Equal("System: Hero's soldier has reached level 4!", chat[chat.Count - 1].player_nick + ": " + chat[chat.Count - 1].chat_msg);
+                for (int i = 0; i < 12; i++) EngineLoop.Step(Frame);
+                Assert.Contains("Hero's soldier has reached level 2!", shown.m_label.text);
+                for (int i = 0; i < 12; i++) EngineLoop.Step(Frame);
+                Assert.False(shown.m_label.gameObject.activeSelf || uiChatBoxMgr.Instance.IsPlayingNotice);
+            }
+            finally
+            {
+                UnityEngine.Object.Destroy(line);
+                GameActionMgr.Instance.Init();
+                LogOut();
+            }
+        }
+
         [Fact]
         public void Job40_Mailbox_ListFromTheServer_ThenDeleteThroughTheMailManager()
         {
@@ -451,6 +502,12 @@ namespace Game.Tests
                 Reward_info got = ((List<Reward_info>)buy.GetAppendData())[0];
                 Assert.Equal(2001, got.Obj_id);
                 Assert.Equal(5, got.obj_value);
+                Assert.Equal(2, Me.GetPlayerLimitByShopId(3).cur_limit_value);  // the seed's daily limit of 3, one taken
+                for (int i = 0; i < 3; i++) pNet.Instance.SendBuyItemRequest(3);
+                // the third past the limit refused (BUY_MALL_ITEM_NOT_ENOUGH_LIMIT), nothing taken
+                Assert.True(Pump(() => rec.Find("NotifyActionResult", a => Equals(((IPNetAction)a[0]).GetActionData(), 5)) != null));
+                Assert.Equal(4700, Me.GetGolds());
+                Assert.Equal(0, Me.GetPlayerLimitByShopId(3).cur_limit_value);
             }
             finally { LogOut(); }
         }

@@ -1337,6 +1337,7 @@ namespace PNet
 
             if (msg.result == 0)
             {
+                m_curLocalPlayer.SetMoney(m_curLocalPlayer.GetMoney(PRODUCT_TYPE.MONEY_DIAMOND) - msg.refresh_cost, PRODUCT_TYPE.MONEY_DIAMOND);
                 m_curLocalPlayer.GetDicCanChallenger().Clear();
                 foreach (QualifyingPlayerInfo p in msg.challenger_list)
                 {
@@ -1381,6 +1382,7 @@ namespace PNet
             if (msg.result == 0)
             {
                 m_curLocalPlayer.SetChallengeCount(msg.challenge_times);
+                m_curLocalPlayer.SetMoney(m_curLocalPlayer.GetMoney(PRODUCT_TYPE.MONEY_GOLD) - msg.cost, PRODUCT_TYPE.MONEY_GOLD);
             }
 
             pNetAction action = new pNetAction();

@@ -648,13 +648,16 @@ namespace PNet
 
         // ---- equipment ----
         public UserEquipmentInfo GetEquipmentInfoByPos(int pos) { return m_UserEquipmentList.Find(e => e.pos == pos); }
-        public void AddUserEquipment(UserEquipmentInfo info) { ModifyUserEquipmentInfo(info); }
-        public void AddUserEquipmentList(UserEquipmentInfo info) { ModifyUserEquipmentInfo(info); }
+        public void AddUserEquipment(UserEquipmentInfo info)
+        {
+            if (m_UserEquipmentList.Exists(e => e.pos == info.pos)) ModifyUserEquipmentInfo(info);
+            else m_UserEquipmentList.Add(info);
+        }
+        public void AddUserEquipmentList(UserEquipmentInfo info) { AddUserEquipment(info); }
         public void ModifyUserEquipmentInfo(UserEquipmentInfo info)
         {
             int idx = m_UserEquipmentList.FindIndex(e => e.pos == info.pos);
             if (idx >= 0) m_UserEquipmentList[idx] = info;
-            else m_UserEquipmentList.Add(info);
         }
         public void DeleteUserEquipmentByPostion(int pos) { m_UserEquipmentList.RemoveAll(e => e.pos == pos); }
 
