@@ -1,15 +1,16 @@
 using UnityEngine;
 
 /// <summary>
-/// Shown when the player has gone up a level: the old and the new level. A click closes it.
+/// Shown when the player has gone up a level: the old and the new level. A click closes it and goes on to the main screen.
 /// </summary>
 public class PlayerLevelupScreen : MonoBehaviour
 {
+    // old_level: RootScript hands GameController.FirstNewPlayerLevel, the first level reached, one above the old level.
     public void Show(int old_level)
     {
         gameObject.SetActive(true);
         int new_level = PNet.pNet.Instance.GetLocalPlayer().GetPlayerLevel();
-        SetLabel("OldLevel", old_level);
+        SetLabel("OldLevel", old_level - 1);
         SetLabel("NewLevel", new_level);
         UIEventListener.Get(gameObject).onClick = OnCloseClick;
     }
@@ -26,5 +27,6 @@ public class PlayerLevelupScreen : MonoBehaviour
     void OnCloseClick(GameObject go)
     {
         gameObject.SetActive(false);
+        RootScript.Instance.MainScreenShow();
     }
 }

@@ -287,13 +287,25 @@ namespace GameServer
                         body = new byte[0]; // RSA with the client's own key pair: not readable here.
                     }
                     Console.WriteLine(c.Role + ": recv " + id + " (" + size + " B)");
-                    lock (state) Handle(c, id, body);
+                    lock (state) { Handle(c, id, body); LevelUp(c); }
                 }
             }
             catch (Exception e) { Console.WriteLine(c.Role + ": " + e.GetType().Name + " " + e.Message); }
             if (c.Role == "chat") lock (chatConns) chatConns.Remove(c);
             c.Tcp.Close();
             Console.WriteLine(c.Role + ": closed");
+        }
+
+        // A request whose reply took the character's hero_exp to its level's m_HeroGrowUpTemplates m_iExp (a row for the next
+        // level there): that level one more, told as the player's level-up (10411 {hero_level i16, hero_exp}), once a level.
+        static void LevelUp(Conn c)
+        {
+            while (cur != null && I(cur, "hero_exp") >= I(ConfFind("m_ConfHeroTemplate", "m_HeroGrowUpTemplates", "m_iLevel", I(cur, "hero_level")), "m_iExp")
+                && ConfFind("m_ConfHeroTemplate", "m_HeroGrowUpTemplates", "m_iLevel", I(cur, "hero_level") + 1) != null)
+            {
+                cur["hero_level"] = I(cur, "hero_level") + 1;
+                Reply(c, 10411, new W().I16(I(cur, "hero_level")).I32(I(cur, "hero_exp")).Bytes());
+            }
         }
 
         static void Reply(Conn c, int id, byte[] body)

@@ -943,7 +943,6 @@ namespace PNet
         {
             pNetMsgPlayerLevelUpRespone msg = (pNetMsgPlayerLevelUpRespone)Packet.GetMessage(pack);
 
-            m_curLocalPlayer.SetLevelupData(msg.hero_level);
             m_curLocalPlayer.SetExp(msg.hero_exp);
 
             pNetAction action = new pNetAction();
