@@ -3791,6 +3791,10 @@ public class HiccupPlayer
             // The old soldier id is dropped and replaced by the evolved one, both in the main
             // lineup and in the instance lineups.
             Soldiers.Remove(msg.old_user_soldier_id);
+            foreach (int id in msg.UsedSoldiers)
+            {
+                Soldiers.Remove(id);
+            }
 
             int confIndex = SelectedSoldiers.FindIndex((SoldierId x) => { return x.userSoldierId == msg.old_user_soldier_id; });
             if (confIndex >= 0)

@@ -72,7 +72,7 @@ namespace GameServer
                 if (form == RewardForm.Total) count = I(it, "count");
             }
             else if (type == (int)PRODUCT_TYPE.OBJECT_SOLDIER)
-                A("soldiers").Add(new JsonObject { ["user_soldier_id"] = count = NewSoldierId(), ["soldier_id"] = id, ["level"] = 1, ["skill1"] = 1, ["skill2"] = 0, ["exp"] = 0, ["position"] = 0 });
+                A("soldiers").Add(new JsonObject { ["user_soldier_id"] = count = NewSoldierId(), ["soldier_id"] = id, ["level"] = 1, ["skill1"] = 1, ["skill2"] = 1, ["exp"] = 0, ["position"] = 0 });
             (form == RewardForm.ByteType ? w.U8(type) : w.I16(type)).I32(id).I32(count).I32(pos);
             return w.I32(0).I32(itemType);
         }
@@ -147,7 +147,7 @@ namespace GameServer
                     var w = new W().U8(0).I32(ticket == null ? 0 : pos).I32(ticket == null ? I(acc, "credits") : I(ticket, "count")).I16(Seed("ten_card").Count);
                     foreach (JsonNode sid in Seed("ten_card"))
                     {
-                        var s = new JsonObject { ["user_soldier_id"] = NewSoldierId(), ["soldier_id"] = (int)sid, ["level"] = 1, ["skill1"] = 1, ["skill2"] = 0, ["exp"] = 0, ["position"] = 0 };
+                        var s = new JsonObject { ["user_soldier_id"] = NewSoldierId(), ["soldier_id"] = (int)sid, ["level"] = 1, ["skill1"] = 1, ["skill2"] = 1, ["exp"] = 0, ["position"] = 0 };
                         A("soldiers").Add(s);
                         w.U8((int)PRODUCT_TYPE.OBJECT_SOLDIER).I32(I(s, "soldier_id")).I32(I(s, "user_soldier_id")).I32(I(s, "level")).I32(I(s, "skill1")).I32(I(s, "skill2"));
                     }

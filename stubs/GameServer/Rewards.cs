@@ -400,11 +400,11 @@ namespace GameServer
                 }
                 case 13219: // reset an instance's daily runs {instanceID}: one of its resets left (limit type 14; none: 4) and the server
                 {           // config's HERO_INSTANCE_TIMES_GEM_CONSUME diamonds; the attempts left (limit type 6) back to the instance's
-                            // times_limit, the resets left carried
+                            // times_limit, the resets left carried; too few diamonds: 2
                     int iid = I32(b, 0);
                     JsonNode runs = Limit(6, iid), resets = Limit(14, iid);
                     int result = Row(Seed("instances"), "id", iid) == null ? 1 : I(resets, "value") <= 0 ? 4
-                        : Pay((int)PRODUCT_TYPE.MONEY_DIAMOND, ServerConfig("HERO_INSTANCE_TIMES_GEM_CONSUME")) ? 0 : 1;
+                        : Pay((int)PRODUCT_TYPE.MONEY_DIAMOND, ServerConfig("HERO_INSTANCE_TIMES_GEM_CONSUME")) ? 0 : 2;
                     if (result == 0)
                     {
                         runs["value"] = I(Row(Seed("instances"), "id", iid), "times_limit");

@@ -425,10 +425,11 @@ namespace Game.Tests
             try
             {
                 LoggedIn();
-                foreach (int text in new[] { 10000291, 10000263, 10000264, GlobalDef.PrePageStr, GlobalDef.NextPageStr })     // MagicConfig's locked-slot messages, the page arrows
+                foreach (int text in new[] { 10000291, 10000263, 10000264, GlobalDef.PrePageStr, GlobalDef.NextPageStr, GlobalDef.MaxEatSoldierWarning })     // MagicConfig's locked-slot messages, the page arrows, the feed's cap
                 {
                     Assert.NotEqual(string.Empty, GameConf.Instance.GetRandomTextByID(text));
                 }
+                Assert.StartsWith("Clear all the Easy stages of Land 1,", GameConf.Instance.GetRandomTextByID(GameConf.Instance.m_ConfMainMapTemplate.m_MainMapTemplates[1].nLockedTextID));   // a locked land names what opens it
                 Assert.Equal(3, pNet.Instance.GetLocalPlayer().GetBattleConfDict()[1].user_soldier_id_3);
                 GameController.Instance.LocalPlayer.SelectedSoldiers[2] = new HiccupPlayer.SoldierId();   // soldier 3 taken out
                 go = new GameObject("BarrackPage");
@@ -683,6 +684,10 @@ namespace Game.Tests
                 pNet.Instance.SendFastBuyGoldRequest(1);
                 Assert.True(Pump(() => me.GetGolds() != 4800));
                 Assert.Equal(5800, me.GetGolds());
+
+                pNet.Instance.SendTenCardRequest(2);            // a summoned soldier's second skill starts at level 1 too
+                Assert.True(Pump(() => me.GetSoldierCount() == 14));
+                Assert.Equal(1, me.GetSoldierInfoById(5).skill2_lv);
             }
             finally
             {
@@ -937,6 +942,7 @@ namespace Game.Tests
                 Assert.True(Pump(() => me.GetSoldierCount() == 1));
                 Assert.Equal(1011, me.GetSoldierInfoById(5).soldier_id);
                 Assert.Equal(3, me.GetSoldierInfoById(5).SoldierLevel);
+                Assert.Equal(new[] { 5 }, GameController.Instance.GetLocalPlayer().Soldiers.Keys);   // the game's list too: the next evolve's list can't offer 2-4
                 Assert.Equal(2, me.GetUserEquipmentList().Count);      // the sword still worn, no blank piece for empty slots
                 Assert.Equal(5, me.GetEquipmentInfoByPos(1).user_soldier_id);
             }
