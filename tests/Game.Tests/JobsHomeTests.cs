@@ -936,6 +936,10 @@ namespace Game.Tests
                 root = MainScene();
                 IPNetPlayer me = pNet.Instance.GetLocalPlayer();
                 screen = SoldierDetail(1);
+                GameObject tag = new GameObject("Tag_3");                  // the evolve page asks for soldiers of its one star
+                screen.GetType().GetMethod("OnSelectTagClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(screen, new object[] { tag });
+                Object.Destroy(tag);
+                Assert.True(Pump(() => screen.transform.Find("Evolution/Right/Tips_1").GetComponent<TotemUILabel>().text == "Select three 1-star green soldiers to evolve."));
                 ((System.Collections.Generic.List<int>)Get(screen, "EatList")).AddRange(new[] { 2, 3, 4 });
 
                 Call(screen, "OnHeroEvolutionClick");
