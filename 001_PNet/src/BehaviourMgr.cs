@@ -71,7 +71,7 @@ public class BehaviourMgr
     {
         // Ticks / 10000 is milliseconds; all other times are kept relative to this start.
         m_StartTime = (uint)(DateTime.Now.Ticks / 10000);
-        m_PreUpdateTime = m_StartTime;
+        m_PreUpdateTime = 0;
     }
 
     public static BehaviourMgr Instance
@@ -430,7 +430,7 @@ public class BehaviourMgr
             // m_reserveLoops steps are always held back from the budget.
             if (m_totalCanExecuteLoops - m_reserveLoops < excuteTimes)
             {
-                excuteTimes = (uint)(m_totalCanExecuteLoops - m_reserveLoops);
+                excuteTimes = (uint)(Mathf.Max(m_totalCanExecuteLoops - m_reserveLoops, 0f));
             }
             if (iCurrentNeed > 0)
             {
