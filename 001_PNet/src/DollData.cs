@@ -122,7 +122,7 @@ public class DollData : ScriptableObject
 	public string GetCodeString(bool isConvert)
 	{
 		// Writes the DollDataCore argument layout: name, base part, camera settings, the two
-		// counts, then name and resource pairs followed by a suit.
+		// counts, then name and resource pairs followed by the suits.
 		string ret = "new DollDataCore(";
 		ret += "\"" + m_CharacterName + "\", ";
 		ret += m_BasePart.GetCodeString(isConvert) + ", ";
@@ -136,9 +136,9 @@ public class DollData : ScriptableObject
 			ret += "eFixedAnimName." + m_FixedAnimNames[i] + ", ";
 			ret += "\"" + PathNameToResourceName(m_aniResList[i], isConvert) + "\", ";
 		}
-		if (m_SuitsList.Count > 0)
+		for (int i = 0; i < m_SuitsList.Count; i++)
 		{
-			ret += m_SuitsList[0].GetCodeString(isConvert) + ", ";
+			ret += m_SuitsList[i].GetCodeString(isConvert) + ", ";
 		}
 		// Cuts the trailing ", " of the last argument written.
 		ret = ret.Substring(0, ret.Length - 2);
