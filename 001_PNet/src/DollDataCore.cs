@@ -128,8 +128,8 @@ public class DollDataCore
             str += "\"" + PathNameToResourceName(m_aniResList[i]) + "\", ";
         }
 
-        if (m_SuitsList.Count > 0)
-            str += m_SuitsList[0].GetCodeString(isConvert) + ", ";
+        for (int i = 0; i < m_SuitsList.Count; i++)
+            str += m_SuitsList[i].GetCodeString(isConvert) + ", ";
         // Drops the trailing ", " left by the last argument.
         str = str.Substring(0, str.Length - 2);
             
