@@ -57,9 +57,9 @@ public class DollDatePart
 		ret += "DollPartBindingType." + m_bindingType + ", ";
 		ret += "\"" + DollData.PathNameToResourceName(m_resourceName, isConvert) + "\", ";
 		ret += "\"" + m_boneName + "\", ";
-		ret += "new Vector3(" + m_offset.x + "f,"+m_offset.y+"f,"+m_offset.z+"f), ";
-		ret += "new Vector3(" + m_rotation.x + "f," + m_rotation.y + "f," + m_rotation.z + "f), ";
-		ret += "new Vector3(" + m_scale.x + "f," + m_scale.y + "f," + m_scale.z + "f), ";
+		ret += "new Vector3(" + m_offset.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + "f,"+m_offset.y.ToString(System.Globalization.CultureInfo.InvariantCulture)+"f,"+m_offset.z.ToString(System.Globalization.CultureInfo.InvariantCulture)+"f), ";
+		ret += "new Vector3(" + m_rotation.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + "f," + m_rotation.y.ToString(System.Globalization.CultureInfo.InvariantCulture) + "f," + m_rotation.z.ToString(System.Globalization.CultureInfo.InvariantCulture) + "f), ";
+		ret += "new Vector3(" + m_scale.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + "f," + m_scale.y.ToString(System.Globalization.CultureInfo.InvariantCulture) + "f," + m_scale.z.ToString(System.Globalization.CultureInfo.InvariantCulture) + "f), ";
 		ret += "\"" + DollData.PathNameToResourceName(m_materialName, isConvert) + "\") ";
 
 		return ret;
