@@ -31,9 +31,9 @@ public class GlobalDef
     public static readonly int randomSoundNum = 5;
     public static float UerFixedDeltaTime
     {
-        // The time scale enters twice here, once inside fixedDeltaTime and once again. At
-        // timeScale 1 this is 0.1; at timeScale 2 it is 0.4.
-        get { return fixedDeltaTime * FIXEDUPDATE_SKIP_FRAME * Time.timeScale; }
+        // The time scale enters once, through fixedDeltaTime. At
+        // timeScale 1 this is 0.1; at timeScale 2 it is 0.2.
+        get { return fixedDeltaTime * FIXEDUPDATE_SKIP_FRAME; }
     }
     /// <summary>
     /// Shared by every caller. Dictionary is not thread-safe, so use it from one thread only.
