@@ -127,7 +127,7 @@ namespace PNet
 
         public override int Length()
         {
-            return (((base.Length() + 4) + 2) + 4 + 4);
+            return (((base.Length() + 4) + 2) + 1 + 4);
         }
 
         public override byte[] ToBytes()
