@@ -218,10 +218,14 @@ namespace PNet
 			{
 				int receivedLength = 0;
 				// Peek leaves data in the buffer, so each call reads from the start of the pending
-				// data again; a zero return is not treated as closed here.
+				// data again; a zero return means the peer closed the connection.
 				while (receivedLength != length) {
-					rn = sock.Receive (data, receivedLength, length - receivedLength, SocketFlags.Peek);
-					receivedLength += rn;
+					rn = sock.Receive (data, 0, length, SocketFlags.Peek);
+					if (rn == 0) {
+						NetLog.Log ("[PNet]: Peek connect broken");
+						return -1;
+					}
+					receivedLength = rn;
 				}
 				
 				rn = receivedLength;
