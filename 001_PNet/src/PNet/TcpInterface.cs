@@ -109,11 +109,11 @@ namespace PNet
                 return new pNetAddress();
             }
             pNetAddress netAddress = address;
+            m_connsLock.Lock();
             try
             {
                 RemoteConnect conn = new RemoteConnect();
                 int disposeConn = -1;
-                m_connsLock.Lock();
                 for (int i = 0; i < m_remoteConns.Count; ++i)
                 {
                     if (m_remoteConns[i].Disposed)
@@ -140,12 +140,15 @@ namespace PNet
                 conn.Sock = SocketLayer.Instance.CreateTcpSocket(false);
                 StartConnect(conn);
 
-                m_connsLock.Unlock();
             }
             catch (Exception e)
             {
                 netAddress = null;
                 NetLog.Log("  pNetAddress Connect Error :" + e.Message);
+            }
+            finally
+            {
+                m_connsLock.Unlock();
             }
 
             return netAddress;
@@ -154,13 +157,13 @@ namespace PNet
         public pNetAddress Connect(long ip, int port)
         {
             pNetAddress netAddress = null;
+            m_connsLock.Lock();
             try
             {
                 netAddress = new pNetAddress(ip, port);
 
                 RemoteConnect conn = new RemoteConnect();
                 int disposeConn = -1;
-                m_connsLock.Lock();
                 for (int i = 0; i < m_remoteConns.Count; ++i)
                 {
                     if (m_remoteConns[i].Disposed)
@@ -187,12 +190,15 @@ namespace PNet
                 conn.Sock = SocketLayer.Instance.CreateTcpSocket(false);
                 StartConnect(conn);
 
-                m_connsLock.Unlock();
             }
             catch (Exception e)
             {
                 netAddress = null;
                 NetLog.Log("  pNetAddress Connect Error :" + e.Message);
+            }
+            finally
+            {
+                m_connsLock.Unlock();
             }
             return netAddress;
         }
@@ -729,6 +735,11 @@ namespace PNet
                                             {
                                                 received_size = conn.Recv(sendBuffer, length_not_received);
                                             }
+                                            if (received_size <= 0)
+                                            {
+                                                conn.Disposed = true;
+                                                break;
+                                            }
                                             length_not_received -= received_size;
                                         }
                                         conn.ConnBuffer.Reset();
@@ -871,6 +882,8 @@ namespace PNet
 
                                         conn.Disposed = true;
                                         sendBytes = 0;
+                                        conn.Sock.Blocking = bBlocking;
+                                        conn.Unlock();
                                         break;
                                     }
 
