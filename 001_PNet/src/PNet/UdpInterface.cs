@@ -77,9 +77,10 @@ namespace PNet
 
 		private RemoteConnect FindConnect(pNetAddress netAddress)
 		{
-			// Looks up by the stored index first. The endpoint scan runs only when the index is
-			// out of range.
-			if (netAddress.Index >= 0 && netAddress.Index < m_remoteConns.Count)
+			// Looks up by the stored index first. The endpoint scan runs when the index is out of
+			// range or its slot holds another endpoint.
+			if (netAddress.Index >= 0 && netAddress.Index < m_remoteConns.Count
+			    && m_remoteConns[netAddress.Index].NetAddress.EndPoint.Equals(netAddress.EndPoint))
 			{
 				return m_remoteConns[netAddress.Index];
 			}
@@ -204,7 +205,13 @@ namespace PNet
 				pack.Broadcast = (BroadcastType)BitConverter.ToUInt16(m_UdpRecvData, 0);
 				pack.Length = BitConverter.ToUInt32(m_UdpRecvData, 2);
 				pack.ID = BitConverter.ToUInt16(m_UdpRecvData, 6);
+				// Handlers read the id at offset 10 and the body at 12, so a zero sequence goes in
+				// after the broadcast and length fields.
+				pack.Stream.Write(m_UdpRecvData, 0, 6);
+				pack.Stream.Write(BitConverter.GetBytes(0), 0, 4);
+				pack.Stream.Write(m_UdpRecvData, 6, 2 + (int)pack.Length);
 				pack.NetAddress = m_RemoteNetAddress;
+				m_RemoteNetAddress = new pNetAddress();
 				
 				m_IncomingPackets.Enqueue(pack);
 			}
@@ -269,6 +276,7 @@ namespace PNet
 			{
 				if (!m_connsLock.Lock(1))
 				{
+					yield return 0;
 					continue;
 				}
 				
@@ -279,7 +287,11 @@ namespace PNet
 					pack.Broadcast = (BroadcastType)BitConverter.ToUInt16(m_UdpRecvData, 0);
 					pack.Length = BitConverter.ToUInt32(m_UdpRecvData, 2);
 					pack.ID = BitConverter.ToUInt16(m_UdpRecvData, 6);
+					pack.Stream.Write(m_UdpRecvData, 0, 6);
+					pack.Stream.Write(BitConverter.GetBytes(0), 0, 4);
+					pack.Stream.Write(m_UdpRecvData, 6, 2 + (int)pack.Length);
 					pack.NetAddress = m_RemoteNetAddress;
+					m_RemoteNetAddress = new pNetAddress();
 					
 					m_IncomingPackets.Enqueue(pack);
 				}
