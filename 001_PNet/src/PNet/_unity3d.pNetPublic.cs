@@ -351,7 +351,7 @@ namespace PNet
 					this.m_statistics.messagesReceived += 1u;
 					if (packet.m_reliability == pNetPacketReliability.UNRELIABLE_SEQUENCED || packet.m_reliability == pNetPacketReliability.RELIABLE_SEQUENCED)
 					{
-						if (packet.m_orderingChannel >= 5)
+						if (packet.m_orderingChannel >= NUMBER_OF_ORDERED_STREAMS)
 						{
 							pNetStreamPool.Instance.ReleaseStream(packet.m_dataStream);
 							packet.m_dataStream = null;
@@ -460,6 +460,8 @@ namespace PNet
 					}
 				}
 			}
+			pNetStreamPool.Instance.ReleaseStream(stream);
+			stream = null;
 			this.m_recievePacketCount += 1u;
 			return true;
 		}
@@ -507,7 +509,7 @@ namespace PNet
 			internalPacket.m_priority = priority;
 			internalPacket.m_reliability = reliability;
 			internalPacket.m_splitPacketCount = 0u;
-			bool needsSplit = bytesToSend > this.m_congestionManager.MaxDatagramPayload;
+			bool needsSplit = bytesToSend + this.GetByteStreamHeaderLength(internalPacket, false) > this.m_congestionManager.MaxDatagramPayload;
 			if (needsSplit)
 			{
 				this.m_statistics.numberOfSplitMessages += 1u;
@@ -1223,7 +1225,7 @@ namespace PNet
 
 		private void AddToOrderingList(InternalPacket internalPacket)
 		{
-			if (internalPacket.m_orderingChannel > 5)
+			if (internalPacket.m_orderingChannel >= NUMBER_OF_ORDERED_STREAMS)
 			{
 				return;
 			}
