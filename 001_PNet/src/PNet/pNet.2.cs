@@ -468,15 +468,15 @@ namespace PNet
 
 
         /// <summary>
-        /// The callback is given m_prevState, not m_curState, as the old state, and it is called
-        /// before either field is updated.
+        /// The callback is given m_curState, the state being left, as the old state, and it is
+        /// called before either field is updated.
         /// </summary>
         protected void ChangeToState(pNetState newState, pNetResult result)
         {
             NetLog.Log("[Casey log]: ChangeToState newState " + newState + ",m_prevState " + m_curState);
             if (m_Callback != null)
             {
-                m_Callback.NotifyStateChanged(m_prevState, newState, result);
+                m_Callback.NotifyStateChanged(m_curState, newState, result);
             }
             m_prevState = m_curState;
             m_curState = newState;
