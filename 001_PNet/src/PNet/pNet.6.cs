@@ -477,9 +477,10 @@ namespace PNet
                 }
                 NetLog.LogError(string.Format("Evolution id:{0} exp:{1}: ",msg.user_soldier_id,msg.exp));
                 NetLog.Log(string.Format("Evolution turn id:{0} to id{1}: ", msg.old_user_soldier_id, msg.user_soldier_id));
-                // This reads the first three entries of UsedSoldiers directly, so it assumes the
-                // list holds at least three.
-                NetLog.Log(string.Format("Evolution use id:{0},{1},{2}",msg.UsedSoldiers[0],msg.UsedSoldiers[1],msg.UsedSoldiers[2]));
+                // This reads the first three entries of UsedSoldiers directly, so it runs only
+                // when the list holds at least three.
+                if (msg.UsedSoldiers.Count >= 3)
+                    NetLog.Log(string.Format("Evolution use id:{0},{1},{2}",msg.UsedSoldiers[0],msg.UsedSoldiers[1],msg.UsedSoldiers[2]));
 
                 // Equipment is found by the uId values in the reply, then each piece is moved to
                 // the new soldier id. Each lookup has to find an item, because no null check
