@@ -45,10 +45,10 @@ namespace PNet
         }
         static pNet m_Instance;
         /// <summary>
-        /// The finalizer clears the static instance, so the next Instance read builds a new one; it
-        /// only runs once nothing else holds a reference.
+        /// The finalizer clears the static instance only while it still refers to this object, so
+        /// the next Instance read builds a new one; it only runs once nothing else holds a reference.
         /// </summary>
-        ~pNet() { m_Instance = null; }
+        ~pNet() { if (m_Instance == this) m_Instance = null; }
         protected pNet()
         {
             m_coroutineEngine = new CoroutineEngine();
@@ -699,7 +699,7 @@ namespace PNet
                     SendSearchingRequest(curPage, downOrUp, roomOrPlayer);
 
                 }// end if Have not got all room
-                else if (m_netPlayerSearchingResult.Complete && !m_bGotAllUsers)
+                else if (!roomOrPlayer && m_netPlayerSearchingResult.Complete && !m_bGotAllUsers)
                 {
                     m_netPlayerSearchingResult.RoomOrPlayer = roomOrPlayer;
                     m_netPlayerSearchingResult.Complete = false;
