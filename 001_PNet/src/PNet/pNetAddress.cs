@@ -65,7 +65,7 @@ namespace PNet
             Int16 iPort = 0;
             instream.Read(ref iPort);
 
-            this.EndPoint = new IPEndPoint(new IPAddress(buff), (int)iPort);
+            this.EndPoint = new IPEndPoint(new IPAddress(buff), (int)(UInt16)iPort);
             return iSize + 2;
         }
         public IPEndPoint EndPoint
