@@ -133,9 +133,9 @@ namespace PNet
         {
             List<TeamMateInfo> my_team_members = pNet.NetInstance.GetLocalPlayer().GetTeam().TeamMates;
 
-            // Only a local player without a team keeps the list for the scan below; once bHasTeam
-            // is true the list is dropped and no joining player is marked.
-            if (pNet.NetInstance.GetLocalPlayer().GetTeam().bHasTeam)
+            // Only a local player with a team keeps the list for the scan below; while bHasTeam
+            // is false the list is dropped and no joining player is marked.
+            if (!pNet.NetInstance.GetLocalPlayer().GetTeam().bHasTeam)
                 my_team_members = null;
             if (my_team_members != null)
             {
@@ -208,9 +208,10 @@ namespace PNet
             {
                 pNet.NetInstance.Callback.NotifyPlayerLeaving(player, isKick);
             }
-            // Seat values at or above MAX_USERS_GAMEROOM pass the check above and would index past
-            // the array.
-            m_roomPlayers[player.GetSeat()] = null;
+            // Seat values at or above MAX_USERS_GAMEROOM pass the check above but were never stored,
+            // so only in-range seats are cleared.
+            if (player.GetSeat() < pNetDefine.MAX_USERS_GAMEROOM)
+                m_roomPlayers[player.GetSeat()] = null;
             player.gameRoom = null;
             // The seat is logged after clearing; the player keeps its seat value here.
             NetLog.Log("pNet: PlayerLeave seat:" + player.GetSeat());
