@@ -238,8 +238,10 @@ namespace PNet
                 a = Read(m_buff, 0, a);
                 if (a > 0)
                 {
-                    value.EndPoint.Port = ((int)(BitConverter.ToInt16(m_buff, 0)));
-                    value.EndPoint.Address = (new IPAddress(BitConverter.ToInt64(m_buff, 2)));
+                    value.EndPoint.Port = ((int)(UInt16)(IPAddress.NetworkToHostOrder(BitConverter.ToInt16(m_buff, 0))));
+                    byte[] addressBytes = new byte[a - 2];
+                    Array.Copy(m_buff, 2, addressBytes, 0, a - 2);
+                    value.EndPoint.Address = (new IPAddress(addressBytes));
                 }
             }
             return a;
