@@ -247,6 +247,7 @@ namespace PNet
         int m_nCurTrainingTime = 0;
         int m_nAlreadyBuyTime = 0;
         float m_fCurCDTime = 0;
+        bool m_bCDRunning = false;
         bool m_bAlreadyGetMagicPoint = false;
 
         bool m_bUsePos = false;
@@ -281,8 +282,8 @@ namespace PNet
         }
 
         /// <summary>
-        /// Each positive assignment starts another countdown coroutine; if one is already running,
-        /// both decrement the same field, so time runs out faster.
+        /// A positive assignment starts a countdown coroutine unless one is already running, in
+        /// which case that coroutine keeps counting down the new value.
         /// </summary>
         public float CurCDTime
         {
@@ -290,8 +291,9 @@ namespace PNet
             {
                 m_fCurCDTime = value;
                 m_bAlreadyGetMagicPoint = true;
-                if (m_fCurCDTime > 0)
+                if (m_fCurCDTime > 0 && !m_bCDRunning)
                 {
+                    m_bCDRunning = true;
                     GlobalDef.pNetInstance.StartCoroutine(DelCurCDTime());
                 }
             }
@@ -316,6 +318,7 @@ namespace PNet
                 --m_fCurCDTime;
             }
             m_fCurCDTime = 0;
+            m_bCDRunning = false;
         }
 
 
