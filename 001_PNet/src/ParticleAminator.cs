@@ -130,6 +130,7 @@ public class ParticleAminator : MonoBehaviour
 
             if (UpdateSize)
             {
+                size = Size;
                 if (UseSizeCurve)
                 {
                     size = SizeCurve.Evaluate(scale);
