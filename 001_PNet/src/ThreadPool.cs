@@ -50,7 +50,10 @@ public class ThreadPool
 
         foreach (Thread tr in m_TaskTheads)
         {
-            tr.Start();
+            if ((tr.ThreadState & ThreadState.Unstarted) != 0)
+            {
+                tr.Start();
+            }
         }
     }
 
