@@ -120,8 +120,8 @@ public class TotemTools
         char[] tmp = new char[length * 2];
         for (int i = 0; i < length; ++i)
         {
-            // The high nibble is masked but never shifted, so value0 ranges 0..240.
-            int value0 = (int)data[i] & 0xF0;
+            // The high nibble is masked and shifted down, so value0 ranges 0..15.
+            int value0 = ((int)data[i] & 0xF0) >> 4;
             int value1 = (int)data[i] & 0x0F;
             if (value0 < 10)
             {
@@ -129,7 +129,7 @@ public class TotemTools
             }
             else
             {
-                value0 = value0 + 65;
+                value0 = value0 + 55;
             }
 
             if (value1 < 10)
@@ -138,7 +138,7 @@ public class TotemTools
             }
             else
             {
-                value1 = value1 + 65;
+                value1 = value1 + 55;
             }
 
             tmp[2 * i] = (char)value0;
