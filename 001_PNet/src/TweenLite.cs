@@ -201,6 +201,11 @@ public class TweenLite
 				v = Vector3.Lerp((Vector3)ti.begin, (Vector3)ti.end, (time - ti.time) / ti.duration);
             }
 
+            if (v != null && ti.pf != null)
+            {
+                ti.pf.SetValue(m_Host, v, null);
+            }
+
             // The completion callback fires once after the duration has passed, then the item is
             // removed.
             if (time - ti.time > ti.duration)
