@@ -88,8 +88,8 @@ public class AIPlayerController : HiccupPlayer
     public AILevelTemplate AILevel;
     /// <summary>
     /// One flag per entry in m_NewAILevel.WaveEvents marks an event that has already fired, so that
-    /// it fires only once. The array has a fixed size of 10, so a level with more than 10 wave
-    /// events would index past its end.
+    /// it fires only once. The array starts with 10 entries and grows when a level has more wave
+    /// events.
     /// </summary>
     public bool[] AILevelActFlag = new bool[10];
 
@@ -1037,6 +1037,11 @@ public class AIPlayerController : HiccupPlayer
     public IEnumerator CreateWaveSoldiers()
     {
         int wave_index = 0;
+        if (m_waveStrategyTemplate == null)
+        {
+            HLog.LogWarning("AIPlayerController CreateWaveSoldiers wave strategy template is null");
+            yield break;
+        }
         while (!GameController.Instance.IsGameOver())
         {
             // An index outside the array ends the coroutine with a warning instead of throwing.
@@ -1103,6 +1108,10 @@ public class AIPlayerController : HiccupPlayer
     {
         if(m_NewAILevel != null)
         {
+            if (AILevelActFlag.Length < m_NewAILevel.WaveEvents.Length)
+            {
+                System.Array.Resize(ref AILevelActFlag, m_NewAILevel.WaveEvents.Length);
+            }
             for(int i = 0; i < m_NewAILevel.WaveEvents.Length; ++i)
             {
                 WaveEvent t_waveEvent = m_NewAILevel.WaveEvents[i];
