@@ -212,8 +212,8 @@ public class AnimationController : FixedUpdateLimitBehaviour {
 			yield break;
 		
 		yield return new WaitForSeconds(fTime);
-		// Plays immediately after the delay instead of queueing.
-		myAnimation.Play(animName);
+		// Queued after the delay, so it starts once the current clip finishes.
+		myAnimation.PlayQueued(animName);
 	}
 	/// <summary>
 	/// Blend参数TargetWeight随时间，FadeLength混合时间。
