@@ -33,8 +33,12 @@ public class Point
 	}
 	public static bool operator == (Point c1, Point c2)
 	{
-		// Compares coordinates only; either operand being null throws. Equals and GetHashCode
+		// Compares coordinates only; two nulls are equal and one null is unequal. Equals and GetHashCode
 		// still use reference identity, so == and Equals can disagree.
+		if (object.ReferenceEquals (c1, c2))
+			return true;
+		if (object.ReferenceEquals (c1, null) || object.ReferenceEquals (c2, null))
+			return false;
 		if (c1.x == c2.x && c1.y == c2.y)
 			return true;
 		return false;
@@ -55,8 +59,8 @@ public class TotemSpriteHelper
 			return;
 		}
 		// Returns early only when the sprite already uses a grey copy of this atlas; the copy's
-		// name must equal atlas_name for this test to pass.
-		if (null != sprite.atlas && sprite.atlas.name == atlas_name && sprite.atlas.spriteMaterial.shader.name == "Totem/GrayScale") {
+		// name is "GrayAtlas_" followed by atlas_name.
+		if (null != sprite.atlas && sprite.atlas.name == string.Format ("GrayAtlas_{0}", atlas_name) && sprite.atlas.spriteMaterial.shader.name == "Totem/GrayScale") {
 			return;
 		}
 		// The sprite stays hidden while its atlas is swapped and is shown again only on success;
