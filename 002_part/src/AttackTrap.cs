@@ -273,15 +273,15 @@ public class AttackTrap : LordarixBehaviour
             }
             else { index++; }
         }
-		// A timed trap disposes itself as soon as its effect show has finished playing, not when
-		// the timer runs out.
+		// A timed trap, or a delayed trap that has summoned, disposes itself as soon as its effect
+		// show has finished playing, not when the timer runs out.
 		if(m_JnShow!=null) 
         {
             if(m_JnShow.Stopped == true)
             {
                 m_JnShow.Destroy();
                 m_JnShow = null;
-                if (m_trapTemplate.ChufaType == TrapTemplate.TriggerType.eTT_DingShi )
+                if (m_trapTemplate.ChufaType == TrapTemplate.TriggerType.eTT_DingShi || (m_trapTemplate.ChufaType == TrapTemplate.TriggerType.eTT_YanShi && hadZhaohuan == true))
                 {
                     m_isDispose = true;
                     OnDestroy();
@@ -292,8 +292,8 @@ public class AttackTrap : LordarixBehaviour
                 m_JnShow.FixedUpdate();
             }
         }
-		// After a summon has happened, a delayed trap also ends when its show stops. This block
-		// runs after the one above, so it only sees a show that block has not already destroyed.
+		// After a summon has happened, a delayed trap ends in the block above once its show stops,
+		// so this block only sees a show that is still playing.
 		if(m_JnShow!=null && hadZhaohuan == true)
 		{   
             if(m_JnShow.Stopped == true)
@@ -348,8 +348,9 @@ public class AttackTrap : LordarixBehaviour
 									 + " " + m_trapTemplate.ChufaType + " dingshieffected " 
 									 + dingshieffected + " yanshieffected = " + yanshieffected);
                     // Timed and delayed traps fire once when the timer runs out and stay alive
-                    // afterwards; the flags keep later ticks with a timer at or below zero from
-                    // firing again. Every other type ends and disposes here.
+                    // afterwards, a delayed trap only while its show plays; the flags keep later
+                    // ticks with a timer at or below zero from firing again. Every other type ends
+                    // and disposes here.
                     if (m_trapTemplate.ChufaType == TrapTemplate.TriggerType.eTT_DingShi)
                     {
 						if(dingshieffected == false)
@@ -364,6 +365,11 @@ public class AttackTrap : LordarixBehaviour
 						{
 							yanshieffected = true;
                         	OnTrapEnd();
+							if (m_JnShow == null)
+							{
+								m_isDispose = true;
+								OnDestroy();
+							}
 						}
                     }
                     else
@@ -789,9 +795,9 @@ public class AttackTrap : LordarixBehaviour
 
         // Party and seat are reduced to 0 or 1 to pick the headquarters. Summons face +x for party
         // 1 and -x otherwise.
-        HeadquarterController headerQ = GameController.Instance.GetHeaderquarter(iMyPart == 0 ? 0 : 1, iMySeat == 0 ? 0 : 1);
+        HeadquarterController headerQ = GameController.Instance.GetHeaderquarter(Party == 0 ? 0 : 1, Seat == 0 ? 0 : 1);
 
-        int flag = iMyPart == 1 ? 1 : -1;
+        int flag = Party == 1 ? 1 : -1;
 
         if (effect != null)
         {
