@@ -106,7 +106,7 @@ public class AttackTrick
 		// A lost target disposes the trick, and the frame count stops advancing.
 		if(null == m_targetObj)
 		{
-			m_bDisposed = true;
+			Disposed = true;
 		}
 		else
 		{
