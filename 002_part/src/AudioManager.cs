@@ -433,7 +433,7 @@ public class AudioManager : MonoBehaviour
             }
         }
 
-        if (null != target && Vector3.SqrMagnitude(target.transform.position - Listener.gameObject.transform.position) > GameConf.GlobalInstance.SqrSoundMaxDis)
+        if (null != target && null != Listener && Vector3.SqrMagnitude(target.transform.position - Listener.gameObject.transform.position) > GameConf.GlobalInstance.SqrSoundMaxDis)
         {
             return false;
         }
