@@ -58,6 +58,7 @@ class BarrackSwapPageScript : EventMonoBehavior
         {
             for (int i = 0; i < transform.GetChildCount(); ++i)
             {
+                transform.GetChild(i).name = string.Empty;
                 GameObject.Destroy(transform.GetChild(i).gameObject);
             }
         }
@@ -92,8 +93,10 @@ class BarrackSwapPageScript : EventMonoBehavior
         for (int i = 0; i < CurrentSoldierPage; ++i)
         {
             // Each step starts a tween, and OnPageDown returns early while that tween is still
-            // enabled, so restoring more than one page may stop after the first step.
+            // enabled, so each step's tween is finished at once before the next step.
             OnPageDown(m_btnPageDown);
+            m_tween.transform.localPosition = m_tween.to;
+            m_tween.enabled = false;
         }
 		
 		UIEventListener.Get(m_btnPageUp).onClick = OnPageUp;
