@@ -199,7 +199,7 @@ internal class BulletController : FixedUpdateLimitBehaviour
             {
                 this.m_isDisposed = true;
                 this.OnDestroy();
-                UnityEngine.Object.Destroy(this);
+                UnityEngine.Object.Destroy(base.gameObject);
                 TotemTools.ProfilerEndSample();
                 return;
             }
@@ -479,13 +479,13 @@ internal class BulletController : FixedUpdateLimitBehaviour
         }
 
         bool flag = false;
-        // The base power num3 is shared across the whole target loop and is not reset per target.
-        // A critical on one target therefore carries its doubling into later targets until the
-        // value is reset after the loop.
+        // The base power num3 is reset at the start of each target, so a critical on one target
+        // does not carry its doubling into later targets.
         float num3 = this.m_fAttackValue;
         foreach (UnityEngine.GameObject gameObject in list)
         {
             num = 0;
+            num3 = this.m_fAttackValue;
             if (this.m_Jn.isMingzhong() == false)
             {
 
@@ -645,6 +645,7 @@ internal class BulletController : FixedUpdateLimitBehaviour
             else
             {
                 flag = true;
+                num3 = 0f;
             }
 
             item.m_iMingZhongTimes++;
@@ -914,7 +915,7 @@ internal class BulletController : FixedUpdateLimitBehaviour
                     num2 = this.m_MingzhongRandom - (component.selfShanbilv + GameConf.Instance.GetShanbilv(component));
                 }
 
-                // A dodge-adjusted rate below zero skips the roll, so the attack lands.
+                // A dodge-adjusted rate below zero skips the roll and counts as a miss.
                 if (num2 >= 0)
                 {
                     flag = GameConf.Instance.isMingzhong(num2);
@@ -935,6 +936,15 @@ internal class BulletController : FixedUpdateLimitBehaviour
                 }
                 else
                 {
+                    if (this.m_tempmysc != null)
+                    {
+                        this.m_tempmysc.AddCoroutineId(this.m_tempmysc.myStartCoroutine(this.m_tempmysc.addStatus(this.m_tempmysc, new TotemString(36000055).GetSystemString(), this.m_tempmysc.Party)));
+                    }
+
+                    this.m_isDisposed = true;
+                    this.OnDestroy();
+                    TotemTools.ProfilerEndSample();
+                    return;
                 }
             }
 
