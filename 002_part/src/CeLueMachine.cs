@@ -102,14 +102,16 @@ public class CeLueMachine
 					// The search resumes from the slot after the last one filled, so earlier
 					// merged IDs are not overwritten. It starts at -1, which is clamped to 0 on
 					// the first pass.
+					int iFreeCeLue = -1;
 					for(int j = iCeLueIndex; j < ret.m_CeLueExecuteID.Length; ++j)
 					{
 						if(j == -1) j = 0;
-						if(ret.m_CeLueExecuteID[j] == 0) { iCeLueIndex = j; break; }
+						if(ret.m_CeLueExecuteID[j] == 0) { iFreeCeLue = j; break; }
 					}
-					// The index stays -1 only when no zero slot was ever found, so the merge gives
-					// up instead of writing out of range.
-					if(iCeLueIndex < 0) return null;
+					// When no zero slot is found from that point on, the merge gives up instead
+					// of writing out of range.
+					if(iFreeCeLue < 0) return null;
+					iCeLueIndex = iFreeCeLue;
 					ret.m_CeLueExecuteID[iCeLueIndex++] = caitemp.m_CeLueExecuteID[i];
 				}
 			}
@@ -119,12 +121,14 @@ public class CeLueMachine
 			{
 				if(caitemp.m_OnMessageID[i] > 0)
 				{
+					int iFreeMessage = -1;
 					for(int j = iMessageIndex; j < ret.m_OnMessageID.Length; ++j)
 					{
 						if(j == -1) j = 0;
-						if(ret.m_OnMessageID[j] == 0) { iMessageIndex = j; break; }
+						if(ret.m_OnMessageID[j] == 0) { iFreeMessage = j; break; }
 					}
-					if(iMessageIndex < 0) { HLog.LogError("Error! ComplexAITemplateFctory! iMessageIndex < 0"); return null; }
+					if(iFreeMessage < 0) { HLog.LogError("Error! ComplexAITemplateFctory! iMessageIndex < 0"); return null; }
+					iMessageIndex = iFreeMessage;
 					ret.m_OnMessageID[iMessageIndex++] = caitemp.m_OnMessageID[i];
 				}	
 			}
@@ -241,6 +245,7 @@ public class CeLueMachine
 							//分身不执行非普通攻击攻击的技能
 							m_CeLueExecuteMap.RemoveAt(i);
 							i--;
+							j = celueTemplate.m_CeLueActionItems.Length;
 							continue;
 						}
 					}
@@ -340,6 +345,7 @@ public class CeLueMachine
     /// </summary>
     public void FixedUpdate(float deltaTime)
     {
+		if(!m_isCanWork) return;
 		if(HasCelueExecuting)
 		{
 			// The lasting strategy ends on the first tick after its timer drops to Epsilon or
@@ -1053,20 +1059,20 @@ public class CeLueMachine
     }
 
     /// <summary>
-    /// On success, the lasting slot is freed and every execute-result message tied to this
+    /// The lasting slot is always freed. On success, every execute-result message tied to this
     /// strategy's ID is queued for the next think.
     /// </summary>
     public void OnExecuteCeLueEnd(CeLueTemplete ceLueTemplate, CeLueExecuteTemplate exeTemp, bool isSuccess)
     {
+		exeTemp.m_fRunTimeStartLastTimer = 0.0f;
+		if(ceLueTemplate.m_CelueStartLastTime > 0)
+		{
+			m_currentLastingCelue = null;
+			m_currentLastingCelueExe = null;
+			m_isCurrentLastingCelueSuccess = false;
+		}
 		if (isSuccess)
 		{
-			exeTemp.m_fRunTimeStartLastTimer = 0.0f;
-			if(ceLueTemplate.m_CelueStartLastTime > 0)
-			{
-				m_currentLastingCelue = null;
-				m_currentLastingCelueExe = null;
-				m_isCurrentLastingCelueSuccess = false;
-			}
 			foreach (OnCeLueMessageItemTemplate onCeLueMsgTemp in m_CeLueMessageMap)
             {
                 if (onCeLueMsgTemp.m_MessageType == CeLueMessageType.mtExecuteCeLue)
