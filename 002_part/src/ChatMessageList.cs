@@ -106,8 +106,11 @@ class ChatMessageList : EventMonoBehavior
         tag_0.transform.FindChild("Label").GetComponent<TotemUILabel>().SetText(new TotemString(10000839));
         tag_1.transform.FindChild("Label").GetComponent<TotemUILabel>().SetText(new TotemString(10000840));
         tag_2.transform.FindChild("Label").GetComponent<TotemUILabel>().SetText(new TotemString(10000841));
-        // These handlers use +=, so every enable adds another handler. A single tab click may then
-        // rebuild the list more than once.
+        // Any copy left by an earlier enable is removed before adding, so each tab keeps one
+        // handler from this list.
+        UIEventListener.Get(tag_0).onClick -= OnTag0Click;
+        UIEventListener.Get(tag_1).onClick -= OnTag1Click;
+        UIEventListener.Get(tag_2).onClick -= OnTag2Click;
         UIEventListener.Get(tag_0).onClick += OnTag0Click;
         UIEventListener.Get(tag_1).onClick += OnTag1Click;
         UIEventListener.Get(tag_2).onClick += OnTag2Click;
