@@ -151,7 +151,7 @@ public class Coin_Expend : EventMonoBehavior
         {
             // A tap is only taken after the one-second delay and before any shake; it finishes the
             // timer at once and grants the full total as base coins with no bonus.
-            if (canClick&&go != null && !m_isStartShake)
+            if (canClick&&go != null && !m_isStartShake && !m_isOver)
             {
                 m_isClickShake = true;
                 endShake();
