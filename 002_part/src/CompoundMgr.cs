@@ -96,6 +96,7 @@ public class CompoundMgr  {
 		m_CompoundItemDic.Clear ();
 		m_ItemID2RecipeDic.Clear();
 		m_ItemDic.Clear();
+		m_RecieDic.Clear();
 		m_CompoundingItem = null;
 		m_CompoundingItemData = new ItemData();
 
@@ -116,9 +117,7 @@ public class CompoundMgr  {
 			{
 		        //将配方所能产出的物品ID放在键中
 				HLog.Log("<><><><><><><>[Morgan][Coumpound] m_ItemID2RecipeDic add recipe_info.m_targetItemID:"+recipe_info.m_targetItemID+" recipe_info:"+recipe_info.m_ID);
-				// Add throws on a repeated target item ID or recipe ID. m_RecieDic is not cleared
-				// here, so a second refresh without Init throws on the first recipe it already
-				// holds.
+				// Add throws on a repeated target item ID or recipe ID.
 				m_ItemID2RecipeDic.Add(recipe_info.m_targetItemID, recipe_info);
                 m_RecieDic.Add(recipe_info.m_ID, recipe_info);
 				CompoundItem compound_item = new CompoundItem();
@@ -538,9 +537,8 @@ public class CompoundMgr  {
 
 	public bool RefreshCompoundCD(int iTargetItemID)
 	{
-		// Compares an item ID with recipe-ID keys, so the refresh only goes ahead when the cooling
-		// item's ID is also an unlocked recipe ID.
-		if (iTargetItemID > 0 && m_CompoundingItem != null && m_CompoundingItem.m_ItemInfo.m_ID == iTargetItemID && m_RecieDic.ContainsKey(iTargetItemID))
+		// The refresh only goes ahead when the cooling item is the target of an unlocked recipe.
+		if (iTargetItemID > 0 && m_CompoundingItem != null && m_CompoundingItem.m_ItemInfo.m_ID == iTargetItemID && m_ItemID2RecipeDic.ContainsKey(iTargetItemID))
 		{
 			if (m_isServerPending)
 			{
