@@ -236,8 +236,8 @@ class CompoundScreen : EventMonoBehavior, IUnlockMoudleUnit
         }
 
 
-        // Binds clicks only for tabs collected by GetDefaultPageLabel, so this must run after
-        // OnGetServerInfo; if server data has not arrived the list may still be empty.
+        // Binds clicks for the tabs GetDefaultPageLabel has collected; tabs collected later, when
+        // server data arrives, are bound by OnGetServerInfo itself.
         foreach (int index in m_PageLabel_ID_List)
         {
             UIEventListener.Get(transform.FindChild("Center/Left/PageLabels/PageLabel_" + index + "/Bkg_PageLabel").gameObject).onClick = OnPageLabelClick;
@@ -528,6 +528,7 @@ class CompoundScreen : EventMonoBehavior, IUnlockMoudleUnit
         //调整位置
         foreach (int index in m_PageLabel_ID_List)
         {
+            UIEventListener.Get(transform.FindChild("Center/Left/PageLabels/PageLabel_" + index + "/Bkg_PageLabel").gameObject).onClick = OnPageLabelClick;
             // Every unlocked tab but the selected one is given the unselected look; index is used
             // directly as the PAGELABEL index.
             if (index != (int)CurPageIndex)
