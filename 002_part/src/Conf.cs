@@ -404,9 +404,9 @@ public class Conf : ScriptableObject
 		
 		LootTemplate.Reward[] result = new LootTemplate.Reward[5];
 		HashSet<int> usedIndexes = new HashSet<int>();
-		// Five distinct reward indices are drawn. The loot table needs at least five rewards for
-		// the retry loop to finish.
-		for(int i = 0; i < result.Length; i ++)
+		// Up to five distinct reward indices are drawn. When the loot table has fewer rewards,
+		// the trailing slots stay null.
+		for(int i = 0; i < result.Length && i < lootTemplate.rewards.Length; i ++)
 		{
 			int randomIndex = random.Next(0, lootTemplate.rewards.Length);
 			while(usedIndexes.Contains(randomIndex))
