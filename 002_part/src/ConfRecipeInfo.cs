@@ -56,7 +56,7 @@ public class RecipeInfoTemplate
 				if (info.m_materialCount > 0)
 				{
 					m_materials.Add(info);
-					if (i == 6)
+					if (i == 5)
 					{
 						m_HasSperialMaterial = true;
 					}
