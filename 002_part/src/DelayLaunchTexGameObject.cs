@@ -205,6 +205,10 @@ public class DelayLaunchTexGameObject : MonoBehaviour
     //用于跟踪加载
     public void OnAssetDownloaded(LoadingItem item)
     {
+        if (m_isDisposed || this == null)
+        {
+            return;
+        }
         if (item.m_state == eLoadingState.finishedDownload)
         {
             // The model is recognised by ScenePrefabHeader plus the root object name; every other
