@@ -506,10 +506,13 @@ public class EliteInstanceSoldierConf : EventMonoBehavior
 
         bool showTag = false;
 
-        // Marks heroes already placed in the saved lineup.
-        if (m_oldUserSoldierIdDic.ContainsValue(id))
+        // Marks heroes already placed in the current lineup.
+        foreach (SoldierId placed in GameController.Instance.GetLocalPlayer().EIBattleSoldierIds)
         {
-            showTag = true;
+            if (placed.userSoldierId == id)
+            {
+                showTag = true;
+            }
         }
 
         go.transform.Find("Icon_AlreadyConf").gameObject.SetActive(showTag);
@@ -1265,7 +1268,7 @@ public class EliteInstanceSoldierConf : EventMonoBehavior
     /** 排序规则 */
     private static int MyComparisonFunc1(SoldierAttribute attr1, SoldierAttribute attr2)
     {
-        // Descending by user_soldier_id. Equal ids also return 1.
+        // Descending by user_soldier_id. Equal ids return 0.
         int cmp = 0;
         if (attr1 == null && attr2 == null)
         {
@@ -1289,7 +1292,7 @@ public class EliteInstanceSoldierConf : EventMonoBehavior
         }
         else
         {
-            cmp = 1;
+            cmp = 0;
         }
         return cmp;
     }
@@ -1323,7 +1326,7 @@ public class EliteInstanceSoldierConf : EventMonoBehavior
         {
             cmp = -1;
         }
-        else
+        else if (attr1.user_soldier_id < attr2.user_soldier_id)
         {
             cmp = 1;
         }
