@@ -244,15 +244,16 @@ public class ExchangeItemScreen : EventMonoBehavior
 					name_id = 10000495; //默认物品名称ID
 
 					ItemInfoTemplate item_info = GameConf.Instance.GetItemInfoTemplateByID(info.obj_id);
-					ItemGO.transform.FindChild("ItemIcon/Icon").GetComponent<UISprite>().spriteName = item_info.m_strIcon;
-
-					// The frame index comes from the item's level, not from the offer's quality;
-					// arrItemQuality has six entries, so the level must lie in 0 to 5.
-					quality = (int)item_info.m_ItemLevel;
-					ItemGO.transform.FindChild("ItemIcon/Box").GetComponent<UISlicedSprite>().spriteName = arrItemQuality[quality];
 
 					if (item_info != null)
 					{
+						ItemGO.transform.FindChild("ItemIcon/Icon").GetComponent<UISprite>().spriteName = item_info.m_strIcon;
+
+						// The frame index comes from the item's level, not from the offer's quality;
+						// arrItemQuality has six entries, so the level must lie in 0 to 5.
+						quality = (int)item_info.m_ItemLevel;
+						ItemGO.transform.FindChild("ItemIcon/Box").GetComponent<UISlicedSprite>().spriteName = arrItemQuality[quality];
+
 						resource_id = item_info.m_ItemName_ID;
 						color_str = GameConf.GlobalInstance.GetColorString(item_info.m_ItemLevel);
 					}
@@ -567,7 +568,7 @@ public class ExchangeItemScreen : EventMonoBehavior
 		if (!m_bSendRefresh && time_diff < 0)
 		{
 			m_bSendRefresh = true;
-            pNet.Instance.GetLocalPlayer().RefreshSoulShopRequest(0, 0, PIECES_SHOP_TYPE.GOLD);
+            pNet.Instance.GetLocalPlayer().RefreshSoulShopRequest(0, 0, uiAttachment.Instance.ShopType);
 			
 		}
 
