@@ -250,7 +250,7 @@ public class EyeController : FixedUpdateLimitBehaviour
             if (monsterObject.tag != obj.tag && obj.tag.Contains("Monster"))
             {
                 SoldierController monster = (SoldierController)obj.GetComponent(typeof(SoldierController));
-                if (monster != null && !monster.IsDie && !m_arrEnterMonster.Contains(monster))
+                if (monster != null && !monster.IsDie && !m_arrEnterMonster.Contains(monster) && !m_arrInRangeMonster.Contains(monster))
                     m_arrEnterMonster.Add(monster);
             }
         }
