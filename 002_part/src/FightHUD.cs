@@ -852,9 +852,12 @@ public class FightHUD : EventMonoBehavior
                         iconHead.transform.localScale = scale;
                     }
 
-                    // The name and level are written even when no hero template is found, in which
-                    // case npcHeroTem is null at this point.
-                    GetComponentInChild<TotemUILabel>("Label_Name", "TopRight").SetText(new TotemString(npcHeroTem.m_HeroName_ID, Color.yellow));
+                    // The level is written even when no hero template is found; the name is
+                    // written only when one is found.
+                    if (null != npcHeroTem)
+                    {
+                        GetComponentInChild<TotemUILabel>("Label_Name", "TopRight").SetText(new TotemString(npcHeroTem.m_HeroName_ID, Color.yellow));
+                    }
                     GetComponentInChild<TotemUILabel>("Level", "TopRight").SetText(new TotemString(opponent.m_NewAILevel.HeroLevel.ToString(), Color.white));
 
                     UISlider bar_HP3 = GetComponentInChild<UISlider>("HP", "TopRight");
