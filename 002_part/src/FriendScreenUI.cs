@@ -627,7 +627,7 @@ public class FriendScreenUI : EventMonoBehavior
 
         // NGUI colour markup: the title is wrapped in [colour]...[-] and then put into the {0}
         // slot of the localised template text.
-        string honorName = string.Format("[{0}]{1}[-]", colorString, GameConf.Instance.GetRandomTextByID(rankInfo.title_id));
+        string honorName = string.Format("[{0}]{1}[-]", colorString, rankInfo != null ? GameConf.Instance.GetRandomTextByID(rankInfo.title_id) : string.Empty);
         string FinalText = GameConf.Instance.GetRandomTextByID(10000695);
         FinalText = string.Format(FinalText, honorName);
         playerDetail.FindChild("Column_1/Banneret").GetComponent<TotemUILabel>().SetText(new TotemString(FinalText));
@@ -1088,6 +1088,10 @@ public class FriendScreenUI : EventMonoBehavior
 
         int followCounter = localPlayer.GetSocialRelationList(PNet.SOCIAL_RELATION_TYPE.FOLLOW).Count + localPlayer.GetSocialRelationList(PNet.SOCIAL_RELATION_TYPE.FRIEND).Count;
         int fansCounter = localPlayer.GetSocialRelationList(PNet.SOCIAL_RELATION_TYPE.FANS).Count;
+        if (rankTemp == null)
+        {
+            return;
+        }
 
         // Follows and friends both count toward the follow limit; shown counts are clamped to the
         // rank limits, e.g. 55 against a limit of 50 shows 50/50.
