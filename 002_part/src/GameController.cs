@@ -1450,9 +1450,9 @@ public class GameController : FixedUpdateLimitBehaviour
         {
             HLog.Log("Not normal end game, Action Stop");
 			// The losing party is the other one. For example, local party 1 losing gives (1 + 1) %
-			// 2 = 0 as the winner and 1 as the failed party... more plainly, won gives the local
-			// party and lost gives the other party.
-			int failparty = (won ? LocalPlayer.Party : (LocalPlayer.Party + 1) % 2);
+			// 2 = 0 as the winner and 1 as the failed party... more plainly, won gives the other
+			// party and lost gives the local party.
+			int failparty = (won ? (LocalPlayer.Party + 1) % 2 : LocalPlayer.Party);
             GameStopAction(failparty);
             CameraController gameCamera = Camera.mainCamera.gameObject.GetComponent<CameraController>();
             gameCamera.Locked = true;
@@ -2445,7 +2445,7 @@ public class GameController : FixedUpdateLimitBehaviour
             {
                 // The end check runs only after the offline soldiers have been created, so an
                 // empty HQ at spawn time is not read as a defeat.
-                if ((m_players[0].HasCreateOfflineSoldiers && m_players[0].HasCreateOfflineSoldiers))
+                if ((m_players[0].HasCreateOfflineSoldiers && m_players[1].HasCreateOfflineSoldiers))
                 {
                     int iendcheck = OfflineEndGameCheck();
                     if (iendcheck >= 0)
