@@ -82,27 +82,28 @@ public class GameUISettings
     {
         SoldierAttribute sa = DataSaver.GetSoldierAttribute(a);
         SoldierAttribute sb = DataSaver.GetSoldierAttribute(b);
-        // This changes the shared attribute data: every evolution card is permanently marked
-        // Normal, not only for this comparison.
-        if (SoldierCardType.SCT_Evolution == sa.base_attribute.IsExpCard)
+        // Evolution cards are treated as Normal for this comparison only.
+        var ta = sa.base_attribute.IsExpCard;
+        var tb = sb.base_attribute.IsExpCard;
+        if (SoldierCardType.SCT_Evolution == ta)
         {
-            sa.base_attribute.IsExpCard = SoldierCardType.SCT_Normal;
+            ta = SoldierCardType.SCT_Normal;
         }
-        if (SoldierCardType.SCT_Evolution == sb.base_attribute.IsExpCard)
+        if (SoldierCardType.SCT_Evolution == tb)
         {
-            sb.base_attribute.IsExpCard = SoldierCardType.SCT_Normal;
+            tb = SoldierCardType.SCT_Normal;
         }
         // The larger IsExpCard value sorts first. Within the same type, Normal-or-higher cards put
         // the higher rank first, and lower types put the lower rank first. Power is the last
         // tie-break and is ascending.
-        if (sa.base_attribute.IsExpCard != sb.base_attribute.IsExpCard)
+        if (ta != tb)
         {
-            return (int)sb.base_attribute.IsExpCard - (int)sa.base_attribute.IsExpCard;
+            return (int)tb - (int)ta;
         }
 
         if (sa.base_attribute.star_rank != sb.base_attribute.star_rank)
         {
-            if (sa.base_attribute.IsExpCard >= SoldierCardType.SCT_Normal)
+            if (ta >= SoldierCardType.SCT_Normal)
             {
                 return (int)sb.base_attribute.star_rank - (int)sa.base_attribute.star_rank;
             }
