@@ -65,13 +65,13 @@ public class GeneralAttackTrack : AttackTrick
 	{
 		// A reserved cell that was never used is released when the trick is destroyed. Both checks
 		// share m_targetPoint, so a skill with both effects may release it twice.
-		if (m_targetPoint.x > 0 && !m_ShanxianDone) 
+		if (m_targetPoint.x > 0 && !m_ShanxianDone && !m_FenshenDone) 
 		{
 			SoldierController AttackControlls = m_attackCtrl.mySoldierController;
 			GirdManager.Mgr.RemoveInfoFormGird(m_targetPoint, AttackControlls.Attribute.width_body / 2);
 		}
 
-		if (m_targetPoint.x > 0 && !m_FenshenDone) 
+		if (m_targetPoint.x > 0 && !m_FenshenDone && !m_ShanxianDone) 
 		{
 			SoldierController AttackControlls = m_attackCtrl.mySoldierController;
 			GirdManager.Mgr.RemoveInfoFormGird(m_targetPoint, AttackControlls.Attribute.width_body / 2);
@@ -247,7 +247,7 @@ public class GeneralAttackTrack : AttackTrick
     {
 		// The teleport runs only if construction found a valid cell. The old cell is freed before
 		// the pathing state is moved to the new one.
-		if (m_targetPoint.x > 0 && m_targetPoint.y > 0) 
+		if (m_targetPoint.x > 0 && m_targetPoint.y > 0 && !m_ShanxianDone) 
 		{
 			Vector3 pos = GirdManager.Mgr.GetCrossLinePos(m_targetPoint.x, m_targetPoint.y);
 			Transform soldierTransform = m_attackCtrl.mySoldierController.myTransform;
@@ -272,7 +272,7 @@ public class GeneralAttackTrack : AttackTrick
 	private void OnAttackSoldierFenshen(SoldierController myCtrol)
 	{
 		HLog.Log("要分身了 m_targetPoint.x" + m_targetPoint.x + " m_targetPoint.y" + m_targetPoint.y);
-		if (m_targetPoint.x > 0 && m_targetPoint.y > 0) 
+		if (m_targetPoint.x > 0 && m_targetPoint.y > 0 && !m_FenshenDone) 
 		{
 			HLog.Log("分身了 m_targNodepair.Key:" + m_targNodepair.Key + "  m_targNodepair.Value:" + m_targNodepair.Value);
 			// The original cell and its node are captured before the move, because the copy is
