@@ -656,11 +656,13 @@ public class GirdManager : MonoBehaviour
         m_arrEndNodesController.Clear();
         foreach (PathNodeController item in m_arrStartNodesController)
         {
+            if (item == null) continue;
             item.ClearParents();
         }
 
         foreach (PathNodeController item in m_arrStartNodesController)
         {
+            if (item == null) continue;
             item.CreateDoubleLinkedList(null);
             item.GetEndNode(ref m_arrEndNodesController);
         }
@@ -953,10 +955,10 @@ public class GirdManager : MonoBehaviour
         int iColumn = Mathf.FloorToInt(posOffset.x / cellWidth);
         // Row-major lookup that matches RefreshBaseInfo. A point exactly on the right or bottom
         // edge passes the bounds test above, but its column or row equals the count. On the right
-        // edge the index spills into the next row. On the bottom edge the index check below
-        // returns the default Gird.
+        // edge the column check below, and on the bottom edge the index check below, return the
+        // default Gird.
         int index = iRow * mXCount + iColumn;
-        if (index < m_arrGirds.Count)
+        if (iColumn < mXCount && index < m_arrGirds.Count)
         {
            return m_arrGirds[index];
         }
@@ -1239,6 +1241,7 @@ public class GirdManager : MonoBehaviour
     {
         foreach (PathNodeController var in m_arrStartNodesController)
         {
+            if (var == null) continue;
             PathNodeController pathnode = var.SearchNodeFromParentToChildren(iID);
             if (pathnode != null)
             {
