@@ -109,7 +109,7 @@ public class BodyController : MonoBehaviour
                 hs[1] = GirdManager.Mgr.GetCrossLineHeight(grid_x + 1, grid_z);
             }
 
-            height = Mathf.Lerp(hs[0], hs[1], fx / GirdManager.Mgr.cellWidth);
+            height = Mathf.Lerp(hs[0], hs[1], fx);
         }
 
         position.y = height; 
