@@ -241,6 +241,8 @@ public class HLoader {
         m_inumConnections = withConnections > 0 ? withConnections : 5;
 
         if (m_connections != null) {
+            m_isRunning = true;
+            m_isPaused = false;
             this._loadNext(null);
             return;
         }
@@ -611,10 +613,11 @@ public class HLoader {
 				tbytesl += (item.bytesLoaded);
                 tbytest += (item.bytesTotal);
                 
-				// If bytesLoaded and bytesTotal are integers, this is integer division. The item
-				// then contributes 0 until it completes and its full weight after, for example
-				// 500/1000*10 = 0 and 1000/1000*10 = 10. A zero bytesTotal would throw here.
-				fBytesLoadedTemp += item.bytesLoaded/item.bytesTotal * item.m_iWeight;
+				// The item contributes its loaded fraction of its weight, for example
+				// 500/1000*10 = 5. An item whose total is still zero contributes nothing.
+				if(item.bytesTotal != 0) {
+					fBytesLoadedTemp += (float)item.bytesLoaded/item.bytesTotal * item.m_iWeight;
+				}
 				if(item.m_state > eLoadingState.ok) {
 					iLoaded ++;
 				}						
