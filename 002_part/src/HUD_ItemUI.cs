@@ -83,6 +83,13 @@ class HUD_ItemUI : EventMonoBehavior
 				d = (Time.fixedTime - m_time_start_cool_down) * 1000;
 			}
 			
+			if (m_magicTemplate == null)
+			{
+				m_isIn_cool_down = false;
+				m_slider.sliderValue = 0;
+				return;
+			}
+
 			// Example: 1500 elapsed with CDTime 3000 gives ratio 0.5 and a half-full bar.
 			float ratio = (float)d / (float)m_magicTemplate.CDTime;
 			m_slider.sliderValue = 1- ratio;
