@@ -24,6 +24,7 @@ public class HUD_JuqingExit : EventMonoBehavior {
 	{
 		// In-show starts opaque so Disappear fades it to clear; out-show starts clear and fades to
 		// opaque.
+		if (m_back_sprite == null) m_back_sprite = transform.FindChild("mask").GetComponent<UISprite>();
 		Color color = m_back_sprite.color;
 		color.a = 1.0f;
 		m_back_sprite.color = color;
@@ -34,6 +35,7 @@ public class HUD_JuqingExit : EventMonoBehavior {
 	
 	public void JuqingOutShow()
 	{
+		if (m_back_sprite == null) m_back_sprite = transform.FindChild("mask").GetComponent<UISprite>();
 		Color color = m_back_sprite.color;
 		color.a = 0.0f;
 		m_back_sprite.color = color;
