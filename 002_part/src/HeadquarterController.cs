@@ -1200,7 +1200,7 @@ public class HeadquarterController : LordarixBehaviour
         Rect herorect = new Rect();
         if (isLeft)
         {
-            herorect = new Rect(GirdManager.Mgr.Min_X, center_z, heroPos.x + GirdManager.Mgr.cellWidth * HeroViewDistenceCell, 0);
+            herorect = new Rect(GirdManager.Mgr.Min_X, center_z, heroPos.x + GirdManager.Mgr.cellWidth * HeroViewDistenceCell - GirdManager.Mgr.Min_X, 0);
         }
         else
         {
@@ -1900,6 +1900,7 @@ public class HeadquarterController : LordarixBehaviour
         RealMofazhi = MaxMofazhi;
 
         // Restarting here matters because AddMoney exits its loop on death.
+        StopSelfAdd();
         m_iAddMoneyCoroutineID = myStartCoroutine(AddMoney(m_fPertime, m_iPermoney));
         m_iAddMofazhiCoroutineID = myStartCoroutine(AddMofazhi(m_iPertimemofa, m_iPermofazhi));
 
@@ -3062,12 +3063,12 @@ public class HeadquarterController : LordarixBehaviour
         }
 
         SoldierBaseAttributeTemplate temp = GameConf.Instance.GetSoldierBaseAttributeTemplateByID(info.soldier_id);
-        // When no spawn point is free, the cost is refunded to the local party's or a robot's
-        // Coins. The request is then queued so that TFixedUpdate retries it on a later tick.
+        // When no spawn point is free on the first attempt, the cost is refunded to the local
+        // party's or a robot's Coins. The request is then queued so that TFixedUpdate retries it on a later tick.
         if (!CanCreatemonster(info.soldier_id, 0))
         {
-            if (GameController.Instance.LocalPlayer.Party == m_iParty ||
-                GameController.Instance.getPlayerBySeat(m_iSeat).m_isRobot)
+            if (isEnqueue && (GameController.Instance.LocalPlayer.Party == m_iParty ||
+                GameController.Instance.getPlayerBySeat(m_iSeat).m_isRobot))
             {
                 Coins += temp.money_create_soldier;
             }
@@ -3096,11 +3097,11 @@ public class HeadquarterController : LordarixBehaviour
         {
             if (!bFree)
             {
-                // Coins is reduced here only for a remote, non-robot seat; RealCoin is always
+                // Coins is reduced here for a remote, non-robot seat and for any queued retry; RealCoin is always
                 // reduced. Morale gains a fifth of the cost in integer division, so a cost of 53
                 // gives 10.
-                if (GameController.Instance.LocalPlayer.Party != m_iParty
-                    && !GameController.Instance.getPlayerBySeat(m_iSeat).m_isRobot)
+                if (!isEnqueue || (GameController.Instance.LocalPlayer.Party != m_iParty
+                    && !GameController.Instance.getPlayerBySeat(m_iSeat).m_isRobot))
                 {
                     Coins -= temp.money_create_soldier;
                 }
