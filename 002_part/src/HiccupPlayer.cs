@@ -176,6 +176,7 @@ public class HiccupPlayer
         foreach (var battle_conf in PNetPlayer.GetBattleConfDict().Values)
         {
             bool should_save_battle_conf = false;
+            PNet.BattleConf new_conf = battle_conf;
             int[] battle_jineng_array =
             {
                 battle_conf.jineng1 ,
@@ -194,6 +195,7 @@ public class HiccupPlayer
                         if (m_player_magic_Dict.ContainsKey(template.classID))
                         {
                             battle_jineng_array[i] = (m_player_magic_Dict[template.classID].ID);
+                            SetBattleConfJinengId(ref new_conf, i, battle_jineng_array[i]);
                             should_save_battle_conf = true;
                         }
                     }
@@ -202,7 +204,7 @@ public class HiccupPlayer
 
             if (should_save_battle_conf)
             {
-                battle_conf_reset.Add(battle_conf);
+                battle_conf_reset.Add(new_conf);
             }
         }
 
@@ -1505,7 +1507,7 @@ public class HiccupPlayer
         {
             if (m_InGameGrowUpCurrentList[idx] == null)
             {
-                m_InGameGrowUpCurrentList[idx] = m_InGameGrowUpConfig[idx][idx];
+                m_InGameGrowUpCurrentList[idx] = m_InGameGrowUpConfig[idx][0];
                 m_InGameGrowUpCurrentIndexList[idx] = 0;
                 m_InGameGrowUpTimes ++;
                 m_RemainTimes--;
@@ -2738,7 +2740,7 @@ public class HiccupPlayer
         {
             PlayerJinengTemplate science_template = GameConf.Instance.GetPlayerJinengByID(science_id);
             // Only the first gift of class 5003 adds its effect value to hero HP.
-            if (science_template.classID == 5003)
+            if (science_template != null && science_template.classID == 5003)
             {
                 m_hp_hero += (int)science_template.value_effect;
                 break;
@@ -2754,7 +2756,7 @@ public class HiccupPlayer
         foreach (int science_id in science_info_dict.Keys)
         {
             PlayerJinengTemplate science_template = GameConf.Instance.GetPlayerJinengByID(science_id);
-            if (science_template.classID == 5003)
+            if (science_template != null && science_template.classID == 5003)
             {
                 m_hp_hero += (int)science_template.value_effect;
                 break;

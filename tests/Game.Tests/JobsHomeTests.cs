@@ -754,6 +754,11 @@ namespace Game.Tests
                 LoggedIn();
                 IPNetPlayer me = pNet.Instance.GetLocalPlayer();
                 Assert.True(Pump(() => me.GetPlayerGifts().ContainsKey(220101) && me.GetPlayerGifts()[220101].is_learned));
+                Assert.True(Pump(() => me.GetBattleConfDict().ContainsKey(1)));
+                BattleConf squad = me.GetBattleConfDict()[1];                       // a squad taking magic 210101 (BarrackPage's save)
+                squad.jineng2 = 210101;
+                me.SaveBattleConfRequest(squad);
+                Assert.True(Pump(() => me.GetBattleConfDict()[1].jineng2 == 210101));
                 root = MainScene();
                 screen = Screen("View Popup", "PlayerMagicScreen", "PlayerMagicScreen", false);
                 ((PlayerMagicScreen)screen).setCurMagic(GameConf.Instance.GetPlayerJinengByID(210101), false);
@@ -764,6 +769,8 @@ namespace Game.Tests
                 Assert.Equal(4700, me.GetGolds());                                  // its price, 300 gold, as the reply's total
                 GameController.Instance.LocalPlayer.ComputeCurrentPlayerMagicList();
                 Assert.Equal(210102, GameController.Instance.LocalPlayer.PlayerMagicList[2101].ID);
+                GameController.Instance.LocalPlayer.OnPlayerLevelUp();             // the next level-up (PNET_ACTION_LEVEL_UP) saves the
+                Assert.True(Pump(() => me.GetBattleConfDict()[1].jineng2 == 210102));   // squad with the upgraded magic
             }
             finally
             {
