@@ -28,7 +28,7 @@ public class JnShowDataController : MonoBehaviour
 	/// </summary>
 	public void CreatAllSols(List<int> SolIDs)
 	{
-		int nowSolId = 1;
+		int nowSolId = -1;
 		float nLenOfSides = 0.0f;
 		int nPerLine = 0;
 		
@@ -36,8 +36,14 @@ public class JnShowDataController : MonoBehaviour
 		
 		foreach(GameObject item in m_Sols)
 		{
+			SoldierController sol = item.GetComponent<SoldierController>();
+			if(sol != null)
+			{
+				Object.Destroy(sol.myBodyGameObject);
+			}
 			Object.Destroy(item);
 		}
+		m_Sols.Clear();
 		
 		nLenOfSides = Mathf.Sqrt((float)SolIDs.Count);
 		
@@ -48,18 +54,19 @@ public class JnShowDataController : MonoBehaviour
 		{
 			for(int j = 0; j < nPerLine; j++)
 			{
-				// The counter is incremented before use and the last id is never reached, so only
-				// ids from index 2 to Count - 2 are created.
-				if(nowSolId ++ >= SolIDs.Count - 1) 
+				// The counter is incremented before use, so ids are created in order from index 0
+				// to Count - 1.
+				if(++nowSolId >= SolIDs.Count) 
 					break ;
 				
+				creatObj = null;
 				if(SolIDs[nowSolId] > 0)
 				{
 					creatObj = HeadquarterController.CreateSoldierForEditorView(SolIDs[nowSolId], false);
 				}
 				
-				// creatObj is not reset, so an id of zero or below adds the previous unit again at
-				// a new spot.
+				// creatObj is reset for each spot, so an id of zero or below leaves the spot
+				// empty.
 				if (null != creatObj) 
 				{
 					m_Sols.Add(creatObj);
@@ -342,6 +349,7 @@ public class JnShowDataController : MonoBehaviour
 		m_Playtime = 0.0f;
 
 		//计算所有演出最小的时间
+		m_totalTime = float.MaxValue;
 		for(int i = 0;i < m_JnShowData.m_layers.Count; i ++)
 		{
 			JnShowDataLayer layer = m_JnShowData.m_layers[i];
