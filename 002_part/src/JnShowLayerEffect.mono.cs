@@ -219,8 +219,7 @@ public class JnShowLayerEffect : JnShowLayer {
                 if (m_isUsingPrefab) {
                     if (m_Show.IsEditorView == true) {
                         // Prefab paths load through the editor asset path only in the editor view.
-                        // Otherwise only an error is logged and m_efObject stays null, so the
-                        // tagging just after would fail on it.
+                        // Otherwise an error is logged and an empty GameObject is used instead.
                         UnityEngine.Object efobject = Resources.LoadAssetAtPath(m_ePrefabPath, typeof(GameObject));
                         if (efobject != null) {
                             m_efObject = (GameObject)GameObject.Instantiate(efobject, Vector3.zero, Quaternion.identity);
@@ -229,6 +228,7 @@ public class JnShowLayerEffect : JnShowLayer {
                         }
                     } else {
                         HLog.LogError("Jnshow data export as middle version!!");
+                        m_efObject = new GameObject();
                     }
                 } else if (m_efPrefabName.Length > 0) {
                     FXAssetsTemplate t = GameConf.Conf2Instance.GetFXAssetsTemplateByName(m_efPrefabName);
@@ -403,9 +403,10 @@ public class JnShowLayerEffect : JnShowLayer {
                 }
             }
 
-            // The bullets now own the effect objects, so the layer drops its reference.
+            // Once a bullet owns the effect object, the layer drops its reference.
             // OnLeaveShow, Destroy and the show's Visible setter then leave them alone.
-            m_efObject = null;
+            if (bFirst)
+                m_efObject = null;
         } else if (m_Show.soldierController != null) {
             SoldierController soldier = m_Show.soldierController;
             if (soldier != null) {
