@@ -124,8 +124,8 @@ public class KeywordFilterManager
 					{
 						replaceWord += "*";
 					}
-					text = text.Replace (word1, replaceWord);
-					text1 = text1.Replace (word, replaceWord);
+					text = text.Remove (i, j).Insert (i, replaceWord);
+					text1 = text1.Remove (i, j).Insert (i, replaceWord);
 					i = i + j-1;
 					break;
 				}

@@ -235,6 +235,11 @@ namespace Game.Tests
                 Assert.True(Pump(() => (shown = rec.Find("NotifyActionResult", a => ((IPNetAction)a[0]).GetActionType() == pNetActionType.PNET_ACTION_CHAT
                     && (bool)((IPNetAction)a[0]).GetAppendData())) != null));
                 Assert.Equal(text, ((List<Chat_Message_Info>)((IPNetAction)shown[0]).GetAppendData2())[0].chat_msg);
+                // a bad word of the config's list is masked each time it stands, whatever its letter case
+                input.value = "Cheat or cheat";
+                input.Submit();
+                Assert.True(Pump(() => rec.Find("NotifyActionResult", a => ((IPNetAction)a[0]).GetActionType() == pNetActionType.PNET_ACTION_CLIENT_SEND_MSG
+                    && ((Chat_Message_Info)((IPNetAction)a[0]).GetActionData()).chat_msg == "***** or *****") != null));
             }
             finally
             {
