@@ -147,9 +147,11 @@ public class LoadingItem
                             }
                             // Completion is deferred here: no listeners fire and m_isDownLoaded
                             // stays false until every queued async task reports back. If the
-                            // reference list yields no matching entries, nothing queued will ever
-                            // finish the item.
-                            break;
+                            // reference list yields no matching entries, the item completes at once.
+                            if (m_PendingAutoLoadAsyncTask.Count > 0)
+                            {
+                                break;
+                            }
                         }
                         else
                         {
@@ -269,9 +271,10 @@ public class LoadingItem
     {
         if (m_LoadListeners != null && m_LoadListeners.Contains(listener))
         {
-            // Only the listener is removed, not its object at the same index. This changes which
-            // object each later listener receives.
-            m_LoadListeners.Remove(listener);
+            // The listener and its object at the same index are removed together.
+            int index = m_LoadListeners.IndexOf(listener);
+            m_LoadListeners.RemoveAt(index);
+            m_LoadObjs.RemoveAt(index);
         }
     }
 
@@ -466,6 +469,20 @@ public class LoadingItem
                     m_listeners(this);
                 }
                 m_listeners = null;
+
+                if (m_LoadListeners != null && m_LoadListeners.Count > 0)
+                {
+                    for (int i = 0; i < m_LoadObjs.Count; ++i)
+                    {
+                        m_LoadListeners[i](this, m_LoadObjs[i]);
+                        m_LoadObjs[i] = null;
+                        m_LoadListeners[i] = null;
+                    }
+                    ResManager.Instance.UnloadItem(m_id);
+                }
+
+                m_LoadListeners.Clear();
+                m_LoadObjs.Clear();
             }
         }
     }
