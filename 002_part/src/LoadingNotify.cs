@@ -36,10 +36,13 @@ public class LoadingNotify : MonoBehaviour
 
     public void Show(bool isShow)
     {
-        // Each Show(true) schedules another timeout and only Show(false) cancels them, so repeated
-        // shows can stack timers.
+        // Each Show(true) restarts the timeout and Show(false) cancels it, so repeated shows keep a
+        // single timer.
         if (isShow)
+        {
+            CancelInvoke("OverTime");
             Invoke("OverTime", OVER_TIME);
+        }
         else
             CancelInvoke("OverTime");
 
