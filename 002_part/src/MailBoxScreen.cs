@@ -509,10 +509,10 @@ public class MailBoxScreen : EventMonoBehavior {
 					int splitIndex = mail.mailContent.IndexOf("-");
 					if(splitIndex > 0){
 						int timevalue = int.Parse(mail.mailContent.Substring(splitIndex+1));
-						// This writes the cut content back into the shared mail object. A later
-						// rebuild therefore finds no "-" and shows the placeholder unfilled.
-						mail.mailContent = mail.mailContent.Substring(0,splitIndex);
-						int mailContect = int.Parse(mail.mailContent);
+						// The cut content is kept in a local, so the shared mail object keeps its
+						// "-" and later rebuilds still fill the placeholder.
+						string contentId = mail.mailContent.Substring(0,splitIndex);
+						int mailContect = int.Parse(contentId);
 						mail_content = GameConf.Instance.GetRandomTextByID(mailContect);
 						mail_content = mail_content.Replace("[P1]",timevalue.ToString());
 					}else{
@@ -524,8 +524,8 @@ public class MailBoxScreen : EventMonoBehavior {
 					int splitIndex = mail.mailContent.IndexOf("-");
 					if(splitIndex > 0){
 						int timevalue = int.Parse(mail.mailContent.Substring(splitIndex+1));
-						mail.mailContent = mail.mailContent.Substring(0,splitIndex);
-						int mailContect = int.Parse(mail.mailContent);
+						string contentId = mail.mailContent.Substring(0,splitIndex);
+						int mailContect = int.Parse(contentId);
 						mail_content = GameConf.Instance.GetRandomTextByID(mailContect);
 						mail_content = mail_content.Replace("[P1]",timevalue.ToString());
 					}else{
@@ -537,8 +537,8 @@ public class MailBoxScreen : EventMonoBehavior {
 					int splitIndex = mail.mailContent.IndexOf("-");
 					if(splitIndex > 0){
 						int timevalue = int.Parse(mail.mailContent.Substring(splitIndex+1));
-						mail.mailContent = mail.mailContent.Substring(0,splitIndex);
-						int mailContect = int.Parse(mail.mailContent);
+						string contentId = mail.mailContent.Substring(0,splitIndex);
+						int mailContect = int.Parse(contentId);
 						mail_content = GameConf.Instance.GetRandomTextByID(mailContect);
 						mail_content = mail_content.Replace("[DAYS]",timevalue.ToString());
 					}else{
@@ -550,8 +550,8 @@ public class MailBoxScreen : EventMonoBehavior {
 					int splitIndex = mail.mailContent.IndexOf("-");
 					if(splitIndex > 0){
 						int timevalue = int.Parse(mail.mailContent.Substring(splitIndex+1));
-						mail.mailContent = mail.mailContent.Substring(0,splitIndex);
-						int mailContect = int.Parse(mail.mailContent);
+						string contentId = mail.mailContent.Substring(0,splitIndex);
+						int mailContect = int.Parse(contentId);
 						mail_content = GameConf.Instance.GetRandomTextByID(mailContect);
 						mail_content = mail_content.Replace("[DAYS]",timevalue.ToString());
 					}else{
