@@ -100,12 +100,11 @@ public class MailDetailScreen : EventMonoBehavior
     /// </summary>
     private void GetTime()
     {        
-        string shortTime1 = System.DateTime.Now.ToShortDateString().ToString();
+        string shortTime1 = System.DateTime.Now.ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture);
         HLog.Log("shortTime1 = " + shortTime1);
 
         int curMonth = System.DateTime.Now.Month;
-        // Takes the middle field of the short date, so the day is right only in a month/day/year
-        // culture; elsewhere int.Parse may read the wrong field or throw.
+        // Takes the middle field of the month/day/year date built above, which is the day.
         shortTime1 = shortTime1.Substring(shortTime1.IndexOf("/") + 1);
         shortTime1 = shortTime1.Remove(shortTime1.IndexOf("/"));
 
