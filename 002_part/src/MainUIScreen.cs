@@ -939,8 +939,8 @@ public class MainUIScreen : EventMonoBehavior
         WWW www = new WWW(WWW.UnEscapeURL(_url));
 
         yield return www;
-        // When the texture is non-null, an error is only logged and the texture is still applied.
-        if (www.isDone && www.texture != null)
+        // A download with an error is not applied, even though the texture is non-null.
+        if (www.isDone && string.IsNullOrEmpty(www.error) && www.texture != null)
         {
             if (!string.IsNullOrEmpty(www.error))
             {
@@ -1145,7 +1145,7 @@ public class MainUIScreen : EventMonoBehavior
 
         yield return www;
 
-        if (www.isDone && www.texture != null)
+        if (www.isDone && string.IsNullOrEmpty(www.error) && www.texture != null)
         {
             if (!string.IsNullOrEmpty(www.error))
             {
@@ -1167,6 +1167,10 @@ public class MainUIScreen : EventMonoBehavior
             HLog.Log("netpicbutton boxsize：" + _netbutton.GetComponent<BoxCollider>().size.ToString());
             _netbutton.GetComponent<BoxCollider>().size = new Vector3(1f, 1f, 1f);
             HLog.Log("download success");
+        }
+        else if (!string.IsNullOrEmpty(www.error))
+        {
+            HLog.LogWarning(www.error);
         }
 
         www.Dispose();
