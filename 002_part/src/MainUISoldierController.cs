@@ -373,6 +373,8 @@ public class MainUISoldierController : FixedUpdateLimitBehaviour
     void OnCreateHeroEvent(eHloaderEvent eventType, params object[] param)
     {
         if(eventType == eHloaderEvent.eHLE_GroupDownloadComplete
+            && m_queueCreateMsg.Count > 0 && m_queueCreateMsg[0].modelType == MODEL_TYPE.eHERO
+            && m_queueCreateMsg[0].state == loadingState.eDoing
             && ((HLoaderListenerUnit)param[0]).m_name == "SolRes"+myHeroSkinID)
         {
             SetModelToSense(6, 0, myHeroSkinID, 0, true);
@@ -647,9 +649,8 @@ public class MainUISoldierController : FixedUpdateLimitBehaviour
                 }
             }
             // Stopwatch for a stuck head: time adds up only while canCreate is false, and at 2.5
-            // seconds creation is allowed again. Because the head is then already eDoing, the
-            // eWait check blocks a restart, so a lost load callback leaves the queue stuck until
-            // it is rebuilt.
+            // seconds creation is allowed again. A head still in eDoing is then taken off the
+            // queue, so a lost load callback does not hold back the models behind it.
             if(!canCreate)
             {
                 createTime += delta;
@@ -657,6 +658,10 @@ public class MainUISoldierController : FixedUpdateLimitBehaviour
             if(createTime >= 2.5f)
             {
                 canCreate = true;
+                if(m_queueCreateMsg.Count > 0 && m_queueCreateMsg[0].state == loadingState.eDoing)
+                {
+                    endEvent();
+                }
             }
             if(canCreate)
             {
