@@ -139,8 +139,7 @@ public class MallScreen : EventMonoBehavior {
     private int golden_coupon_cost = 30;
     /// <summary>
     /// Both flags are set on click and read in OnSummonResultCallBack to OR the matching player
-    /// flag locally. They are never cleared in this class, so they stay true for the rest of this
-    /// instance's life.
+    /// flag locally. OnSummonResultCallBack clears them after each reply.
     /// </summary>
     private bool m_bFirstFreeSummon = false;    //当前抽卡为首次免费抽卡
     private bool m_bFirstCostSummon = false;    //当前抽卡为首次付费抽卡
@@ -625,8 +624,9 @@ public class MallScreen : EventMonoBehavior {
         m_listMallItems.Sort(MallComparisonFunc);
         foreach (var iter in m_listMallItems)
         {
+            MallTemplate logTemplate = GameConf.Instance.GetMallTemplateByID(iter.shop_id);
             HLog.LogError("[DEV]--------- ShowGiftShop  itemId: " + iter.item_id + "order: " +
-                GameConf.Instance.GetMallTemplateByID(iter.shop_id).sortOrder);
+                (logTemplate != null ? logTemplate.sortOrder.ToString() : "null"));
         }
         StartCoroutine(ShowGiftShopCoroutine());
     }
@@ -785,8 +785,9 @@ public class MallScreen : EventMonoBehavior {
         m_listMallItems.Sort(MallComparisonFunc);
         foreach (var iter in m_listMallItems)
         {
+            MallTemplate logTemplate = GameConf.Instance.GetMallTemplateByID(iter.shop_id);
             HLog.LogError("[DEV]--------- ShowItemShop  itemId: " + iter.item_id + "order: " +
-                GameConf.Instance.GetMallTemplateByID(iter.shop_id).sortOrder);
+                (logTemplate != null ? logTemplate.sortOrder.ToString() : "null"));
         }
         StartCoroutine(ShowItemShopCoroutine());
     }
@@ -2148,6 +2149,8 @@ public class MallScreen : EventMonoBehavior {
         {
             uiAttachment.Instance.ToMall();
         }
+        m_bFirstFreeSummon = false;
+        m_bFirstCostSummon = false;
     }
     /// <summary>
     /// SoldierConvernToSoul starts at once: its 4s wait runs alongside this 2.133s wait for the
