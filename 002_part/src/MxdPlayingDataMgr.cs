@@ -79,7 +79,7 @@ public class MxdPlayingDataMgr
 	{
 		foreach(ChuZhanSoldier soldier in m_ChuZhanJiuGong)
 		{
-			if(soldier != null && soldier.remainBlood > 0){
+			if(soldier != null && soldier.soldierbaseinfoIn9G.user_soldier_id != 0 && soldier.remainBlood > 0){
 				return true;
 			}
 		}
