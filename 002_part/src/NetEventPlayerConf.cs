@@ -35,6 +35,7 @@ public class NetEventPlayerConf : NetEvent
 			{
 				helper.Serialize(ref SoldierIDs[i].user_soldier_id);
 				helper.Serialize(ref SoldierIDs[i].soldier_id);
+				useless = SoldierIDs[i].soldier_level;
 				helper.Serialize(ref useless);
 				SoldierIDs[i].SoldierLevel = useless;
 				
