@@ -382,9 +382,12 @@ public class NewTutorialManager
                 }
                 else if (m_currTutorialType == eTutorialType.eOnMask)
                 {
-                    if (null != m_tutorialMask)
+                    if (!ReferenceEquals(m_tutorialMask, null))
                     {
-                        m_tutorialMask.DestroyTutorialMask();
+                        if (null != m_tutorialMask)
+                        {
+                            m_tutorialMask.DestroyTutorialMask();
+                        }
                         m_tutorialMask = null;
                         isComfrim = true;
                     }
