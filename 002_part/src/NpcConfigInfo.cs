@@ -1173,9 +1173,8 @@ public class TodoListTemplate
         m_EventParams[3]=  (byte)(int)objs[i++];
 		m_EventTitle    =  (string)objs[i++];
         m_Descript      =  (string)objs[i++];
-        // The value passes through a byte cast, so only the low eight bits are kept: 300 becomes
-        // 44.
-        m_EventValue    =  (byte)(int)objs[i++];
+        // The value is read as a full int, so values above 255 are kept whole.
+        m_EventValue    =  (int)objs[i++];
         m_EventType      = (TodoListEventType.EventType)(int)objs[i++];
         m_EventParam1    = (TodoListEventType.EventParam1)(int)objs[i++];
         m_EventParam2    =  (string)objs[i++];
