@@ -196,6 +196,14 @@ public class OnlineUpgradeManager : MonoBehaviour
                     HLog.LogError("content of tip is " + www.text);
 
                     www.Dispose();
+                    if (m_curTryCount >= MAX_TRY_LOAD_COUNT)
+                    {
+                        m_curTryCount = 0;
+                        OnTimeOut(LoginTimeOutEnum.mainTreeDownload);
+                        yield break;
+                    }
+                    m_curTryCount++;
+                    yield return new WaitForSeconds(2);
                     StartCoroutine(WWWDownloadResourceList());
                     yield break;
                 }
@@ -207,6 +215,7 @@ public class OnlineUpgradeManager : MonoBehaviour
             
             
             HLog.LogError("content of tip is " + www.text);
+            m_curTryCount = 0;
             //解析远程服务器资源列表
             VersionManager.Instance.ParseServerResourceList(www.text);
             //开始下载资源
@@ -285,6 +294,20 @@ public class OnlineUpgradeManager : MonoBehaviour
                 www.Dispose();
                 int timeoutid = timeoutList[full_url];
                 uiAttachment.Instance.ShutDownPNetTimeOut(timeoutid);
+                if (m_curTryCount >= MAX_TRY_LOAD_COUNT)
+                {
+                    HLog.LogError("OnlineUpgradeManager DownloadAndCache, md5 mismatch, upgrade fail!!!  " + resource_item.url);
+                    if (MessageDialog.Instance == null && m_MsgBox != null)
+                    {
+                        m_MsgBox.SetActive(true);
+                        UIEventListener.Get(MessageDialog.Instance.transform.FindChild("Button").gameObject).onClick +=
+                            OnRelogin;
+                        MessageDialog.Instance.Show(new TotemString(10000585).GetSystemString(), EMESSAGEDIALOG.DIALOG_BOX,
+                            gameObject, "OnRelogin");
+                    }
+                    yield break;
+                }
+                m_curTryCount++;
                 yield return new WaitForSeconds(2);
 
                 StartCoroutine(DownloadAndCache(resource_item));
