@@ -16,6 +16,8 @@ internal class PVEEntrance : EventMonoBehavior
     private bool m_isBossDown;
     //灰色图集，用于设置关卡未开启的图片
     private UIAtlas m_GrayAtlas;
+    //正常图集，用于关卡开启后恢复图片
+    private UIAtlas m_NormalAtlas;
     //当前的关卡挑战信息
     Dictionary<int, short> m_curLevelDic = new Dictionary<int, short>();
     private void Awake()
@@ -35,6 +37,7 @@ internal class PVEEntrance : EventMonoBehavior
         if (obj != null)
         {
             UIAtlas atlas = obj.GetComponent<UIAtlas>();
+            m_NormalAtlas = atlas;
             m_GrayAtlas = Instantiate(atlas) as UIAtlas;
             m_GrayAtlas.name = "grayatlas";
             Material mat = Instantiate(atlas.spriteMaterial) as Material;
@@ -262,6 +265,10 @@ internal class PVEEntrance : EventMonoBehavior
                 UIEventListener.Get(trans.gameObject).onClick = OnMapClick;
                 trans.FindChild("Name").gameObject.SetActive(true);
                 UISprite spr = trans.FindChild("Background").GetComponent<UISprite>();
+                if (spr.atlas == m_GrayAtlas && m_NormalAtlas != null)
+                {
+                    spr.atlas = m_NormalAtlas;
+                }
                 spr.spriteName = "map" + index;
                 spr.MakePixelPerfect();
                 TotemString selectedText = new TotemString();
