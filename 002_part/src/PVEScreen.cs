@@ -777,8 +777,8 @@ internal class PVEScreen : EventMonoBehavior
 	    {
             // The drag amount is a 0 to 1 fraction, so the focused row's offset is divided by the
             // scrollable length. When the rows fit inside the clip, the length is zero or less and
-            // the fraction is not a valid amount.
-            _dp.SetDragAmount((float)(index * height) / total, 0, false);
+            // the amount stays 0.
+            _dp.SetDragAmount(total > 0 ? (float)(index * height) / total : 0f, 0, false);
 	    }
         
 
