@@ -607,11 +607,11 @@ internal class PVPOfflineCallback : PNetCallback
 	
 	/// <summary>
 	/// Reads the entry at Duel_Index in the screen's list, so a duel must have been chosen before
-	/// this runs. Returns true when is_robot equals zero.
+	/// this runs. Returns true when is_robot is not zero.
 	/// </summary>
 	private bool IsTargetRobot()
 	{
-		if(m_pvpofflineScreen.offlineChallengePlayInfo[PVPOffline.Duel_Index].is_robot == 0)
+		if(m_pvpofflineScreen.offlineChallengePlayInfo[PVPOffline.Duel_Index].is_robot != 0)
 		{
 			return true;
 		}
