@@ -36,7 +36,7 @@ using UnityEngine;
         void Awake()
         {
             transform.FindChild("Result_Detail/Btn_Skip/Label").GetComponent<TotemUILabel>().SetText(new TotemString(10000074, Color.yellow));
-            transform.FindChild("Result_Detail/Item1/Label_SPOILS").GetComponent<TotemUILabel>().SetText(new TotemString(string.Format("{0}:", 10000118), Color.yellow));
+            transform.FindChild("Result_Detail/Item1/Label_SPOILS").GetComponent<TotemUILabel>().SetText(new TotemString(string.Format("{0}:", new TotemString(10000118).GetSystemString()), Color.yellow));
             transform.FindChild("Result_Detail/Item0/Label_RESULT").GetComponent<TotemUILabel>().SetText(new TotemString(10000144, Color.yellow));
 
             ResultPopUp.transform.FindChild("Title").GetComponent<TotemUILabel>().SetText(new TotemString(10000119, Color.white));
