@@ -123,8 +123,7 @@ public class PVPRotation : MonoBehaviour
         p7.alpha = GetPanelAlpha(panel7.position.z);
         p8.alpha = GetPanelAlpha(panel8.position.z);
 
-        // a keeps the lowest z panel1 has reached; it is never reset, so later stop requests can
-        // fire at once.
+        // a keeps the lowest z panel1 has reached since the latest stop request.
         if (is_need_stop_rotation)
         {
             abc = panel1.position.z;
@@ -158,6 +157,7 @@ public class PVPRotation : MonoBehaviour
     /// </summary>
     public void SetObjectToTop()
     {
+        a = 0;
         is_need_stop_rotation = true;
     }
 
