@@ -1078,6 +1078,7 @@ class PVPScreen : EventMonoBehavior
             StartMatch();
             // Lag monitoring starts only once a search is running. Cancel stops it by the same
             // string name.
+            StopCoroutine("CheckNetState");
             StartCoroutine("CheckNetState");
 
             GameController.Instance.PlayUISoundEnterBattle();
@@ -1188,8 +1189,11 @@ class PVPScreen : EventMonoBehavior
     {
         PNet.pNet.Instance.CancelMatchGame();
         UpdateAnnounce(ANNOUNCE_TYPE.ANNOUNCE_EMPTY, false);
-        var Ani = m_pvpRotation.transform.FindChild("Spin").GetComponent<Spin>();
-        Ani.rotationsPerSecond = new Vector3(-0.1f, 0f, 0f);
+        if (m_pvpRotation != null)
+        {
+            var Ani = m_pvpRotation.transform.FindChild("Spin").GetComponent<Spin>();
+            Ani.rotationsPerSecond = new Vector3(-0.1f, 0f, 0f);
+        }
         SetBtnCancelActive(false);
         BtnMatch.SetActive(true);
         UpdateAnnounce(ANNOUNCE_TYPE.ANNOUNCE_SYSTEM,false);
