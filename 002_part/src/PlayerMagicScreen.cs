@@ -32,6 +32,10 @@ public class PlayerMagicScreen : EventMonoBehavior
 	/// </summary>
 	public void setCurMagic(PlayerJinengTemplate template,bool isPlayAnim)
 	{
+		if(template == null)
+		{
+			return;
+		}
 		m_curMagic = template;
 		m_isPlayAnim = isPlayAnim;
 
