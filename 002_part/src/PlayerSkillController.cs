@@ -859,10 +859,13 @@ public class PlayerSkillController : LordarixBehaviour
                 // dividing by zero.
                 m_iTriggerTimes = 1;
             }
-            // A process time shorter than one interval yields zero ticks; then no coroutine is
-            // started and nothing ends the skill from here.
+            // A process time shorter than one interval yields zero ticks; then no tick runs and
+            // the skill ends after its process time.
             if (m_iTriggerTimes <= 0)
+            {
+                myStartCoroutine(EndDanciJineng(m_fProcessTimer));
                 return;
+            }
             HLog.Log("myStartCoroutine(TriggerJiNengEffect(m_fFirstTriggerTimer:" + m_fFirstTriggerTimer + " At" + NetEventManager.Instance.curTime);
             myStartCoroutine(TriggerJiNengEffect(m_fFirstTriggerTimer));
         }
@@ -1194,7 +1197,7 @@ public class PlayerSkillController : LordarixBehaviour
             SoldierController minLeftHpSol = null;
             foreach (SoldierController sol in header.Soldiers)
             {
-                if (!sol.IsRealDie && sol.HP < minLeftHp && sol.HP > 0)
+                if (sol != null && !sol.IsRealDie && sol.HP < minLeftHp && sol.HP > 0)
                 {
                     minLeftHpSol = sol;
                     minLeftHp = sol.HP;
