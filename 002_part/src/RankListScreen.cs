@@ -1016,7 +1016,7 @@ internal class RankListScreen : EventMonoBehavior {
         GameController.Instance.PlayUISoundSelectItem();
         int iTemp = 0;
         string strName = rank_item.name;
-        strName = strName.Substring(RANK_ITEM_NAME.Length);
+        strName = strName.StartsWith(RANK_ITEM_NAME) ? strName.Substring(RANK_ITEM_NAME.Length) : string.Empty;
         if (int.TryParse(strName, out iTemp))
         {
             mCurrentSelectRankItemIndex = iTemp;
