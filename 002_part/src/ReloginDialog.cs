@@ -22,7 +22,13 @@ internal class ReloginDialog : EventMonoBehavior {
 	/// </summary>
 	void Awake() {
 		if(null != m_instance) {
-			DestroyImmediate(m_instance);
+			GameObject oldRoot = m_instance.transform.parent.gameObject;
+			if(null != m_instance.pop_camera) {
+				DestroyImmediate(m_instance.pop_camera);
+			}
+			if(null != oldRoot) {
+				DestroyImmediate(oldRoot);
+			}
 		}
 		m_instance = this;
 		DontDestroyOnLoad(transform.parent.gameObject);
