@@ -130,7 +130,7 @@ public class LoaderController : MonoBehaviour {
 
 	public static void Destroy() {
 		if(!m_Disposed && m_Instance != null) {
-			// The instance reference is dropped, but the GameObject is not destroyed here. Once
+			// The instance reference is dropped and the GameObject is destroyed. Once
 			// m_Disposed is set, a later Destroy call does nothing.
 			m_Instance.StopAllCoroutines();
 
@@ -140,6 +140,8 @@ public class LoaderController : MonoBehaviour {
 			m_Instance.m_AssetsInPackageLoadTask.Clear ();
 			m_Instance.m_LoadRequestMap  = null;
 			m_Instance.m_LoadingItemList = null;
+			m_Instance.enabled = false;
+			UnityEngine.Object.Destroy(m_Instance.gameObject);
 			m_Instance = null;
 			m_Disposed = true;
 		}	
@@ -238,7 +240,7 @@ public class LoaderController : MonoBehaviour {
 	public void CheckLoadAsyncUnits()
 	{
 		List<string> removeList = new List<string>();
-		foreach(KeyValuePair<string,AsyncLoadUnit> kvp in m_LoadRequestMap)
+		foreach(KeyValuePair<string,AsyncLoadUnit> kvp in new List<KeyValuePair<string,AsyncLoadUnit>>(m_LoadRequestMap))
 		{
 			if(kvp.Value.m_listener == null){
 				removeList.Add(kvp.Key);
@@ -249,11 +251,11 @@ public class LoaderController : MonoBehaviour {
 				// The key is split on '#'. A package or asset name that contains '#' will be split
 				// at the wrong place.
 				string[] strKeys=kvp.Key.Split('#');
+				m_LoadRequestMap.Remove(kvp.Key);
 				if(strKeys.Length == 1)
 				kvp.Value.m_listener(kvp.Value.m_request.asset,strKeys[0],string.Empty);
 				else
 				kvp.Value.m_listener(kvp.Value.m_request.asset,strKeys[0],strKeys[1]); //最好连着Suffix一起，asset是包含后缀的。
-				removeList.Add(kvp.Key);
 			}
 		}
 		
