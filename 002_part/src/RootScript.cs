@@ -460,6 +460,7 @@ class RootScript : EventMonoBehavior
                     }
                     // Returning here also skips AddIntoList, so m_listObjScreen stays empty until
                     // HideAllScreenWithoutMall fills it on first use.
+                    GameController.Instance.is_need_show_settle_page = false;
                     return;
                 }
                 if (GameController.Instance.IsSinglePlayer && GameController.Instance.gamePlayMode == GamePlayMode.eGPM_Normal)
