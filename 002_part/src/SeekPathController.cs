@@ -556,7 +556,7 @@ public class SeekPathController : MonoBehaviour
 		HeadquarterController hqCtrl = (HeadquarterController)HeadQuarterObj.GetComponent (typeof(HeadquarterController));
 
 		bool isDown = false;
-		if (this.m_currentCrossLine.y > hqCtrl.CurrentCrossLineZ)
+		if (this.m_currentCrossLine.y < hqCtrl.CurrentCrossLineZ)
 			isDown = true;
 		ArrayList rhythm = searchPathToNick (m_currentCrossLine.x, m_currentCrossLine.y, isDown, iDir);
 
@@ -774,7 +774,7 @@ public class SeekPathController : MonoBehaviour
 	/// </summary>
 	public bool isArriveEntrance()
 	{
-		if (m_afterNextPathNode == null) {
+		if (m_afterNextPathNode == null || m_nextPathEntrance == null) {
 			return false;
 		}
 
@@ -1691,8 +1691,11 @@ public class SeekPathController : MonoBehaviour
             m_currentPathNodePair = new KeyValuePair<int, int>(-1, -1);
         }
         m_afterNextPathNode = GirdManager.m_instance.GetNodeByID(AfterNextNodeID);
+        if (m_currentPathNode != null && m_nextPathNode != null)
+        {
 		int dir = (int)m_currentPathNode.GetNodeToNodeDir(m_iParty,m_nextPathNode);
         m_nextPathEntrance = m_nextPathNode.GetEntrance (m_iSeat,m_iParty,m_currentPathNode,dir);
+        }
     }
 
     /// <summary>
