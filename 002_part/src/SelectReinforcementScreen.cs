@@ -421,6 +421,10 @@ internal class SelectReinforcementScreen : EventMonoBehavior
         tableTrans.GetComponent<UITable>().repositionNow = true;
         pNet.Instance.GetLocalPlayer().DeleteSocialHuman(lst_friends[cur_selected_index].userID, SOCIAL_RELATION_TYPE.FRIEND);
         lst_friends.RemoveAt(cur_selected_index);
+        for (int index = cur_selected_index + 1; index <= lst_friends.Count; ++index)
+        {
+            tableTrans.FindChild(DEMO_NAME + index).name = DEMO_NAME + (index - 1);
+        }
         pre_selected_index = -1;
         cur_selected_index = -1;
     }
