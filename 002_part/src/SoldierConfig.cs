@@ -151,7 +151,7 @@ public class SoldierConfig : EventMonoBehavior {
 	}
 	
 	/// <summary>
-	/// Orders by soldier_id descending; equal IDs return 1 rather than 0.
+	/// Orders by soldier_id descending; equal IDs return 0.
 	/// </summary>
 	static int MyComparisonFunc1(SoldierAttribute attr1, SoldierAttribute attr2)
 	{
@@ -178,7 +178,7 @@ public class SoldierConfig : EventMonoBehavior {
         }
 		else
 		{//当id相等时
-			reslut = 1;
+			reslut = 0;
 		}
 		
         return reslut;
@@ -215,7 +215,7 @@ public class SoldierConfig : EventMonoBehavior {
 		{//当星级相等就按id排序
 			reslut = -1;
 		}
-		else
+		else if(attr1.soldier_id < attr2.soldier_id)
 		{
 			reslut = 1;
 		}
