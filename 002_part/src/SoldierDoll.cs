@@ -591,9 +591,6 @@ public class SoldierDoll
                         UnityEngine.Object.DestroyImmediate(animation);
                     }
                 }
-                // Destroy is deferred to the end of the frame, unlike the DestroyImmediate calls
-                // used elsewhere.
-                UnityEngine.Object.Destroy(gameObject2);
                 break;
             }
         }
