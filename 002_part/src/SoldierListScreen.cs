@@ -450,6 +450,9 @@ public class SoldierListScreen : EventMonoBehavior
        	// The filtered and sorted soldier IDs. Paging and the detail screen both index into this
        	// list.
        	m_SavedList = GameUISettings.Instance.DataPickAndSort();
+       	int lastPageIndex = (m_SavedList.Count - 1) / GameUISettings.SoldierListCardPerPage;
+       	if(pageindex > lastPageIndex)
+       		pageindex = lastPageIndex;
        	StartCoroutine(TestpageDown());	   
 	}
 	
