@@ -242,7 +242,7 @@ public class SoldierTalkController : EventMonoBehavior
             //1 如果该animation已经到时间但是还在播放的话 推迟放弃该Animation 您跳回移动Moving事件
             if (m_curEventUnit.m_waitParam <= TMath.Epsilon && !IsPlaying())
             {
-                m_eventQueue.RemoveAt(0);
+                if (m_eventQueue.Count > 0) m_eventQueue.RemoveAt(0);
 
                 // Story NPCs never run dry: an empty queue gets another ten-play idle, so
                 // EndEventUnit is not reached for them.
@@ -733,6 +733,9 @@ public class SoldierTalkController : EventMonoBehavior
                     break;
                 case eSoldierEventType.SKILL_1:
                     PlayAnimation(eFixedAnimName.eSkill_1);
+                    break;
+                case eSoldierEventType.FAINT:
+                    PlayAnimation(eFixedAnimName.eFaint);
                     break;
                 case eSoldierEventType.SKILL_2:
                     PlayAnimation(eFixedAnimName.eSkill_2);
