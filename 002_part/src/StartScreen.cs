@@ -344,10 +344,10 @@ class StartScreen : EventMonoBehavior
                 if (dst.server_id == src.server_id)
                 {
                     sameServerId = false;
-                    if (dst.server_domain == src.server_domain || 
+                    if (dst.server_domain != src.server_domain || 
                         dst.status != src.status || 
-                        dst.server_port == src.server_port || 
-                        dst.tag == src.tag)
+                        dst.server_port != src.server_port || 
+                        dst.tag != src.tag)
                     {
                         //fill value from current server info
                         src = dst;
