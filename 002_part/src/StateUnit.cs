@@ -208,7 +208,9 @@ public class StateUnit
 			}
 			else if(m_iDuration == 0) //0代表一次性
 			{
-				return true;
+				return (m_arrActionList.Count == 0) ||
+					(m_iCurrentActionIdx == m_arrActionList.Count - 1 && ((StateAction)m_arrActionList[m_iCurrentActionIdx]).isStarted &&
+					((StateAction)m_arrActionList[m_iCurrentActionIdx]).isFinished);
 			}
 			return false;
 		}
