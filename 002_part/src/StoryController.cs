@@ -47,7 +47,7 @@ public class StoryController  {
     void RegisterEvent()
     {
         // Handlers are added with += on every Init call, so calling Init twice makes each win or
-        // task fire CheckNewStory twice; duplicates are not filtered when inserted.
+        // task fire CheckNewStory twice; stories already queued are skipped.
         GameActionMgr.Instance.OnPVEWinTimesHandler += OnPveWin;
         GameActionMgr.Instance.OnTaskCompleteHandler += OnTaskComplete;
     }
@@ -111,7 +111,7 @@ public class StoryController  {
 
     /// <summary>
     /// Scans every template; a match needs both the condition type and parameter to equal the
-    /// event, and the story must not be finished. Already-queued stories can be inserted again.
+    /// event, and the story must not be finished. Already-queued stories are not inserted again.
     /// </summary>
     bool CheckNewStory(STORY_CONDITION condition_type, int condition_value)
     {
@@ -119,7 +119,7 @@ public class StoryController  {
         for (int i = 0; i < GameConf.Instance.m_conf_story_template.m_story_templates.Length; i++)
         {
             StoryTemplate story = GameConf.Instance.m_conf_story_template.m_story_templates[i];
-            if (story.condition == condition_type && story.condition_param == condition_value && !IsFinishedStory(story.story_id))
+            if (story.condition == condition_type && story.condition_param == condition_value && !IsFinishedStory(story.story_id) && !m_new_story_list.Contains(story))
             {
                 InsertNewStory(story);
                 find_new = true;
