@@ -278,9 +278,8 @@ public class StoryScreen : MonoBehaviour {
             GameObject shadowObj = ResManager.Instance.GetCachedGameObjectInMainAsset("shadow_plane");
             if (shadowObj != null)
             {
-                // Assumes the model was placed; a role skipped by PlaceRoleModel with a nonzero
-                // position leaves model_game_object null.
-                if (m_player_position != null && m_player_position.position_index != 0) // 不等于0位置没有人
+                // Roles skipped by PlaceRoleModel leave model_game_object null and get no shadow.
+                if (m_player_position != null && m_player_position.position_index != 0 && m_player_position.model_game_object != null) // 不等于0位置没有人
                 {
                     GameObject obj = Instantiate(shadowObj) as GameObject;
                     obj.SetActiveRecursively(true);
@@ -289,7 +288,7 @@ public class StoryScreen : MonoBehaviour {
                     obj.transform.localPosition = new Vector3(0, 0.1f, 0);
                 }
 
-                if (m_main_npc_position != null && m_main_npc_position.position_index != 0) // 不等于0位置没有人
+                if (m_main_npc_position != null && m_main_npc_position.position_index != 0 && m_main_npc_position.model_game_object != null) // 不等于0位置没有人
                 {
                     GameObject obj = Instantiate(shadowObj) as GameObject;
                     obj.SetActive(true);
@@ -299,7 +298,7 @@ public class StoryScreen : MonoBehaviour {
                     obj.active = true;
                 }
 
-                if (m_follow_npc_position_1 != null && m_follow_npc_position_1.position_index != 0) // 不等于0位置没有人
+                if (m_follow_npc_position_1 != null && m_follow_npc_position_1.position_index != 0 && m_follow_npc_position_1.model_game_object != null) // 不等于0位置没有人
                 {
                     GameObject obj = Instantiate(shadowObj) as GameObject;
                     obj.SetActiveRecursively(true);
@@ -308,7 +307,7 @@ public class StoryScreen : MonoBehaviour {
                     obj.transform.localPosition = new Vector3(0, 0.1f, 0);
                 }
 
-                if (m_follow_npc_position_2 != null && m_follow_npc_position_2.position_index != 0) // 不等于0位置没有人
+                if (m_follow_npc_position_2 != null && m_follow_npc_position_2.position_index != 0 && m_follow_npc_position_2.model_game_object != null) // 不等于0位置没有人
                 {
                     GameObject obj = Instantiate(shadowObj) as GameObject;
                     obj.SetActiveRecursively(true);
@@ -370,6 +369,13 @@ public class StoryScreen : MonoBehaviour {
             sample_soldier = ResManager.Instance.GetCachedSoldierGameObject(read_skinID);
         }
 
+
+        // Followers are parented to the main NPC model, so they are skipped when it was not placed.
+        if (role_position.role_type == ROLE_TYPE.FOLLOW_NPC && m_main_npc_position.model_game_object == null)
+        {
+            HLog.LogWarning("StoryScreen PlaceRoleModel, main npc not placed, skip follow npc " + read_skinID);
+            return;
+        }
 
         role_position.model_game_object = (GameObject)Instantiate(sample_soldier);
         role_position.model_game_object.SetActiveRecursively(true);
@@ -463,7 +469,7 @@ public class StoryScreen : MonoBehaviour {
 
         HLog.LogError("clipname = " + clip_name);
         
-        if (null != m_follow_npc_position_1)
+        if (null != m_follow_npc_position_1 && null != m_follow_npc_position_1.model_game_object)
         {
             AnimationController anim_ctrl = m_follow_npc_position_1.model_game_object.GetComponent<AnimationController>();
             if (null != anim_ctrl)
@@ -475,7 +481,7 @@ public class StoryScreen : MonoBehaviour {
  
        
 
-        if (null != m_follow_npc_position_2)
+        if (null != m_follow_npc_position_2 && null != m_follow_npc_position_2.model_game_object)
         {
             AnimationController anim_ctrl = m_follow_npc_position_2.model_game_object.GetComponent<AnimationController>();
             if (null != anim_ctrl)
@@ -489,7 +495,7 @@ public class StoryScreen : MonoBehaviour {
     public void SwitchMainNPCAnimation(eFixedAnimName clip_index)
     {
 
-        if (null != m_main_npc_position)
+        if (null != m_main_npc_position && null != m_main_npc_position.model_game_object)
         {
             SoldierTalkController soldier_avatar_ctrl = m_main_npc_position.model_game_object.GetComponent<SoldierTalkController>();
             if (null != soldier_avatar_ctrl)
@@ -505,7 +511,7 @@ public class StoryScreen : MonoBehaviour {
     // clip_name见FixedAnimName.cs
     public void SwitchPlayerAnimation(eFixedAnimName clip_index)
     {
-        if (null != m_player_position)
+        if (null != m_player_position && null != m_player_position.model_game_object)
         {
             AnimationController anim_ctrl = m_player_position.model_game_object.GetComponent<AnimationController>();
 
