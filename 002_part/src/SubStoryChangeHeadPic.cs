@@ -27,16 +27,17 @@ class SubStoryChangeHeadPic : SubStory
 			return;
 		}
 
-		// Item indices count only the kept entries, but the clicked index is later used directly
-		// on this full list. It lines up only while the skipped entry comes after every kept one.
-		HeadPicList = GameConf.Instance.GetPlayerHeadPicList()	;
+		// Only the kept entries go into this list, so item indices line up with it directly.
+		List<PlayerHeroTemplate> conf_list = GameConf.Instance.GetPlayerHeadPicList()	;
+		HeadPicList = new List<PlayerHeroTemplate>();
 		Transform item_table = transform.FindChild("ItemToChoose/DragPanel/Table");
 		int index = 0;
-		foreach(PlayerHeroTemplate i in HeadPicList)
+		foreach(PlayerHeroTemplate i in conf_list)
 		{
 			// Entries with icon id 9999 are left out of the list.
 			if(i.m_head_icon_id==9999)//9999去掉
 				continue;
+		   HeadPicList.Add(i);
 		   GameObject item = Instantiate(DemoObject) as GameObject; 
 		   // The name's numeric suffix is the index that OnItemClick parses back out.
 		   item.name = ITEM_NAME + index;
