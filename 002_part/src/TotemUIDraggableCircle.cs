@@ -225,8 +225,8 @@ public class TotemUIDraggableCircle : MonoBehaviour
         // of it.
         RotateGameObject(new_item, -(last_index-1) * euler_each_item);
 
-        // Only items 0 to 3 start visible.
-        if (3 < last_index)
+        // Only the last item starts hidden; rotating the node toggles it and item 0.
+        if (item_count - 1 == last_index)
         {
             new_item.SetActiveRecursively(false); 
         }
