@@ -231,7 +231,7 @@ public class TwistEffect : MonoBehaviour
         // The radial blur material is not checked here, and slot 1 uses its field directly, so it
         // relies on Start or PlayEffect having created it.
         if (warfogMaterial != null && twistMaterial != null &&
-			m_pastePicMaterial != null)
+			pastePicMaterial != null)
 		{
 			// Two temporary targets are swapped back and forth, so any number of enabled passes
 			// needs only two buffers.
