@@ -279,8 +279,8 @@ public class UnlockMoudleManager
     }
 
     /// <summary>
-    /// Evaluates the configured condition live and ignores m_Unlocked. So a Manual entry reads as
-    /// locked here even after ManualUnlock, and an unknown condition type counts as unlocked. A
+    /// Evaluates the configured condition live. A Manual entry reads the stored m_Unlocked flag,
+    /// so it opens after ManualUnlock, and an unknown condition type counts as unlocked. A
     /// null info (id not configured) counts as locked.
     /// </summary>
     private bool IsMoudleUnlocked(UnlockMoudleInfo info)
@@ -305,7 +305,8 @@ public class UnlockMoudleManager
                 }
                 break;
             case eUnlockConditionType.eUCT_Manual:
-                return false;
+                int manualIndex = m_UnlockMoudleInfos.IndexOf(info);
+                return manualIndex >= 0 && manualIndex < m_Unlocked.Count && m_Unlocked[manualIndex];
             default:
                 return true;
         }
