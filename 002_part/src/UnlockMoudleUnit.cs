@@ -218,7 +218,7 @@ public class UnlockMoudleUnit :EventMonoBehavior, IUnlockMoudleUnit
 	        // showing a halo.
 	        case eGameSystemType.eGST_Barrack:
 					if (mMoudleType == eGameMoudleType.eGMT_Barrack_Titel) {
-						if (RootScript.Instance != null) {
+						if (RootScript.Instance != null && RootScript.Instance.m_mainUI != null) {
 							CommonTutorialMgr.instance.PostCommonTutorialAction (
 								eCommonTutorialType.eClickBarrack, RootScript.Instance.m_mainUI.transform);
 						}
