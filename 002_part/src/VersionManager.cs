@@ -813,7 +813,7 @@ public class VersionManager
 		string[] array = line.Split(new string[]
 		{
 			"@"
-		}, StringSplitOptions.RemoveEmptyEntries);
+		}, fromServer ? StringSplitOptions.RemoveEmptyEntries : StringSplitOptions.None);
 		LoaderConfigItem loaderConfigItem = new LoaderConfigItem();
 		if (array.Length < 2)
 		{
