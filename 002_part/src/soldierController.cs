@@ -2794,7 +2794,7 @@ public class SoldierController : ActorController
 
                 }
                 //远程攻击减伤
-                if (jiNeng.attack_type == AttackType.FarAttack)
+                if (jiNeng != null && jiNeng.attack_type == AttackType.FarAttack)
                 {
                     float tamp = hurt;
                     float factorA = BuffMgr.caculateValue(JnBuffEffectType.jiaYuanChengHurt, JnBuffEffectType.jianYuanChengHurt, ParamDataType.BaiFenBi);
@@ -2803,7 +2803,7 @@ public class SoldierController : ActorController
                     hurt = hurt + factorB;
                
                 }
-                else if (jiNeng.attack_type == AttackType.NearAttack)
+                else if (jiNeng != null && jiNeng.attack_type == AttackType.NearAttack)
                 {
                     float tamp = hurt;
                     float factorA = BuffMgr.caculateValue(JnBuffEffectType.jiaJinZhanHurt, JnBuffEffectType.jianmianJinZhanHurt, ParamDataType.BaiFenBi);
@@ -2811,7 +2811,7 @@ public class SoldierController : ActorController
                     float factorB = BuffMgr.caculateValue(JnBuffEffectType.jiaJinZhanHurt, JnBuffEffectType.jianmianJinZhanHurt, ParamDataType.guDingZhi);
                     hurt = hurt + factorB;
                 }
-                else if (jiNeng.attack_type == AttackType.MagicAttack)
+                else if (jiNeng != null && jiNeng.attack_type == AttackType.MagicAttack)
                 {
                     float tamp = hurt;
                     float factorA = BuffMgr.caculateValue(JnBuffEffectType.jiaMofaHurt, JnBuffEffectType.jianmianMofaHurt, ParamDataType.BaiFenBi);
@@ -2834,7 +2834,7 @@ public class SoldierController : ActorController
             if (GameController.Instance.gamePlayMode == GamePlayMode.eGPM_WorldBoss 
                 && iOwnerSeat == GameController.Instance.LocalPlayer.Seat)
             {
-                if (attackerSC.HP > 0)
+                if (attackerSC == null || attackerSC.HP > 0)
                 {
                     bool isSpecial = GameController.Instance.IsSpecialSoldier(srcSoldierID);
                     if (isSpecial)
