@@ -85,18 +85,18 @@ public partial class uiHalo : EventMonoBehavior
     public void setObjPreCube(float width, float heigth, float duration,float scale)
     {
         m_scale = scale;
-        // The scale is applied to the stored size, so a second call with a scale other than 1
-        // scales the already scaled size again.
-        m_width = width * scale;
-        m_height = heigth * scale;
+        // The stored size stays unscaled; the scale is applied to the frame below, so repeated
+        // calls do not scale it again.
+        m_width = width;
+        m_height = heigth;
         m_duration = duration;
         // Speed is perimeter over duration, e.g. a 10 by 10 frame over 2 seconds is 40 units at 20
         // per second.
-        m_length = (m_width + m_height) * 2f;
+        m_length = (m_width + m_height) * 2f * scale;
         m_speed = m_length / m_duration;
 
-        height2 = m_height / 2f;
-        width2 = m_width / 2f;
+        height2 = m_height * scale / 2f;
+        width2 = m_width * scale / 2f;
 
         //顺时针运动
         m_arrPoint[0] = new Vector2(m_PointCenter.x + width2, m_PointCenter.y + height2);//右上
