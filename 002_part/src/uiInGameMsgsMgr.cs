@@ -155,7 +155,7 @@ class uiInGameMsgsMgr
         m_strFlyingMsg = msg;
 
         if (m_curFlyEle != null) { }
-        else if (m_curFlyEle == null) { }
+        else if (m_curFlyEle == null) { m_curFlyEle = new FlyingElement(); }
 
         if (m_curFlyEle != null)
         {
