@@ -366,14 +366,15 @@ public class uiQuestMgr :  IUnlockMoudleUnit
         m_listDoneQuest.Clear();
         m_listCurMainQuest.Clear();
         m_listCurDailyQuest.Clear();
+        m_listCurDailyEndQuest.Clear();
         m_listCurBranchQuest.Clear();
     }
 
     public bool FillAllQuestList(bool isFillAllDoneList)
     {
         // Rebuilds every derived list from the server's current quest records.
-        // m_listAllHadDoneQuest, m_listAcceptingQuest and m_listCurDailyEndQuest are not cleared
-        // here, so they keep entries from earlier passes.
+        // m_listAllHadDoneQuest and m_listAcceptingQuest are not cleared here, so they keep
+        // entries from earlier passes.
         releaseAllList();
         List<quest_info> questList = PNet.pNet.Instance.GetLocalPlayer().GetCurrentQuestInfo();
         HLog.Log("547---------------questCount = " + questList.Count);
