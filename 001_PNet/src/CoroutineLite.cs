@@ -102,7 +102,7 @@ public class CoroutineLite
 			// 等待一定时间，暂停后面的update
 			if (coroutine.Current is myDelaySeconds) {
 				myDelaySeconds delseconds = (myDelaySeconds)coroutine.Current;
-				delseconds.FixedUpdate (delta * Time.timeScale);
+				delseconds.FixedUpdate (delta);
 				if (!delseconds.IsDone ()) {
 					continue;
 				} else if (!coroutine.MoveNext ()) {

@@ -103,7 +103,7 @@ public class CoroutineLiteForMessage
 			if(coroutine.Current is myDelaySeconds)
 			{
 				myDelaySeconds delseconds = (myDelaySeconds)coroutine.Current;
-				delseconds.FixedUpdate(delta * Time.timeScale);
+				delseconds.FixedUpdate(delta);
 				if(!delseconds.IsDone())
 				{
 					continue;				
