@@ -73,7 +73,8 @@ namespace PNet
         {
             if(netAddress != null)
             { 
-                if (netAddress.Index >= 0 && netAddress.Index < m_remoteConns.Count) 
+                if (netAddress.Index >= 0 && netAddress.Index < m_remoteConns.Count
+                    && m_remoteConns[netAddress.Index].NetAddress.EndPoint.Equals(netAddress.EndPoint))
                 {
                     return m_remoteConns[netAddress.Index];
                 }
