@@ -127,8 +127,8 @@ public class DollData : ScriptableObject
 		ret += "\"" + m_CharacterName + "\", ";
 		ret += m_BasePart.GetCodeString(isConvert) + ", ";
 		ret += m_isUsingDefaultCamera.ToString().ToLower() + ", ";
-		ret += "new Vector3("+ m_defaultCameraPos.x + "f," + m_defaultCameraPos.y + "f," + m_defaultCameraPos.z + "f), ";
-		ret += "new Vector3(" + m_defaultCameraRot.x + "f," + m_defaultCameraRot.y + "f," + m_defaultCameraRot.z + "f), ";
+		ret += "new Vector3("+ m_defaultCameraPos.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + "f," + m_defaultCameraPos.y.ToString(System.Globalization.CultureInfo.InvariantCulture) + "f," + m_defaultCameraPos.z.ToString(System.Globalization.CultureInfo.InvariantCulture) + "f), ";
+		ret += "new Vector3(" + m_defaultCameraRot.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + "f," + m_defaultCameraRot.y.ToString(System.Globalization.CultureInfo.InvariantCulture) + "f," + m_defaultCameraRot.z.ToString(System.Globalization.CultureInfo.InvariantCulture) + "f), ";
 		ret += m_FixedAnimNames.Count + ", ";
 		ret += m_SuitsList.Count + ", ";
 		for (int i=0;i < m_FixedAnimNames.Count;i++)

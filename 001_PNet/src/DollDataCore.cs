@@ -116,8 +116,8 @@ public class DollDataCore
         str += m_BasePart.GetCodeString(isConvert) + ", ";
         str += m_isUsingDefaultCamera.ToString().ToLower() + ", ";
 
-        str += "new Vector3(" + m_defaultCameraPos.x + "f," + m_defaultCameraPos.y + "f," + m_defaultCameraPos.z + "f), ";
-        str += "new Vector3(" + m_defaultCameraRot.x + "f," + m_defaultCameraRot.y + "f," + m_defaultCameraRot.z + "f), ";
+        str += "new Vector3(" + m_defaultCameraPos.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + "f," + m_defaultCameraPos.y.ToString(System.Globalization.CultureInfo.InvariantCulture) + "f," + m_defaultCameraPos.z.ToString(System.Globalization.CultureInfo.InvariantCulture) + "f), ";
+        str += "new Vector3(" + m_defaultCameraRot.x.ToString(System.Globalization.CultureInfo.InvariantCulture) + "f," + m_defaultCameraRot.y.ToString(System.Globalization.CultureInfo.InvariantCulture) + "f," + m_defaultCameraRot.z.ToString(System.Globalization.CultureInfo.InvariantCulture) + "f), ";
 
         str += m_FixedAnimNames.Count + ", ";
         str += m_SuitsList.Count + ", ";
