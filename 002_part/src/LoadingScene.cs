@@ -645,7 +645,8 @@ internal class LoadingScene : MonoBehaviour
         NewAILevelTemplate newailevel = GameConf.Instance.GetNewAILevelByLevelID(GameController.Instance.LocalPlayer.CurrentMapId,GameController.Instance.LocalPlayer.CurrentLevelId);
         if( newailevel != null)
         {
-            string name = GameConf.Instance.GetRandomTextByID(GameConf.Instance.GetNPCHeroTemplateByID(newailevel.HeroID).m_HeroName_ID);
+            NPCHeroTemplate name_npc = GameConf.Instance.GetNPCHeroTemplateByID(newailevel.HeroID);
+            string name = name_npc != null ? GameConf.Instance.GetRandomTextByID(name_npc.m_HeroName_ID) : string.Empty;
             pvepanel = m_pveLoading.transform;
             Transform player2 = pvepanel.FindChild("Player2");
             player2.FindChild("PlayerName").GetComponent<TotemUILabel>().SetText(new TotemString(name, Color.yellow));

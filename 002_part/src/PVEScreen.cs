@@ -832,9 +832,9 @@ internal class PVEScreen : EventMonoBehavior
         item.Find("Panel").gameObject.SetActive(false);
         item.Find("Info/Libao").gameObject.SetActive(false);
 
-        // Throws when the level's hero id has no NPC template, even though the check below allows
-        // a null template.
-        string _headName = GameConf.Instance.GetRandomTextByID(GameConf.Instance.GetNPCHeroTemplateByID(level_info.HeroID).m_HeroName_ID);
+        // A level whose hero id has no NPC template shows an empty name.
+        NPCHeroTemplate _nameTemplate = GameConf.Instance.GetNPCHeroTemplateByID(level_info.HeroID);
+        string _headName = null != _nameTemplate ? GameConf.Instance.GetRandomTextByID(_nameTemplate.m_HeroName_ID) : string.Empty;
 
         item.transform.Find("Info/LevelName").GetComponent<TotemUILabel>()
             .SetText(new TotemString(level_info.LevelRealNameID));
@@ -1475,8 +1475,9 @@ internal class PVEScreen : EventMonoBehavior
 
                     if (null != _levelTemplate)
                     {
-                        // Throws when a listed level's hero has no NPC template.
-                        string _headName = GameConf.Instance.GetRandomTextByID(GameConf.Instance.GetNPCHeroTemplateByID(_levelTemplate.HeroID).m_HeroName_ID);
+                        // A listed level whose hero has no NPC template adds an empty name.
+                        NPCHeroTemplate _heroTemplate = GameConf.Instance.GetNPCHeroTemplateByID(_levelTemplate.HeroID);
+                        string _headName = null != _heroTemplate ? GameConf.Instance.GetRandomTextByID(_heroTemplate.m_HeroName_ID) : string.Empty;
                         
                         // Names are joined with ","; a skipped first level still leaves the next
                         // one with a leading comma.
