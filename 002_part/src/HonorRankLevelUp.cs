@@ -40,7 +40,7 @@ class HonorRankLevelUp : EventMonoBehavior
         PvpRankTemplate temp = GameConf.Instance.GetPvpRankTemplateByHonorLV(currentHonorRank);
 
         var desc_content = GameConf.Instance.GetRandomTextByID(10000356);
-        var rank_name = GameConf.Instance.GetRandomTextByID(temp.title_id);
+        var rank_name = temp != null ? GameConf.Instance.GetRandomTextByID(temp.title_id) : string.Empty;
         // The rank title is substituted for the "[P1]" placeholder in the description text.
         desc_content = desc_content.Replace("[P1]", rank_name);
 

@@ -2041,7 +2041,8 @@ class PVPScreen : EventMonoBehavior
                 go.transform.FindChild("Lab_rongyu").GetComponent<TotemUILabel>().SetText(new TotemString(10000791));
                 go.transform.FindChild("Lab_zhanli").GetComponent<TotemUILabel>().SetText(new TotemString(10000792));
                 go.transform.FindChild("Lab_junxian_value").GetComponent<TotemUILabel>().SetText(new TotemString(uiAttachment.Instance.get_honor_rank(uiAttachment.RANK_SHOW_TYPE.TITLE, localplayer.GetHonorRank())));
-                go.transform.FindChild("Lab_rongyu_value").GetComponent<TotemUILabel>().SetText(new TotemString(localplayer.GetPerstige().ToString() + "/" + GameConf.Instance.GetPvpRankTemplateByHonorLV(honorlv).honor.ToString()));
+                PvpRankTemplate rankTemp = GameConf.Instance.GetPvpRankTemplateByHonorLV(honorlv);
+                go.transform.FindChild("Lab_rongyu_value").GetComponent<TotemUILabel>().SetText(new TotemString(localplayer.GetPerstige().ToString() + (rankTemp != null ? "/" + rankTemp.honor.ToString() : string.Empty)));
                 go.transform.FindChild("Lab_zhanli_value").GetComponent<TotemUILabel>().SetText(new TotemString(GameController.Instance.GetLocalPlayer().AllPowerInGameSoldiers().ToString()));
                 UISprite Icon = go.transform.FindChild("Icon").GetComponent<UISprite>();
                 TotemSpriteHelper.NGUI_SetNormalSpriteInAtlas(Icon, GameController.Instance.GetPlayerHeadIconName(localplayer.GetHeadPic()));

@@ -34,8 +34,8 @@ internal class PlayerInfoPop : EventMonoBehavior
 		transform2.FindChild("Honor/Value").GetComponent<TotemUILabel>().SetText(new TotemString(localPlayer.GetPerstige().ToString(), Color.white));
 		string text = string.Empty;
 		// Ranks below 20 show a prefix text plus the honour needed from that rank's template; rank
-		// 20 or higher shows a different fixed text instead.
-		if (honorRank < 20)
+		// 20 or higher, or a rank with no template, shows a different fixed text instead.
+		if (honorRank < 20 && GameConf.Instance.GetPvpRankTemplateByHonorLV(honorRank) != null)
 		{
 			text += GameConf.Instance.GetRandomTextByID(10000301);
 			int honor = GameConf.Instance.GetPvpRankTemplateByHonorLV(honorRank).honor;
