@@ -484,7 +484,7 @@ public class EliteInstanceUIScreen : EventMonoBehavior
                     // travel of 3*260 - 30 - clip width - both soft edges.
                     float _totalMove = (count / 2) * cardWidth - cardDistance - _panel.clipRange.z - 2 * _panel.clipSoftness.x;
                     float _curOffset = (index / 2) * cardWidth;
-                    _dp.SetDragAmount(_curOffset / _totalMove, 0, false);
+                    _dp.SetDragAmount(_totalMove > 0 ? _curOffset / _totalMove : 0f, 0, false);
                 }
                 else
                 {
@@ -493,7 +493,7 @@ public class EliteInstanceUIScreen : EventMonoBehavior
                     // Example: index 3 gives offset 1*260 + 120 = 380.
                     float _totalMove = (count / 2) * cardWidth - cardDistance + cardInitOffset - _panel.clipRange.z - 2 * _panel.clipSoftness.x;
                     float _curOffset = ((index - 1) / 2) * cardWidth + cardInitOffset;
-                    _dp.SetDragAmount(_curOffset / _totalMove, 0, false);
+                    _dp.SetDragAmount(_totalMove > 0 ? _curOffset / _totalMove : 0f, 0, false);
                 }
             }
             else //奇数 
@@ -505,7 +505,7 @@ public class EliteInstanceUIScreen : EventMonoBehavior
                     // first table.
                     float _totalMove = ((count + 1) / 2) * cardWidth - cardDistance - _panel.clipRange.z - 2 * _panel.clipSoftness.x;
                     float _curOffset = (index / 2) * cardWidth;
-                    _dp.SetDragAmount(_curOffset / _totalMove, 0, false);
+                    _dp.SetDragAmount(_totalMove > 0 ? _curOffset / _totalMove : 0f, 0, false);
                 }
                 else
                 {
@@ -514,7 +514,7 @@ public class EliteInstanceUIScreen : EventMonoBehavior
                     // 120 = 120.
                     float _totalMove = ((count - 1) / 2) * cardWidth - cardDistance + cardInitOffset - _panel.clipRange.z - 2 * _panel.clipSoftness.x;
                     float _curOffset = ((index - 1) / 2) * cardWidth + cardInitOffset;
-                    _dp.SetDragAmount(_curOffset / _totalMove, 0, false);
+                    _dp.SetDragAmount(_totalMove > 0 ? _curOffset / _totalMove : 0f, 0, false);
                 }
             }
         }
@@ -525,7 +525,7 @@ public class EliteInstanceUIScreen : EventMonoBehavior
             // soft edges; offset is index cards along. Example: index 2 gives 530.
             float _totalMove = count * cardWidth - cardDistance - _panel.clipRange.z - 2 * _panel.clipSoftness.x;
             float _curOffset = index * cardWidth;
-            _dp.SetDragAmount(_curOffset / _totalMove, 0, false);
+            _dp.SetDragAmount(_totalMove > 0 ? _curOffset / _totalMove : 0f, 0, false);
         }
 
         yield return 1;
