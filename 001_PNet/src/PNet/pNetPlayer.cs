@@ -5,7 +5,7 @@ namespace PNet
     /// <summary>
     /// A player as pNet knows it: the local player, the tutorial player and the players of the
     /// lobby and room. Its values come from the replies (pNet's handlers set them); the plain
-    /// values are kept here, the stores and requests are in pNetPlayer.2.cs.
+    /// values are kept here, the stores and requests are in pNetPlayer.StoresAndRequests.cs.
     /// </summary>
     internal partial class pNetPlayer : IPNetPlayer
     {
