@@ -444,8 +444,8 @@ public class EliteInstanceSoldierConf : EventMonoBehavior
                 TotemSpriteHelper.NGUI_SetNormalSpriteInAtlasWithListener(icon_sprite, soldierAttr.base_attribute.SoldierHeadIcon, OnAtlasLoaded);
             }
 			
-			int count = soldierAttr.soldier_id;
-            SoldierBaseAttributeTemplate baseRank = GameConf.Instance.GetSoldierBaseAttributeTemplateByID(count);
+			int soldier_id = soldierAttr.soldier_id;
+            SoldierBaseAttributeTemplate baseRank = GameConf.Instance.GetSoldierBaseAttributeTemplateByID(soldier_id);
             if (baseRank != null)
             {
                 go.transform.FindChild("Bkg_Selected").GetComponent<UISprite>().spriteName = "Head_" + (int)baseRank.star_rank;
@@ -476,7 +476,7 @@ public class EliteInstanceSoldierConf : EventMonoBehavior
 
                 TotemUILabel label_power = go.transform.FindChild("Label_Blue").GetComponent<TotemUILabel>();
                 label_power.SetText(new TotemString(soldierAttr.Power.ToString(), Color.white));
-                uiAttachment.Instance.ShowFireWindWaterEarthLogo(count, go.transform.FindChild("EvolutionIcon").GetComponent<UISprite>());
+                uiAttachment.Instance.ShowFireWindWaterEarthLogo(soldier_id, go.transform.FindChild("EvolutionIcon").GetComponent<UISprite>());
             }
 
 

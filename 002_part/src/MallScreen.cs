@@ -2508,9 +2508,9 @@ public class MallScreen : EventMonoBehavior {
         Transform soldier_name = newItem.transform.Find("Soldier_name");
         if (soldier_name != null)
         {
-            string buff_level = sa.soldier_name;
+            string name_text = sa.soldier_name;
             string color = GameConf.GlobalInstance.GetColorString( sa.base_attribute.star_rank);
-            soldier_name.GetComponent<TotemUILabel>().SetText(new TotemString(buff_level, color));
+            soldier_name.GetComponent<TotemUILabel>().SetText(new TotemString(name_text, color));
         }
 
         HiccupPlayer player = GameController.Instance.GetLocalPlayer();

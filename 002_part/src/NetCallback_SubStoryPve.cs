@@ -44,9 +44,9 @@ internal class NetCallback_SubStoryPve : PNetCallback
 					GameController.Instance.LocalPlayer.CurrentLevelId = m_pve_id;
 					// Assumes the level has a matching entry; a null template throws here.
 					GameController.Instance.LocalPlayer.CurrentMapId = new_ai_level.LandRealID;
-					int land_real_id = new_ai_level.MapID;
+					int map_id = new_ai_level.MapID;
 
-                    GameController.Instance.PreparePlayers(land_real_id);
+                    GameController.Instance.PreparePlayers(map_id);
                     uiAttachment.Instance.PreStartGame(true);
                 }
                 else if (result == (int)START_GAME_RESULT.START_GAME_RESULT_NOT_ENOUTH_MONEY)

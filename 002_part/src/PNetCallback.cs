@@ -60,18 +60,17 @@ class PNetCallback : PNet.IPNetCallback
 			// 玩家升级
 			case PNet.pNetActionType.PNET_ACTION_LEVELUP:	// 18
 			{
-				// The value is named oldExp, but the trailing comment says it is the new exp. It
-				// is compared against the exp threshold of the current level, so it rises by at
-				// most one level per action. A gain that crosses two thresholds still raises the
-				// level by only one.
-				int oldExp = (int)action.GetActionData();		// new exp
+				// The new exp is compared against the exp threshold of the current level, so it
+				// rises by at most one level per action. A gain that crosses two thresholds still
+				// raises the level by only one.
+				int newExp = (int)action.GetActionData();		// new exp
 				int curLevel = PNet.pNet.Instance.GetLocalPlayer().GetPlayerLevel();
 								
 				PlayerHeroGrowUpTemplate oldTemplate = GameConf.Instance.GetHeroGrowUpTemplateByLevel(curLevel);
 				// A missing template, or exp below the threshold, only logs. The error text
 				// mentions a missing template even when the template exists and the exp is simply
 				// too low.
-				if(oldTemplate != null && oldExp >= oldTemplate.m_iExp)
+				if(oldTemplate != null && newExp >= oldTemplate.m_iExp)
 				{
 					// The next level's template is used without a null check. At the top level,
 					// where no level+1 row exists, the HP and MP lines below would throw.
