@@ -30,10 +30,10 @@ internal class PVPScreenCallback : PNetCallback
 			{
 				case PNet.pNetActionType.PNAT_StartMatch:
 				{
-					int num = (int)action.GetActionData();
+					int result = (int)action.GetActionData();
 					// Only code 1 starts the match timer; codes 2 and 3 are logged and 5 closes
 					// the arena, and any other code is ignored.
-					if (num == 1)
+					if (result == 1)
 					{
 						HLog.LogWarning("PVPScreenCallback 服务端接受匹配");
 						if (this.m_pvpScreen != null)
@@ -43,15 +43,15 @@ internal class PVPScreenCallback : PNetCallback
 							this.m_pvpScreen.m_marchedPlayer = true;
 						}
 					}
-					else if (num == 2)
+					else if (result == 2)
 					{
 						HLog.LogWarning("PVPScreenCallback 匹配失败");
 					}
-					else if (num == 3)
+					else if (result == 3)
 					{
 						HLog.LogWarning("PVPScreenCallback 钱不够");
 					}
-					else if (num == 5)
+					else if (result == 5)
 					{
 						HLog.LogWarning("PVPScreenCallback 竞技场未开放");
 						// This branch has no null check on the screen, unlike the code 1 branch.
@@ -61,10 +61,10 @@ internal class PVPScreenCallback : PNetCallback
 				}
 				case PNet.pNetActionType.PNAT_Match_Success:
 				{
-					int num2 = (int)action.GetActionData();
+					int result = (int)action.GetActionData();
 					// Any value other than 1 means no human opponent was found, so the client asks
 					// for a robot match of the current PVP type instead.
-					if (num2 == 1)
+					if (result == 1)
 					{
 						HLog.LogWarning("PVPScreenCallback, 匹配到人！");
 						if (this.m_pvpScreen != null)
@@ -101,11 +101,11 @@ internal class PVPScreenCallback : PNetCallback
 					{
 						LoadingNotify.Instance.Show(false);
 					}
-					int num3 = (int)action.GetActionData();
-                    HLog.Log("===========num===========" + num3);
+					int playerNum = (int)action.GetActionData();
+                    HLog.Log("===========num===========" + playerNum);
 					if (this.m_pvpScreen != null)
 					{
-						this.m_pvpScreen.ShowPVPPlayerRotation(num3, (List<PNet.PVPPlayer>)action.GetAppendData());
+						this.m_pvpScreen.ShowPVPPlayerRotation(playerNum, (List<PNet.PVPPlayer>)action.GetAppendData());
 					}
 					break;
 				}
@@ -144,11 +144,11 @@ internal class PVPScreenCallback : PNetCallback
 						Dictionary<string, object> dictionary = new Dictionary<string, object>();
 						dictionary.Add("PlayerLevel", GameController.Instance.LocalPlayer.Level.ToString());
 						dictionary.Add("MatchResult", new TotemString(36000033).GetSystemString());
-						int num4 = (int)this.m_pvpScreen.TD_matchTime;
+						int matchTime = (int)this.m_pvpScreen.TD_matchTime;
 						// Rounds the search time up to the next multiple of ten for the analytics
 						// event, e.g. 0 gives 10, 23 gives 30 and 30 gives 40.
-						num4 = (num4 + 10) / 10 * 10;
-						dictionary.Add("MatchTime", num4.ToString());
+						matchTime = (matchTime + 10) / 10 * 10;
+						dictionary.Add("MatchTime", matchTime.ToString());
 						dictionary.Add("HonorLevel", GameController.Instance.LocalPlayer.PNetPlayer.GetHonorRank().ToString());
 						// Honor difference is the local player's value minus the opponent's, so it
 						// is negative when the opponent has more.
@@ -160,9 +160,9 @@ internal class PVPScreenCallback : PNetCallback
 						Dictionary<string, object> dictionary2 = new Dictionary<string, object>();
 						dictionary2.Add("PlayerLevel", GameController.Instance.LocalPlayer.Level.ToString());
 						dictionary2.Add("MatchResult", new TotemString(36000033).GetSystemString());
-						int num5 = (int)this.m_pvpScreen.TD_matchTime;
-						num5 = (num5 + 10) / 10 * 10;
-						dictionary2.Add("MatchTime", num5.ToString());
+						int matchTime = (int)this.m_pvpScreen.TD_matchTime;
+						matchTime = (matchTime + 10) / 10 * 10;
+						dictionary2.Add("MatchTime", matchTime.ToString());
 						dictionary2.Add("HonorLevel", GameController.Instance.LocalPlayer.PNetPlayer.GetHonorRank().ToString());
 						dictionary2.Add("HonorDifference", (GameController.Instance.LocalPlayer.PNetPlayer.GetPerstige() - iPNetPlayer.GetPerstige()).ToString());
 						TalkingDataController.OnTalkingDataEvent(new TotemString(36000018).GetSystemString(), dictionary2);
@@ -172,10 +172,10 @@ internal class PVPScreenCallback : PNetCallback
 				}
 				case PNet.pNetActionType.PNAT_ContinousWinReward:
 				{
-					byte b = (byte)action.GetActionData();
+					byte result = (byte)action.GetActionData();
 					// 0 means the streak chest was granted, 1 not enough wins, 2 already claimed;
 					// the loading overlay is hidden in every case.
-					if (b == 0)
+					if (result == 0)
 					{
 						this.m_pvpScreen.PlayUISoundTreasureBox();
 						this.m_pvpScreen.ShowReward(PVPScreen.CONTIONOUS_REWARD_GOT_TYPE.ALREADY_GET);
@@ -185,11 +185,11 @@ internal class PVPScreenCallback : PNetCallback
 							ResourceScript.Instance.Refresh();
 						}
 					}
-					else if (b == 1)
+					else if (result == 1)
 					{
 						HLog.LogWarning("PVPScreenCallback: CONTINOUS_WIN_REWAED 完成次数不够");
 					}
-					else if (b == 2)
+					else if (result == 2)
 					{
 						HLog.LogWarning("PVPScreenCallback: CONTINOUS_WIN_REWAED 已经领取");
 					}
@@ -205,14 +205,14 @@ internal class PVPScreenCallback : PNetCallback
 				}
 				case PNet.pNetActionType.PNAT_GSLogin:
 				{
-					int num6 = (int)action.GetActionData();
+					int result = (int)action.GetActionData();
 					// Only result 0 marks the game server as connected, but the screen is told of
 					// every result.
-					if (GameController.Instance != null && num6 == 0)
+					if (GameController.Instance != null && result == 0)
 					{
 						GameController.Instance.HasConnectGameServer = true;
 					}
-					this.m_pvpScreen.OnGlobalGameServerLogin(num6);
+					this.m_pvpScreen.OnGlobalGameServerLogin(result);
 					break;
 				}
 				case PNet.pNetActionType.PNAT_RoomResult:
@@ -237,10 +237,10 @@ internal class PVPScreenCallback : PNetCallback
 	{
 		// Only the low 16 bits of the result are compared, so these four codes match whatever the
 		// upper bits hold.
-		uint num = (uint)((int)hr & 65535);
-		if (num == 20018U || num == 20019U || num == 20020U || num == 20021U)
+		uint errorCode = (uint)((int)hr & 65535);
+		if (errorCode == 20018U || errorCode == 20019U || errorCode == 20020U || errorCode == 20021U)
 		{
-			HLog.LogWarning("PVPScreenCallback, erroCode " + num);
+			HLog.LogWarning("PVPScreenCallback, erroCode " + errorCode);
 			// These four error codes go to uiAttachment only, and the base class is not notified
 			// of them.
 			uiAttachment.Instance.NotifyStateChanged(oldState, newState, hr);
@@ -422,12 +422,12 @@ internal class PVPScreenCallback : PNetCallback
 		GameController.Instance.CurrentSelectedMapID = pVPRandomMapID;
 		GameController.Instance.PreparePlayers(GameController.Instance.CurrentSelectedMapID);
 		GameController.Instance.RobotSeat = 1;
-		int num = 0;
+		int textId = 0;
 		// The robot's name arrives as a numeric text id and is replaced with the matching random
 		// text; a non-numeric name is logged and kept.
-		if (Int32.TryParse(robot_pnet_player.GetPlayerName(), out num))
+		if (Int32.TryParse(robot_pnet_player.GetPlayerName(), out textId))
 		{
-			robot_pnet_player.SetPlayerName(GameConf.Instance.GetRandomTextByID(num));
+			robot_pnet_player.SetPlayerName(GameConf.Instance.GetRandomTextByID(textId));
 		}
 		else
 		{
