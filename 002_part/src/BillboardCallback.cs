@@ -19,7 +19,7 @@ class BillboardCallback : PNetCallback
 	/// </summary>
 	public override void NotifyActionResult(PNet.IPNetAction action, PNet.pNetResult rst)
 	{
-		if(action.GetActionType() == (PNet.pNetActionType)109) //显示当前排行榜上的数据
+		if(action.GetActionType() == PNet.pNetActionType.PNET_ACTION_PVE_BILLBOARD) //显示当前排行榜上的数据
 		{
 			PNet.PVERankInfo rank_info = (PNet.PVERankInfo)action.GetActionData();
 			List<PNet.PVERankInfo> top_ranking = (List<PNet.PVERankInfo>)action.GetAppendData();
@@ -34,7 +34,7 @@ class BillboardCallback : PNetCallback
 				m_screen.Init();
 			}
 		}
-		else if(action.GetActionType() == (PNet.pNetActionType)110)//显示积分排行榜
+		else if(action.GetActionType() == PNet.pNetActionType.PNET_ACTION_SCORE_BILLBOARD)//显示积分排行榜
 		{
 			PNet.ScoreRankInfo rank_info = (PNet.ScoreRankInfo)action.GetActionData();
 			List<PNet.ScoreRankInfo> top_ranking = (List<PNet.ScoreRankInfo>)action.GetAppendData();

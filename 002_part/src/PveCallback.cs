@@ -35,7 +35,7 @@ class PveCallback : PNetCallback
         //请求PVE开始游戏结果
         if (action.GetActionType() == PNet.pNetActionType.PNET_ACTION_PVE_START_GAME)
         {
-            if (rst == (short)0)
+            if (rst == PNet.pNetResult.PNET_S_OK)
             {
                 m_pveScreen.SetStartBtnIsEnabled(true);
 
