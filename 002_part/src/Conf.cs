@@ -2679,7 +2679,7 @@ public class Conf : ScriptableObject
 	{
 		// The conversion rate is a percentage and the result is rounded up. For example, 15 × 110
 		// / 100 = 16.5 becomes 17.
-		int tili = (int)Mathf.CeilToInt(Tili * TiliZhuanHP / 100.0f);
+		int tili = Mathf.CeilToInt(Tili * TiliZhuanHP / 100.0f);
 		return tili;
 	}
 	public float WuligongjiFunc(int Liliang, int LiliangZhuanWuligongji)

@@ -15,7 +15,7 @@ internal class EliteInstanceScreenCallback : PNetCallback
 
     public override void NotifyActionResult(PNet.IPNetAction action, PNet.pNetResult rst)
     {
-        if ((int)action.GetActionType() == (int)PNet.pNetActionType.pNet_RefreshEliteInstanceSoldier)
+        if (action.GetActionType() == PNet.pNetActionType.pNet_RefreshEliteInstanceSoldier)
         {
             int result = (int)action.GetActionData();
             HLog.LogError("  result : " + result);
@@ -38,7 +38,7 @@ internal class EliteInstanceScreenCallback : PNetCallback
                 NotifyScreen.Instance.ShowMessage("Config failed !");
             }
         }
-        else if ((int)action.GetActionType() == (int)pNetActionType.pNet_GetTex)
+        else if (action.GetActionType() == pNetActionType.pNet_GetTex)
         {
             // Texture replies are ignored if no screen is attached.
             if (null == m_EliteInstanceScreen)
@@ -56,7 +56,7 @@ internal class EliteInstanceScreenCallback : PNetCallback
             }
 
         }
-        else if ((int)action.GetActionType() == (int)PNet.pNetActionType.pNet_EliteInstanceStart)
+        else if (action.GetActionType() == PNet.pNetActionType.pNet_EliteInstanceStart)
         {
             // close 防止弹框内存在菊花
             if (null != LoadingNotify.Instance)
@@ -98,7 +98,7 @@ internal class EliteInstanceScreenCallback : PNetCallback
                 NotifyScreen.Instance.ShowMessage(GameConf.Instance.GetRandomTextByID(10001061));
 			}
         }
-        else if ((int)action.GetActionType() == (int)PNet.pNetActionType.pNet_UnlockEliteInstance)
+        else if (action.GetActionType() == PNet.pNetActionType.pNet_UnlockEliteInstance)
         {
             int result = (int)action.GetActionData();
 
@@ -159,7 +159,7 @@ internal class EliteInstanceScreenCallback : PNetCallback
                 uiAttachment.Instance.ToMall();
 			}
         }
-        else if ((int)action.GetActionType() == (int)PNet.pNetActionType.pNet_ShowFarmsList)
+        else if (action.GetActionType() == PNet.pNetActionType.pNet_ShowFarmsList)
         {
             int result = (int)action.GetActionData();
             if (result == (int)RESULT.RESULT_SUCCESS)
@@ -177,7 +177,7 @@ internal class EliteInstanceScreenCallback : PNetCallback
                 }
             }
         }
-        else if ((int)action.GetActionType() == (int)PNet.pNetActionType.pNet_InstanceLucky)
+        else if (action.GetActionType() == PNet.pNetActionType.pNet_InstanceLucky)
         {
             int result = (int)action.GetActionData();
             if (result == (int)RESULT.RESULT_SUCCESS)

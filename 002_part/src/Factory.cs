@@ -684,7 +684,7 @@ public class Factory : MonoBehaviour {
 				}
 				else {
 					if( strTemp=="-1" ) {
-						return ((int)-1).ToString();
+						return (-1).ToString();
 					}
 					else {
 						return index.ToString()+"|"+strTemp;
@@ -694,7 +694,7 @@ public class Factory : MonoBehaviour {
 			index++;
 		}
 		
-		return ((int)-1).ToString();
+		return (-1).ToString();
 	}
 	
 	/// <summary>

@@ -85,7 +85,7 @@ class PNetCallback : PNet.IPNetCallback
 					// notify rootscript
 					PNet.pNetAction _action = new PNet.pNetAction();
 					_action.Type = PNet.pNetActionType.PNET_ACTION_LEVEL_UP;
-					_action.ActionData = (System.Object)curLevel;
+					_action.ActionData = curLevel;
 					PNet.pNet.NetInstance.Callback.NotifyActionResult(_action, PNet.pNetResult.S_OK);
 				}
 				else

@@ -218,14 +218,14 @@ class QualifyCallback : PNetCallback
                     HLog.LogError("[CTX]--------- PNET_ACTION_QUALIFYING_CHALLENGE_RESULT");
                     // Results 0, 1 and 4 refresh the screen, and 1 and 4 also show a message.
                     // Results 2 and 3 do nothing.
-                    if (payResult == (int)0)//成功
+                    if (payResult == 0)//成功
                     {
                         if (m_screen != null)
                         {
                             m_screen.RefreshQualifyingScreen();
                         }
                     }
-                    else if (payResult == (int)1)
+                    else if (payResult == 1)
                     {
                         NotifyScreen.Instance.ShowMessage(new TotemString(10000573).GetSystemString());
                         if (m_screen != null)

@@ -44,7 +44,7 @@ class SettlementScreenCallback : PNetCallback
             m_settlementScreen.ShowSnipeGameResult(isWin,loseHonro);
             ResourceScript.Instance.Refresh();
         }
-        else if ((int)action.GetActionType() == (int)pNetActionType.PNET_ACTION_BOSS_BATTLE)
+        else if (action.GetActionType() == pNetActionType.PNET_ACTION_BOSS_BATTLE)
         {
             // For boss battles the action data is a status code. Only 0 carries a reward list.
             // Codes 1 to 4 show a message, return to the main screen and hide this settlement

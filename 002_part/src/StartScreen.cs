@@ -1724,7 +1724,7 @@ class StartScreen : EventMonoBehavior
             // invite code enter cannot use
             mInviteCodeInput.value = string.Empty;
             HLog.Log("pNetActionType.PNET_ACTION_SHARE_CODE + 分享码不存在");
-            mNameInputTips.SetText(new TotemString((int)10000641, Color.red));
+            mNameInputTips.SetText(new TotemString(10000641, Color.red));
 
             float height = mNickNameInput.label.printedSize.y * 2f;
             TweenPosition fromTopOne = mNameInputTips.GetComponent<TweenPosition>();
@@ -1834,7 +1834,7 @@ class StartScreen : EventMonoBehavior
         login_trans.gameObject.SetActive(false);
         register_trans.gameObject.SetActive(false);
         bottom_trans.gameObject.SetActive(true);
-        SetBottomLabelTipsText(new TotemString((int)10000340, Color.white));
+        SetBottomLabelTipsText(new TotemString(10000340, Color.white));
         loading_trans.gameObject.SetActive(true);
         isInLoadingScreen = true;
 

@@ -2902,7 +2902,7 @@ public class SoldierController : ActorController
 
                 // The death and hit effects read jiNeng without a null check, so this path expects
                 // a skill.
-                if ((int)jiNeng.dieEffect == (int)JnShouJiEffectType.ZhuangPingDuan)
+                if (jiNeng.dieEffect == (int)JnShouJiEffectType.ZhuangPingDuan)
                 {
                     DoDieEffectTypeZhuangPing();
                 }
@@ -2914,7 +2914,7 @@ public class SoldierController : ActorController
                 
                 TotemTools.ProfilerBeginSample("OnJinengAttack 4");
 
-                if ((int)jiNeng.shouJiEffect == (int)JnShouJiEffectType.jiFeiDuanEx)
+                if (jiNeng.shouJiEffect == (int)JnShouJiEffectType.jiFeiDuanEx)
                 {
                     PlayUISoundBattleFly();
                     DoShouJiEffectTypeJiFei(attacker);

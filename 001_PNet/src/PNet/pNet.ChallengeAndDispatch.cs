@@ -468,7 +468,7 @@ namespace PNet
                     action.Type = pNetActionType.PNET_ACTION_RECV_MESSAGE;
                     // The id minus one is reported, which suggests response ids sit one above
                     // their request ids; listeners match on that value.
-                    action.ActionData = (object)(pack.ID - 1);
+                    action.ActionData = pack.ID - 1;
                     if (NetInstance.Callback != null)
                     {
                         Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);

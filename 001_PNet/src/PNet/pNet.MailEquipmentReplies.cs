@@ -291,7 +291,7 @@ namespace PNet
             // ActionData carries the mail type. AppendData2 defaults to 0 and is set to 1 only
             // when the sender is now a friend.
             action.ActionData = (int)msg.m_mailInfo.mailType;
-            action.AppendData2 = (int)0;
+            action.AppendData2 = 0;
 
             NetLog.LogWarning("msg.m_mailInfo.mailType = "+msg.m_mailInfo.mailType);
             if (msg.m_mailInfo.mailType == 1)//奖励邮件，直接添加到列表

@@ -432,7 +432,7 @@ namespace PNet
 			{
 				pNetAction action = new pNetAction();
 				action.Type = pNetActionType.PNET_ACTION_CANNOTLOGIN;
-				action.ActionData = (object)(msg.CanLoginTime - msg.curTime);
+				action.ActionData = msg.CanLoginTime - msg.curTime;
 				if (null != Callback)
 				{
 					Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -442,7 +442,7 @@ namespace PNet
 			{
 				pNetAction action = new pNetAction();
 				action.Type = pNetActionType.PNET_ACTION_CANNOTCHAT;
-				action.ActionData = (object)(msg.CanChatTime - msg.curTime);
+				action.ActionData = msg.CanChatTime - msg.curTime;
 				if (null != Callback)
 				{
 					Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -582,7 +582,7 @@ namespace PNet
 			
 			pNetAction action = new pNetAction();
 			action.Type = pNetActionType.PNET_ACTION_MULTY_COMPOUND;
-			action.ActionData = (object)msg;
+			action.ActionData = msg;
 			if (null != Callback)
 			{
 				Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
@@ -597,7 +597,7 @@ namespace PNet
 			pNetAction action = new pNetAction();
 			action.Type = pNetActionType.PNET_ACTION_REFRESH_COMPOUND_CD;
 			action.ActionData = msg.result;
-			action.AppendData = (object)msg;
+			action.AppendData = msg;
 			if (null != Callback)
 			{
 				Callback.NotifyActionResult(action, pNetResult.PNET_S_OK);
