@@ -955,7 +955,7 @@ class CompoundScreen : EventMonoBehavior, IUnlockMoudleUnit
                 CompoundMgr.Instance.m_ItemDic.Add(case_items_id, equipment_item[case_items_id]);                
             }
 
-            ItemInfoTemplate iii = GameConf.Instance.GetItemInfoTemplateByID(case_items_id);
+            ItemInfoTemplate itemTemplate = GameConf.Instance.GetItemInfoTemplateByID(case_items_id);
             Dictionary<ItemInfoType2, List<CompoundItem>> mapType2List = new Dictionary<ItemInfoType2, List<CompoundItem>>();
 
             if (CompoundMgr.Instance.m_CompoundItemDic.TryGetValue(recipe_template.m_TargetType, out mapType2List))
@@ -966,7 +966,7 @@ class CompoundScreen : EventMonoBehavior, IUnlockMoudleUnit
                     bool bFound = false;
                     for (int i = 0; i < cItems.Count; ++i)
                     {
-                        if (cItems[i].m_RecipeInfo.m_targetItemID == iii.m_ID)
+                        if (cItems[i].m_RecipeInfo.m_targetItemID == itemTemplate.m_ID)
                         {
                             bFound = true;
                             // The owned count replaces the old value rather than adding to it, so

@@ -1332,11 +1332,11 @@ public class Conf : ScriptableObject
 	public List<ItemInfoTemplate> GetIteminfoListByType(ITEM_TYPE type)
 	{
 		List<ItemInfoTemplate>  itemInfoTemplateList = new List<ItemInfoTemplate>();
-		foreach(ItemInfoTemplate xxx in m_ConfItemInfoTemplate.m_ItemInfoTemplates)
+		foreach(ItemInfoTemplate template in m_ConfItemInfoTemplate.m_ItemInfoTemplates)
 		{
-			if(type == xxx.m_ItemType)
+			if(type == template.m_ItemType)
 			{
-				itemInfoTemplateList.Add(xxx);
+				itemInfoTemplateList.Add(template);
 			}
 		}
 		return itemInfoTemplateList;
@@ -1346,11 +1346,11 @@ public class Conf : ScriptableObject
 	{
 		List<ItemInfoTemplate>  itemInfoTemplateList = new List<ItemInfoTemplate>();
 		List<ItemInfoTemplate> list = GetIteminfoListByType(type);
-		foreach(ItemInfoTemplate xxx in list)
+		foreach(ItemInfoTemplate template in list)
 		{
-			if((int)subType == xxx.m_ItemSubType)
+			if((int)subType == template.m_ItemSubType)
 			{
-				itemInfoTemplateList.Add(xxx);
+				itemInfoTemplateList.Add(template);
 			}
 		}
 		return itemInfoTemplateList;
@@ -2264,11 +2264,11 @@ public class Conf : ScriptableObject
     //任务-------------
     public ConfQuest GetQuestByID(int ID)
     {
-        foreach (ConfQuest xxx in m_confQuestTemplate.m_ConfQuestTemplate)
+        foreach (ConfQuest quest in m_confQuestTemplate.m_ConfQuestTemplate)
         {
-            if (xxx.m_iQuestID == ID)
+            if (quest.m_iQuestID == ID)
             {
-                return xxx;
+                return quest;
             }
         }
         return null;

@@ -72,15 +72,15 @@ class SettlementEnemyScreen : MonoBehaviour
             }
             else
             {
-                SoldierBaseAttributeTemplate battt = GameConf.Instance.GetSoldierBaseAttributeTemplateByID(sbInfo.soldier_id);
+                SoldierBaseAttributeTemplate baseTemplate = GameConf.Instance.GetSoldierBaseAttributeTemplateByID(sbInfo.soldier_id);
                 SoldierLevelupAttributeTemplate slatt = GameConf.Instance.GetSoldierLevelupAttributeTemplateByID(sbInfo.soldier_id, sbInfo.SoldierLevel);
-                item.FindChild("Icon").GetComponent<UISprite>().spriteName = "S" + battt.id_head_icon;
+                item.FindChild("Icon").GetComponent<UISprite>().spriteName = "S" + baseTemplate.id_head_icon;
                 item.FindChild("Name").GetComponent<TotemUILabel>().SetText(new TotemString(slatt.soldier_name));
                 item.FindChild("LV").GetComponent<TotemUILabel>().SetText(new TotemString(slatt.SoldierLevel.ToString()));
-                SoldierSkillTemplate sst = GameConf.Instance.GetSoldierSkillTemplateBySkillTypeIdAndLevel(battt.skill_id_1, sbInfo.skill1_lv);
+                SoldierSkillTemplate sst = GameConf.Instance.GetSoldierSkillTemplateBySkillTypeIdAndLevel(baseTemplate.skill_id_1, sbInfo.skill1_lv);
                 item.FindChild("SkillLV0").GetComponent<TotemUILabel>().SetText(new TotemString(sst.skill_level.ToString()));
                 item.FindChild("SkillIcon0").GetComponent<UISprite>().spriteName = "J"+sst.iIconID;
-                sst = GameConf.Instance.GetSoldierSkillTemplateBySkillTypeIdAndLevel(battt.skill_id_2, sbInfo.skill2_lv);
+                sst = GameConf.Instance.GetSoldierSkillTemplateBySkillTypeIdAndLevel(baseTemplate.skill_id_2, sbInfo.skill2_lv);
                 item.FindChild("SkillLV1").GetComponent<TotemUILabel>().SetText(new TotemString(sst.skill_level.ToString()));
                 item.FindChild("SkillIcon1").GetComponent<UISprite>().spriteName = "J" + sst.iIconID;
 

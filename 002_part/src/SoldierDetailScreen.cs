@@ -2512,26 +2512,26 @@ internal class SoldierDetailScreen : EventMonoBehavior
             string cs = GameConf.GlobalInstance.GetColorString(emet.equip_template.equipQuality);
             _equip.Find("Name").GetComponent<TotemUILabel>().SetText(new TotemString(emet.equip_template.equipNameID, cs));
             _equip.Find("Tips").GetComponent<TotemUILabel>().SetText(new TotemString(string.Empty));
-            string andd = string.Empty;
+            string propText = string.Empty;
             foreach (var item2 in emet.equip_enhance.listProperty)
             {
                 if ((int)item2.equip_pro != (int)EQUIP_PROPERTY.UNKOWN)
                 {
                     int texteId = GameConf.GlobalInstance.GetEquipPropTextId(item2.equip_pro);
                     string propStr = GameConf.Instance.GetRandomTextByID(texteId);
-                    andd += "[00ff00]";
-                    andd += propStr;
-                    andd += "+";
-                    andd += item2.PropertyValue;
+                    propText += "[00ff00]";
+                    propText += propStr;
+                    propText += "+";
+                    propText += item2.PropertyValue;
                     if (item2.equip_pro_value_type == EQUIP_PROPERTY_TYPE.baifengbi)
                     {
-                        andd += "%";
+                        propText += "%";
                     }
-                    andd += "[-] ";
+                    propText += "[-] ";
                 }
             }
             
-            _equip.Find("Attribute/Type_0").GetComponent<TotemUILabel>().SetText(new TotemString(andd));
+            _equip.Find("Attribute/Type_0").GetComponent<TotemUILabel>().SetText(new TotemString(propText));
             _equip.Find("Gold").gameObject.SetActive(true);
             _equip.Find("Gold/Value").GetComponent<TotemUILabel>().SetText(new TotemString(emet.equip_enhance.saleEquipGetGold.ToString()));
         }

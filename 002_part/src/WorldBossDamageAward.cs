@@ -174,8 +174,8 @@ public class WorldBossDamageAward : EventMonoBehavior
                         box.gameObject.SetActive(true);
                         // Item levels start at 1 and the quality table at 0. The clamp keeps level
                         // 0 on the first entry.
-                        int temtmp = Math.Max(0, (int)iitem.m_ItemLevel - 1);
-                        box.GetComponent<UISlicedSprite>().spriteName = GlobalDef.GeneralItemQualityNames[temtmp];
+                        int qualityIndex = Math.Max(0, (int)iitem.m_ItemLevel - 1);
+                        box.GetComponent<UISlicedSprite>().spriteName = GlobalDef.GeneralItemQualityNames[qualityIndex];
                     }
                 }
             }
