@@ -133,8 +133,6 @@ public class TotemUILabel : UILabel
             lineRenderer.useWorldSpace = false;
             lineRenderer.SetWidth (0.01f, 0.01f);
 
-            float sss = relativeSize.x;
-            float ggg = relativeSize.y;
             if(line_type == LINE_TYPE.Underline)
             {
                 lineRenderer.SetPosition (0, new Vector3());
