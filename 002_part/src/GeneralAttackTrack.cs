@@ -298,7 +298,6 @@ public class GeneralAttackTrack : AttackTrick
 			// This is the opposite sign from the search direction used in the constructor. It sets
 			// the copy's facing.
 			int mult = myCtrol.Party == 1 ? 1 : -1;
-			int LifeTime =  1;
 
 			HeadquarterController hq = GameController.Instance.GetHeaderquarter(myCtrol.Party, myCtrol.Seat);
 			SoldierController newSoldier = null;
@@ -476,7 +475,6 @@ public class GeneralAttackTrack : AttackTrick
 						
 						bool isBaoji = false;
 						bool ishit = true;
-						bool isSetBlood = false;
 						
 						// The skill-level hit check runs first. A miss there skips this target
 						// entirely, without counting any statistics.

@@ -685,7 +685,6 @@ class SettingScreen : MonoBehaviour
     {
         HLog.Log("[Halvard] TW Bind Info : " + bindinfo);
         string ip = string.Empty;
-        int port = 0;
         JSONObject json = new JSONObject(bindinfo);
 
         // If the reply has no Code field, nothing is shown and hasbind stays unchanged.

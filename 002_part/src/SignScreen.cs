@@ -471,8 +471,6 @@ public class SignScreen : EventMonoBehavior
         {
             firstEachIndex = m_curSignDays - 1;
         }
-        int addIndex = 0;
-        bool enableLoopAdd = false;
         for (int i = firstEachIndex; i < m_totalSign; i++ )
         {
             Sign_Reward_Info info = netPlayer.GetSignRewardByIndex(i);

@@ -3184,8 +3184,6 @@ public class SoldierController : ActorController
             }
 
 
-            int iDeltaHeight = 0;
-
             int woff = 42;
             Vector3 screenPos = Camera.mainCamera.WorldToScreenPoint(soldier.myBodyGameObject.transform.position + m_WordsPositionOffSet);
             {

@@ -228,9 +228,6 @@ class uiInGameMsgsMgr
             fontSize = fontsize
         }.CalcSize(new GUIContent(msg));
 
-        float mWidth = 43;
-        float mUnit = 78;
-       
         AddTrotMessage(msg, vecSize.x + 10, tex, speed, fontsize, texColor);
     }
 

@@ -856,7 +856,6 @@ namespace PNet
                         }
 
                         int sendBytes = 0;
-                        bool enoughSendSize = false;
 
                         if (!conn.Lock(1))
                         {
