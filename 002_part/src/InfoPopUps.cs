@@ -271,8 +271,8 @@ public class InfoPopUps : MonoBehaviour
                 if (ItemId > 1000)
                 {
                     PNet.ItemData item = GameController.Instance.GetLocalPlayer().PNetPlayer.GetUserItemById(ItemId);
-                    // If the player owns no such item, GetUserItemById may return null, and this
-                    // line would then throw.
+                    // If the player owns no such item, GetUserItemById returns an empty ItemData
+                    // (a struct), whose count is 0.
                     pnum = item.itemCount;
 
                 }

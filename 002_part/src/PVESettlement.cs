@@ -1588,9 +1588,8 @@ internal class PVESettlement : EventMonoBehavior
         HLog.LogError("random reward info " + random_reward_info.random_reward_id + ", item type " + random_reward_info.item_type
             + ", item count " + random_reward_info.random_reward_count + ", reward type " + random_reward_info.random_reward_type);
         // For equipment, the server id is mapped to its class id so it can match table entries,
-        // which hold class ids. This writes into the shared m_random_reward, which the caller
-        // passes in. clickRotateCard maps random_reward_id again from the value already mapped
-        // here.
+        // which hold class ids. RandomRewardInfo is a struct, so this maps the caller's copy only:
+        // m_random_reward keeps the server id, which clickRotateCard maps again.
         if (random_reward_info.random_reward_type == PRODUCT_TYPE.PRODUCT_TYPE_FUNCTIONAL_ITEM)
         {
             if (random_reward_info.item_type == (int)OBJECT_ITEM.EQUIP)
