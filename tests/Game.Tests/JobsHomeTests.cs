@@ -8,7 +8,7 @@ using Object = UnityEngine.Object;
 
 namespace Game.Tests
 {
-    // Jobs 1-22 of notes/jobs.md §2 (start, account and session; home, roster and items), each driven through the
+    // The jobs of the start, account and session, the home, roster and items, each driven through the
     // project's own entry (a screen, a callback, a manager) against the servers' stand-in (stubs/GameServer).
     [Collection("EngineLoop")]
     public class JobsHomeTests
@@ -212,10 +212,10 @@ namespace Game.Tests
             Pump(() => false, 0.2f);
         }
 
-        // Jobs 3, 5, 7: pick a server (StartScreen.RefreshCurServerBtn → ConnectGlobalServer → LoginCallback), global login,
+        // Pick a server (StartScreen.RefreshCurServerBtn → ConnectGlobalServer → LoginCallback), global login,
         // tap to start (gateway login), the player data, and OnLoginToMainScreen's LoadLevel(1).
         [Fact]
-        public void Job03_05_07_PickServer_TapToStart_LoadsPlayer_AndGoesToTheMainScene()
+        public void PickServer_TapToStart_LoadsPlayer_AndGoesToTheMainScene()
         {
             LoadConfig();
             StartServer();
@@ -240,10 +240,10 @@ namespace Game.Tests
             }
         }
 
-        // Job 2: the channel SDK's login callback (native → StartScreen.LD_loginCallback) keeps the credentials that the
+        // The channel SDK's login callback (native → StartScreen.LD_loginCallback) keeps the credentials that the
         // gateway login later sends.
         [Fact]
-        public void Job02_ChannelSdkLoginCallback_KeepsTheCredentials()
+        public void ChannelSdkLoginCallback_KeepsTheCredentials()
         {
             MonoBehaviour screen = Screen("UI Root (2D)", "StartScreen", "StartScreen", false);
             try
@@ -261,10 +261,10 @@ namespace Game.Tests
             }
         }
 
-        // Job 4: the account picker that SetTapToStartClickState fills from the global login (the seed account's two
+        // The account picker that SetTapToStartClickState fills from the global login (the seed account's two
         // characters) picks the player id; tap to start then logs that character in, with its own data.
         [Fact]
-        public void Job04_AccountPicker_PicksTheSecondCharacter_WhichThenLogsIn()
+        public void AccountPicker_PicksTheSecondCharacter_WhichThenLogsIn()
         {
             LoadConfig();
             StartServer();
@@ -296,12 +296,12 @@ namespace Game.Tests
             }
         }
 
-        // Job 6: an account the server doesn't hold has no character (StartScreen.OnGlobalLogin: a new player) and gets the
+        // An account the server doesn't hold has no character (StartScreen.OnGlobalLogin: a new player) and gets the
         // register page at the gateway login; the invite code entered is checked first (13163; LoginCallback →
         // onCheckCallBack), then the name goes to the server (10801) and its answer (LoginCallback → NotifyNickNameResult)
         // starts the new player's loading; the account's next global login lists that character.
         [Fact]
-        public void Job06_RegisterPage_SendsTheNickName_AndTheAnswerMarksANewPlayer()
+        public void RegisterPage_SendsTheNickName_AndTheAnswerMarksANewPlayer()
         {
             LoadConfig();
             StartServer();
@@ -343,10 +343,10 @@ namespace Game.Tests
             }
         }
 
-        // Job 9: after the connection dropped, the relogin dialog's OK (ReloginDialog.OnOKButtonClick → uiAttachment.OnReLogin)
+        // After the connection dropped, the relogin dialog's OK (ReloginDialog.OnOKButtonClick → uiAttachment.OnReLogin)
         // drops the session and goes back to the login scene.
         [Fact]
-        public void Job09_ReloginDialogOk_DropsTheSession_AndReturnsToTheLoginScene()
+        public void ReloginDialogOk_DropsTheSession_AndReturnsToTheLoginScene()
         {
             StartServer();
             MonoBehaviour dialog = null;
@@ -376,10 +376,10 @@ namespace Game.Tests
             }
         }
 
-        // Job 11: the player head on the main screen (MainUIScreen.OnPlayerHeadClick) opens PlayerInfoPop, which shows
+        // The player head on the main screen (MainUIScreen.OnPlayerHeadClick) opens PlayerInfoPop, which shows
         // the logged-in player's name, level and honour.
         [Fact]
-        public void Job11_PlayerHeadClick_ShowsTheOwnPlayerInfo()
+        public void PlayerHeadClick_ShowsTheOwnPlayerInfo()
         {
             GameObject main = null;
             try
@@ -415,11 +415,11 @@ namespace Game.Tests
             }
         }
 
-        // Job 12: leaving the barrack with a changed line-up (BarrackPage.CheckBattleConfIsChange) saves the squad on the
+        // Leaving the barrack with a changed line-up (BarrackPage.CheckBattleConfIsChange) saves the squad on the
         // server (10421) and keeps it as the client's squad (a spell upgrade rebuilds the line-up from it): the squads
         // fetched afterwards have the new line-up.
         [Fact]
-        public void Job12_BarrackLineupChange_IsSavedAndComesBackAsTheSquad()
+        public void BarrackLineupChange_IsSavedAndComesBackAsTheSquad()
         {
             GameObject go = null;
             try
@@ -458,11 +458,11 @@ namespace Game.Tests
             }
         }
 
-        // Job 10: the main scene after the login: RootScript.Start → MainScreenShow → SetMainUIState opens the hub, whose
+        // The main scene after the login: RootScript.Start → MainScreenShow → SetMainUIState opens the hub, whose
         // MainUIScreen takes the network callback and asks for the home's data; the answer to its URL request
         // (SendUrlRequest(1), 13240) is the notice picture that MainUIScreenCallback shows (PLAYER_NOTIFY).
         [Fact]
-        public void Job10_MainScene_OpensTheHub_WhichTakesTheNetwork()
+        public void MainScene_OpensTheHub_WhichTakesTheNetwork()
         {
             GameObject root = null;
             try
@@ -500,10 +500,10 @@ namespace Game.Tests
             }
         }
 
-        // Job 8: the global login opens the announcement (StartScreen.OnGlobalLogin → AndroidAnnouncementPop.ShowAnnouncePop,
+        // The global login opens the announcement (StartScreen.OnGlobalLogin → AndroidAnnouncementPop.ShowAnnouncePop,
         // the login announcement page in the web view); its start button closes it and enables tap to start.
         [Fact]
-        public void Job08_LoginAnnouncement_ShowsThePage_AndItsStartButtonEnablesTapToStart()
+        public void LoginAnnouncement_ShowsThePage_AndItsStartButtonEnablesTapToStart()
         {
             LoadConfig();
             StartServer();
@@ -532,10 +532,10 @@ namespace Game.Tests
             }
         }
 
-        // Job 1: the version check's answer (StartScreen.OnVersionChecked): a newer app on the server stops the start with
+        // The version check's answer (StartScreen.OnVersionChecked): a newer app on the server stops the start with
         // the store update dialog; the same versions let the start go on (the loading bar comes up).
         [Fact]
-        public void Job01_VersionCheck_NewerAppAsksForTheStoreUpdate_SameVersionGoesOn()
+        public void VersionCheck_NewerAppAsksForTheStoreUpdate_SameVersionGoesOn()
         {
             LoadConfig();
             Application.LoadLevel(0);
@@ -624,11 +624,11 @@ namespace Game.Tests
             EngineLoop.Step(Frame);
         }
 
-        // Job 14: feeding soldier 2 to soldier 1 on the soldier detail screen (OnEatClick → pNet.UpgradeSoldier, 10303):
+        // Feeding soldier 2 to soldier 1 on the soldier detail screen (OnEatClick → pNet.UpgradeSoldier, 10303):
         // soldier 1 comes back with soldier 2's recycle exp (40, to 600), the config's level 4 for it, and soldier 2 is gone
         // (pNet's OnSoldierUpgradeRespone).
         [Fact]
-        public void Job14_SoldierDetailEat_LevelsTheSoldierUp_AndTheFedSoldierIsGone()
+        public void SoldierDetailEat_LevelsTheSoldierUp_AndTheFedSoldierIsGone()
         {
             GameObject root = null;
             MonoBehaviour screen = null;
@@ -653,11 +653,11 @@ namespace Game.Tests
             }
         }
 
-        // Job 16: the skill upgrade on the soldier detail screen (OnSkillUpgradeClick → pNet.UpgradeSoldierSkill, 10301)
+        // The skill upgrade on the soldier detail screen (OnSkillUpgradeClick → pNet.UpgradeSoldierSkill, 10301)
         // raises a soldier's skill (the first, then the Archer's second) at once: the reply's handler keeps the level that
         // the screen redraws from, and takes the level's price (100 gold) off the total.
         [Fact]
-        public void Job16_SoldierSkillUpgrade_RaisesTheSkillLevel()
+        public void SoldierSkillUpgrade_RaisesTheSkillLevel()
         {
             GameObject root = null;
             MonoBehaviour screen = null;
@@ -697,12 +697,12 @@ namespace Game.Tests
             }
         }
 
-        // Job 17: on the soldier detail screen's equipment page, the equip button unloads the sword soldier 1 wears, then
+        // On the soldier detail screen's equipment page, the equip button unloads the sword soldier 1 wears, then
         // puts it on again (13089, 13087); strengthening (13091) makes it the config's next enhance level for 200 golds and
         // one stone; sold (13095, the sell dialog's confirm) it leaves the bag for the config's sale price and gives the
         // stone back.
         [Fact]
-        public void Job17_Equipment_UnloadInstallStrengthenSell()
+        public void Equipment_UnloadInstallStrengthenSell()
         {
             GameObject root = null;
             MonoBehaviour screen = null;
@@ -740,11 +740,11 @@ namespace Game.Tests
             }
         }
 
-        // Job 18: the login unlocks the magics the player's level allows (LoginCallback.CheckDataIntegrity, 10365); the
+        // The login unlocks the magics the player's level allows (LoginCallback.CheckDataIntegrity, 10365); the
         // magic screen's upgrade (PlayerMagicScreen.OnItemClick, 10361) turns magic 210101 into its next level, 210102, and
         // takes the gold total its reply names.
         [Fact]
-        public void Job18_MagicUnlockAtLogin_AndMagicUpgrade()
+        public void MagicUnlockAtLogin_AndMagicUpgrade()
         {
             GameObject root = null;
             MonoBehaviour screen = null;
@@ -779,10 +779,10 @@ namespace Game.Tests
             }
         }
 
-        // Job 19: the bag (PackageScreen): selling two potions (OnSellItemsClick, 13209) leaves three and pays the config's
+        // The bag (PackageScreen): selling two potions (OnSellItemsClick, 13209) leaves three and pays the config's
         // price; opening a chest with its key (OnOpenChestClick, 13211) uses one of each and adds the chest's potion.
         [Fact]
-        public void Job19_Bag_SellItems_AndOpenAChestWithItsKey()
+        public void Bag_SellItems_AndOpenAChestWithItsKey()
         {
             GameObject root = null;
             MonoBehaviour screen = null;
@@ -812,10 +812,10 @@ namespace Game.Tests
             }
         }
 
-        // Job 21: a summon in the mall (MallScreen.OnSummonSoldierClick on the second summon, free once its cooldown is
+        // A summon in the mall (MallScreen.OnSummonSoldierClick on the second summon, free once its cooldown is
         // over; 13115) adds the recruited soldier to the roster (pNet's OnRecruitRespone).
         [Fact]
-        public void Job21_MallSummon_AddsTheRecruitedSoldier()
+        public void MallSummon_AddsTheRecruitedSoldier()
         {
             GameObject root = null;
             MonoBehaviour screen = null;
@@ -843,10 +843,10 @@ namespace Game.Tests
             }
         }
 
-        // Job 21: the mall's ten-card draw of its third column (MallScreen.OnTenCardClick, type 2; 13197) pays its server config
+        // The mall's ten-card draw of its third column (MallScreen.OnTenCardClick, type 2; 13197) pays its server config
         // summon cost (180 of the 200 diamonds), not the evolution draw's (type 4), and brings the seed's ten soldiers.
         [Fact]
-        public void Job21_MallTenCardDraw_PaysItsSummonCost()
+        public void MallTenCardDraw_PaysItsSummonCost()
         {
             GameObject root = null;
             try
@@ -865,11 +865,11 @@ namespace Game.Tests
             }
         }
 
-        // Job 22: the hero instance's soul shop (ExchangeItemScreen.OnRefreshClick, 13121, a paid refresh) offers the server's goods anew;
+        // The hero instance's soul shop (ExchangeItemScreen.OnRefreshClick, 13121, a paid refresh) offers the server's goods anew;
         // exchanging one (ExchangeItemInfo.OnExchangeBtnClick, 13119) pays its 100 credits and adds its soldier (pNet's
         // OnSoulRecruitRespone).
         [Fact]
-        public void Job22_SoulShop_RefreshListsTheGoods_AndAnExchangeBuysOne()
+        public void SoulShop_RefreshListsTheGoods_AndAnExchangeBuysOne()
         {
             GameObject root = null;
             MonoBehaviour screen = null;
@@ -929,11 +929,11 @@ namespace Game.Tests
             }
         }
 
-        // Job 15: evolving soldier 1 with three others on the soldier detail screen (OnHeroEvolutionClick, 13167) turns it
+        // Evolving soldier 1 with three others on the soldier detail screen (OnHeroEvolutionClick, 13167) turns it
         // into the config's next soldier (1001 → 1011) under a new id; the three used ones are gone (OnSoldierEvolutionRespone)
         // and the bag keeps only its real pieces.
         [Fact]
-        public void Job15_SoldierEvolution_MakesTheNextSoldier_AndUsesUpTheOthers()
+        public void SoldierEvolution_MakesTheNextSoldier_AndUsesUpTheOthers()
         {
             GameObject root = null;
             MonoBehaviour screen = null;
@@ -964,10 +964,10 @@ namespace Game.Tests
             }
         }
 
-        // Job 13: the soldier list (SoldierListScreen, its filter names from the config's texts) lists the roster; picking
+        // The soldier list (SoldierListScreen, its filter names from the config's texts) lists the roster; picking
         // "Ranged" in its attack-type filter (OnAttackTypePick) keeps only the ranged soldiers (the two of soldier 1002).
         [Fact]
-        public void Job13_SoldierList_AttackTypeFilter_KeepsTheRangedSoldiers()
+        public void SoldierList_AttackTypeFilter_KeepsTheRangedSoldiers()
         {
             GameObject root = null;
             MonoBehaviour screen = null;
@@ -994,12 +994,12 @@ namespace Game.Tests
             }
         }
 
-        // Job 20: the login's recipe list readies the crafting data (PNetCallback, on 13066); crafting the sword (CompoundMgr.
+        // The login's recipe list readies the crafting data (PNetCallback, on 13066); crafting the sword (CompoundMgr.
         // StartCompoundItem, as the compound menu's start sends it; 13059) makes it at once: the config's level-1 enhance id of
         // class 3001 joins the equipment list, and the recipe's three iron ores are used. Two swords, six ores of the four
         // held, are refused before anything is sent.
         [Fact]
-        public void Job20_Compound_MakesTheSwordAtOnce_UsingItsOre()
+        public void Compound_MakesTheSwordAtOnce_UsingItsOre()
         {
             GameObject root = null;
             try

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // Jobs 37-55 of notes/jobs.md §2 (social, progression and rewards, store, settings), each through the project's
+    // The jobs of the social side, progression and rewards, the store and the settings, each through the project's
     // own code against the servers' stand-in: the screen or manager entry where it runs here, the request pNet
     // sends to the gateway, the stand-in's reply, pNet's handler and the player state it changes.
     // Skipped, native only: 42 (Weibo/Facebook share).
@@ -139,7 +139,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job37_Friends_ListFromTheServer_ThenAddByInviteCode()
+        public void Friends_ListFromTheServer_ThenAddByInviteCode()
         {
             Recorder rec = LogIn();
             try
@@ -170,7 +170,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job38_VisitFriendHome_AsksTheServer_AndKeepsTheFriendsSoldiers()
+        public void VisitFriendHome_AsksTheServer_AndKeepsTheFriendsSoldiers()
         {
             Recorder rec = LogIn();
             try
@@ -190,7 +190,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job39_Chat_MessageSentToTheChatServer_IsAcknowledgedWithTheSendersName()
+        public void Chat_MessageSentToTheChatServer_IsAcknowledgedWithTheSendersName()
         {
             Recorder rec = LogIn();
             GameObject root = null;
@@ -250,10 +250,10 @@ namespace Game.Tests
             }
         }
 
-        // Job 39's notices: a soldier's level-up with a notice row is submitted (30007) and comes back from the chat server
+        // A soldier's level-up with a notice row is submitted (30007) and comes back from the chat server
         // (30009); one without a row sends nothing. SystemNotice shows them in turn, each a System line in the chat list.
         [Fact]
-        public void Job39_Notice_SoldierLevelWithARow_ShownInTurnAndAddedToTheChat()
+        public void Notice_SoldierLevelWithARow_ShownInTurnAndAddedToTheChat()
         {
             Recorder rec = LogIn();
             GameObject line = null;
@@ -302,7 +302,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job40_Mailbox_ListFromTheServer_ThenDeleteThroughTheMailManager()
+        public void Mailbox_ListFromTheServer_ThenDeleteThroughTheMailManager()
         {
             Recorder rec = LogIn();
             try
@@ -333,7 +333,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job41_Leaderboard_RankListReply_IsKeptForItsType()
+        public void Leaderboard_RankListReply_IsKeptForItsType()
         {
             Recorder rec = LogIn();
             try
@@ -351,7 +351,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job43_Quests_RetrievedFromTheServer_ThenACompletedQuestLeavesTheList()
+        public void Quests_RetrievedFromTheServer_ThenACompletedQuestLeavesTheList()
         {
             Recorder rec = LogIn();
             try
@@ -368,7 +368,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job44_DailySignIn_FromTheSignScreen_TakesTheServersSignDay()
+        public void DailySignIn_FromTheSignScreen_TakesTheServersSignDay()
         {
             Recorder rec = LogIn();
             try
@@ -394,7 +394,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job45_GiftCode_TypedAndClicked_GoesToTheServer_AndClearsTheField()
+        public void GiftCode_TypedAndClicked_GoesToTheServer_AndClearsTheField()
         {
             Recorder rec = LogIn();
             try
@@ -412,7 +412,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job46_Activities_DailyFirstRechargeAndLevelRewards_AreAsked()
+        public void Activities_DailyFirstRechargeAndLevelRewards_AreAsked()
         {
             Recorder rec = LogIn();
             try
@@ -452,7 +452,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job47_FirstTopUpScreen_ItsButtonOpensTheRechargeScreen()
+        public void FirstTopUpScreen_ItsButtonOpensTheRechargeScreen()
         {
             uiAttachment attachment = Attachment();
             attachment.m_buttonStoreActiveState = true;
@@ -490,7 +490,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job48_Mall_BuyWithGold_TakesTheServersGoldTotal()
+        public void Mall_BuyWithGold_TakesTheServersGoldTotal()
         {
             Recorder rec = LogIn();
             try
@@ -518,7 +518,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job49_Recharge_BillingAnswersUnpaid_AndNoDiamondsWithoutTheServersCredit()
+        public void Recharge_BillingAnswersUnpaid_AndNoDiamondsWithoutTheServersCredit()
         {
             LogIn();
             TextWriter console = Console.Out;
@@ -557,7 +557,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job50_BuyStamina_FromThePopup_TakesTheServersStaminaTotal_AndTheRefillAsksTheServer()
+        public void BuyStamina_FromThePopup_TakesTheServersStaminaTotal_AndTheRefillAsksTheServer()
         {
             Recorder rec = LogIn();
             try
@@ -588,7 +588,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job51_BuyGold_FromThePopup_TakesTheServersTotals()
+        public void BuyGold_FromThePopup_TakesTheServersTotals()
         {
             Recorder rec = LogIn();
             try
@@ -608,7 +608,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job52_Settings_MusicSwitchIsSaved_AndAccountBindGetsTheServersAnswer()
+        public void Settings_MusicSwitchIsSaved_AndAccountBindGetsTheServersAnswer()
         {
             Recorder rec = LogIn();
             GameObject parent = new GameObject("SettingRoot");
@@ -639,7 +639,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void Job53_ModuleUnlocks_FollowThePlayersLevel_AndTutorialStepsAreReported()
+        public void ModuleUnlocks_FollowThePlayersLevel_AndTutorialStepsAreReported()
         {
             Recorder rec = LogIn();
             try
@@ -671,10 +671,10 @@ namespace Game.Tests
         int m_heard;
         void Heard(TotemEvent e) { m_heard++; }
 
-        // Job 54: the push registration's device token (native → uiAttachment.SetDeviceToken) is sent by the main
+        // The push registration's device token (native → uiAttachment.SetDeviceToken) is sent by the main
         // screen (MainUIScreen.Update → SendDeviceTokenRequest, 13195) once.
         [Fact]
-        public void Job54_DeviceToken_FromTheNativeSide_IsSentByTheMainScreen()
+        public void DeviceToken_FromTheNativeSide_IsSentByTheMainScreen()
         {
             GameObject root = null;
             TextWriter console = Console.Out;
@@ -704,9 +704,9 @@ namespace Game.Tests
             }
         }
 
-        // Job 55: the back key (GameController.Update → the activity's ExitDialog, confirmed) quits the app.
+        // The back key (GameController.Update → the activity's ExitDialog, confirmed) quits the app.
         [Fact]
-        public void Job55_BackKey_ExitDialogQuitsTheApp()
+        public void BackKey_ExitDialogQuitsTheApp()
         {
             FieldInfo quit = typeof(Application).GetField("s_quit", BindingFlags.Static | BindingFlags.NonPublic);
             try

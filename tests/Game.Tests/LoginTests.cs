@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // The login job end to end (notes/jobs.md §1, steps 6-10; notes/network.md §3): StartScreen picks a server, its
+    // The login job end to end: StartScreen picks a server, its
     // LoginCallback logs in to the global login server and the gateway of the servers' stand-in (run in-process), the
     // player taps start on the announcement and on the login page, the player data is fetched, and the callback asks
     // for level 1, the main hub. Level 0 is built as the Player builds it (placeholders carrying the scripts).
