@@ -111,13 +111,13 @@ internal class BulletController : FixedUpdateLimitBehaviour
             this.m_vecInitTransPos = this.m_efObject.transform.position;
             if (this.m_Target != null)
             {
-                Vector3 position = this.m_Target.transform.position;
-                Vector3 position2 = this.myTransform.position;
-                Vector3 dVec3 = position - position2;
+                Vector3 targetPosition = this.m_Target.transform.position;
+                Vector3 bulletPosition = this.myTransform.position;
+                Vector3 toTarget = targetPosition - bulletPosition;
                 // The bullet turns to face the target only when it is more than 0.01 away, so a
                 // zero-length forward vector is never assigned.
-                if (Vector3.Magnitude(dVec3) > 0.01f)
-                    this.myTransform.forward = dVec3;
+                if (Vector3.Magnitude(toTarget) > 0.01f)
+                    this.myTransform.forward = toTarget;
             }
         }
     }
@@ -138,11 +138,11 @@ internal class BulletController : FixedUpdateLimitBehaviour
             this.m_Target = value;
             if (this.m_efObject != null)
             {
-                Vector3 position = this.m_Target.transform.position;
-                Vector3 position2 = this.myTransform.position;
-                Vector3 dVec3 = position - position2;
-                if (Vector3.Magnitude(dVec3) > 0.01f)
-                    this.myTransform.forward = dVec3;
+                Vector3 targetPosition = this.m_Target.transform.position;
+                Vector3 bulletPosition = this.myTransform.position;
+                Vector3 toTarget = targetPosition - bulletPosition;
+                if (Vector3.Magnitude(toTarget) > 0.01f)
+                    this.myTransform.forward = toTarget;
             }
         }
     }
@@ -221,45 +221,45 @@ internal class BulletController : FixedUpdateLimitBehaviour
         // This is the default aim point. Arc shots replace it with the grid point the target
         // stands on.
         this.m_LastTargetPosition = this.m_Target.transform.position;
-        float num = 0f;
+        float distance = 0f;
         if (this.IsForView == false)
         {
-            SoldierController component = this.Owner.GetComponent<SoldierController>();
-            SoldierController component2 = this.TargetObject.GetComponent<SoldierController>();
-            SeekPathController seekPathController = null;
-            SeekPathController seekPathController2 = null;
-            if (component != null)
+            SoldierController ownerSoldier = this.Owner.GetComponent<SoldierController>();
+            SoldierController targetSoldier = this.TargetObject.GetComponent<SoldierController>();
+            SeekPathController ownerSeekPath = null;
+            SeekPathController targetSeekPath = null;
+            if (ownerSoldier != null)
             {
-                seekPathController = component.mySeekPathController;
+                ownerSeekPath = ownerSoldier.mySeekPathController;
             }
 
             this.m_gongjileixing = this.m_Jn.attack_type;
-            if (component2 != null)
+            if (targetSoldier != null)
             {
-                seekPathController2 = component2.mySeekPathController;
+                targetSeekPath = targetSoldier.mySeekPathController;
             }
 
-            if (seekPathController2 != null)
+            if (targetSeekPath != null)
             {
                 // Distance is measured in grid crossing units between the owner's and the target's
                 // path positions. It does not use world space.
-                num = Mathf.Sqrt(TotemTools.Sqr(seekPathController.PreCrossLine.x - seekPathController2.PreCrossLine.x) +
-                    TotemTools.Sqr(seekPathController.PreCrossLine.y - seekPathController2.PreCrossLine.y));
+                distance = Mathf.Sqrt(TotemTools.Sqr(ownerSeekPath.PreCrossLine.x - targetSeekPath.PreCrossLine.x) +
+                    TotemTools.Sqr(ownerSeekPath.PreCrossLine.y - targetSeekPath.PreCrossLine.y));
                 if (this.m_isUsingDandao == true)
                 {
-                    this.m_TargetPoint = seekPathController2.PreCrossLine;
-                    this.m_LastTargetPosition = GirdManager.Mgr.GetCrossLinePos(seekPathController2.PreCrossLine.x, seekPathController2.PreCrossLine.y);
+                    this.m_TargetPoint = targetSeekPath.PreCrossLine;
+                    this.m_LastTargetPosition = GirdManager.Mgr.GetCrossLinePos(targetSeekPath.PreCrossLine.x, targetSeekPath.PreCrossLine.y);
                 }
             }
             else
             {
-                HeadquarterController component3 = this.m_Target.GetComponent<HeadquarterController>();
-                num = Mathf.Sqrt(TotemTools.Sqr(seekPathController.PreCrossLine.x - component3.CurrentCrossLineX) +
-                    TotemTools.Sqr(seekPathController.PreCrossLine.y - component3.CurrentCrossLineZ));
+                HeadquarterController targetHeadquarter = this.m_Target.GetComponent<HeadquarterController>();
+                distance = Mathf.Sqrt(TotemTools.Sqr(ownerSeekPath.PreCrossLine.x - targetHeadquarter.CurrentCrossLineX) +
+                    TotemTools.Sqr(ownerSeekPath.PreCrossLine.y - targetHeadquarter.CurrentCrossLineZ));
                 if (this.m_isUsingDandao == true)
                 {
-                    this.m_TargetPoint = new Point(component3.CurrentCrossLineX, component3.CurrentCrossLineZ);
-                    this.m_LastTargetPosition = GirdManager.Mgr.GetCrossLinePos(component3.CurrentCrossLineX, component3.CurrentCrossLineZ);
+                    this.m_TargetPoint = new Point(targetHeadquarter.CurrentCrossLineX, targetHeadquarter.CurrentCrossLineZ);
+                    this.m_LastTargetPosition = GirdManager.Mgr.GetCrossLinePos(targetHeadquarter.CurrentCrossLineX, targetHeadquarter.CurrentCrossLineZ);
                 }
             }
         }
@@ -269,36 +269,36 @@ internal class BulletController : FixedUpdateLimitBehaviour
             {
                 // Preview mode has no battle grid data, so it converts world distance to cells
                 // with the grid's cell width, or with 0.5 when no grid manager exists.
-                num = Vector3.Distance(this.TargetObject.transform.position, this.Owner.transform.position) / GirdManager.Mgr.cellWidth;
+                distance = Vector3.Distance(this.TargetObject.transform.position, this.Owner.transform.position) / GirdManager.Mgr.cellWidth;
             }
             else
             {
-                num = Vector3.Distance(this.TargetObject.transform.position, this.Owner.transform.position) / 0.5f;
+                distance = Vector3.Distance(this.TargetObject.transform.position, this.Owner.transform.position) / 0.5f;
             }
         }
 
         // Flight time in milliseconds is half a second per grid cell at speed 1, divided by Speed.
         // For example, 4 cells at Speed 10 gives 4 * 1000 * 0.5 / 10 = 200 ms.
-        this.m_flyTime = Mathf.RoundToInt(num * 1000f * 0.5f / (float)this.Speed);
+        this.m_flyTime = Mathf.RoundToInt(distance * 1000f * 0.5f / (float)this.Speed);
         if (this.m_isUsingDandao == true)
         {
             this.m_OriPosition = this.m_vecInitTransPos;
             // Arc shots time the flight with the horizontal speed m_hV0 instead of Speed, so the
             // tick countdown and the arc's length agree.
-            this.m_flyTime = Mathf.RoundToInt(num * 1000f * 0.5f / this.m_hV0);
-            Vector3 a = this.m_LastTargetPosition - this.m_OriPosition;
-            a.y = 0f;
+            this.m_flyTime = Mathf.RoundToInt(distance * 1000f * 0.5f / this.m_hV0);
+            Vector3 groundOffset = this.m_LastTargetPosition - this.m_OriPosition;
+            groundOffset.y = 0f;
             // This is the horizontal travel time T: ground distance over horizontal speed, with
             // height left out of the distance.
-            float divisor = a.magnitude / this.m_hV0;
+            float travelTime = groundOffset.magnitude / this.m_hV0;
             // The vertical start speed solves yTarget = y0 + v*T - G*T*T/2 for v, which gives v =
             // (T - 2*(y0 - yTarget)/(G*T)) * G/2.
-            float num2 = 2f * (this.m_OriPosition.y - this.m_LastTargetPosition.y) / this.m_G;
+            float heightTerm = 2f * (this.m_OriPosition.y - this.m_LastTargetPosition.y) / this.m_G;
             // For example, a ground distance of 20 with hV0 = 10 gives T = 2. With y0 = 1, yTarget
-            // = 0 and G = 9, num2 = 2/9 and v = (2 - 0.111) * 4.5 ≈ 8.5. At T the height is 1 + 17
-            // - 18 = 0, so the arc lands on the target.
-            this.m_yV0 = (divisor - num2 / divisor) * this.m_G / 2f;
-            this.m_Dir = a.normalized;
+            // = 0 and G = 9, heightTerm = 2/9 and v = (2 - 0.111) * 4.5 ≈ 8.5. At T the height is
+            // 1 + 17 - 18 = 0, so the arc lands on the target.
+            this.m_yV0 = (travelTime - heightTerm / travelTime) * this.m_G / 2f;
+            this.m_Dir = groundOffset.normalized;
         }
 
         this.m_ViewFlyTime = (float)this.m_flyTime;
@@ -346,13 +346,13 @@ internal class BulletController : FixedUpdateLimitBehaviour
 
         // This is the closed-form arc position at elapsed time m_t. Height follows the vertical
         // start speed and gravity, and the ground position moves along m_Dir at m_hV0.
-        Vector3 a = new Vector3(0f, this.m_OriPosition.y + this.m_yV0 * this.m_t - 0.5f * this.m_G * this.m_t * this.m_t, 0f);
-        float d = this.m_hV0 * this.m_t;
-        Vector3 b = this.m_Dir * d;
-        a.x = b.x + this.m_OriPosition.x;
-        a.z = b.z + this.m_OriPosition.z;
-        vector = a - vector;
-        this.myTransform.position = a;
+        Vector3 arcPosition = new Vector3(0f, this.m_OriPosition.y + this.m_yV0 * this.m_t - 0.5f * this.m_G * this.m_t * this.m_t, 0f);
+        float groundDistance = this.m_hV0 * this.m_t;
+        Vector3 groundOffset = this.m_Dir * groundDistance;
+        arcPosition.x = groundOffset.x + this.m_OriPosition.x;
+        arcPosition.z = groundOffset.z + this.m_OriPosition.z;
+        vector = arcPosition - vector;
+        this.myTransform.position = arcPosition;
         // The heading changes only when the bullet actually moved, so a zero-length forward vector
         // is never assigned.
         if (vector.sqrMagnitude > TMath.Epsilon)
@@ -369,18 +369,18 @@ internal class BulletController : FixedUpdateLimitBehaviour
         }
 
         TotemTools.ProfilerBeginSample("bullet update line");
-        Vector3 vector = this.m_LastTargetPosition - this.myTransform.position;
+        Vector3 toTarget = this.m_LastTargetPosition - this.myTransform.position;
         // Within 0.01 of the target the bullet stops moving and turning, which avoids dividing by
         // a near-zero distance and a zero forward vector.
-        if (Vector3.Magnitude(vector) > 0.01f)
+        if (Vector3.Magnitude(toTarget) > 0.01f)
         {
-            this.myTransform.forward = vector;
+            this.myTransform.forward = toTarget;
             Vector3 position = this.myTransform.position;
             // This is the share of the remaining distance covered this frame. For example, Speed 5
             // and dt 0.02 cover 0.1 units, which is 0.05 of a 2-unit gap. Clamping to 1 keeps the
             // bullet from passing the target.
-            float num = (float)this.m_Speed * Time.deltaTime / Vector3.Distance(position, this.m_LastTargetPosition);
-            position = Vector3.Lerp(position, this.m_LastTargetPosition, Mathf.Min(num, 1f));
+            float stepFraction = (float)this.m_Speed * Time.deltaTime / Vector3.Distance(position, this.m_LastTargetPosition);
+            position = Vector3.Lerp(position, this.m_LastTargetPosition, Mathf.Min(stepFraction, 1f));
             this.myTransform.position = position;
         }
 
