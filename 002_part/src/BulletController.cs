@@ -415,15 +415,15 @@ internal class BulletController : FixedUpdateLimitBehaviour
     /// </summary>
     private void OnFlyEndUsingDandaoDanTi(SoldierSkillStatisticItem item)
     {
-        int num = 0;
+        int effectDamage = 0;
         TotemTools.ProfilerBeginSample("Bullet arrived dandao danti");
-        List<UnityEngine.GameObject> list = new List<UnityEngine.GameObject>();
+        List<UnityEngine.GameObject> targets = new List<UnityEngine.GameObject>();
         HeadquarterController headquarterController = null;
         if (this.m_Jn.AMParams > 0)
         {
             // The splash radius is AMParams / 100 in grid units. For example, 150 gives 1.5, and a
             // unit is hit when its edge is within 1.55.
-            float num2 = (float)this.m_Jn.AMParams / 100f;
+            float splashRadius = (float)this.m_Jn.AMParams / 100f;
             int party;
             // Only the opposing party's headquarters and soldiers are scanned. Party 0 attacks
             // party 1 and every other party attacks party 0.
@@ -437,11 +437,11 @@ internal class BulletController : FixedUpdateLimitBehaviour
             }
 
             List<HeadquarterController> headerquarters = GameController.Instance.GetHeaderquarters(party);
-            foreach (HeadquarterController headquarterController2 in headerquarters)
+            foreach (HeadquarterController enemyHeadquarter in headerquarters)
             {
-                if (headquarterController2)
+                if (enemyHeadquarter)
                 {
-                    foreach (SoldierController soldierController in headquarterController2.Soldiers)
+                    foreach (SoldierController soldierController in enemyHeadquarter.Soldiers)
                     {
                         if (soldierController == null)
                         {
@@ -449,17 +449,17 @@ internal class BulletController : FixedUpdateLimitBehaviour
                         }
 
                         SeekPathController mySeekPathController = soldierController.mySeekPathController;
-                        if (EyeController.Distance(this.m_TargetPoint, 0, mySeekPathController.PreCrossLine, soldierController.Attribute.width_body / 2) < num2 + 0.05f)
+                        if (EyeController.Distance(this.m_TargetPoint, 0, mySeekPathController.PreCrossLine, soldierController.Attribute.width_body / 2) < splashRadius + 0.05f)
                         {
-                            list.Add(soldierController.gameObject);
+                            targets.Add(soldierController.gameObject);
                         }
                     }
 
-                    if (EyeController.Distance(this.m_TargetPoint, 0, new Point(headquarterController2.CurrentCrossLineX, headquarterController2.CurrentCrossLineZ), headquarterController2.width / 2) < num2 + 0.05f)
+                    if (EyeController.Distance(this.m_TargetPoint, 0, new Point(enemyHeadquarter.CurrentCrossLineX, enemyHeadquarter.CurrentCrossLineZ), enemyHeadquarter.width / 2) < splashRadius + 0.05f)
                     {
                         // When several headquarters are in range, only the last one scanned is
                         // kept.
-                        headquarterController = headquarterController2;
+                        headquarterController = enemyHeadquarter;
                     }
                 }
             }
@@ -467,10 +467,10 @@ internal class BulletController : FixedUpdateLimitBehaviour
 
         if (this.m_Jn.AMParams <= 0 && this.m_Jn.Range == JnRangeType.danTi && this.m_Target != null)
         {
-            SoldierController component = this.m_Target.GetComponent<SoldierController>();
-            if (component != null)
+            SoldierController targetSoldier = this.m_Target.GetComponent<SoldierController>();
+            if (targetSoldier != null)
             {
-                list.Add(this.m_Target);
+                targets.Add(this.m_Target);
             }
             else
             {
@@ -478,21 +478,21 @@ internal class BulletController : FixedUpdateLimitBehaviour
             }
         }
 
-        bool flag = false;
-        // The base power num3 is reset at the start of each target, so a critical on one target
+        bool anyHit = false;
+        // The base power is reset at the start of each target, so a critical on one target
         // does not carry its doubling into later targets.
-        float num3 = this.m_fAttackValue;
-        foreach (UnityEngine.GameObject gameObject in list)
+        float power = this.m_fAttackValue;
+        foreach (UnityEngine.GameObject target in targets)
         {
-            num = 0;
-            num3 = this.m_fAttackValue;
+            effectDamage = 0;
+            power = this.m_fAttackValue;
             if (this.m_Jn.isMingzhong() == false)
             {
 
             }
             else
             {
-                SoldierController component2 = gameObject.GetComponent<SoldierController>();
+                SoldierController targetSoldier = target.GetComponent<SoldierController>();
                 foreach (SoldierSkillTemplate.JnEffect jnEffect in this.m_Jn.Effects)
                 {
                     switch (jnEffect.Type)
@@ -500,19 +500,19 @@ internal class BulletController : FixedUpdateLimitBehaviour
                         case JnEffectType.buff:
                             if (jnEffect.CanEffectInRandom())
                             {
-                                component2.PushBuff(jnEffect.ParamsValue[0], this.m_Owner, this.m_Jn.skill_id, this.m_iParty, this.m_iSeat, this.m_Jn.attack_type, this.m_tempmysc);
+                                targetSoldier.PushBuff(jnEffect.ParamsValue[0], this.m_Owner, this.m_Jn.skill_id, this.m_iParty, this.m_iSeat, this.m_Jn.attack_type, this.m_tempmysc);
                             }
 
                             break;
                         case JnEffectType.trap:
                             TotemTools.ProfilerBeginSample("Trick OnAttack 8");
-                            AttackTrap.CreateAttackTrap(jnEffect.ParamsValue[0], component2, this.m_iParty, this.m_iSeat, this.m_tempmysc);
+                            AttackTrap.CreateAttackTrap(jnEffect.ParamsValue[0], targetSoldier, this.m_iParty, this.m_iSeat, this.m_tempmysc);
                             TotemTools.ProfilerEndSample();
                             break;
                         case JnEffectType.shangHai:
                             if (jnEffect.CanEffectInRandom())
                             {
-                                num += jnEffect.ParamsValue[0];
+                                effectDamage += jnEffect.ParamsValue[0];
                             }
 
                             break;
@@ -535,22 +535,22 @@ internal class BulletController : FixedUpdateLimitBehaviour
                     }
                 }
 
-                bool flag2 = false;
+                bool isBaoji = false;
                 if (this.m_Jn.TypeHost == GongjiType.putonggongji)
                 {
-                    int num4 = this.m_MingzhongRandom;
-                    if (component2 != null)
+                    int hitRate = this.m_MingzhongRandom;
+                    if (targetSoldier != null)
                     {
-                        int num5 = component2.selfShanbilv + GameConf.Instance.GetShanbilv(component2);
-                        num4 -= num5;
+                        int dodgeRate = targetSoldier.selfShanbilv + GameConf.Instance.GetShanbilv(targetSoldier);
+                        hitRate -= dodgeRate;
                     }
 
                     // Dodge is the target's own dodge plus its configured dodge. A result below
                     // zero ends the loop, so the remaining splash targets get no hit at all.
-                    if (num4 >= 0)
+                    if (hitRate >= 0)
                     {
-                        bool flag3 = GameConf.Instance.isMingzhong(num4);
-                        if (!flag3)
+                        bool isHit = GameConf.Instance.isMingzhong(hitRate);
+                        if (!isHit)
                         {
                             // On a failed roll this target is skipped with no statistics. Buffs
                             // and traps from the effect loop above have already been applied to
@@ -558,50 +558,50 @@ internal class BulletController : FixedUpdateLimitBehaviour
                             continue;
                         }
 
-                        flag = true;
+                        anyHit = true;
                     }
                     else
                     {
                         break;
                     }
 
-                    flag2 = GameConf.Instance.isBaoji(this.m_BaojiRandom);
+                    isBaoji = GameConf.Instance.isBaoji(this.m_BaojiRandom);
                 }
                 else
                 {
                     // Attacks that are not normal attacks always land, never crit and use zero
                     // base power, so only the fixed skill damage applies.
-                    flag = true;
-                    flag2 = false;
-                    num3 = 0f;
+                    anyHit = true;
+                    isBaoji = false;
+                    power = 0f;
                 }
 
                 item.m_iMingZhongTimes++;
-                float num6 = (float)num;
-                if (flag2)
+                float fixedDamage = (float)effectDamage;
+                if (isBaoji)
                 {
-                    num3 *= 2f;
+                    power *= 2f;
                     item.m_iCriticalTimes++;
                 }
 
-                num6 += this.m_BuffAddGudingzhi;
-                float num7 = component2.Soldier_OnJinengAttackWithXiangkeType(num3, num6, this.m_Owner, this.m_Jn, this.m_iParty, this.m_iSeat, this.m_gongjileixing, flag2, this.m_iOwnerID, component2);
-                if (this.m_Jn.TypeHost == GongjiType.putonggongji && num3 > float.Epsilon && this.m_tempmysc != null && this.m_tempmysc.IsRealDie == false)
+                fixedDamage += this.m_BuffAddGudingzhi;
+                float dealtDamage = targetSoldier.Soldier_OnJinengAttackWithXiangkeType(power, fixedDamage, this.m_Owner, this.m_Jn, this.m_iParty, this.m_iSeat, this.m_gongjileixing, isBaoji, this.m_iOwnerID, targetSoldier);
+                if (this.m_Jn.TypeHost == GongjiType.putonggongji && power > float.Epsilon && this.m_tempmysc != null && this.m_tempmysc.IsRealDie == false)
                 {
                     // Life steal equals the power dealt times the life-steal buff value minus 1.
                     // For example, a value of 1.2 with power 100 heals floor(20) = 20. It applies
                     // only to a living owner after a normal attack.
-                    int num8 = Mathf.FloorToInt(num3 * (this.m_tempmysc.BuffMgr.caculateValue(JnBuffEffectType.puGongXiXue, JnBuffEffectType.unknown, ParamDataType.BaiFenBi) - 1f));
-                    this.m_tempmysc.Soldier_OnGetHp(num8, true);
+                    int lifeSteal = Mathf.FloorToInt(power * (this.m_tempmysc.BuffMgr.caculateValue(JnBuffEffectType.puGongXiXue, JnBuffEffectType.unknown, ParamDataType.BaiFenBi) - 1f));
+                    this.m_tempmysc.Soldier_OnGetHp(lifeSteal, true);
                 }
 
-                item.m_iTotalHurt += (int)num7;
+                item.m_iTotalHurt += (int)dealtDamage;
             }
         }
 
         // Power is reset before the headquarters is resolved, so soldier criticals do not carry
         // over into it.
-        num3 = this.m_fAttackValue;
+        power = this.m_fAttackValue;
         if (headquarterController != null)
         {
             if (this.m_Jn.isMingzhong() == false)
@@ -609,29 +609,29 @@ internal class BulletController : FixedUpdateLimitBehaviour
                 return;
             }
 
-            num = 0;
-            using (IEnumerator<SoldierSkillTemplate.JnEffect> enumerator2 = ((IEnumerable<SoldierSkillTemplate.JnEffect>)this.m_Jn.Effects).GetEnumerator())
+            effectDamage = 0;
+            using (IEnumerator<SoldierSkillTemplate.JnEffect> enumerator = ((IEnumerable<SoldierSkillTemplate.JnEffect>)this.m_Jn.Effects).GetEnumerator())
             {
-                while (enumerator2.MoveNext())
+                while (enumerator.MoveNext())
                 {
-                    JnEffectType type = enumerator2.Current.Type;
+                    JnEffectType type = enumerator.Current.Type;
                     if (type == JnEffectType.shangHai)
                     {
-                        if (enumerator2.Current.CanEffectInRandom())
+                        if (enumerator.Current.CanEffectInRandom())
                         {
-                            num += enumerator2.Current.ParamsValue[0];
+                            effectDamage += enumerator.Current.ParamsValue[0];
                         }
                     }
                 }
             }
 
-            bool flag4 = false;
+            bool isBaoji = false;
             if (this.m_Jn.TypeHost == GongjiType.putonggongji)
             {
                 // The headquarters roll uses the owner's raw hit rate with no dodge subtracted. A
                 // miss marks the bullet disposed, which also suppresses the impact effect.
-                bool flag5 = GameConf.Instance.isMingzhong(this.m_MingzhongRandom);
-                if (!flag5)
+                bool isHit = GameConf.Instance.isMingzhong(this.m_MingzhongRandom);
+                if (!isHit)
                 {
                     this.m_isDisposed = true;
                     this.OnDestroy();
@@ -639,32 +639,32 @@ internal class BulletController : FixedUpdateLimitBehaviour
                     return;
                 }
 
-                flag = true;
-                flag4 = GameConf.Instance.isBaoji(this.m_BaojiRandom);
+                anyHit = true;
+                isBaoji = GameConf.Instance.isBaoji(this.m_BaojiRandom);
             }
             else
             {
-                flag = true;
-                num3 = 0f;
+                anyHit = true;
+                power = 0f;
             }
 
             item.m_iMingZhongTimes++;
-            float num9 = (float)num;
-            if (flag4)
+            float fixedDamage = (float)effectDamage;
+            if (isBaoji)
             {
                 item.m_iCriticalTimes++;
-                num3 *= 2f;
+                power *= 2f;
             }
 
-            num9 += this.m_BuffAddGudingzhi;
+            fixedDamage += this.m_BuffAddGudingzhi;
             // For headquarters, the statistics count the fixed damage passed in, not a returned
             // damage value.
-            item.m_iTotalHurt += (int)num9;
-            headquarterController.OnAttack(num3, num9, this.m_Owner, this.m_Jn, this.m_iParty, this.m_iSeat, flag4);
+            item.m_iTotalHurt += (int)fixedDamage;
+            headquarterController.OnAttack(power, fixedDamage, this.m_Owner, this.m_Jn, this.m_iParty, this.m_iSeat, isBaoji);
         }
 
         // When nothing landed, the owner shows a status text.
-        if (!flag && this.m_tempmysc != null)
+        if (!anyHit && this.m_tempmysc != null)
         {
             this.m_tempmysc.AddCoroutineId(this.m_tempmysc.myStartCoroutine(this.m_tempmysc.addStatus(this.m_tempmysc, new TotemString(36000055).GetSystemString(), this.m_tempmysc.Party)));
         }
@@ -678,15 +678,15 @@ internal class BulletController : FixedUpdateLimitBehaviour
     /// </summary>
     private void OnFlyEndUsingQunTi(SoldierSkillStatisticItem item)
     {
-        int num = 0;
-        List<UnityEngine.GameObject> list = new List<UnityEngine.GameObject>();
+        int effectDamage = 0;
+        List<UnityEngine.GameObject> targets = new List<UnityEngine.GameObject>();
         HeadquarterController headquarterController = null;
         if (this.m_Target != null)
         {
-            SoldierController component = this.m_Target.GetComponent<SoldierController>();
-            if (component != null)
+            SoldierController targetSoldier = this.m_Target.GetComponent<SoldierController>();
+            if (targetSoldier != null)
             {
-                list.Add(this.m_Target);
+                targets.Add(this.m_Target);
             }
             else
             {
@@ -698,17 +698,17 @@ internal class BulletController : FixedUpdateLimitBehaviour
             HLog.LogWarning(new TotemString(this.m_Jn.skill_name_ID).GetSystemString() + "m_Target == null");
         }
 
-        bool flag = false;
-        float num2 = this.m_fAttackValue;
-        foreach (UnityEngine.GameObject gameObject in list)
+        bool anyHit = false;
+        float power = this.m_fAttackValue;
+        foreach (UnityEngine.GameObject target in targets)
         {
-            num = 0;
+            effectDamage = 0;
             if (this.m_Jn.isMingzhong() == false)
             {
             }
             else
             {
-                SoldierController component2 = gameObject.GetComponent<SoldierController>();
+                SoldierController targetSoldier = target.GetComponent<SoldierController>();
                 foreach (SoldierSkillTemplate.JnEffect jnEffect in this.m_Jn.Effects)
                 {
                     HLog.Log("effect.Type:" + jnEffect.Type);
@@ -717,19 +717,19 @@ internal class BulletController : FixedUpdateLimitBehaviour
                         case JnEffectType.buff:
                             if (jnEffect.CanEffectInRandom())
                             {
-                                component2.PushBuff(jnEffect.ParamsValue[0], this.m_Owner, this.m_Jn.skill_id, this.m_iParty, this.m_iSeat, this.m_Jn.attack_type, this.m_tempmysc);
+                                targetSoldier.PushBuff(jnEffect.ParamsValue[0], this.m_Owner, this.m_Jn.skill_id, this.m_iParty, this.m_iSeat, this.m_Jn.attack_type, this.m_tempmysc);
                             }
 
                             break;
                         case JnEffectType.shangHai:
                             if (jnEffect.CanEffectInRandom())
                             {
-                                num += jnEffect.ParamsValue[0];
+                                effectDamage += jnEffect.ParamsValue[0];
                             }
 
                             break;
                         case JnEffectType.trap:
-                            AttackTrap.CreateAttackTrap(jnEffect.ParamsValue[0], component2, this.m_iParty, this.m_iSeat, this.m_tempmysc);
+                            AttackTrap.CreateAttackTrap(jnEffect.ParamsValue[0], targetSoldier, this.m_iParty, this.m_iSeat, this.m_tempmysc);
                             break;
                         case JnEffectType.wulizhiliao:
                             break;
@@ -742,7 +742,7 @@ internal class BulletController : FixedUpdateLimitBehaviour
                         case JnEffectType.mofazhishenzhiliao:
                             break;
                         case JnEffectType.tizhizishenzhiliao:
-                            GeneralAttackTrack.OnAttackTizhizishenzhiliao(component2, jnEffect, this.m_MaxHP);
+                            GeneralAttackTrack.OnAttackTizhizishenzhiliao(targetSoldier, jnEffect, this.m_MaxHP);
                             break;
                         case JnEffectType.beishuwulishanghai:
                             break;
@@ -751,64 +751,64 @@ internal class BulletController : FixedUpdateLimitBehaviour
                     }
                 }
 
-                bool flag2 = false;
+                bool isBaoji = false;
                 if (this.m_Jn.TypeHost == GongjiType.putonggongji)
                 {
-                    int num3 = this.m_MingzhongRandom;
-                    if (component2 != null)
+                    int hitRate = this.m_MingzhongRandom;
+                    if (targetSoldier != null)
                     {
-                        int num4 = component2.selfShanbilv + GameConf.Instance.GetShanbilv(component2);
-                        num3 -= num4;
+                        int dodgeRate = targetSoldier.selfShanbilv + GameConf.Instance.GetShanbilv(targetSoldier);
+                        hitRate -= dodgeRate;
                     }
 
-                    if (num3 >= 0)
+                    if (hitRate >= 0)
                     {
-                        bool flag3 = GameConf.Instance.isMingzhong(num3);
-                        if (!flag3)
+                        bool isHit = GameConf.Instance.isMingzhong(hitRate);
+                        if (!isHit)
                         {
                             continue;
                         }
 
-                        flag = true;
+                        anyHit = true;
                     }
                     else
                     {
                         // On a negative hit rate the target shows a status text with party -1 and
                         // the loop ends.
-                        component2.AddCoroutineId(component2.myStartCoroutine(component2.addStatus(component2, new TotemString(36000056).GetSystemString(), -1)));
+                        targetSoldier.AddCoroutineId(targetSoldier.myStartCoroutine(targetSoldier.addStatus(targetSoldier, new TotemString(36000056).GetSystemString(), -1)));
                         break;
                     }
 
-                    flag2 = GameConf.Instance.isBaoji(this.m_BaojiRandom);
+                    isBaoji = GameConf.Instance.isBaoji(this.m_BaojiRandom);
                 }
                 else
                 {
-                    flag2 = false;
-                    num2 = 0f;
+                    isBaoji = false;
+                    power = 0f;
                 }
 
                 item.m_iMingZhongTimes++;
-                float num5 = (float)num;
-                if (flag2)
+                float fixedDamage = (float)effectDamage;
+                if (isBaoji)
                 {
-                    num2 *= 2f;
+                    power *= 2f;
                     item.m_iCriticalTimes++;
                 }
 
-                num5 += this.m_BuffAddGudingzhi;
-                float num6 = component2.Soldier_OnJinengAttackWithXiangkeType(num2, num5, this.m_Owner, this.m_Jn, this.m_iParty, this.m_iSeat, this.m_gongjileixing, flag2, this.m_iOwnerID, component2);
-                if (this.m_Jn.TypeHost == GongjiType.putonggongji && num2 > float.Epsilon && this.m_tempmysc != null && this.m_tempmysc.IsRealDie == false)
+                fixedDamage += this.m_BuffAddGudingzhi;
+                float dealtDamage = targetSoldier.Soldier_OnJinengAttackWithXiangkeType(power, fixedDamage, this.m_Owner, this.m_Jn, this.m_iParty, this.m_iSeat, this.m_gongjileixing, isBaoji, this.m_iOwnerID, targetSoldier);
+                if (this.m_Jn.TypeHost == GongjiType.putonggongji && power > float.Epsilon && this.m_tempmysc != null && this.m_tempmysc.IsRealDie == false)
                 {
-                    int num7 = Mathf.FloorToInt(num2 * (this.m_tempmysc.BuffMgr.caculateValue(JnBuffEffectType.puGongXiXue, JnBuffEffectType.unknown, ParamDataType.BaiFenBi) - 1f));
-                    this.m_tempmysc.Soldier_OnGetHp(num7, true);
+                    int lifeSteal = Mathf.FloorToInt(power * (this.m_tempmysc.BuffMgr.caculateValue(JnBuffEffectType.puGongXiXue, JnBuffEffectType.unknown, ParamDataType.BaiFenBi) - 1f));
+                    this.m_tempmysc.Soldier_OnGetHp(lifeSteal, true);
                 }
 
-                item.m_iTotalHurt += (int)num6;
+                item.m_iTotalHurt += (int)dealtDamage;
             }
         }
 
         // Power is reset so that a critical on the soldier does not double the headquarters hit.
-        num2 = this.m_fAttackValue;
+        power = this.m_fAttackValue;
         if (headquarterController != null)
         {
             if (this.m_Jn.isMingzhong() == false)
@@ -816,27 +816,27 @@ internal class BulletController : FixedUpdateLimitBehaviour
                 return;
             }
 
-            num = 0;
-            using (IEnumerator<SoldierSkillTemplate.JnEffect> enumerator2 = ((IEnumerable<SoldierSkillTemplate.JnEffect>)this.m_Jn.Effects).GetEnumerator())
+            effectDamage = 0;
+            using (IEnumerator<SoldierSkillTemplate.JnEffect> enumerator = ((IEnumerable<SoldierSkillTemplate.JnEffect>)this.m_Jn.Effects).GetEnumerator())
             {
-                while (enumerator2.MoveNext())
+                while (enumerator.MoveNext())
                 {
-                    JnEffectType type = enumerator2.Current.Type;
+                    JnEffectType type = enumerator.Current.Type;
                     if (type == JnEffectType.shangHai)
                     {
-                        if (enumerator2.Current.CanEffectInRandom())
+                        if (enumerator.Current.CanEffectInRandom())
                         {
-                            num += enumerator2.Current.ParamsValue[0];
+                            effectDamage += enumerator.Current.ParamsValue[0];
                         }
                     }
                 }
             }
 
-            bool flag4 = false;
+            bool isBaoji = false;
             if (this.m_Jn.TypeHost == GongjiType.putonggongji)
             {
-                bool flag5 = GameConf.Instance.isMingzhong(this.m_MingzhongRandom);
-                if (!flag5)
+                bool isHit = GameConf.Instance.isMingzhong(this.m_MingzhongRandom);
+                if (!isHit)
                 {
                     this.m_isDisposed = true;
                     this.OnDestroy();
@@ -844,29 +844,29 @@ internal class BulletController : FixedUpdateLimitBehaviour
                     return;
                 }
 
-                flag = true;
-                flag4 = GameConf.Instance.isBaoji(this.m_BaojiRandom);
+                anyHit = true;
+                isBaoji = GameConf.Instance.isBaoji(this.m_BaojiRandom);
             }
             else
             {
-                num2 = 0f;
+                power = 0f;
             }
 
             item.m_iMingZhongTimes++;
-            float num8 = (float)num;
-            if (flag4)
+            float fixedDamage = (float)effectDamage;
+            if (isBaoji)
             {
                 item.m_iCriticalTimes++;
-                num2 *= 2f;
+                power *= 2f;
             }
 
-            num8 += this.m_BuffAddGudingzhi;
-            item.m_iTotalHurt += (int)num8;
-            headquarterController.OnAttack(num2, num8, this.m_Owner, this.m_Jn, this.m_iParty, this.m_iSeat, flag4);
+            fixedDamage += this.m_BuffAddGudingzhi;
+            item.m_iTotalHurt += (int)fixedDamage;
+            headquarterController.OnAttack(power, fixedDamage, this.m_Owner, this.m_Jn, this.m_iParty, this.m_iSeat, isBaoji);
         }
 
         // Unlike the other paths, this call does not check for a missing owner controller.
-        if (!flag)
+        if (!anyHit)
         {
             this.m_tempmysc.AddCoroutineId(this.m_tempmysc.myStartCoroutine(this.m_tempmysc.addStatus(this.m_tempmysc, new TotemString(36000055).GetSystemString(), this.m_tempmysc.Party)));
         }
@@ -893,15 +893,15 @@ internal class BulletController : FixedUpdateLimitBehaviour
     /// </summary>
     public void OnFlyEndUsingLine(SoldierSkillStatisticItem item)
     {
-        int num = 0;
+        int effectDamage = 0;
         TotemTools.ProfilerBeginSample("Bullet arrived line");
         if (this.m_Target != null)
         {
-            SoldierController component = this.m_Target.GetComponent<SoldierController>();
+            SoldierController targetSoldier = this.m_Target.GetComponent<SoldierController>();
             // The skill-level hit check comes first. A failure shows the owner's status text and
             // ends with no effects and no statistics.
-            bool flag = this.m_Jn.isMingzhong();
-            if (!flag && this.m_tempmysc != null)
+            bool isHit = this.m_Jn.isMingzhong();
+            if (!isHit && this.m_tempmysc != null)
             {
                 this.m_tempmysc.AddCoroutineId(this.m_tempmysc.myStartCoroutine(this.m_tempmysc.addStatus(this.m_tempmysc, new TotemString(36000055).GetSystemString(), this.m_tempmysc.Party)));
                 return;
@@ -909,17 +909,17 @@ internal class BulletController : FixedUpdateLimitBehaviour
 
             if (this.m_Jn.TypeHost == GongjiType.putonggongji)
             {
-                int num2 = this.m_MingzhongRandom;
-                if (component != null)
+                int hitRate = this.m_MingzhongRandom;
+                if (targetSoldier != null)
                 {
-                    num2 = this.m_MingzhongRandom - (component.selfShanbilv + GameConf.Instance.GetShanbilv(component));
+                    hitRate = this.m_MingzhongRandom - (targetSoldier.selfShanbilv + GameConf.Instance.GetShanbilv(targetSoldier));
                 }
 
                 // A dodge-adjusted rate below zero skips the roll and counts as a miss.
-                if (num2 >= 0)
+                if (hitRate >= 0)
                 {
-                    flag = GameConf.Instance.isMingzhong(num2);
-                    if (!flag)
+                    isHit = GameConf.Instance.isMingzhong(hitRate);
+                    if (!isHit)
                     {
                         if (this.m_tempmysc != null)
                         {
@@ -948,10 +948,10 @@ internal class BulletController : FixedUpdateLimitBehaviour
                 }
             }
 
-            float num3 = this.m_fAttackValue;
-            if (component != null)
+            float power = this.m_fAttackValue;
+            if (targetSoldier != null)
             {
-                num = 0;
+                effectDamage = 0;
                 foreach (SoldierSkillTemplate.JnEffect jnEffect in this.m_Jn.Effects)
                 {
                     switch (jnEffect.Type)
@@ -959,17 +959,17 @@ internal class BulletController : FixedUpdateLimitBehaviour
                         case JnEffectType.buff:
                             if (jnEffect.CanEffectInRandom())
                             {
-                                component.PushBuff(jnEffect.ParamsValue[0], this.m_Owner, this.m_Jn.skill_id, this.m_iParty, this.m_iSeat, this.m_Jn.attack_type, this.m_tempmysc);
+                                targetSoldier.PushBuff(jnEffect.ParamsValue[0], this.m_Owner, this.m_Jn.skill_id, this.m_iParty, this.m_iSeat, this.m_Jn.attack_type, this.m_tempmysc);
                             }
 
                             break;
                         case JnEffectType.trap:
-                            AttackTrap.CreateAttackTrap(jnEffect.ParamsValue[0], component, this.m_iParty, this.m_iSeat, this.m_tempmysc);
+                            AttackTrap.CreateAttackTrap(jnEffect.ParamsValue[0], targetSoldier, this.m_iParty, this.m_iSeat, this.m_tempmysc);
                             break;
                         case JnEffectType.shangHai:
                             if (jnEffect.CanEffectInRandom())
                             {
-                                num += jnEffect.ParamsValue[0];
+                                effectDamage += jnEffect.ParamsValue[0];
                             }
 
                             break;
@@ -978,13 +978,13 @@ internal class BulletController : FixedUpdateLimitBehaviour
                             {
                                 if (jnEffect.ParamType == ParamDataType.guDingZhi)
                                 {
-                                    component.Soldier_OnGetHp(jnEffect.ParamsValue[0], true);
+                                    targetSoldier.Soldier_OnGetHp(jnEffect.ParamsValue[0], true);
                                 }
                                 else
                                 {
                                     // A percentage heal takes that percent of the target's max HP,
                                     // truncated. For example, 20 on 500 max HP heals 100.
-                                    component.Soldier_OnGetHp((int)((float)component.MaxHP * ((float)jnEffect.ParamsValue[0] / 100f)), true);
+                                    targetSoldier.Soldier_OnGetHp((int)((float)targetSoldier.MaxHP * ((float)jnEffect.ParamsValue[0] / 100f)), true);
                                 }
                             }
 
@@ -994,14 +994,14 @@ internal class BulletController : FixedUpdateLimitBehaviour
                         case JnEffectType.mofazhiliao:
                             break;
                         case JnEffectType.tizhizhiliao:
-                            GeneralAttackTrack.OnAttackTizhizhiliao(component, jnEffect, this.m_MaxHP);
+                            GeneralAttackTrack.OnAttackTizhizhiliao(targetSoldier, jnEffect, this.m_MaxHP);
                             break;
                         case JnEffectType.wulizishenzhiliao:
                             break;
                         case JnEffectType.mofazhishenzhiliao:
                             break;
                         case JnEffectType.tizhizishenzhiliao:
-                            GeneralAttackTrack.OnAttackTizhizishenzhiliao(component, jnEffect, this.m_MaxHP);
+                            GeneralAttackTrack.OnAttackTizhizishenzhiliao(targetSoldier, jnEffect, this.m_MaxHP);
                             break;
                         case JnEffectType.beishuwulishanghai:
                             break;
@@ -1014,63 +1014,63 @@ internal class BulletController : FixedUpdateLimitBehaviour
                 // record no hit statistics.
                 if (this.m_Jn.TargetObject != TargetObjectType.youShanTarget)
                 {
-                    bool flag2 = false;
+                    bool isBaoji = false;
                     if (this.m_Jn.TypeHost == GongjiType.putonggongji)
                     {
-                        flag2 = GameConf.Instance.isBaoji(this.m_BaojiRandom);
+                        isBaoji = GameConf.Instance.isBaoji(this.m_BaojiRandom);
                     }
                     else
                     {
-                        flag2 = false;
-                        num3 = 0f;
+                        isBaoji = false;
+                        power = 0f;
                     }
 
                     item.m_iMingZhongTimes++;
-                    float num6 = (float)num;
-                    if (flag2)
+                    float fixedDamage = (float)effectDamage;
+                    if (isBaoji)
                     {
                         item.m_iCriticalTimes++;
-                        num3 *= 2f;
+                        power *= 2f;
                     }
 
-                    num6 += this.m_BuffAddGudingzhi;
-                    float num7 = component.Soldier_OnJinengAttackWithXiangkeType(num3, num6, this.m_Owner, this.m_Jn, this.m_iParty, this.m_iSeat, this.m_gongjileixing, flag2, this.m_iOwnerID, component);
-                    item.m_iTotalHurt += (int)num7;
-                    if (this.m_Jn.TypeHost == GongjiType.putonggongji && num3 > float.Epsilon && this.m_tempmysc != null && this.m_tempmysc.IsRealDie == false)
+                    fixedDamage += this.m_BuffAddGudingzhi;
+                    float dealtDamage = targetSoldier.Soldier_OnJinengAttackWithXiangkeType(power, fixedDamage, this.m_Owner, this.m_Jn, this.m_iParty, this.m_iSeat, this.m_gongjileixing, isBaoji, this.m_iOwnerID, targetSoldier);
+                    item.m_iTotalHurt += (int)dealtDamage;
+                    if (this.m_Jn.TypeHost == GongjiType.putonggongji && power > float.Epsilon && this.m_tempmysc != null && this.m_tempmysc.IsRealDie == false)
                     {
-                        int num8 = Mathf.FloorToInt(num3 * (this.m_tempmysc.BuffMgr.caculateValue(JnBuffEffectType.puGongXiXue, JnBuffEffectType.unknown, ParamDataType.BaiFenBi) - 1f));
-                        this.m_tempmysc.Soldier_OnGetHp(num8, true);
+                        int lifeSteal = Mathf.FloorToInt(power * (this.m_tempmysc.BuffMgr.caculateValue(JnBuffEffectType.puGongXiXue, JnBuffEffectType.unknown, ParamDataType.BaiFenBi) - 1f));
+                        this.m_tempmysc.Soldier_OnGetHp(lifeSteal, true);
                     }
                 }
             }
             else
             {
-                num3 = this.m_fAttackValue;
+                power = this.m_fAttackValue;
                 // A target without a soldier controller is treated as a headquarters. Only fixed
                 // damage counts into the statistics.
-                HeadquarterController component2 = this.m_Target.GetComponent<HeadquarterController>();
-                bool flag3 = false;
+                HeadquarterController targetHeadquarter = this.m_Target.GetComponent<HeadquarterController>();
+                bool isBaoji = false;
                 if (this.m_Jn.TypeHost == GongjiType.putonggongji)
                 {
-                    flag3 = GameConf.Instance.isBaoji(this.m_BaojiRandom);
+                    isBaoji = GameConf.Instance.isBaoji(this.m_BaojiRandom);
                 }
                 else
                 {
-                    flag3 = false;
-                    num3 = 0f;
+                    isBaoji = false;
+                    power = 0f;
                 }
 
                 item.m_iMingZhongTimes++;
-                float num9 = (float)num;
-                if (flag3)
+                float fixedDamage = (float)effectDamage;
+                if (isBaoji)
                 {
                     item.m_iCriticalTimes++;
-                    num3 *= 2f;
+                    power *= 2f;
                 }
 
-                num9 += this.m_BuffAddGudingzhi;
-                item.m_iTotalHurt += (int)num9;
-                component2.OnAttack(num3, num9, this.m_Owner, this.m_Jn, this.m_iParty, this.m_iSeat, flag3);
+                fixedDamage += this.m_BuffAddGudingzhi;
+                item.m_iTotalHurt += (int)fixedDamage;
+                targetHeadquarter.OnAttack(power, fixedDamage, this.m_Owner, this.m_Jn, this.m_iParty, this.m_iSeat, isBaoji);
             }
         }
 
