@@ -74,7 +74,7 @@ namespace GameServer
         // The 21 ints of a BattleConf after its id and name, in wire order.
         static readonly (string, int)[] confParts = { ("user_soldier_ids", 5), ("skills", 3), ("items", 3), ("levels", 5), ("soldier_ids", 5) };
         // Pairs whose reply is not request + 1 (DefaultMessageIDs: ID_DJ_USEITEM_*, ID_PVP_MATCH_ROBOT_*; 10048 logs in like 10001).
-        static readonly Dictionary<int, int> replyOf = new Dictionary<int, int> { { 10068, 10075 }, { 13074, 10610 }, { 10048, 10002 } };
+        static readonly Dictionary<int, int> replyOf = new Dictionary<int, int> { { (int)DefaultMessageIDs.ID_DJ_USEITEM_REQUEST, (int)DefaultMessageIDs.ID_DJ_USEITEM_RESPONE }, { (int)DefaultMessageIDs.ID_PVP_MATCH_ROBOT_REQUEST, (int)DefaultMessageIDs.ID_PVP_MATCH_ROBOT_RESPONE }, { (int)DefaultMessageIDs.ID_USER_UNITYLOGIN, (int)DefaultMessageIDs.ID_USER_GATEWAY_LOGIN_RESPONE } };
 
         static int Main(string[] args)
         {
@@ -304,7 +304,7 @@ namespace GameServer
                 && ConfFind("m_ConfHeroTemplate", "m_HeroGrowUpTemplates", "m_iLevel", I(cur, "hero_level") + 1) != null)
             {
                 cur["hero_level"] = I(cur, "hero_level") + 1;
-                Reply(c, 10411, new W().I16(I(cur, "hero_level")).I32(I(cur, "hero_exp")).Bytes());
+                Reply(c, (int)DefaultMessageIDs.ID_PLAYER_LEVELUP_RESPONE, new W().I16(I(cur, "hero_level")).I32(I(cur, "hero_exp")).Bytes());
             }
         }
 
@@ -383,7 +383,7 @@ namespace GameServer
             }
             switch (id)
             {
-                case 12001: // global login: {userName char[64], device_id char[64], from_id u8, try_times i16}: the account of that
+                case (int)DefaultMessageIDs.ID_USER_LOGIN_REQUEST: // global login: {userName char[64], device_id char[64], from_id u8, try_times i16}: the account of that
                 {           // name and its characters (an account the seed lacks is kept from now on, with none)
                     string name = b.Length >= 64 ? Tools.ParseString(b, 0, 64).TrimEnd('\0') : "";
                     account = null;
@@ -399,11 +399,11 @@ namespace GameServer
                     w.I32(1);
                     foreach (string r in new[] { "gateway", "game", "chat" })
                         w.LStr(S(seed["servers"][r], "host")).I16(I(seed["servers"][r], "port"));
-                    Reply(c, 12002, w.Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_USER_LOGIN_RESPONE, w.Bytes());
                     sessionEnded = false;
                     return;
                 }
-                case 10001: // gateway login {user_id i32, userName char[64], ...}: that character of the account; with an id it
+                case (int)DefaultMessageIDs.ID_USER_GATEWAY_LOGIN_REQUEST: // gateway login {user_id i32, userName char[64], ...}: that character of the account; with an id it
                 {           // doesn't hold, its first; with none, a new character (new_character; its invite code its id in hex, its
                             // share code SHR and its id), kept once it has a name
                     JsonObject ch = null;
@@ -420,48 +420,48 @@ namespace GameServer
                     }
                     cur = ch;
                     Console.WriteLine(c.Role + ": character " + I(cur, "user_id") + " \"" + S(cur, "nick") + "\" of account " + S(account, "name"));
-                    Reply(c, 10002, GatewayLogin());
+                    Reply(c, (int)DefaultMessageIDs.ID_USER_GATEWAY_LOGIN_RESPONE, GatewayLogin());
                     if (dropAfter > 0) DropLater(c);
                     return;
                 }
-                case 13153: // reconnect after a drop {user_id, session}: refused (1) once the session has ended, else 0
-                    Reply(c, 13154, new W().U8(sessionEnded ? 1 : 0).Bytes());
+                case (int)DefaultMessageIDs.ID_CS_RECONNECT_SOCKET_REQUEST: // reconnect after a drop {user_id, session}: refused (1) once the session has ended, else 0
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_RECONNECT_SOCKET_RESPONE, new W().U8(sessionEnded ? 1 : 0).Bytes());
                     return;
-                case 10048: // login again (its body is RSA, not readable here): the character logged in last
-                    Reply(c, 10002, GatewayLogin());
+                case (int)DefaultMessageIDs.ID_USER_UNITYLOGIN: // login again (its body is RSA, not readable here): the character logged in last
+                    Reply(c, (int)DefaultMessageIDs.ID_USER_GATEWAY_LOGIN_RESPONE, GatewayLogin());
                     return;
-                case 30001: // chat login {user_id}: accepted (0), then what was said before it: the seed's "chat" lines of its players,
+                case (int)DefaultMessageIDs.ID_CHAT_SERVER_LOGIN_REQUEST: // chat login {user_id}: accepted (0), then what was said before it: the seed's "chat" lines of its players,
                 {           // each as a line said (30013)
-                    Reply(c, 30002, new W().I16(0).Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_CHAT_SERVER_LOGIN_RESPONE, new W().I16(0).Bytes());
                     foreach (JsonNode l in Seed("chat"))
                     {
                         JsonNode p = Player(I(l, "user_id"));
-                        Reply(c, 30013, new W().I32(I(l, "user_id")).Fixed(S(p, "nick"), 20).I32(I(p, "level")).I32(started - I(l, "age")).LStr(S(l, "text")).Bytes());
+                        Reply(c, (int)DefaultMessageIDs.ID_CS_CHAT_RESPONSE, new W().I32(I(l, "user_id")).Fixed(S(p, "nick"), 20).I32(I(p, "level")).I32(started - I(l, "age")).LStr(S(l, "text")).Bytes());
                     }
                     return;
                 }
-                case 16001: Reply(c, 16002, EliteWindows(new W().U8(0).I32(Now)).Bytes()); return;   // game server login: its time
-                case 16003: // PVP match {match_type}: accepted (1); nobody else searches here, so after the seed's "match_search"
+                case (int)DefaultMessageIDs.ID_GS_LOGIN_REQUEST: Reply(c, (int)DefaultMessageIDs.ID_GS_LOGIN_RESPONE, EliteWindows(new W().U8(0).I32(Now)).Bytes()); return;   // game server login: its time
+                case (int)DefaultMessageIDs.ID_GS_MATCH_REQUEST: // PVP match {match_type}: accepted (1); nobody else searches here, so after the seed's "match_search"
                 {           // seconds the search ends without a player (16005: 0), unless it is cancelled (16011) first
-                    Reply(c, 16004, EliteWindows(new W().U8(1)).Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_GS_MATCH_RESPONE, EliteWindows(new W().U8(1)).Bytes());
                     int search = ++c.Search;
                     System.Threading.Tasks.Task.Delay(1000 * I(seed, "match_search")).ContinueWith(t =>
                     {
-                        lock (state) if (c.Search == search) { c.Search++; Reply(c, 16005, new W().U8(0).Bytes()); }
+                        lock (state) if (c.Search == search) { c.Search++; Reply(c, (int)DefaultMessageIDs.ID_GS_MATCH_RESULT_NOTIFY, new W().U8(0).Bytes()); }
                     });
                     return;
                 }
-                case 16011: c.Search++; return; // cancel the PVP search
-                case 16013: // the players on the match wheel: the seed's "players" {user_id, level i16, nick char[20], head i16,
+                case (int)DefaultMessageIDs.ID_GS_MATCH_CANCEL_REQUEST: c.Search++; return; // cancel the PVP search
+                case (int)DefaultMessageIDs.ID_GS_PVP_PLAYER_LIST_REQUEST: // the players on the match wheel: the seed's "players" {user_id, level i16, nick char[20], head i16,
                 {           // honor, vip i16}
                     var w = new W().I16(Seed("players").Count);
                     foreach (JsonNode p in Seed("players"))
                         w.I32(I(p, "user_id")).I16(I(p, "level")).Fixed(S(p, "nick"), 20).I16(I(p, "head_icon")).I32(I(p, "honor")).I16(I(p, "vip_level"));
-                    Reply(c, 16014, w.Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_GS_PVP_PLAYER_LIST_RESPONE, w.Bytes());
                     return;
                 }
-                case 10451: // a PVP match's result {result i16, match_type i16, rank, spend_time} (a robot match's) or, to the game
-                case 16009: // server, {result u8}: the match's end (16010) with the seed's "pvp_results" rewards of that result
+                case (int)DefaultMessageIDs.ID_PVP_GAME_RESULT_COMMIT: // a PVP match's result {result i16, match_type i16, rank, spend_time} (a robot match's) or, to the game
+                case (int)MessageID.CMSG_NOTIFY_PVP_GAME_END: // server, {result u8}: the match's end (16010) with the seed's "pvp_results" rewards of that result
                 {           // (won 1, lost 0) added, the honor among them, and the character's row {id, exp, honor, result, stamina}
                     int result = b.Length >= 1 ? b[0] : 0, honor = 0, exp = 0;
                     JsonArray rewards = Row(Seed("pvp_results"), "result", result)?["rewards"] as JsonArray ?? new JsonArray();
@@ -472,21 +472,21 @@ namespace GameServer
                     }
                     var w = new W().U8(result).I16(1).I32(I(acc, "user_id")).I32(exp).I32(honor).U8(result).I16(I(acc, "strength"))
                         .I16((int)PRODUCT_TYPE.PRODUCT_NONE).I32(0).I32(0).I32(0).I32(0).I32(0);
-                    Reply(c, 16010, Rewards(w, rewards).Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_GS_PVP_GAME_END_RESPONE, Rewards(w, rewards).Bytes());
                     return;
                 }
-                case 20011: // a player's state in its room {state i16}: broadcast to the room, here the player alone (20012)
-                    Reply(c, 20012, new W().I32(I(acc, "user_id")).I16(b.Length >= 2 ? BitConverter.ToInt16(b, 0) : 0).Bytes());
+                case (int)DefaultMessageIDs.ID_GS_USER_SENDSTATE: // a player's state in its room {state i16}: broadcast to the room, here the player alone (20012)
+                    Reply(c, (int)DefaultMessageIDs.ID_GS_BROADCASTSTATE, new W().I32(I(acc, "user_id")).I16(b.Length >= 2 ? BitConverter.ToInt16(b, 0) : 0).Bytes());
                     return;
-                case 20017: Reply(c, 20018, new W().I32(b.Length >= 4 ? BitConverter.ToInt32(b, 0) : Now).Bytes()); return;
-                case 13001: // battle configurations (squads)
+                case (int)DefaultMessageIDs.ID_PING_REQUEST: Reply(c, (int)DefaultMessageIDs.ID_PING_RESPONE, new W().I32(b.Length >= 4 ? BitConverter.ToInt32(b, 0) : Now).Bytes()); return;
+                case (int)DefaultMessageIDs.ID_CS_GET_BATTLE_CONF_REQUEST: // battle configurations (squads)
                 {
                     var w = new W().I16(A("battle_confs").Count);
                     foreach (JsonNode bc in A("battle_confs")) Conf(w, bc);
-                    Reply(c, 13002, w.I32(I(acc, "default_conf_id")).I32(I(acc, "offline_defense_id")).Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_GET_BATTLE_CONF_RESPONE, w.I32(I(acc, "default_conf_id")).I32(I(acc, "offline_defense_id")).Bytes());
                     return;
                 }
-                case 10421: // set a battle configuration {conf 108 B, is_default u8, is_offline_defense u8}: kept and echoed
+                case (int)DefaultMessageIDs.ID_SET_BATTLE_CONF_REQUEST: // set a battle configuration {conf 108 B, is_default u8, is_offline_defense u8}: kept and echoed
                 {
                     if (b.Length < 110) break;
                     var bc = new JsonObject { ["conf_id"] = BitConverter.ToInt32(b, 0), ["name"] = Tools.ParseString(b, 4, 20) };
@@ -502,36 +502,36 @@ namespace GameServer
                     confs.Add(bc);
                     if (b[108] != 0) acc["default_conf_id"] = I(bc, "conf_id");
                     if (b[109] != 0) acc["offline_defense_id"] = I(bc, "conf_id");
-                    Reply(c, 10422, Conf(new W().U8(0).U8(b[108]).U8(b[109]), bc).Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SET_BATTLE_CONF_RESPONE, Conf(new W().U8(0).U8(b[108]).U8(b[109]), bc).Bytes());
                     return;
                 }
-                case 10305: // soldiers
+                case (int)DefaultMessageIDs.ID_SOLDIER_LIST_REQUEST: // soldiers
                 {
                     var w = new W().I16(A("soldiers").Count);
                     foreach (JsonNode s in A("soldiers"))
                         w.I32(I(s, "user_soldier_id")).I32(I(s, "soldier_id")).I16(I(s, "level")).I32(I(s, "skill1")).I32(I(s, "skill2"))
                          .I32(0).I32(0).I32(0).I32(0).I32(I(s, "exp")).U8(0).I32(I(s, "position")).U8(0)
                          .I32(Worn(I(s, "user_soldier_id"), "POS_WEAPON")).I32(Worn(I(s, "user_soldier_id"), "POS_ARMOR")).I32(Worn(I(s, "user_soldier_id"), "POS_ACCESSORIES"));
-                    Reply(c, 10306, w.Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SOLDIER_LIST_RESPONE, w.Bytes());
                     return;
                 }
-                case 13051: // user items
+                case (int)DefaultMessageIDs.ID_DJ_GETUSERITEM_REQUEST: // user items
                 {
                     var w = new W().I16(A("items").Count);
                     foreach (JsonNode s in A("items"))
                         w.I32(I(s, "pos")).I32(I(s, "item_id")).I32(I(s, "count")).I32(I(s, "type")).I32(0).I32(0);
-                    Reply(c, 13052, w.Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_DJ_GETUSERITEM_RESPONE, w.Bytes());
                     return;
                 }
-                case 13085: // equipment page {start i32, num i32}; fewer than num ends the paging
+                case (int)DefaultMessageIDs.ID_CS_USER_EQUIPMENTS_REQUEST: // equipment page {start i32, num i32}; fewer than num ends the paging
                 {
                     var page = Page(A("equipment"), b);
                     var w = new W().I16(page.Count);
                     foreach (JsonNode s in page) w.I32(I(s, "pos")).I32(I(s, "equip_id")).I16(I(s, "level")).I32(I(s, "user_soldier_id"));
-                    Reply(c, 13086, w.Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_USER_EQUIPMENTS_RESPONE, w.Bytes());
                     return;
                 }
-                case 10185: // mail page {userid i32, startIdx i32, num i32}: the character's mails; a mail's "attach" is its attachment
+                case (int)Dgn.pNetMessageID.msg_id_get_mail_request: // mail page {userid i32, startIdx i32, num i32}: the character's mails; a mail's "attach" is its attachment
                 {           // text as the mail type writes it (a system gift, a battle log…); "age" dates it before the start
                     var page = Page(A("mails"), b.Length >= 12 ? b[4..] : b);
                     var w = new W().I16(page.Count);
@@ -539,28 +539,28 @@ namespace GameServer
                         w.Fixed(S(m, "hash"), 32).U8(I(m, "read")).Fixed(S(m, "from"), 32).I32(I(m, "from_id")).U8(I(m, "type"))
                          .LStr(S(m, "title")).LStr(S(m, "content")).I32(m["age"] != null ? started - I(m, "age") : I(m, "time"))
                          .U8(1).U8(m["attach"] != null ? 1 : 0).LStr(m["attach"] != null ? S(m, "attach") : "");
-                    Reply(c, 10186, w.Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_GETMAILLIST_RESPONSE, w.Bytes());
                     return;
                 }
-                case 10501: // quests
+                case (int)MessageID.CMSG_RETRIEVE_QUEST: // quests
                 {
                     var w = new W().I16(A("quests").Count);
                     foreach (JsonNode q in A("quests"))
                         w.I32(I(q, "id")).U8(I(q, "state")).LStr(S(q, "type")).LStr(S(q, "obj")).LStr(S(q, "value"));
-                    Reply(c, 10502, w.Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_QUEST_RETRIEVE_RESPONE, w.Bytes());
                     return;
                 }
-                case 10507: // accept a quest {quest_id}: added as being done, its goals from the config bundle at 0
-                case 10505: // update a quest {quest_id, type char[64], objID char[64], value char[64]}: kept
-                case 10503: // complete a quest {quest_id, ...}: finished, the config quest's m_listRewardComplete added; a quest not
+                case (int)MessageID.CMSG_ACCEPT_QUEST: // accept a quest {quest_id}: added as being done, its goals from the config bundle at 0
+                case (int)MessageID.CMSG_UPDATE_QUEST: // update a quest {quest_id, type char[64], objID char[64], value char[64]}: kept
+                case (int)MessageID.CMSG_COMPLETE_QUEST: // complete a quest {quest_id, ...}: finished, the config quest's m_listRewardComplete added; a quest not
                             // held or already finished answers 1
                 {
                     int qid = b.Length >= 4 ? BitConverter.ToInt32(b, 0) : 0;
                     JsonNode q = null;
                     foreach (JsonNode x in A("quests")) if (I(x, "id") == qid) q = x;
-                    if (id == 10503 && (q == null || I(q, "state") == 2))
+                    if (id == (int)MessageID.CMSG_COMPLETE_QUEST && (q == null || I(q, "state") == 2))
                     {
-                        Reply(c, 10504, Failed(10504, 1));
+                        Reply(c, (int)DefaultMessageIDs.ID_CS_QUEST_COMPLETE_RESPONE, Failed((int)DefaultMessageIDs.ID_CS_QUEST_COMPLETE_RESPONE, 1));
                         return;
                     }
                     if (q == null)
@@ -575,23 +575,23 @@ namespace GameServer
                         }
                         A("quests").Add(q);
                     }
-                    if (id == 10505 && b.Length >= 196)
+                    if (id == (int)MessageID.CMSG_UPDATE_QUEST && b.Length >= 196)
                     {
                         q["type"] = Tools.ParseString(b, 4, 64); q["obj"] = Tools.ParseString(b, 68, 64); q["value"] = Tools.ParseString(b, 132, 64);
                     }
-                    if (id == 10503)
+                    if (id == (int)MessageID.CMSG_COMPLETE_QUEST)
                     {
                         q["state"] = 2;
                         JsonArray rewards = FindQuestConf(LoadConfig(), qid)?["m_listRewardComplete"] as JsonArray ?? new JsonArray();
                         var w = new W().U8(0).I32(qid).I16(rewards.Count);
                         foreach (JsonNode r in rewards) Reward(w, E(r, "m_eRewardType"), I(r, "m_iRewardID"), I(r, "m_iRewardValue"), RewardForm.ByteType);
-                        Reply(c, 10504, w.I16(0).Bytes());
+                        Reply(c, (int)DefaultMessageIDs.ID_CS_QUEST_COMPLETE_RESPONE, w.I16(0).Bytes());
                         return;
                     }
                     Reply(c, id + 1, new W().U8(0).I32(qid).Fixed(S(q, "type"), 64).Fixed(S(q, "obj"), 64).Fixed(S(q, "value"), 64).U8(I(q, "state")).Bytes());
                     return;
                 }
-                case 10801: // nickname {nick char[20]}: kept for the character (a new one now joins its account); a name another
+                case (int)DefaultMessageIDs.ID_CS_CHANGE_NICKNAME_REQUEST: // nickname {nick char[20]}: kept for the character (a new one now joins its account); a name another
                 {           // character or player has answers 1 (taken)
                     string nick = Tools.ParseString(b, 0, Math.Min(20, b.Length)).TrimEnd('\0');
                     bool taken = false;
@@ -602,26 +602,26 @@ namespace GameServer
                         acc["nick"] = nick;
                         if (!Characters(account).Contains(cur)) Characters(account).Add(cur);
                     }
-                    Reply(c, 10802, new W().I16(taken ? 1 : 0).Fixed(nick, 20).Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_CHANGE_NICKNAME_RESPONE, new W().I16(taken ? 1 : 0).Fixed(nick, 20).Bytes());
                     return;
                 }
-                case 13163: // invite code at registration {shareCode char[12]}: another player's or character's share code answers
+                case (int)DefaultMessageIDs.ID_CS_SET_SHARE_CODE_REQUEST: // invite code at registration {shareCode char[12]}: another player's or character's share code answers
                 {           // 0 (no reward here), any other 1
                     string code = Tools.ParseString(b, 0, Math.Min(12, b.Length)).TrimEnd('\0');
                     bool known = false;
                     foreach (JsonNode x in Seed("players")) known |= code.Length > 0 && S(x, "share_code") == code;
                     foreach (JsonNode a in Seed("accounts")) foreach (JsonNode x in Characters(a)) known |= code.Length > 0 && x != cur && S(x, "share_code") == code;
-                    Reply(c, 13164, new W().U8(known ? 0 : 1).U8(0).I32(0).Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_SET_SHARE_CODE_RESPONE, new W().U8(known ? 0 : 1).U8(0).I32(0).Bytes());
                     return;
                 }
-                case 13195: // the device's push token {len i16, token}: kept for the character, answered with the zero reply
+                case (int)DefaultMessageIDs.ID_CS_DEVICE_TOKEN_REQUEST: // the device's push token {len i16, token}: kept for the character, answered with the zero reply
                     acc["device_token"] = Encoding.UTF8.GetString(b, 2, Math.Max(0, Math.Min(b.Length >= 2 ? BitConverter.ToInt16(b, 0) : 0, b.Length - 2)));
                     Console.WriteLine(c.Role + ": device token \"" + S(acc, "device_token") + "\" kept");
                     break;
-                case 10803: // head picture {headPic_id i16}: kept, answered with the zero (success) reply
+                case (int)DefaultMessageIDs.ID_CS_CHANGE_HEADPIC_REQUEST: // head picture {headPic_id i16}: kept, answered with the zero (success) reply
                     acc["head_icon"] = b.Length >= 2 ? BitConverter.ToInt16(b, 0) : 0;
                     break;
-                case 10183: // process mail {userid i32, mailType u8, hash char[32], process u8}: read, or gone on the client's DELETE
+                case (int)DefaultMessageIDs.ID_CS_PROCESSMAIL_REQUEST: // process mail {userid i32, mailType u8, hash char[32], process u8}: read, or gone on the client's DELETE
                 {
                     string hash = b.Length >= 37 ? Tools.ParseString(b, 5, 32) : "";
                     int process = b.Length >= 38 ? b[37] : 0;
@@ -630,57 +630,57 @@ namespace GameServer
                     JsonNode mail = null;
                     foreach (JsonNode m in A("mails")) if (S(m, "hash") == hash) mail = m;
                     if (mail != null) { if (delete) A("mails").Remove(mail); else mail["read"] = 1; }
-                    Reply(c, 10184, new W().U8(0).U8(process).LStr(mail == null ? "" : S(mail, "content")).Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_PROCESSMAIL_RESPONSE, new W().U8(0).U8(process).LStr(mail == null ? "" : S(mail, "content")).Bytes());
                     return;
                 }
-                case 13261: // snipe/revenge start {playerId i32}: the server config's SNIPED_DIMOND_COST diamonds (too few: 1), with
+                case (int)DefaultMessageIDs.ID_SNIPE_START_GAME_REQUEST: // snipe/revenge start {playerId i32}: the server config's SNIPED_DIMOND_COST diamonds (too few: 1), with
                 {           // the target's defence team (its "offline_targets" entry, else the player's own data; an unknown one: 2)
                             // and the diamonds kept
                     JsonNode t = Find("offline_targets", "user_id", I32(b, 0)) ?? Player(I32(b, 0));
                     int result = t == null ? 2 : !Pay((int)PRODUCT_TYPE.MONEY_DIAMOND, ServerConfig("SNIPED_DIMOND_COST")) ? 1 : 0;
-                    Reply(c, 13262, Target(new W().I32(result), t).I32(I(acc, "credits")).Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SNIPE_START_GAME_RESPONE, Target(new W().I32(result), t).I32(I(acc, "credits")).Bytes());
                     return;
                 }
-                case 13263: // snipe/revenge result {target_user_id, is_win u8 (0 won, 1 lost)}: a win adds the target's reward_honor (its
+                case (int)DefaultMessageIDs.ID_SNIPE_GAME_RESULT_REQUEST: // snipe/revenge result {target_user_id, is_win u8 (0 won, 1 lost)}: a win adds the target's reward_honor (its
                 {           // "offline_targets" entry) to the character's; the reply: 0, the honor the target loses (SNIPED_HONOR_REMOVE), the
                             // honor gained
                     JsonNode t = Find("offline_targets", "user_id", I32(b, 0));
                     bool won = b.Length >= 5 && b[4] == 0;
                     if (won) acc["prestige"] = I(acc, "prestige") + I(t, "reward_honor");
-                    Reply(c, 13264, new W().U8(0).I32(won ? ServerConfig("SNIPED_HONOR_REMOVE") : 0).I32(won ? I(t, "reward_honor") : 0).Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SNIPE_GAME_RESULT_RESPONE, new W().U8(0).I32(won ? ServerConfig("SNIPED_HONOR_REMOVE") : 0).I32(won ? I(t, "reward_honor") : 0).Bytes());
                     return;
                 }
-                case 13227: // world boss battle {type u8, pos i32}: the world boss's attack_costs[type] star stones used from the bag
+                case (int)DefaultMessageIDs.ID_CS_WORLD_BOSS_START_BATTLE_REQUEST: // world boss battle {type u8, pos i32}: the world boss's attack_costs[type] star stones used from the bag
                 {           // (the request's type and pos echoed); a boss without hit points: 2, too few star stones at pos: 4
                     JsonNode wb = seed["world_boss"], it = Find("items", "pos", I32(b, 1));
                     int type = b.Length >= 1 ? b[0] : 0, cost = wb?["attack_costs"] is JsonArray ac && type < ac.Count ? (int)ac[type] : 1;
                     bool stones = I(it, "item_id") == I(wb, "star_stone_id") && I(it, "count") >= cost;
                     int result = I(wb, "cur_hp") <= 0 ? 2 : !stones ? 4 : 0;
                     if (result == 0) it["count"] = I(it, "count") - cost;
-                    Reply(c, 13228, new W().U8(result).U8(type).I32(I32(b, 1)).Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_WORLD_BOSS_START_BATTLE_RESPONE, new W().U8(result).U8(type).I32(I32(b, 1)).Bytes());
                     return;
                 }
-                case 13229: // world boss result {pos i32, damage i32, XORed with 140313 as GameController.GetHurt's encrypt path
+                case (int)DefaultMessageIDs.ID_WORLD_BOSS_RESULT_REQUEST: // world boss result {pos i32, damage i32, XORed with 140313 as GameController.GetHurt's encrypt path
                 {           // gives it}: the damage kept (the character's today and best, the boss's hit points); flag 1 when none left
                     JsonNode wb = seed["world_boss"], d = acc["world_boss_damage"] as JsonObject ?? (JsonObject)(acc["world_boss_damage"] = new JsonObject());
                     int damage = Math.Max(0, I32(b, 4) ^ 140313);
                     d["today"] = I(d, "today") + damage;
                     d["max"] = Math.Max(I(d, "max"), damage);
                     wb["cur_hp"] = Math.Max(0, I(wb, "cur_hp") - damage);
-                    Reply(c, 13230, new W().U8(0).I32(I(wb, "cur_hp") == 0 ? 1 : 0).Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_WORLD_BOSS_RESULT_RESPONE, new W().U8(0).I32(I(wb, "cur_hp") == 0 ? 1 : 0).Bytes());
                     return;
                 }
-                case 13127: // real-money order id {shop_item_id i32, channel_id u8}: "serverId_n"; the payment is the billing SDK's
-                    Reply(c, 13128, new W().U8(0).LStr(S(Seed("server_list")[0], "server_id") + "_" + (++orderSeq)).Bytes());
+                case (int)DefaultMessageIDs.ID_CS_GET_ORDERID_REQUEST: // real-money order id {shop_item_id i32, channel_id u8}: "serverId_n"; the payment is the billing SDK's
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_GET_ORDERID_RESPONE, new W().U8(0).LStr(S(Seed("server_list")[0], "server_id") + "_" + (++orderSeq)).Bytes());
                     return;
-                case 13121: // soul shop refresh {position i32, flag u8, shop_type u8}: the character's "soul_shop" goods of every shop
+                case (int)DefaultMessageIDs.ID_CS_REFRESH_SOULSHOP_REQUEST: // soul shop refresh {position i32, flag u8, shop_type u8}: the character's "soul_shop" goods of every shop
                 {           // (each names its own; the client shows those of the shop open); a forced refresh (flag 1) costs the server
                             // config's SOUL_REFRESH_COST diamonds (too few: 1) and offers that shop's goods anew (none sold out); the
                             // next refresh time is kept, the seed's soul_shop_refresh_every seconds on; the reply carries the player's
                             // credits, which the client takes
                     if (b.Length >= 5 && b[4] == 1 && !Pay((int)PRODUCT_TYPE.MONEY_DIAMOND, ServerConfig("SOUL_REFRESH_COST")))
                     {
-                        Reply(c, 13122, Failed(13122, 1));
+                        Reply(c, (int)DefaultMessageIDs.ID_SC_REFRESH_SOULSHOP_RESPONE, Failed((int)DefaultMessageIDs.ID_SC_REFRESH_SOULSHOP_RESPONE, 1));
                         return;
                     }
                     if (b.Length >= 6 && b[4] == 1) foreach (JsonNode g in A("soul_shop")) if (I(g, "shop_type") == b[5]) g["is_purchase"] = 0;
@@ -689,10 +689,10 @@ namespace GameServer
                     foreach (JsonNode g in A("soul_shop"))
                         w.U8(I(g, "shop_type")).I32(I(g, "index")).U8(I(g, "obj_type")).I32(I(g, "obj_id")).I32(I(g, "obj_value")).U8(I(g, "quality"))
                          .I32(I(g, "cost_item_id")).I32(I(g, "cost_item_value")).U8(I(g, "cost_type")).U8(I(g, "is_purchase"));
-                    Reply(c, 13122, w.Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_REFRESH_SOULSHOP_RESPONE, w.Bytes());
                     return;
                 }
-                case 13119: // soul shop exchange {obj_type u8, index i32, cost id i32, cost value i32}: the good at that index is bought:
+                case (int)DefaultMessageIDs.ID_CS_SOUL_RECRUIT_REQUEST: // soul shop exchange {obj_type u8, index i32, cost id i32, cost value i32}: the good at that index is bought:
                 {           // its price (the seed good's, type 0 golds, 1 credits, 4 the cost item) paid, a soldier or item received
                     JsonNode g = Find("soul_shop", "index", I32(b, 1));
                     int ct = I(g, "cost_type"), price = I(g, "cost_item_value"), costPos = 0, left;
@@ -701,7 +701,7 @@ namespace GameServer
                     else left = I(acc, ct == 0 ? "golds" : "credits") - price;
                     if (g == null || I(g, "is_purchase") != 0 || left < 0 || (ct == 4 && costItem == null))
                     {
-                        Reply(c, 13120, Failed(13120, 1));          // sold out, unknown or too dear: MESSAGE_WRONG
+                        Reply(c, (int)DefaultMessageIDs.ID_SC_SOUL_RECRUIT_RESPONE, Failed((int)DefaultMessageIDs.ID_SC_SOUL_RECRUIT_RESPONE, 1));          // sold out, unknown or too dear: MESSAGE_WRONG
                         return;
                     }
                     if (ct == 4) costItem["count"] = left; else acc[ct == 0 ? "golds" : "credits"] = left;
@@ -722,10 +722,10 @@ namespace GameServer
                     }
                     var w = new W().U8(0).U8(I(g, "obj_type")).I32(I(g, "obj_id")).I32(value);
                     if (I(g, "obj_type") == 6) w.I32(0).I32(pos).I32(itemType); else w.I32(pos).I32(0).I32(itemType);
-                    Reply(c, 13120, w.I16(1).U8(ct).I32(costPos).I32(left).Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_SOUL_RECRUIT_RESPONE, w.I16(1).U8(ct).I32(costPos).I32(left).Bytes());
                     return;
                 }
-                case 13125: // server config: the seed's "server_config": values by GAME_CONFIG_ID name and the elite match's two
+                case (int)DefaultMessageIDs.ID_CS_SERVER_CONFIG_REQUEST: // server config: the seed's "server_config": values by GAME_CONFIG_ID name and the elite match's two
                 {           // windows (as 16002 has them), the notice url, then its lists in pNetMsgServerConfigRespone's order
                     JsonNode conf = seed["server_config"];
                     JsonObject values = conf?["values"] as JsonObject ?? new JsonObject();
@@ -748,15 +748,15 @@ namespace GameServer
                     foreach (JsonNode x in list("fast_buy_gold_cost_infos")) w.I16(I(x, "times")).I32(I(x, "cost")).I32(I(x, "gold"));
                     w.I16(list("shop_item_infos").Count);
                     foreach (JsonNode x in list("shop_item_infos")) w.I32(I(x, "shop_id")).I32(I(x, "price"));
-                    Reply(c, 13126, w.Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_SERVER_CONFIG_RESPONE, w.Bytes());
                     return;
                 }
                 // ---- roster and item actions: the request's fields as its ToBytes writes them; the reply in its class's order,
                 // result 0 (success), the ids echoed; what changed is kept in the seed.
-                case 10303: // feed soldiers {target i32, n i16, ids i32[n]}: the target's exp up by the fed ones' recycle_exp
+                case (int)DefaultMessageIDs.ID_SOLDIER_UPGRADE_REQUEST: // feed soldiers {target i32, n i16, ids i32[n]}: the target's exp up by the fed ones' recycle_exp
                             // (the config's row of their soldier and level), its level the config's row that exp reaches;
                             // the fed ones gone
-                case 13167: // evolve {user_soldier_id i32, n i16, ids i32[n]}: a new soldier of the config's NextSoldierId
+                case (int)DefaultMessageIDs.ID_SOLDIER_EVOLUTION_REQUEST: // evolve {user_soldier_id i32, n i16, ids i32[n]}: a new soldier of the config's NextSoldierId
                 {           // (a new user_soldier_id, the rest and its worn equipment kept) in place of the old one, the used ones gone
                     int target = I32(b, 0), n = b.Length >= 6 ? BitConverter.ToInt16(b, 4) : 0, gained = 0;
                     JsonNode s = Find("soldiers", "user_soldier_id", target);
@@ -771,7 +771,7 @@ namespace GameServer
                         A("soldiers").Remove(fed);
                     }
                     var w = new W().U8(0);
-                    if (id == 13167)
+                    if (id == (int)DefaultMessageIDs.ID_SOLDIER_EVOLUTION_REQUEST)
                     {
                         int next = I(ConfFind("m_ConfSoldierTemplateClass", "m_SoldierBaseAttributes", "ID", I(s, "soldier_id")), "NextSoldierId"), uid = NewSoldierId();
                         if (next != 0) s["soldier_id"] = next;
@@ -791,7 +791,7 @@ namespace GameServer
                     Reply(c, id + 1, w.Bytes());
                     return;
                 }
-                case 10301: // soldier skill {user_soldier_id, skill_id, trainerType, trainerID}: the skill (the soldier's
+                case (int)DefaultMessageIDs.ID_SOLDIER_SKILL_UPGRADE_REQUEST: // soldier skill {user_soldier_id, skill_id, trainerType, trainerID}: the skill (the soldier's
                 {           // config skill_id_1 or _2) one level up for its level's money_levelup_needed, kept for the next
                             // soldier list (a level without a row priced by level 1's, as the client does); the ids echoed
                             // (too little money: result 1)
@@ -804,25 +804,25 @@ namespace GameServer
                         if (I(r, "skill_id") == I32(b, 4) && (I(r, "skill_level") == I(s, k) || lv == null && I(r, "skill_level") == 1)) lv = r;
                     if (lv != null && !Pay(E(lv, "money_type_levelup_needed"), I(lv, "money_levelup_needed")))
                     {
-                        Reply(c, 10302, new W().U8(1).I32(I32(b, 0)).I32(I32(b, 4)).Bytes());
+                        Reply(c, (int)DefaultMessageIDs.ID_SOLDIER_SKILL_UPGRADE_RESPONE, new W().U8(1).I32(I32(b, 0)).I32(I32(b, 4)).Bytes());
                         return;
                     }
                     s[k] = I(s, k) + 1;
-                    Reply(c, 10302, new W().U8(0).I32(I32(b, 0)).I32(I32(b, 4)).Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SOLDIER_SKILL_UPGRADE_RESPONE, new W().U8(0).I32(I32(b, 0)).I32(I32(b, 4)).Bytes());
                     return;
                 }
-                case 13087: // install equipment {user_soldier_id, pos}: worn by the soldier, in place of the piece it wore in that
-                case 13089: // slot (the reply's old one); unload equipment {user_soldier_id, euId}: worn by nobody
+                case (int)DefaultMessageIDs.ID_CS_INSTALL_EQUIPMENTS_REQUEST: // install equipment {user_soldier_id, pos}: worn by the soldier, in place of the piece it wore in that
+                case (int)DefaultMessageIDs.ID_CS_UNLOAD_EQUIPMENTS_REQUEST: // slot (the reply's old one); unload equipment {user_soldier_id, euId}: worn by nobody
                 {
                     JsonNode e = Find("equipment", "pos", I32(b, 4));
-                    int old = e != null && id == 13087 ? Worn(I32(b, 0), Slot(e)) : 0;
+                    int old = e != null && id == (int)DefaultMessageIDs.ID_CS_INSTALL_EQUIPMENTS_REQUEST ? Worn(I32(b, 0), Slot(e)) : 0;
                     if (old != 0) Find("equipment", "pos", old)["user_soldier_id"] = 0;
-                    if (e != null) e["user_soldier_id"] = id == 13087 ? I32(b, 0) : 0;
+                    if (e != null) e["user_soldier_id"] = id == (int)DefaultMessageIDs.ID_CS_INSTALL_EQUIPMENTS_REQUEST ? I32(b, 0) : 0;
                     var w = new W().U8(e == null ? 1 : 0).I32(I32(b, 0)).I32(I32(b, 4));
-                    Reply(c, id + 1, (id == 13087 ? w.I32(old) : w).Bytes());
+                    Reply(c, id + 1, (id == (int)DefaultMessageIDs.ID_CS_INSTALL_EQUIPMENTS_REQUEST ? w.I32(old) : w).Bytes());
                     return;
                 }
-                case 13091: // strengthen equipment {pos i32, cost_type i16, cost_pos i32}: the config's next enhance row (same
+                case (int)DefaultMessageIDs.ID_CS_STRENGTHEN_EQUIPMENTS_REQUEST: // strengthen equipment {pos i32, cost_type i16, cost_pos i32}: the config's next enhance row (same
                 {           // class, level + 1); golds down by its enhance_need_gold, the cost item by its enhanceGoodsCount
                     JsonNode e = Find("equipment", "pos", I32(b, 0)), item = Find("items", "pos", I32(b, 6));
                     JsonNode cur = ConfFind("m_confEquipTemplate", "m_equipEnhanceTemplates", "equipID", I(e, "equip_id")), next = null;
@@ -833,11 +833,11 @@ namespace GameServer
                     e["equip_id"] = I(next, "equipID");
                     acc["golds"] = I(acc, "golds") - I(cur, "enhance_need_gold");
                     if (item != null) item["count"] = Math.Max(0, I(item, "count") - I(cur, "enhanceGoodsCount"));
-                    Reply(c, 13092, new W().U8(0).I32(I(e, "pos")).I16(I(e, "level")).I32(I(e, "equip_id")).I32(I(acc, "golds")).I32(I(acc, "credits"))
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_STRENGTHEN_EQUIPMENTS_RESPONE, new W().U8(0).I32(I(e, "pos")).I16(I(e, "level")).I32(I(e, "equip_id")).I32(I(acc, "golds")).I32(I(acc, "credits"))
                         .I32(I32(b, 6)).I32(I(item, "count")).Bytes());
                     return;
                 }
-                case 13095: // sell equipment {pos}: gone from the bag; golds up by the config's saleEquipGetGold, sent as the new total
+                case (int)DefaultMessageIDs.ID_CS_SELL_EQUIPMENTS_REQUEST: // sell equipment {pos}: gone from the bag; golds up by the config's saleEquipGetGold, sent as the new total
                 {
                     JsonNode e = Find("equipment", "pos", I32(b, 0));
                     if (e == null) break;
@@ -853,20 +853,20 @@ namespace GameServer
                     if (back == 0) stone = null;
                     if (stone != null) stone["count"] = I(stone, "count") + back;
                     var sold = new W().U8(0).I32(wearer).I32(I(e, "pos")).I16(stone != null ? 2 : 1).I16(0).I32(0).I32(I(acc, "golds")).I32(0).I32(0).I32(0);
-                    Reply(c, 13096, (stone != null ? sold.I16(4).I32(13000201).I32(I(stone, "count")).I32(I(stone, "pos")).I32(0).I32(I(stone, "type")) : sold).Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_SELL_EQUIPMENTS_RESPONE, (stone != null ? sold.I16(4).I32(13000201).I32(I(stone, "count")).I32(I(stone, "pos")).I32(0).I32(I(stone, "type")) : sold).Bytes());
                     return;
                 }
-                case 13209: // sell items {pos, num}: num fewer; golds up by the config's m_iItemCoinSell each
+                case (int)DefaultMessageIDs.ID_CS_SELL_ITEMS_REQUEST: // sell items {pos, num}: num fewer; golds up by the config's m_iItemCoinSell each
                 {
                     JsonNode it = Find("items", "pos", I32(b, 0));
                     int num = Math.Min(I32(b, 4), I(it, "count"));
                     if (it == null || num <= 0) break;
                     it["count"] = I(it, "count") - num;
                     acc["golds"] = I(acc, "golds") + num * I(ConfFind("m_ConfItemInfoTemplate", "m_ItemInfoTemplates", "m_ID", I(it, "item_id")), "m_iItemCoinSell");
-                    Reply(c, 13210, new W().U8(0).I32(I(it, "pos")).I32(I(it, "count")).I16(0).I32(I(acc, "golds")).Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_SELL_ITEMS_RESPONE, new W().U8(0).I32(I(it, "pos")).I32(I(it, "count")).I16(0).I32(I(acc, "golds")).Bytes());
                     return;
                 }
-                case 13211: // open chests {chest_pos, key_pos, num}: num chests and keys used; the chest's seed "reward" items added
+                case (int)DefaultMessageIDs.ID_CS_OPEN_CHEST_REQUEST: // open chests {chest_pos, key_pos, num}: num chests and keys used; the chest's seed "reward" items added
                 {
                     JsonNode chest = Find("items", "pos", I32(b, 0)), key = Find("items", "pos", I32(b, 4));
                     int num = I32(b, 8);
@@ -885,10 +885,10 @@ namespace GameServer
                     var w = new W().U8(0).I32(I(chest, "pos")).I32(I(chest, "count")).I32(I32(b, 4)).I32(I(key, "count")).I16(rewards.Count);
                     foreach (JsonNode r in rewards)
                         w.I16(4).I32(I(r["item"], "item_id")).I32(I(r, "count")).I32(I(r["item"], "pos")).I32(0).I32(I(r["item"], "type"));
-                    Reply(c, 13212, w.Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_OPEN_CHEST_RESPONE, w.Bytes());
                     return;
                 }
-                case 13115: // recruit {type u8, pos i32 (the ticket or coupon used, 0 for none)}: the seed's "recruit" soldier of
+                case (int)DefaultMessageIDs.ID_CS_RECRUIT_REQUEST: // recruit {type u8, pos i32 (the ticket or coupon used, 0 for none)}: the seed's "recruit" soldier of
                 {           // that type joins (a new user_soldier_id); one ticket used, or without one free when the type's free
                             // time (RecruitFree) has come, the next one its "free_every" seconds on, else the server config's summon
                             // cost of that type in diamonds (too few: 1)
@@ -898,7 +898,7 @@ namespace GameServer
                     bool free = ticket == null && I(r, "free_every") > 0 && RecruitFree(type) <= Now;
                     if (r == null || (ticket == null ? !free && !Pay((int)PRODUCT_TYPE.MONEY_DIAMOND, cost) : I(ticket, "count") < 1))
                     {
-                        Reply(c, 13116, Failed(13116, 1));
+                        Reply(c, (int)DefaultMessageIDs.ID_SC_RECRUIT_RESPONE, Failed((int)DefaultMessageIDs.ID_SC_RECRUIT_RESPONE, 1));
                         return;
                     }
                     if (free) ((JsonObject)acc["recruit_free"])[type.ToString()] = Now + I(r, "free_every");
@@ -906,18 +906,18 @@ namespace GameServer
                     var s = new JsonObject { ["user_soldier_id"] = uid, ["soldier_id"] = I(r, "soldier_id"), ["level"] = 1, ["skill1"] = 1, ["skill2"] = 1, ["exp"] = 0, ["position"] = 0 };
                     A("soldiers").Add(s);
                     if (ticket != null) ticket["count"] = I(ticket, "count") - 1;
-                    Reply(c, 13116, new W().U8(0).U8(type).U8(0).I32(I(acc, "credits")).I32(RecruitFree(type)).U8(6).I32(I(s, "soldier_id")).I32(uid).I32(0)
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_RECRUIT_RESPONE, new W().U8(0).U8(type).U8(0).I32(I(acc, "credits")).I32(RecruitFree(type)).U8(6).I32(I(s, "soldier_id")).I32(uid).I32(0)
                         .I32(I(s, "skill1")).I32(I(s, "skill2")).I32(I(s, "soldier_id")).I32(I(ticket, "count")).I32(ticket == null ? 0 : I(ticket, "pos")).Bytes());
                     return;
                 }
-                case 13065: // the player's compound recipes: the seed's
+                case (int)DefaultMessageIDs.ID_DJ_GETUSER_RECIPE_REQUEST: // the player's compound recipes: the seed's
                 {
                     var w = new W().I16(A("recipes").Count);
                     foreach (JsonNode r in A("recipes")) w.I32(I(r, "recipe_id")).I32(I(r, "compound_times"));
-                    Reply(c, 13066, w.Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_DJ_GETUSER_RECIPE_RESPONE, w.Bytes());
                     return;
                 }
-                case 13057: // submit recipes {n i16, item ids, n i16, recipe ids}: learned, echoed
+                case (int)DefaultMessageIDs.ID_DJ_SUBMIT_RECIPE_REQUEST: // submit recipes {n i16, item ids, n i16, recipe ids}: learned, echoed
                 {
                     int n = b.Length >= 2 ? BitConverter.ToInt16(b, 0) : 0, at = 2 + 4 * n, m = b.Length >= at + 2 ? BitConverter.ToInt16(b, at) : 0;
                     var w = new W().I16(m);
@@ -927,13 +927,13 @@ namespace GameServer
                         if (Find("recipes", "recipe_id", rid) == null) A("recipes").Add(new JsonObject { ["recipe_id"] = rid, ["compound_times"] = 0 });
                         w.I32(rid);
                     }
-                    Reply(c, 13058, w.Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_DJ_SUBMIT_RECIPE_RESPONE, w.Bytes());
                     return;
                 }
-                case 13205: // start count compounds {target item id, count, then 13059's lists}: as 13059, count times over (the
+                case (int)DefaultMessageIDs.ID_DJ_SATRT_MULTY_COMPOUND_REQUEST: // start count compounds {target item id, count, then 13059's lists}: as 13059, count times over (the
                             // materials named, the client's recipe times count); the reply lists each item made (count pieces of
                             // equipment; an item's stack count times, cooling as one compound of count)
-                case 13059: // start a compound {target item id, n i16 (pos, id, count) materials, two more such lists}: the config recipe
+                case (int)DefaultMessageIDs.ID_DJ_SATRT_COMPOUND_REQUEST: // start a compound {target item id, n i16 (pos, id, count) materials, two more such lists}: the config recipe
                 {           // of that target; the materials named used (too few: 1, nothing used). Equipment is made at once: its
                             // level-1 enhance id joins the equipment list, sent as the reply's item (type 3, its equipment pos). Another
                             // item cools on its bag stack (count as it is) for the recipe's m_CompoundTime, kept as "compounding" (one at
@@ -941,7 +941,7 @@ namespace GameServer
                             // the recipes' m_SuccessRate is 100)
                     JsonNode recipe = ConfFind("m_ConfRecipeInfoTemplate", "m_RecipeInfoTemplates", "m_targetItemID", I32(b, 0));
                     if (recipe == null || acc["compounding"] is JsonObject) break;
-                    int count = id == 13205 ? Math.Max(1, I32(b, 4)) : 1, at = id == 13205 ? 8 : 4;
+                    int count = id == (int)DefaultMessageIDs.ID_DJ_SATRT_MULTY_COMPOUND_REQUEST ? Math.Max(1, I32(b, 4)) : 1, at = id == (int)DefaultMessageIDs.ID_DJ_SATRT_MULTY_COMPOUND_REQUEST ? 8 : 4;
                     int n = b.Length >= at + 2 ? BitConverter.ToInt16(b, at) : 0;
                     var used = new List<JsonNode>();
                     for (int i = 0; i < n; i++)
@@ -980,44 +980,44 @@ namespace GameServer
                         for (int i = 0; i < count; i++) made.Add(item);
                     }
                     var w = new W().U8(0).I32(I(acc, "golds")).I32(I(acc, "credits")).I32(I(acc, "power")).I32(I(recipe, "m_ID")).I32(0);
-                    if (id == 13205) w.I16(made.Count);
-                    foreach (JsonNode m in id == 13205 ? made : made.GetRange(0, 1))
+                    if (id == (int)DefaultMessageIDs.ID_DJ_SATRT_MULTY_COMPOUND_REQUEST) w.I16(made.Count);
+                    foreach (JsonNode m in id == (int)DefaultMessageIDs.ID_DJ_SATRT_MULTY_COMPOUND_REQUEST ? made : made.GetRange(0, 1))
                         w.I32(I(m, "pos")).I32(target).I32(I(m, "count")).I32(I(m, "type")).I32(I(m, "cd_time")).I32(1);
                     w.I16(used.Count);
                     foreach (JsonNode it in used) w.I32(I(it, "pos")).I32(I(it, "item_id")).I32(I(it, "count"));
                     Reply(c, id + 1, w.I16(0).Bytes());
                     return;
                 }
-                case 13053: // collect the compound {item_id, item_pos}: the cooled items (its "made" count) join their bag stack (no
+                case (int)DefaultMessageIDs.ID_DJ_UPDATE_COMPOUND_CD_REQUEST: // collect the compound {item_id, item_pos}: the cooled items (its "made" count) join their bag stack (no
                 {           // compound, or one still cooling: 1)
                     if (!(acc["compounding"] is JsonObject made) || Now < I(made, "cd_time"))
                     {
-                        Reply(c, 13054, Failed(13054, 1));
+                        Reply(c, (int)DefaultMessageIDs.ID_DJ_UPDATE_COMPOUND_CD_RESPONE, Failed((int)DefaultMessageIDs.ID_DJ_UPDATE_COMPOUND_CD_RESPONE, 1));
                         return;
                     }
                     acc.Remove("compounding");
                     JsonNode it = Find("items", "item_id", I(made, "item_id"));
                     if (it == null) A("items").Add(it = new JsonObject { ["pos"] = I(made, "pos"), ["item_id"] = I(made, "item_id"), ["count"] = 0, ["type"] = I(made, "type") });
                     it["count"] = I(it, "count") + Math.Max(1, I(made, "made"));
-                    Reply(c, 13054, new W().U8(0).I32(I(it, "pos")).I32(I(it, "item_id")).I32(I(it, "count")).I32(I(it, "type")).I32(0).I32(0)
+                    Reply(c, (int)DefaultMessageIDs.ID_DJ_UPDATE_COMPOUND_CD_RESPONE, new W().U8(0).I32(I(it, "pos")).I32(I(it, "item_id")).I32(I(it, "count")).I32(I(it, "type")).I32(0).I32(0)
                         .I32(I(made, "item_id")).I32(I(made, "pos")).Bytes());
                     return;
                 }
-                case 13213: // which key opens which chest: the seed's
+                case (int)DefaultMessageIDs.ID_CS_CHEST_RELATIONSHIP_REQUEST: // which key opens which chest: the seed's
                 {
                     var w = new W().I16(Seed("chest_keys").Count);
                     foreach (JsonNode k in Seed("chest_keys")) w.I32(I(k, "chest_id")).I32(I(k, "key_id"));
-                    Reply(c, 13214, w.Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_CHEST_RELATIONSHIP_RESPONE, w.Bytes());
                     return;
                 }
-                case 10363: // player magics (gifts): the seed's
+                case (int)DefaultMessageIDs.ID_MAGIC_LIST_REQUEST: // player magics (gifts): the seed's
                 {
                     var w = new W().I16(A("gifts").Count);
                     foreach (JsonNode g in A("gifts")) w.I32(I(g, "id")).I32(I(g, "level")).U8(I(g, "is_learned"));
-                    Reply(c, 10364, w.Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_MAGIC_LIST_RESPONE, w.Bytes());
                     return;
                 }
-                case 10361: // magic (gift) upgrade {magicID, a skill template ID}: the config's next template (same classID,
+                case (int)DefaultMessageIDs.ID_MAGIC_UPGRADE_REQUEST: // magic (gift) upgrade {magicID, a skill template ID}: the config's next template (same classID,
                 {           // Level + 1) in its place, answered with its ID and level; the current template's money_levelup_needed
                             // paid in its money_type_levelup_needed (RESOURCE_TYPE, numbered as PRODUCT_TYPE; too little: 2), the
                             // reply naming that money and its kept total
@@ -1028,38 +1028,38 @@ namespace GameServer
                     int type = (int)Enum.Parse(typeof(RESOURCE_TYPE), S(cur, "money_type_levelup_needed"));
                     if (!Pay(type, I(cur, "money_levelup_needed")))
                     {
-                        Reply(c, 10362, Failed(10362, 2));
+                        Reply(c, (int)DefaultMessageIDs.ID_MAGIC_UPGRADE_RESPONE, Failed((int)DefaultMessageIDs.ID_MAGIC_UPGRADE_RESPONE, 2));
                         return;
                     }
                     g["id"] = I(next, "ID");
                     g["level"] = I(next, "Level");
-                    Reply(c, 10362, new W().U8(0).I32(I(g, "id")).I32(I(g, "level")).U8(type).I32(Total(type)).Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_MAGIC_UPGRADE_RESPONE, new W().U8(0).I32(I(g, "id")).I32(I(g, "level")).U8(type).I32(Total(type)).Bytes());
                     return;
                 }
-                case 10365: // magic unlock {magicID}: learned, at its template's level
+                case (int)DefaultMessageIDs.ID_MAGIC_UNLOCK_REQUEST: // magic unlock {magicID}: learned, at its template's level
                 {
                     int magic = I32(b, 0);
                     JsonNode g = Find("gifts", "id", magic);
                     if (g == null) A("gifts").Add(g = new JsonObject { ["id"] = magic, ["level"] = I(ConfFind("m_ConfPlayerSkillTemplate", "m_PlayerJinengTems", "ID", magic), "Level") });
                     g["is_learned"] = 1;
-                    Reply(c, 10366, new W().U8(0).I32(magic).Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_MAGIC_UNLOCK_RESPONE, new W().U8(0).I32(magic).Bytes());
                     return;
                 }
-                case 30003: // chat {len i16, text}: the sender gets its send's result with the message (30004), every chat
+                case (int)DefaultMessageIDs.ID_CHAT_SEND_MSG_REQUEST: // chat {len i16, text}: the sender gets its send's result with the message (30004), every chat
                 {           // connection the message with its sender (30013)
                     int n = b.Length >= 2 ? BitConverter.ToInt16(b, 0) : 0;
                     string text = Encoding.UTF8.GetString(b, 2, Math.Max(0, Math.Min(n, b.Length - 2)));
-                    Reply(c, 30004, new W().U8(0).I32(Now).Fixed(S(acc, "nick"), 20).LStr(text).Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_CHAT_SEND_MSG_RESPONE, new W().U8(0).I32(Now).Fixed(S(acc, "nick"), 20).LStr(text).Bytes());
                     byte[] msg = new W().I32(I(acc, "user_id")).Fixed(S(acc, "nick"), 20).I32(I(acc, "hero_level")).I32(Now).LStr(text).Bytes();
-                    lock (chatConns) foreach (Conn cc in chatConns) { try { cc.Send(30013, msg); } catch (Exception) { } }
+                    lock (chatConns) foreach (Conn cc in chatConns) { try { cc.Send((int)DefaultMessageIDs.ID_CS_CHAT_RESPONSE, msg); } catch (Exception) { } }
                     Console.WriteLine("chat: " + text);
                     return;
                 }
-                case 30007: // a notice's event {type u8, relativeID, relativeValue}: taken (0), and every chat connection gets the
+                case (int)DefaultMessageIDs.ID_CS_SUBMIT_EVENT_REQUEST: // a notice's event {type u8, relativeID, relativeValue}: taken (0), and every chat connection gets the
                 {           // notice with its sender (30009), as a line said
-                    Reply(c, 30008, new W().U8(0).Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_SUBMIT_EVENT_RESPONE, new W().U8(0).Bytes());
                     byte[] msg = new W().I32(Now).Fixed(S(acc, "nick"), 20).U8(b[0]).I32(I32(b, 1)).I32(I32(b, 5)).Bytes();
-                    lock (chatConns) foreach (Conn cc in chatConns) { try { cc.Send(30009, msg); } catch (Exception) { } }
+                    lock (chatConns) foreach (Conn cc in chatConns) { try { cc.Send((int)DefaultMessageIDs.ID_SC_EVENT_NOTICE_RESPONE, msg); } catch (Exception) { } }
                     Console.WriteLine("chat: notice " + b[0] + " " + I32(b, 1) + " " + I32(b, 5));
                     return;
                 }
