@@ -79,7 +79,7 @@ namespace GameServer
             JsonObject acc = cur;
             switch (id)
             {
-                case 13019: // friends, follows, fans, enemies (relation SOCIAL_RELATION_TYPE): the character's "friends", 32-byte entries
+                case (int)DefaultMessageIDs.ID_CS_SOCIAL_LIST_REQUEST: // friends, follows, fans, enemies (relation SOCIAL_RELATION_TYPE): the character's "friends", 32-byte entries
                 {
                     var w = new W().I16(A("friends").Count);
                     foreach (JsonNode f in A("friends"))
@@ -88,10 +88,10 @@ namespace GameServer
                         w.I32(I(f, "user_id")).Fixed(S(p, "nick"), 20).U8(I(f, "relation")).I16(I(p, "head_icon")).I16(I(p, "vip_level"))
                          .U8(I(f, "is_used")).U8(I(f, "send_state")).U8(I(f, "get_state"));
                     }
-                    Reply(c, 13020, w.Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_SOCIAL_LIST_RESPONE, w.Bytes());
                     return true;
                 }
-                case 13081: // friend recommendations: the seed's "recommend" players
+                case (int)MessageID.CMSG_FRIENDS_RECOMMEND: // friend recommendations: the seed's "recommend" players
                 {
                     var w = new W().I16(Seed("recommend").Count);
                     foreach (JsonNode uid in Seed("recommend"))
@@ -99,15 +99,15 @@ namespace GameServer
                         JsonNode p = Player((int)uid);
                         w.I32((int)uid).Fixed(S(p, "nick"), 20).I16(I(p, "head_icon")).I16(I(p, "vip_level")).I16(I(p, "level"));
                     }
-                    Reply(c, 13082, w.Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_FRIEND_RECOMMEND_RESPONE, w.Bytes());
                     return true;
                 }
-                case 13021: // follow {target_user_id}: a known player is followed (kept; a relation already held stays), else 1
-                case 13023: // accept {target_user_id}: the player becomes a friend (kept), else 1
-                case 13077: // add by code {inviteCode char[12]}: the player or character of that invite code (the one its friends' code
+                case (int)DefaultMessageIDs.ID_CS_SUBMIT_SOCIAL_APPLY_REQUEST: // follow {target_user_id}: a known player is followed (kept; a relation already held stays), else 1
+                case (int)DefaultMessageIDs.ID_CS_HANDLE_SOCIAL_APPLY_REQUEST: // accept {target_user_id}: the player becomes a friend (kept), else 1
+                case (int)DefaultMessageIDs.ID_CS_CODE_INVITE_REQUEST: // add by code {inviteCode char[12]}: the player or character of that invite code (the one its friends' code
                 {           // page shows) becomes a friend; none, an empty code or the own code answer 1
                     int uid = I32(b, 0);
-                    if (id == 13077)
+                    if (id == (int)DefaultMessageIDs.ID_CS_CODE_INVITE_REQUEST)
                     {
                         string code = Tools.ParseString(b, 0, Math.Min(12, b.Length)).TrimEnd('\0');
                         uid = 0;
@@ -116,14 +116,14 @@ namespace GameServer
                     }
                     JsonNode p = uid == I(acc, "user_id") ? null : Player(uid), f = Find("friends", "user_id", uid);
                     if (p != null && f == null) A("friends").Add(f = new JsonObject { ["user_id"] = uid, ["relation"] = (int)SOCIAL_RELATION_TYPE.SOCIAL_FOLLOWS });
-                    if (p != null && id != 13021) f["relation"] = (int)SOCIAL_RELATION_TYPE.SOCIAL_FRIEND;
+                    if (p != null && id != (int)DefaultMessageIDs.ID_CS_SUBMIT_SOCIAL_APPLY_REQUEST) f["relation"] = (int)SOCIAL_RELATION_TYPE.SOCIAL_FRIEND;
                     var w = new W().U8(p == null ? 1 : 0).Fixed(S(p, "nick"), 20).I16(I(p, "head_icon"));
-                    if (id == 13077) w.I32(uid).I16(I(p, "vip_level"));
+                    if (id == (int)DefaultMessageIDs.ID_CS_CODE_INVITE_REQUEST) w.I32(uid).I16(I(p, "vip_level"));
                     else w.U8(I(f, "relation")).I32(uid).I16(I(p, "vip_level"));
                     Reply(c, id + 1, w.Bytes());
                     return true;
                 }
-                case 13199: // friend stamina {friend_id, type u8: 1 send, 2 get}, answered with type 0 send, 1 get (eStrengthType): a
+                case (int)DefaultMessageIDs.ID_FRIEND_INTER_REQUEST: // friend stamina {friend_id, type u8: 1 send, 2 get}, answered with type 0 send, 1 get (eStrengthType): a
                 {           // friend's stamina is sent once (its send_state); one it sent (get_state 1) is taken once, the seed's
                             // "friend_gift_strength" added (13202 tells the client); not a friend, or done already: 1
                     JsonNode f = Find("friends", "user_id", I32(b, 0));
@@ -131,42 +131,42 @@ namespace GameServer
                     string state = type == 0 ? "send_state" : "get_state";
                     bool ok = f != null && I(f, "relation") == (int)SOCIAL_RELATION_TYPE.SOCIAL_FRIEND && I(f, state) == type;
                     if (ok) f[state] = type + 1;
-                    Reply(c, 13200, new W().U8(ok ? 0 : 1).U8(type).Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_FRIEND_INTER_RESPONE, new W().U8(ok ? 0 : 1).U8(type).Bytes());
                     if (ok && type == 1)
                     {
                         acc["strength"] = I(acc, "strength") + I(seed, "friend_gift_strength");
-                        Reply(c, 13202, new W().I16(I(seed, "friend_gift_strength")).Bytes());
+                        Reply(c, (int)DefaultMessageIDs.ID_PRESENTED_STRENGTH_RESPONE, new W().I16(I(seed, "friend_gift_strength")).Bytes());
                     }
                     return true;
                 }
-                case 13033: // unfriend / unfollow {target_user_id, social_type u8}: that relation gone, else 1
+                case (int)DefaultMessageIDs.ID_CS_DELETE_SOCIAL_RELATION_REQUEST: // unfriend / unfollow {target_user_id, social_type u8}: that relation gone, else 1
                 {
                     JsonNode f = Find("friends", "user_id", I32(b, 0));
                     bool ok = f != null && b.Length >= 5 && I(f, "relation") == b[4];
                     if (ok) A("friends").Remove(f);
-                    Reply(c, 13034, new W().U8(ok ? 0 : 1).I32(I32(b, 0)).U8(b.Length >= 5 ? b[4] : 0).Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_DELETE_SOCIAL_RELATION_RESPONE, new W().U8(ok ? 0 : 1).I32(I32(b, 0)).U8(b.Length >= 5 ? b[4] : 0).Bytes());
                     return true;
                 }
-                case 13035: // visit a friend {target_user_id}: its level and soldiers (the first one as the trained "mother")
+                case (int)MessageID.CMSG_VISIT_FRIEND_INFO: // visit a friend {target_user_id}: its level and soldiers (the first one as the trained "mother")
                 {
                     JsonNode p = Player(I32(b, 0));
                     JsonArray soldiers = p?["soldiers"] as JsonArray ?? new JsonArray();
                     var w = new W().U8(p == null ? 1 : 0).I32(I32(b, 0)).I16(I(p, "level"));
                     w.I32(soldiers.Count > 0 ? I(soldiers[0], "soldier_id") : 0).I32(1).I32(0).I16(Math.Max(0, soldiers.Count - 1));
                     for (int i = 1; i < soldiers.Count; i++) w.I32(I(soldiers[i], "soldier_id")).I16(I(soldiers[i], "level")).U8(0);
-                    Reply(c, 13036, w.Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_VISIT_FRIEND_RESPONE, w.Bytes());
                     return true;
                 }
-                case 13079: // a friend's detail {friendID}: its name, levels, last login, first soldier
+                case (int)DefaultMessageIDs.ID_CS_FRIEND_MSG_REQUEST: // a friend's detail {friendID}: its name, levels, last login, first soldier
                 {
                     JsonNode p = Player(I32(b, 0));
                     JsonNode s = p?["soldiers"] is JsonArray sa && sa.Count > 0 ? sa[0] : null;
-                    Reply(c, 13080, new W().U8(p == null ? 1 : 0).Fixed(S(p, "nick"), 20).I16(I(p, "head_icon")).I16(I(p, "level")).I16(I(p, "vip_level"))
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_FRIEND_MSG_RESPONE, new W().U8(p == null ? 1 : 0).Fixed(S(p, "nick"), 20).I16(I(p, "head_icon")).I16(I(p, "level")).I16(I(p, "vip_level"))
                         .I32(started - I(p, "last_login_age")).I32(I(s, "soldier_id")).I16(I(s, "level")).I32(I(s, "skill1")).I32(I(s, "skill2"))
                         .I32(I32(b, 0)).I32(0).I32(0).I32(0).I32(0).Bytes());
                     return true;
                 }
-                case 13101: // a rank list page {rank_type i16, startRank i16, rankNum i16}: the seed's "ranks" entries of that type in
+                case (int)DefaultMessageIDs.ID_CS_RANK_LIST_REQUEST: // a rank list page {rank_type i16, startRank i16, rankNum i16}: the seed's "ranks" entries of that type in
                 {           // that range (ranking from 0), each with the player's public data; the character's own honour row
                             // (RANK_HONOUR) has its kept prestige
                     int type = b.Length >= 2 ? BitConverter.ToInt16(b, 0) : 0, start = b.Length >= 4 ? BitConverter.ToInt16(b, 2) : 0, num = b.Length >= 6 ? BitConverter.ToInt16(b, 4) : 0;
@@ -182,10 +182,10 @@ namespace GameServer
                          .I32(I(p, "honor")).I32(Ranked(type, e)).I32(0).I16(soldiers.Count);
                         foreach (JsonNode s in soldiers) w.I32(I(s, "soldier_id")).I16(I(s, "level"));
                     }
-                    Reply(c, 13102, w.Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_RANK_LIST_RESPONE, w.Bytes());
                     return true;
                 }
-                case 13103: // the character's own rank in each list: its place in the seed's entries (0 when it has none, with its
+                case (int)DefaultMessageIDs.ID_CS_USER_RANK_POS_REQUEST: // the character's own rank in each list: its place in the seed's entries (0 when it has none, with its
                 {           // own row's value)
                     var w = new W().I16(Seed("ranks").Count);
                     foreach (JsonNode r in Seed("ranks"))
@@ -195,48 +195,48 @@ namespace GameServer
                         for (int i = 0; i < entries.Count; i++) if (I(entries[i], "user_id") == I(acc, "user_id")) { ranking = i; value = Ranked(I(r, "type"), entries[i]); }
                         w.I16(I(r, "type")).I32(ranking).I32(value);
                     }
-                    Reply(c, 13104, w.Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_USER_RANK_INFO_RESPONE, w.Bytes());
                     return true;
                 }
-                case 13107: // the rank lists open to the player: the seed's "rank_unlock" types
+                case (int)DefaultMessageIDs.ID_CS_RANK_LIST_UNLOCK_MOUDLE_REQUEST: // the rank lists open to the player: the seed's "rank_unlock" types
                 {
                     var w = new W().I16(Seed("rank_unlock").Count);
                     foreach (JsonNode t in Seed("rank_unlock")) w.I16((int)t).U8(1);
-                    Reply(c, 13108, w.Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_RANK_LIST_UNLOCK_MOUDLE_RESPONE, w.Bytes());
                     return true;
                 }
-                case 13247: // a player's detail {user_id}: its qualifying entry (ranking) and public data
+                case (int)DefaultMessageIDs.ID_CS_RANK_PLAYER_INFO_REQUEST: // a player's detail {user_id}: its qualifying entry (ranking) and public data
                 {
                     int uid = I32(b, 0), ranking = 0;
                     foreach (JsonNode q in Arena()) if (I(q, "user_id") == uid) ranking = I(q, "ranking");
-                    Reply(c, 13248, Qualifier(new W(), Player(uid), ranking).Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_RANK_PLAYER_INFO_RESPONE, Qualifier(new W(), Player(uid), ranking).Bytes());
                     return true;
                 }
-                case 13133: // the qualifying top ten
+                case (int)DefaultMessageIDs.ID_CS_QUALIFYING_TOPTEN_REQUEST: // the qualifying top ten
                 {
                     List<JsonNode> all = Arena();
-                    Reply(c, 13134, Qualifiers(new W(), all.GetRange(0, Math.Min(10, all.Count))).Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_QUALIFYING_TOPTEN_RESPONE, Qualifiers(new W(), all.GetRange(0, Math.Min(10, all.Count))).Bytes());
                     return true;
                 }
-                case 13135: // the players the character may challenge
-                    Reply(c, 13136, Qualifiers(new W(), Challengers()).Bytes());
+                case (int)DefaultMessageIDs.ID_CS_CAN_CHALLENGE_REQUEST: // the players the character may challenge
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_CAN_CHALLENGE_RESPONE, Qualifiers(new W(), Challengers()).Bytes());
                     return true;
-                case 13207: // refresh the challengers: the server config's QUALIFYING_REFRESH diamonds
+                case (int)DefaultMessageIDs.ID_CS_REFRESH_CAN_CHALLENGE_REQUEST: // refresh the challengers: the server config's QUALIFYING_REFRESH diamonds
                 {
                     bool ok = Pay((int)PRODUCT_TYPE.MONEY_DIAMOND, ServerConfig("QUALIFYING_REFRESH"));
-                    Reply(c, 13208, Qualifiers(new W().I32(ok ? 0 : 1).I32(ServerConfig("QUALIFYING_REFRESH")), ok ? Challengers() : new List<JsonNode>()).Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_REFRESH_CAN_CHALLENGE_RESPONE, Qualifiers(new W().I32(ok ? 0 : 1).I32(ServerConfig("QUALIFYING_REFRESH")), ok ? Challengers() : new List<JsonNode>()).Bytes());
                     return true;
                 }
-                case 13137: // challenge {isRobot u8, targetRanking, targetUserID}: a player of the challengers goes ahead and the day's
+                case (int)DefaultMessageIDs.ID_CS_QUALIFYING_CHALLENGE_REQUEST: // challenge {isRobot u8, targetRanking, targetUserID}: a player of the challengers goes ahead and the day's
                 {           // challenges count one more; not a challenger: 1, none left of the day's "daily_times": 4
                     JsonNode q = null, mine = acc["arena"];
                     foreach (JsonNode x in Challengers()) if (I(x, "user_id") == I32(b, 5)) q = x;
                     int result = q == null ? 1 : I(mine, "challenge_times") >= I(mine, "daily_times") ? 4 : 0;
                     if (result == 0) mine["challenge_times"] = I(mine, "challenge_times") + 1;
-                    Reply(c, 13138, result != 0 ? Failed(13138, result) : Qualifier(new W().U8(0), Player(I(q, "user_id")), I(q, "ranking")).Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_QUALIFYING_CHALLENGE_RESPONE, result != 0 ? Failed((int)DefaultMessageIDs.ID_SC_QUALIFYING_CHALLENGE_RESPONE, result) : Qualifier(new W().U8(0), Player(I(q, "user_id")), I(q, "ranking")).Bytes());
                     return true;
                 }
-                case 13139: // challenge result {isRobot u8, targetRanking, targetUserID, bResult u8 (0 won, 1 lost, 2 gave up)}: a win over
+                case (int)DefaultMessageIDs.ID_CS_QUALIFYING_CHALLENGE_RESULT_REQUEST: // challenge result {isRobot u8, targetRanking, targetUserID, bResult u8 (0 won, 1 lost, 2 gave up)}: a win over
                 {           // a better ranked player swaps the two rankings; the reply carries the day's challenges, the changed lists follow
                     JsonNode q = Find("qualifying", "user_id", I32(b, 5)), mine = acc["arena"];
                     bool won = b.Length >= 10 && b[9] == 0, moved = won && q != null && (I(mine, "ranking") == 0 || I(q, "ranking") < I(mine, "ranking"));
@@ -247,43 +247,43 @@ namespace GameServer
                         q["ranking"] = I(mine, "ranking") == 0 ? last + 1 : I(mine, "ranking");     // unranked: the loser goes last
                         mine["ranking"] = r;
                     }
-                    Reply(c, 13140, new W().I32(0).I32(I(mine, "ranking")).I16(I(mine, "challenge_times")).Bytes());
-                    if (moved) { Lists(c, 13135, b); Lists(c, 13133, b); }
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_QUALIFYING_CHALLENGE_RESULT_RESPONE, new W().I32(0).I32(I(mine, "ranking")).I16(I(mine, "challenge_times")).Bytes());
+                    if (moved) { Lists(c, (int)DefaultMessageIDs.ID_CS_CAN_CHALLENGE_REQUEST, b); Lists(c, (int)DefaultMessageIDs.ID_CS_QUALIFYING_TOPTEN_REQUEST, b); }
                     return true;
                 }
-                case 13141: // the character's qualifying ranking, whether its reward waits, the challenges made today and the day's number
-                    Reply(c, 13142, new W().I32(I(acc["arena"], "ranking")).U8(I(acc["arena"], "can_get_reward")).I16(I(acc["arena"], "challenge_times"))
+                case (int)DefaultMessageIDs.ID_CS_QUALIFYING_INFO_REQUEST: // the character's qualifying ranking, whether its reward waits, the challenges made today and the day's number
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_QUALIFYING_INFO_RESPONE, new W().I32(I(acc["arena"], "ranking")).U8(I(acc["arena"], "can_get_reward")).I16(I(acc["arena"], "challenge_times"))
                         .U8(I(acc["arena"], "daily_times")).Bytes());
                     return true;
-                case 13143: // take the qualifying reward: the character's waiting "reward" {type, id, count}; none waiting answers 1
+                case (int)DefaultMessageIDs.ID_CS_QUALIFYING_REWARD_REQUEST: // take the qualifying reward: the character's waiting "reward" {type, id, count}; none waiting answers 1
                 {
                     JsonNode mine = acc["arena"];
                     if (I(mine, "can_get_reward") == 0 || mine["reward"] == null)
                     {
-                        Reply(c, 13144, Failed(13144, 1));
+                        Reply(c, (int)DefaultMessageIDs.ID_SC_QUALIFYING_REWARD_RESPONE, Failed((int)DefaultMessageIDs.ID_SC_QUALIFYING_REWARD_RESPONE, 1));
                         return true;
                     }
                     mine["can_get_reward"] = 0;
-                    Reply(c, 13144, Reward(new W().I32(0), I(mine["reward"], "type"), I(mine["reward"], "id"), I(mine["reward"], "count")).Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_QUALIFYING_REWARD_RESPONE, Reward(new W().I32(0), I(mine["reward"], "type"), I(mine["reward"], "id"), I(mine["reward"], "count")).Bytes());
                     return true;
                 }
-                case 13145: // buy challenges: the server config's HERO_INSTANCE_TIMES_GEM_CONSUME in gold (what the screen checks) buys the
+                case (int)DefaultMessageIDs.ID_CS_QUALIFYING_TIMES_BUY_REQUEST: // buy challenges: the server config's HERO_INSTANCE_TIMES_GEM_CONSUME in gold (what the screen checks) buys the
                 {           // day's challenges anew; the reply carries the challenges made today
                     bool ok = Pay((int)PRODUCT_TYPE.MONEY_GOLD, ServerConfig("HERO_INSTANCE_TIMES_GEM_CONSUME"));
                     if (ok) acc["arena"]["challenge_times"] = 0;
-                    Reply(c, 13146, new W().U8(ok ? 0 : 2).I32(ServerConfig("HERO_INSTANCE_TIMES_GEM_CONSUME")).I16(I(acc["arena"], "challenge_times")).Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_QUALIFYING_TIMES_BUY_RESPONE, new W().U8(ok ? 0 : 2).I32(ServerConfig("HERO_INSTANCE_TIMES_GEM_CONSUME")).I16(I(acc["arena"], "challenge_times")).Bytes());
                     return true;
                 }
-                case 13165: // activities: the seed's "activities" (one-time, from start_age before the start, lasting "lasts"), their
+                case (int)DefaultMessageIDs.ID_CS_OUTPUT_ACTIVITIES_REQUEST: // activities: the seed's "activities" (one-time, from start_age before the start, lasting "lasts"), their
                 {           // pictures on the HTTP side
                     var w = new W().I16(Seed("activities").Count);
                     foreach (JsonNode a in Seed("activities"))
                         w.U8(I(a, "type")).U8(1).I32(started - I(a, "start_age")).I32(started - I(a, "start_age") + I(a, "lasts")).I16(I(a, "priority"))
                          .LStr(S(a, "target_url")).LStr(HttpUrl(S(a, "image")));
-                    Reply(c, 13166, w.Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_OUTPUT_ACTIVITIES_RESPONSE, w.Bytes());
                     return true;
                 }
-                case 13221: // the world boss: the seed's "world_boss", the item its shop counts, the character's star stones (the item),
+                case (int)DefaultMessageIDs.ID_CS_WORLD_BOSS_INFO_REQUEST: // the world boss: the seed's "world_boss", the item its shop counts, the character's star stones (the item),
                 {           // the least damage for a rank reward, open for an hour either side, the stones on sale, damage rewards, rank
                             // rewards (each tier's last rank) and recommended soldiers
                     JsonNode wb = seed["world_boss"];
@@ -298,16 +298,16 @@ namespace GameServer
                     foreach (JsonNode x in list("rank_rewards")) w.I32(I(x, "rank")).U8(I(x, "type")).I32(I(x, "id")).I32(I(x, "value"));
                     w.I16(list("recommend_soldiers").Count);
                     foreach (JsonNode x in list("recommend_soldiers")) w.I32(I(x, "id")).I16(I(x, "factor"));
-                    Reply(c, 13222, w.Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_WORLD_BOSS_INFO_RESPONE, w.Bytes());
                     return true;
                 }
-                case 13223: // the character's world boss damage
+                case (int)DefaultMessageIDs.ID_CS_WORLD_BOSS_MY_DEMAGE_REQUEST: // the character's world boss damage
                 {
                     JsonNode d = acc["world_boss_damage"];
-                    Reply(c, 13224, new W().I32(I(d, "yesterday")).I32(I(d, "today")).I32(I(d, "max")).I32(I(d, "rank")).Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_WORLD_BOSS_MY_DEMAGE_RESPONE, new W().I32(I(d, "yesterday")).I32(I(d, "today")).I32(I(d, "max")).I32(I(d, "rank")).Bytes());
                     return true;
                 }
-                case 13225: // the boss's hit points and its fighters (the seed's "fighters")
+                case (int)DefaultMessageIDs.ID_CS_WORLD_BOSS_HP_REQUEST: // the boss's hit points and its fighters (the seed's "fighters")
                 {
                     JsonNode wb = seed["world_boss"];
                     JsonArray fighters = wb?["fighters"] as JsonArray ?? new JsonArray();
@@ -317,25 +317,25 @@ namespace GameServer
                         JsonNode p = Player(I(f, "user_id"));
                         w.Fixed(S(p, "nick"), 20).I16(I(p, "level")).I32(I(f, "damage")).I32(started - I(f, "age"));
                     }
-                    Reply(c, 13226, w.Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_WORLD_BOSS_HP_RESPONE, w.Bytes());
                     return true;
                 }
-                case 13239: // an address {type u8}: the seed's "urls" entry of that type, on the HTTP side (none: an empty list)
+                case (int)DefaultMessageIDs.ID_CS_URL_REQUEST: // an address {type u8}: the seed's "urls" entry of that type, on the HTTP side (none: an empty list)
                 {
                     JsonNode u = Row(Seed("urls"), "type", b.Length >= 1 ? b[0] : 0);
                     var w = new W().I16(u == null ? 0 : 1);
                     if (u != null) w.U8(I(u, "type")).LStr(HttpUrl(S(u, "url")));
-                    Reply(c, 13240, w.Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_URL_RESPONES, w.Bytes());
                     return true;
                 }
-                case 13203: // the character's limit counters
+                case (int)DefaultMessageIDs.ID_PLAYER_LIMIT_REQUEST: // the character's limit counters
                 {
                     var w = new W().I16(A("limits").Count);
                     foreach (JsonNode l in A("limits")) w.I32(I(l, "type")).I32(I(l, "id")).I32(I(l, "value"));
-                    Reply(c, 13204, w.Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_PLAYER_LIMIT_RESPONE, w.Bytes());
                     return true;
                 }
-                case 15005: // sign-in rewards: the seed's "sign_rewards" (three rewards a day, unused ones zero)
+                case (int)MessageID.CMSG_SIGN_REWARD_LIST: // sign-in rewards: the seed's "sign_rewards" (three rewards a day, unused ones zero)
                 {
                     var w = new W().I16(0).I16(Seed("sign_rewards").Count);
                     foreach (JsonNode r in Seed("sign_rewards"))
@@ -344,43 +344,43 @@ namespace GameServer
                         Three(w, r["rewards"]);
                         w.LStr(S(r, "text"));
                     }
-                    Reply(c, 15006, w.Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_SIGN_REWARDS_RESPONE, w.Bytes());
                     return true;
                 }
-                case 15001: // sign {days}: that day's bit set in the sign tag, its rewards added; a day already signed or without
+                case (int)MessageID.CMSG_NOTIFY_SIGN: // sign {days}: that day's bit set in the sign tag, its rewards added; a day already signed or without
                 {           // rewards answers 1
                     int day = I32(b, 0), bit = day > 0 && day <= 31 ? 1 << (day - 1) : 0;
                     JsonNode r = Row(Seed("sign_rewards"), "days", day);
                     if (r == null || bit == 0 || (I(acc, "sign_tag") & bit) != 0)
                     {
-                        Reply(c, 15002, new W().U8(1).I32(I(acc, "sign_tag")).I32(I(acc, "sign_day")).I16(0).Bytes());
+                        Reply(c, (int)DefaultMessageIDs.ID_SC_SIGN_RESPONE, new W().U8(1).I32(I(acc, "sign_tag")).I32(I(acc, "sign_day")).I16(0).Bytes());
                         return true;
                     }
                     acc["sign_tag"] = I(acc, "sign_tag") | bit;
                     acc["sign_day"] = day;
-                    Reply(c, 15002, Rewards(new W().U8(0).I32(I(acc, "sign_tag")).I32(I(acc, "sign_day")), r["rewards"]).Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_SIGN_RESPONE, Rewards(new W().U8(0).I32(I(acc, "sign_tag")).I32(I(acc, "sign_day")), r["rewards"]).Bytes());
                     return true;
                 }
-                case 15003: // daily login rewards by VIP level: the seed's "daily_rewards"
+                case (int)MessageID.CMSG_DAILY_LOGIN_REWARD_LIST: // daily login rewards by VIP level: the seed's "daily_rewards"
                 {
                     var w = new W().I16(Seed("daily_rewards").Count);
                     foreach (JsonNode r in Seed("daily_rewards")) Three(w.I16(I(r, "vip_level")), r["rewards"]);
-                    Reply(c, 15004, w.Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_DAILY_LOGIN_REWARD_LIST_RESPONE, w.Bytes());
                     return true;
                 }
-                case 10096: // take the daily login reward: the "daily_rewards" row of the character's VIP level, once
+                case (int)MessageID.CMSG_GET_DAILY_LOGIN_REWARD: // take the daily login reward: the "daily_rewards" row of the character's VIP level, once
                 {
                     JsonNode r = Row(Seed("daily_rewards"), "vip_level", I(acc, "vip_level"));
                     if (r == null || I(acc, "daily_reward_taken") != 0)
                     {
-                        Reply(c, 10097, new W().U8(1).I16(0).Bytes());
+                        Reply(c, (int)DefaultMessageIDs.ID_SC_GET_DAILY_LOGIN_REWARD_RESPONE, new W().U8(1).I16(0).Bytes());
                         return true;
                     }
                     acc["daily_reward_taken"] = 1;
-                    Reply(c, 10097, Rewards(new W().U8(0), r["rewards"]).Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_GET_DAILY_LOGIN_REWARD_RESPONE, Rewards(new W().U8(0), r["rewards"]).Bytes());
                     return true;
                 }
-                case 10189: // a mail's attachment {userid, mailType u8, hash char[32]}: a system mail's "attach" (count-type-id-…), a
+                case (int)DefaultMessageIDs.ID_CS_GETMAILITEM_REQUEST: // a mail's attachment {userid, mailType u8, hash char[32]}: a system mail's "attach" (count-type-id-…), a
                 {           // hire mail's (first-type-count-…) added; the reply carries the new total, and the mail goes. No such
                             // mail or attachment answers 2
                     string hash = b.Length >= 37 ? Tools.ParseString(b, 5, 32).TrimEnd('\0') : "";
@@ -391,7 +391,7 @@ namespace GameServer
                     if (mail != null && I(mail, "type") == 3 && parts.Length >= 3 && int.TryParse(parts[2], out count)) int.TryParse(parts[1], out type);
                     if (type < 0 || (Money(type) == null && type != (int)PRODUCT_TYPE.OBJECT_ITEM))
                     {
-                        Reply(c, 10190, new W().U8(2).U8(b.Length >= 5 ? b[4] : 0).U8(1).Fixed(hash, 32).I16(0).Bytes());
+                        Reply(c, (int)DefaultMessageIDs.ID_SC_GETMAILITEM_RESPONSE, new W().U8(2).U8(b.Length >= 5 ? b[4] : 0).U8(1).Fixed(hash, 32).I16(0).Bytes());
                         return true;
                     }
                     A("mails").Remove(mail);
@@ -406,42 +406,42 @@ namespace GameServer
                         JsonNode it = AddItem(item, count);
                         w.I16(type).I32(item).I32(I(it, "count")).I32(I(it, "pos")).I32(0).I32(I(it, "type"));
                     }
-                    Reply(c, 10190, w.Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_GETMAILITEM_RESPONSE, w.Bytes());
                     return true;
                 }
-                case 13117: // recruit info: the free times of the three summons (the character's), the seed's "recruit" types, each at
+                case (int)DefaultMessageIDs.ID_CS_RECRUIT_INFO_REQUEST: // recruit info: the free times of the three summons (the character's), the seed's "recruit" types, each at
                 {           // the server config's summon cost in diamonds
                     var w = new W().U8(0).I32(RecruitFree(1)).I32(RecruitFree(2)).I32(RecruitFree(3)).I32(0).I32(0).I32(0).U8(0).I16(Seed("recruit").Count);
                     foreach (JsonNode r in Seed("recruit"))
                         w.U8(I(r, "type")).U8((int)PRODUCT_TYPE.MONEY_DIAMOND).I32(I(Row(seed["server_config"]?["summon_infos"] as JsonArray, "type", I(r, "type")), "cost"));
-                    Reply(c, 13118, w.Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_RECRUIT_INFO_RESPONE, w.Bytes());
                     return true;
                 }
-                case 13235: // the daily first recharge's rewards: the seed's "first_recharge"
+                case (int)DefaultMessageIDs.ID_CS_DAILY_FIRST_RECHARGE_REQUEST: // the daily first recharge's rewards: the seed's "first_recharge"
                 {
                     var w = new W().I16(Seed("first_recharge").Count);
                     foreach (JsonNode r in Seed("first_recharge")) w.U8(I(r, "type")).I32(I(r, "id")).I32(I(r, "count"));
-                    Reply(c, 13236, w.Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_DAILY_FIRST_RECHARGE_RESPONE, w.Bytes());
                     return true;
                 }
-                case 13241: // level rewards: the seed's "level_rewards" (level, gift id)
+                case (int)DefaultMessageIDs.ID_LEVEL_REWARD_INFO_REQUEST: // level rewards: the seed's "level_rewards" (level, gift id)
                 {
                     var w = new W().I16(Seed("level_rewards").Count);
                     foreach (JsonNode r in Seed("level_rewards")) w.I16(I(r, "level")).I32(I(r, "id"));
-                    Reply(c, 13242, w.Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_LEVEL_REWARD_INFO_RESPONE, w.Bytes());
                     return true;
                 }
-                case 13257: // consume gifts: the seed's "consume_gifts" (type, config gift id, the diamonds to spend)
+                case (int)DefaultMessageIDs.ID_CONSUME_GIFT_INFO_REQUEST: // consume gifts: the seed's "consume_gifts" (type, config gift id, the diamonds to spend)
                 {
                     var w = new W().I16(Seed("consume_gifts").Count);
                     foreach (JsonNode r in Seed("consume_gifts")) w.U8(I(r, "type")).I32(I(r, "gift_id")).I32(I(r, "count"));
-                    Reply(c, 13258, w.Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_CONSUME_GIFT_INFO_RESPONE, w.Bytes());
                     return true;
                 }
-                case 13169: // the consume info: the character's diamonds spent and topped up
-                    Reply(c, 13170, new W().I16(2).I32(I(acc, "diamonds_spent")).I32(I(acc, "diamonds_topped_up")).Bytes());
+                case (int)DefaultMessageIDs.ID_CONSUME_INFO_REQUEST: // the consume info: the character's diamonds spent and topped up
+                    Reply(c, (int)DefaultMessageIDs.ID_CONSUME_INFO_RESPONE, new W().I16(2).I32(I(acc, "diamonds_spent")).I32(I(acc, "diamonds_topped_up")).Bytes());
                     return true;
-                case 13175: // the instances (FuBen): the seed's "instances"
+                case (int)DefaultMessageIDs.ID_INSTANCE_INFO_REQUEST: // the instances (FuBen): the seed's "instances"
                 {
                     var w = new W().I16(Seed("instances").Count);
                     foreach (JsonNode x in Seed("instances"))
@@ -451,25 +451,25 @@ namespace GameServer
                         for (int i = 0; i < 5; i++) w.I32(x["rewards"] is JsonArray ra && i < ra.Count ? (int)ra[i] : 0);
                         w.I32(I(x, "times_limit")).I32(I(x, "desc_id"));
                     }
-                    Reply(c, 13176, w.Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_INSTANCE_INFO_RESPONE, w.Bytes());
                     return true;
                 }
-                case 13177: // the instances' layers: the seed's "instance_layers"
+                case (int)DefaultMessageIDs.ID_INSTANCE_DETIAL_INFO_REQUEST: // the instances' layers: the seed's "instance_layers"
                 {
                     var w = new W().I16(Seed("instance_layers").Count);
                     foreach (JsonNode x in Seed("instance_layers"))
                         w.I32(I(x, "id")).I16(I(x, "layer")).U8(I(x, "cost_strength")).U8(I(x, "is_boss")).I32(I(x, "reward_gift")).I32(I(x, "reward_loot"));
-                    Reply(c, 13178, w.Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_INSTANCE_DETIAL_INFO_RESPONE, w.Bytes());
                     return true;
                 }
-                case 13179: // the character's progress in the instances: its "instances" (layer reached, cooldown, passed)
+                case (int)DefaultMessageIDs.ID_INSTANCE_USER_INFO_REQUEST: // the character's progress in the instances: its "instances" (layer reached, cooldown, passed)
                 {
                     var w = new W().I16(A("instances").Count);
                     foreach (JsonNode x in A("instances")) w.I32(I(x, "id")).I16(I(x, "layer")).I32(CdTime(x)).U8(I(x, "passed"));
-                    Reply(c, 13180, w.Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_INSTANCE_USER_INFO_RESPONE, w.Bytes());
                     return true;
                 }
-                case 13181: // the instance line-ups {n i16, n × (config_id u8, 5 user_soldier_ids, 3 magics)}: kept as those battle
+                case (int)DefaultMessageIDs.ID_INSTANCE_SET_BATTLE_ARRAY_REQUEST: // the instance line-ups {n i16, n × (config_id u8, 5 user_soldier_ids, 3 magics)}: kept as those battle
                 {           // configurations, the soldiers' ids from the character's soldiers
                     JsonArray confs = A("battle_confs");
                     for (int k = 0, at = 2; k < (b.Length >= 2 ? BitConverter.ToInt16(b, 0) : 0) && at + 33 <= b.Length; k++, at += 33)
@@ -481,10 +481,10 @@ namespace GameServer
                         for (int i = confs.Count - 1; i >= 0; i--) if (I(confs[i], "conf_id") == b[at]) confs.RemoveAt(i);
                         confs.Add(new JsonObject { ["conf_id"] = (int)b[at], ["user_soldier_ids"] = users, ["skills"] = magics, ["soldier_ids"] = ids });
                     }
-                    Reply(c, 13182, new W().U8(0).Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_INSTANCE_SET_BATTLE_ARRAY_RESPONE, new W().U8(0).Bytes());
                     return true;
                 }
-                case 13183: // enter an instance's layer {id, layer i16}: the layer's cost_strength in stamina (no such layer, too
+                case (int)DefaultMessageIDs.ID_INSTANCE_START_REQUEST: // enter an instance's layer {id, layer i16}: the layer's cost_strength in stamina (no such layer, too
                 {           // little stamina: 1; a bounty or hero instance, ids above GlobalDef.InstanceValue1, with no attempts
                             // left in its limit type 6: 3, RESULT_NOT_ENOUGH), the stamina kept; a bounty or hero fight takes one
                             // of its attempts, those left in the reply (as the sweep's)
@@ -494,14 +494,14 @@ namespace GameServer
                     int result = l == null ? 1 : iid > GlobalDef.InstanceValue1 && I(runs, "value") <= 0 ? 3
                                : Pay((int)PRODUCT_TYPE.MONEY_STRENGTH, I(l, "cost_strength")) ? 0 : 1;
                     if (result == 0 && iid > GlobalDef.InstanceValue1) runs["value"] = I(runs, "value") - 1;
-                    Reply(c, 13184, new W().I32(result).I32(iid).I16(layer).I32(I(acc, "strength")).I32(I(runs, "value")).Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_INSTANCE_START_RESPONE, new W().I32(result).I32(iid).I16(layer).I32(I(acc, "strength")).I32(I(runs, "value")).Bytes());
                     return true;
                 }
-                case 13215: // stamina activities of the day: the seed's "vit_acts" (hours)
+                case (int)DefaultMessageIDs.ID_VITACT_REQUEST: // stamina activities of the day: the seed's "vit_acts" (hours)
                 {
                     var w = new W().I16(Seed("vit_acts").Count);
                     foreach (JsonNode r in Seed("vit_acts")) w.I32(I(r, "id")).I32(I(r, "begin")).I32(I(r, "end"));
-                    Reply(c, 13216, w.Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_VITACT_RESPONE, w.Bytes());
                     return true;
                 }
             }
