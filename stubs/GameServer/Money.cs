@@ -89,7 +89,7 @@ namespace GameServer
             JsonObject acc = cur;
             switch (id)
             {
-                case 13109: // stamina refresh: one stamina for each whole period of the server config's STRENGTH_FRASH_TIME since the
+                case (int)DefaultMessageIDs.ID_CS_REFRESH_STRENGTH_REQUEST: // stamina refresh: one stamina for each whole period of the server config's STRENGTH_FRASH_TIME since the
                 {           // kept refill time (up to its MAX_STRENGTH; more, as bought, stays), the refill time moved on by those periods
                     int every = ServerConfig("STRENGTH_FRASH_TIME"), periods = every > 0 ? (Now - StrengthTime()) / every : 0;
                     if (periods > 0)
@@ -97,10 +97,10 @@ namespace GameServer
                         acc["strength"] = Math.Max(I(acc, "strength"), Math.Min(ServerConfig("MAX_STRENGTH"), I(acc, "strength") + periods));
                         acc["strength_refresh_time"] = StrengthTime() + periods * every;
                     }
-                    Reply(c, 13110, new W().I32(I(acc, "strength")).I32(StrengthTime()).Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_REFRESH_STRENGTH_RESPONE, new W().I32(I(acc, "strength")).I32(StrengthTime()).Bytes());
                     return true;
                 }
-                case 13113: // buy stamina {strength i16}: the seed's "buy_strength" row of the character's next buy (its count kept):
+                case (int)DefaultMessageIDs.ID_CS_BUY_STRENGTH_REQUEST: // buy stamina {strength i16}: the seed's "buy_strength" row of the character's next buy (its count kept):
                 {           // its cost in diamonds, its stamina added; the reply names the next buy's cost and the buys left
                     int times = I(acc, "strength_buys") + 1;
                     JsonNode row = Row(Seed("buy_strength"), "times", times), next = Row(Seed("buy_strength"), "times", times + 1);
@@ -110,11 +110,11 @@ namespace GameServer
                         acc["strength"] = I(acc, "strength") + I(row, "strength");
                         acc["strength_buys"] = times;
                     }
-                    Reply(c, 13114, new W().U8(ok ? 0 : 1).I32(I(ok ? next : row, "cost")).I16(I(acc, "strength_buys"))
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_BUY_STRENGTH_RESPONE, new W().U8(ok ? 0 : 1).I32(I(ok ? next : row, "cost")).I16(I(acc, "strength_buys"))
                         .I32(Math.Max(0, Seed("buy_strength").Count - I(acc, "strength_buys"))).I32(I(acc, "strength")).I32(I(acc, "credits")).Bytes());
                     return true;
                 }
-                case 13253: // gold for diamonds {times i16, the buy's number}: the server config's fast_buy_gold_cost_infos row of
+                case (int)DefaultMessageIDs.ID_CS_FAST_BUY_GOLD_REQUEST: // gold for diamonds {times i16, the buy's number}: the server config's fast_buy_gold_cost_infos row of
                 {           // that number: its diamonds taken, its gold added (limit LIMIT_BUYGOLD counts the buys)
                     int times = b.Length >= 2 ? BitConverter.ToInt16(b, 0) : 0;
                     JsonArray rows = seed["server_config"]?["fast_buy_gold_cost_infos"] as JsonArray ?? new JsonArray();
@@ -125,11 +125,11 @@ namespace GameServer
                         acc["golds"] = I(acc, "golds") + I(row, "gold");
                         limit["value"] = times;
                     }
-                    Reply(c, 13254, new W().U8(ok ? 0 : 1).I32(I(next, "gold")).I32(I(next, "cost")).I16(I(limit, "value"))
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_FAST_BUY_GOLD_RESPONE, new W().U8(ok ? 0 : 1).I32(I(next, "gold")).I32(I(next, "cost")).I16(I(limit, "value"))
                         .I32(I(acc, "golds")).I32(I(acc, "credits")).Bytes());
                     return true;
                 }
-                case 13197: // ten-card summon {type u16, count u32, pos u32}: item draw (CONSUME_TENCARD_TYPE.ITEM_TYPE) uses the server
+                case (int)DefaultMessageIDs.ID_CS_TENCARD_REQUEST: // ten-card summon {type u16, count u32, pos u32}: item draw (CONSUME_TENCARD_TYPE.ITEM_TYPE) uses the server
                 {           // config summon cost of its type in tickets from the bag position, others that cost in diamonds (the
                             // evolution draw: evolution_ten_card_cost_infos of the quality in count); the seed's "ten_card" soldiers join
                     int type = b.Length >= 2 ? BitConverter.ToUInt16(b, 0) : 0, count = I32(b, 2), pos = I32(b, 6);
@@ -140,7 +140,7 @@ namespace GameServer
                     bool ok = ticket != null ? I(ticket, "count") >= cost : pos == 0 && Pay((int)PRODUCT_TYPE.MONEY_DIAMOND, cost);
                     if (!ok)
                     {
-                        Reply(c, 13198, Failed(13198, 1));
+                        Reply(c, (int)DefaultMessageIDs.ID_SC_TENCARD_RESPONE, Failed((int)DefaultMessageIDs.ID_SC_TENCARD_RESPONE, 1));
                         return true;
                     }
                     if (ticket != null) ticket["count"] = I(ticket, "count") - cost;
@@ -151,20 +151,20 @@ namespace GameServer
                         A("soldiers").Add(s);
                         w.U8((int)PRODUCT_TYPE.OBJECT_SOLDIER).I32(I(s, "soldier_id")).I32(I(s, "user_soldier_id")).I32(I(s, "level")).I32(I(s, "skill1")).I32(I(s, "skill2"));
                     }
-                    Reply(c, 13198, w.Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_TENCARD_RESPONE, w.Bytes());
                     return true;
                 }
-                case 13025: // offline duel targets {need_refesh u8}: the seed's defence teams; a refresh costs the config's
+                case (int)DefaultMessageIDs.ID_CS_OFFLINE_CHALLENGE_TARGET_REQUEST: // offline duel targets {need_refesh u8}: the seed's defence teams; a refresh costs the config's
                 {           // m_offline_pvp_refresh_templates row of the player's level; the reply carries that money's total
                     JsonNode t = ConfFind("m_conf_offline_pvp_template", "m_offline_pvp_refresh_templates", "level", I(acc, "hero_level"));
                     int type = E(t, "money_type_refresh");
                     bool ok = b.Length < 1 || b[0] == 0 || Pay(type, I(t, "money_value_refresh"));
                     var w = new W().U8(ok ? 0 : 1).U8(type).I32(Total(type)).I16(Seed("offline_targets").Count);
                     foreach (JsonNode x in Seed("offline_targets")) Target(w, x);
-                    Reply(c, 13026, w.Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_OFFLINE_CHALLENGE_TARGET_RESPONE, w.Bytes());
                     return true;
                 }
-                case 13031: // offline duel begin {target_user_id, target_user_level i16, offline_type u8, friend_user_id}: the config's
+                case (int)DefaultMessageIDs.ID_CS_OFFLINE_CHALLENGE_BEGIN_REQUEST: // offline duel begin {target_user_id, target_user_level i16, offline_type u8, friend_user_id}: the config's
                 {           // m_offline_pvp_get_lose_templates row of the opponent's level names its cost; no reward. The reinforcing
                             // friend is kept as used (the social list's is_used); one used already: 5, not a friend: 6; a target under
                             // protection (its "protected" entry): 4
@@ -175,52 +175,52 @@ namespace GameServer
                     int result = I(Find("offline_targets", "user_id", I32(b, 0)), "protected") != 0 ? 4 : friendId == 0 ? 0 : f == null ? 6 : I(f, "is_used") != 0 ? 5 : 0;
                     if (result == 0 && !Pay(type, I(t, "money_value_challenge"))) result = 4;
                     if (result == 0 && f != null) f["is_used"] = 1;
-                    Reply(c, 13032, new W().U8(result).U8(type).I32(Total(type)).I32(I(acc, "strength")).I32(0).I32(0).I32(0).I32(0).I32(0).Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_OFFLINE_CHALLENGE_BEGIN_RESPONE, new W().U8(result).U8(type).I32(Total(type)).I32(I(acc, "strength")).I32(0).I32(0).I32(0).I32(0).I32(0).Bytes());
                     return true;
                 }
-                case 13027: // offline duel result {target_user_id, target_user_level i16, is_win u8}: a win adds the target's
+                case (int)DefaultMessageIDs.ID_CS_OFFLINE_CHALLENGE_RESULT_REQUEST: // offline duel result {target_user_id, target_user_level i16, is_win u8}: a win adds the target's
                 {           // reward_honor and power_can_get (its seed entry; the energy taken); the totals as kept
                     JsonNode t = Find("offline_targets", "user_id", I32(b, 0));
                     int got = b.Length >= 7 && b[6] != 0 ? I(t, "power_can_get") : 0;
                     if (b.Length >= 7 && b[6] != 0) acc["prestige"] = I(acc, "prestige") + I(t, "reward_honor");
                     acc["power"] = I(acc, "power") + got;
-                    Reply(c, 13028, new W().U8(0).I32(I(acc, "power")).I32(got).I32(I(acc, "prestige")).I32(I(acc, "hero_exp")).I16(I(acc, "strength"))
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_OFFLINE_CHALLENGE_RESULT_RESPONE, new W().U8(0).I32(I(acc, "power")).I32(got).I32(I(acc, "prestige")).I32(I(acc, "hero_exp")).I16(I(acc, "strength"))
                         .U8((int)PRODUCT_TYPE.MONEY_GOLD).I32(I(acc, "golds")).I32(0).Bytes());
                     return true;
                 }
-                case 13063: // power spring level-up: the config's m_power_spring_templates row of the current level names the cost;
+                case (int)DefaultMessageIDs.ID_CS_POWER_SPRING_LEVELUP_REQUEST: // power spring level-up: the config's m_power_spring_templates row of the current level names the cost;
                 {           // the last level (no next row) or too little money fail
                     JsonNode t = ConfFind("m_conf_power_spring_template", "m_power_spring_templates", "level", I(acc, "power_spring_level"));
                     bool top = ConfFind("m_conf_power_spring_template", "m_power_spring_templates", "level", I(acc, "power_spring_level") + 1) == null;
                     int type = E(t, "money_type_levelup");
                     bool ok = t != null && !top && Pay(type, I(t, "money_value_levelup"));
                     if (ok) acc["power_spring_level"] = I(acc, "power_spring_level") + 1;
-                    Reply(c, 13064, new W().U8(ok ? 0 : 1).I16(I(acc, "power_spring_level")).I32(Now).I32(I(acc, "power")).U8(type).I32(Total(type))
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_POWER_SPRING_LEVELUP_RESPONE, new W().U8(ok ? 0 : 1).I16(I(acc, "power_spring_level")).I32(Now).I32(I(acc, "power")).U8(type).I32(Total(type))
                         .I32(ServerConfig("PROTECT_TIME_GEM_GEM")).Bytes());
                     return true;
                 }
-                case 13015: // power refresh: the kept power, refreshed now
-                    Reply(c, 13016, new W().I32(I(acc, "power")).I32(Now).Bytes());
+                case (int)DefaultMessageIDs.ID_CS_POWER_REFRESH_REQUEST: // power refresh: the kept power, refreshed now
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_POWER_REFRESH_RESPONE, new W().I32(I(acc, "power")).I32(Now).Bytes());
                     return true;
-                case 13123: // buy protection: the server config's PROTECT_TIME_GEM_GEM diamonds for PROTECT_TIME_GEM_TIMES hours more (the
+                case (int)DefaultMessageIDs.ID_CS_BUY_PROTECT_TIME_REQUEST: // buy protection: the server config's PROTECT_TIME_GEM_GEM diamonds for PROTECT_TIME_GEM_TIMES hours more (the
                 {           // power spring shows it in hours); the kept protection ends at a server time in seconds
                     bool ok = Pay((int)PRODUCT_TYPE.MONEY_DIAMOND, ServerConfig("PROTECT_TIME_GEM_GEM"));
                     if (ok) acc["protect_time"] = Math.Max(Now, I(acc, "protect_time")) + ServerConfig("PROTECT_TIME_GEM_TIMES") * 3600;
-                    Reply(c, 13124, new W().U8(ok ? 0 : 1).I16((int)PRODUCT_TYPE.MONEY_DIAMOND).I32(I(acc, "credits")).I32(I(acc, "protect_time"))
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_BUY_PROTECT_TIME_RESPONE, new W().U8(ok ? 0 : 1).I16((int)PRODUCT_TYPE.MONEY_DIAMOND).I32(I(acc, "credits")).I32(I(acc, "protect_time"))
                         .I32(ServerConfig("PROTECT_TIME_GEM_GEM")).Bytes());
                     return true;
                 }
-                case 13231: // star stones {index}: the world boss's star_stones row at that index (0 the first): its price in
+                case (int)DefaultMessageIDs.ID_BUY_STAR_STONE_REQUEST: // star stones {index}: the world boss's star_stones row at that index (0 the first): its price in
                 {           // diamonds, its count of the star stone item added
                     JsonArray rows = seed["world_boss"]?["star_stones"] as JsonArray ?? new JsonArray();
                     int i = I32(b, 0);
                     JsonNode row = i >= 0 && i < rows.Count ? rows[i] : null;
                     bool ok = row != null && Pay((int)PRODUCT_TYPE.MONEY_DIAMOND, I(row, "price"));
                     JsonNode it = ok ? AddItem(I(seed["world_boss"], "star_stone_id"), I(row, "count")) : Find("items", "item_id", I(seed["world_boss"], "star_stone_id"));
-                    Reply(c, 13232, new W().U8(ok ? 0 : 1).I32(I(it, "pos")).I32(I(it, "count")).I32(I(acc, "credits")).Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_BUY_STAR_STONE_RESPONE, new W().U8(ok ? 0 : 1).I32(I(it, "pos")).I32(I(it, "count")).I32(I(acc, "credits")).Bytes());
                     return true;
                 }
-                case 10351: // mall goods {shop_area u8}: the seed's "mall" goods of that area
+                case (int)DefaultMessageIDs.ID_MALL_GET_ITEM_LIST_REQUEST: // mall goods {shop_area u8}: the seed's "mall" goods of that area
                 {
                     int area = b.Length >= 1 ? b[0] : 0;
                     var goods = new List<JsonNode>();
@@ -230,10 +230,10 @@ namespace GameServer
                         w.I32(I(g, "shop_id")).I32(I(g, "item_id")).U8(I(g, "item_type")).I16(I(g, "money_type")).I32(I(g, "money_value"))
                          .I16(I(g, "show_tag")).I16(I(g, "show_order")).U8(1).I16(I(g, "vip_limit")).I32(I(g, "item_cnt")).I32(I(g, "item_bonus"))
                          .U8(I(g, "shop_type")).I32(0).I32(0).U8(0).I32(I(g, "limit_type")).I32(I(g, "limit_value"));
-                    Reply(c, 10352, w.Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_MALL_GET_ITEM_LIST_RESPONE, w.Bytes());
                     return true;
                 }
-                case 10353: // buy a good {shop_id}: its price taken (money_type 0 gold, 1 diamonds), the good (item_cnt of its item,
+                case (int)DefaultMessageIDs.ID_MALL_BUY_ITEM_REQUEST: // buy a good {shop_id}: its price taken (money_type 0 gold, 1 diamonds), the good (item_cnt of its item,
                 {           // or of the total its item_type names) added; real-money goods (3) are the billing SDK's: not sold here.
                             // A good the character holds a shop limit for (types 1-3, id its shop_id) takes one; none left refused
                     JsonNode g = Find("mall", "shop_id", I32(b, 0)), lim = null;
@@ -248,7 +248,7 @@ namespace GameServer
                     if (r != BUY_MALL_ITEM_CHECK.BUY_MALL_ITEM_SUCCESS) w.I16(0);
                     else if (I(g, "item_id") != 0) Reward(w.I16(1), (int)PRODUCT_TYPE.OBJECT_ITEM, I(g, "item_id"), I(g, "item_cnt"));
                     else Reward(w.I16(1), I(g, "item_type"), 0, I(g, "item_cnt"));
-                    Reply(c, 10354, w.Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_MALL_BUY_ITEM_RESPONE, w.Bytes());
                     return true;
                 }
             }
