@@ -80,7 +80,7 @@ namespace GameServer
             JsonObject acc = cur;
             switch (id)
             {
-                case 13265: // the campaign levels played {start, num}: the character's "pve" records, with the config's daily limit,
+                case (int)DefaultMessageIDs.ID_PVE_LIST_REQUEST: // the campaign levels played {start, num}: the character's "pve" records, with the config's daily limit,
                             // then the next stamina buy's price
                 {
                     var page = Page(A("pve"), b);
@@ -89,18 +89,18 @@ namespace GameServer
                         w.I32(I(p, "pve_id")).I16(I(p, "stars")).I32(I(p, "times")).U8(0).I32(I(p, "play_times"))
                          .I32(I(ConfFind("m_ConfLevelRewardTemplate", "m_LevelRewardTemplates", "LevelID", I(p, "pve_id")), "times_perday"));
                     w.I32(I(Row(Seed("buy_strength"), "times", I(acc, "strength_buys") + 1), "cost"));   // the next stamina buy's price
-                    Reply(c, 13266, w.Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_PVE_LIST_RESPONE, w.Bytes());
                     return true;
                 }
-                case 10431: // start a campaign level {pve_id}: its m_LevelRewardTemplates money_cost in stamina (too little: 1),
+                case (int)DefaultMessageIDs.ID_PVE_START_GAME_REQUEST: // start a campaign level {pve_id}: its m_LevelRewardTemplates money_cost in stamina (too little: 1),
                             // the stamina kept
                 {
                     JsonNode t = ConfFind("m_ConfLevelRewardTemplate", "m_LevelRewardTemplates", "LevelID", I32(b, 0));
                     bool ok = Pay((int)PRODUCT_TYPE.MONEY_STRENGTH, I(t, "money_cost"));
-                    Reply(c, 10432, new W().I16(ok ? 0 : 1).I32(I32(b, 0)).I32(I(acc, "strength")).Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_PVE_START_GAME_RESPONE, new W().I16(ok ? 0 : 1).I32(I32(b, 0)).I32(I(acc, "strength")).Bytes());
                     return true;
                 }
-                case 10433: // a campaign level's end {pve_id, pve_result i16, pve_score i16, spend_time, pve_factor i16}: one of the
+                case (int)DefaultMessageIDs.ID_PVE_END_GAME_REQUEST: // a campaign level's end {pve_id, pve_result i16, pve_score i16, spend_time, pve_factor i16}: one of the
                             // record's fights left taken (play_times, which the reply carries); a win adds the
                 {           // level's RewardGold and RewardExp, keeps the stars (the score), counts one more of the day's clears (the
                             // record's times, which sweeps count too) and has six soldier cards (the codex's soldiers in turn) with
@@ -128,10 +128,10 @@ namespace GameServer
                     for (int i = 0; i < rest.Count; i++) if ((int)rest[i] == card) { rest.RemoveAt(i); break; }
                     acc["pve_cards"] = rest;
                     acc["pve_picks"] = 0;
-                    Reply(c, 10434, w.Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_PVE_END_GAME_RESPONE, w.Bytes());
                     return true;
                 }
-                case 10201: // a story's end {story id}: its bit (its index in the config's m_story_templates) joins the character's
+                case (int)MessageID.CMSG_STORY_STEP: // a story's end {story id}: its bit (its index in the config's m_story_templates) joins the character's
                 {           // "story_bitmap", which the gateway login sends; no reward; an unknown story: 1
                     int index = -1, k = 0;
                     foreach (JsonNode x in ConfList("m_conf_story_template", "m_story_templates")) { if (I(x, "story_id") == I32(b, 0)) index = k; k++; }
@@ -141,10 +141,10 @@ namespace GameServer
                         while (bits.Count <= index / 32) bits.Add(0);
                         bits[index / 32] = (int)bits[index / 32] | (1 << (index % 32));
                     }
-                    Reply(c, 10202, new W().U8(index >= 0 ? 0 : 1).I16(0).I32(Math.Max(index, 0)).I32(I32(b, 0)).I16((int)PRODUCT_TYPE.UNKNOWN).Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_STORY_STEP_RESPONE, new W().U8(index >= 0 ? 0 : 1).I16(0).I32(Math.Max(index, 0)).I32(I32(b, 0)).I16((int)PRODUCT_TYPE.UNKNOWN).Bytes());
                     return true;
                 }
-                case 13161: // a guide's key step {guide id}: the guide's bit (its id - 1, as NewTutorialManager sets it) joins the
+                case (int)MessageID.CMSG_TUTORIAL_STEP: // a guide's key step {guide id}: the guide's bit (its id - 1, as NewTutorialManager sets it) joins the
                 {           // character's "tutorial_bitmap", which the gateway login sends, so a finished guide is not played again
                     int index = I32(b, 0) - 1;
                     if (index >= 0)
@@ -153,10 +153,10 @@ namespace GameServer
                         while (bits.Count <= index / 32) bits.Add(0);
                         bits[index / 32] = (int)bits[index / 32] | (1 << (index % 32));
                     }
-                    Reply(c, 13162, new W().U8(index >= 0 ? 0 : 1).Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_TUTORIAL_STEP_RESPONE, new W().U8(index >= 0 ? 0 : 1).Bytes());
                     return true;
                 }
-                case 13189: // the settlement's paid pick: one of the last won level's cards left, at random, joins the soldiers for
+                case (int)DefaultMessageIDs.ID_PVE_PICK_CARD_REQUEST: // the settlement's paid pick: one of the last won level's cards left, at random, joins the soldiers for
                 {           // the seed's "pve_pick_costs" of this pick in diamonds; the reply names the next pick's cost (0: none) and
                             // the diamonds kept; no card or cost left, or too few diamonds: 1
                     JsonArray rest = acc["pve_cards"] as JsonArray ?? new JsonArray(), costs = Seed("pve_pick_costs");
@@ -174,10 +174,10 @@ namespace GameServer
                     }
                     int next = rest.Count > 0 && picks < costs.Count ? (int)costs[picks] : 0;
                     // (a soldier reward's count field carries its user soldier id, as the gift bags' do)
-                    Reply(c, 13190, new W().U8(ok ? 0 : 1).I32(0).I32(0).I16((int)PRODUCT_TYPE.OBJECT_SOLDIER).I32(card).I32(uid).I32(next).I32(I(acc, "credits")).Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_PVE_PICK_CARD_RESPONE, new W().U8(ok ? 0 : 1).I32(0).I32(0).I16((int)PRODUCT_TYPE.OBJECT_SOLDIER).I32(card).I32(uid).I32(next).I32(I(acc, "credits")).Bytes());
                     return true;
                 }
-                case 13111: // sweep a level {pve_id, times i16}: times × its money_cost in stamina, its RewardGold and RewardExp times
+                case (int)DefaultMessageIDs.ID_CS_FARM_REQUEST: // sweep a level {pve_id, times i16}: times × its money_cost in stamina, its RewardGold and RewardExp times
                 {           // over, and the level's sweeps today; once the day's LevelLimitTimes are used, FARM_GEM_COST diamonds too
                             // (too few: 4); a level not won, more than the sweeps left or too little stamina answer 1
                     int pveId = I32(b, 0), times = b.Length >= 6 ? BitConverter.ToInt16(b, 4) : 0;
@@ -191,20 +191,20 @@ namespace GameServer
                     if (!ok) w.I16(0);
                     else Rewards(w, new JsonArray { new JsonObject { ["type"] = 0, ["id"] = 0, ["count"] = times * I(t, "RewardGold") },
                                                      new JsonObject { ["type"] = 3, ["id"] = 0, ["count"] = times * I(t, "RewardExp") } });
-                    Reply(c, 13112, w.Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_FARM_RESPONE, w.Bytes());
                     return true;
                 }
-                case 13267: // an area sweep's price {map_id i16, level_type i16}: the stamina of its levels' money_cost, the first
+                case (int)DefaultMessageIDs.ID_MAP_LEVEL_FARM_INFO_REQUEST: // an area sweep's price {map_id i16, level_type i16}: the stamina of its levels' money_cost, the first
                 {           // "map_farm_credits" diamonds, the levels; none at three stars: 2
                     List<JsonNode> levels = AreaLevels(b);
                     int strength = 0;
                     foreach (JsonNode l in levels) strength += I(ConfFind("m_ConfLevelRewardTemplate", "m_LevelRewardTemplates", "LevelID", I(l, "LevelRealID")), "money_cost");
                     var w = new W().U8(levels.Count > 0 ? 0 : 2).I32(strength).I32(AreaCredits(0)).I16(levels.Count);
                     foreach (JsonNode l in levels) w.I32(I(l, "LevelRealID"));
-                    Reply(c, 13268, w.Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_MAP_LEVEL_FARM_INFO_RESPONE, w.Bytes());
                     return true;
                 }
-                case 13269: // an area sweep {map_id i16, level_type i16}: that price paid, each level's sweeps today counted (the
+                case (int)DefaultMessageIDs.ID_MAP_LEVEL_FARM_RESULT_REQUEST: // an area sweep {map_id i16, level_type i16}: that price paid, each level's sweeps today counted (the
                 {           // list keeps its play_times), the area's rewards (as new totals) and the next price; none at three
                             // stars or a level's LevelLimitTimes used up or too few diamonds: 2, too little stamina: 1
                     List<JsonNode> levels = AreaLevels(b);
@@ -220,7 +220,7 @@ namespace GameServer
                     var w = new W().U8(result).I32(result == 0 ? AreaCredits(1) : 0);
                     if (result != 0)
                     {
-                        Reply(c, 13270, w.I16(0).I16(0).Bytes());
+                        Reply(c, (int)DefaultMessageIDs.ID_MAP_LEVEL_FARM_RESULT_RESPONE, w.I16(0).I16(0).Bytes());
                         return true;
                     }
                     Pay((int)PRODUCT_TYPE.MONEY_STRENGTH, strength);
@@ -233,10 +233,10 @@ namespace GameServer
                         p["times"] = I(p, "times") + 1;
                         w.I32(I(p, "pve_id")).I32(I(p, "play_times"));
                     }
-                    Reply(c, 13270, Rewards(w, AreaRewards(levels), RewardForm.Total).Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_MAP_LEVEL_FARM_RESULT_RESPONE, Rewards(w, AreaRewards(levels), RewardForm.Total).Bytes());
                     return true;
                 }
-                case 13277: // an area sweep's rewards again {map_id i16, level_type i16}: after a sweep of that area, the next
+                case (int)DefaultMessageIDs.ID_MAP_FARM_GET_REWARD_AGAIN_REQUEST: // an area sweep's rewards again {map_id i16, level_type i16}: after a sweep of that area, the next
                 {           // "map_farm_credits" diamonds for its rewards once more (the new totals, the next price); no sweep
                             // there or no next price: 2, too few diamonds: 1
                     JsonNode last = acc["area_sweep"];
@@ -245,10 +245,10 @@ namespace GameServer
                         : !Pay((int)PRODUCT_TYPE.MONEY_DIAMOND, AreaCredits(n)) ? 1 : 0;
                     if (result == 0) last["again"] = n;
                     var w = new W().U8(result).I32(I(acc, "credits")).I32(result == 0 ? AreaCredits(n + 1) : 0);
-                    Reply(c, 13278, (result == 0 ? Rewards(w, AreaRewards(AreaLevels(b)), RewardForm.Total) : w.I16(0)).Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_MAP_FARM_GET_REWARD_AGAIN_RESPONE, (result == 0 ? Rewards(w, AreaRewards(AreaLevels(b)), RewardForm.Total) : w.I16(0)).Bytes());
                     return true;
                 }
-                case 13130: // a gift code {len i16, text}: the seed's "gift_codes" rewards, once a character; an empty or unknown code
+                case (int)DefaultMessageIDs.ID_CS_EXCHANGE_GIFT_REQUEST: // a gift code {len i16, text}: the seed's "gift_codes" rewards, once a character; an empty or unknown code
                 {           // or one used already answers 1
                     int n = b.Length >= 2 ? BitConverter.ToInt16(b, 0) : 0;
                     string code = Encoding.UTF8.GetString(b, Math.Min(2, b.Length), Math.Max(0, Math.Min(n, b.Length - 2))).TrimEnd('\0');
@@ -256,10 +256,10 @@ namespace GameServer
                     foreach (JsonNode x in Seed("gift_codes")) if (code.Length > 0 && S(x, "code") == code) g = x;
                     bool ok = g != null && Once("code " + code);
                     if (ok) Rewards(new W(), g["rewards"]);
-                    Reply(c, 13131, new W().U8(ok ? 0 : 1).Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_EXCHANGE_GIFT_RESPONE, new W().U8(ok ? 0 : 1).Bytes());
                     return true;
                 }
-                case 13075: // the win-streak chest {the chest's bit (1 << index), match_type i16}: the index-th win count of that mode
+                case (int)DefaultMessageIDs.ID_CS_CONTINUOUS_WIN_REWARD_REQUEST: // the win-streak chest {the chest's bit (1 << index), match_type i16}: the index-th win count of that mode
                 {           // and the character's honor rank (socreLevel; the gateway login's vip_level) in the config's
                             // m_ContinuousRewardTemplates names a gift; its rewards, once (the chest bits kept for the gateway login;
                             // no such chest, or taken: 1)
@@ -271,18 +271,18 @@ namespace GameServer
                     string got = mode == (int)PVP_MATCH_TYPE.ELITE ? "pvp_elite_hasgot" : "pvp_normal_hasgot";
                     bool ok = index < firsts.Count && (I(acc, got) & bit) == 0;
                     if (ok) acc[got] = I(acc, got) | bit;
-                    Reply(c, 13076, ok ? Rewards(new W().U8(0), Gift(I(firsts[index], "giftID"))).Bytes() : Failed(13076, 1));
+                    Reply(c, (int)DefaultMessageIDs.ID_CS_CONTINUOUS_WIN_REWARD_RESPONE, ok ? Rewards(new W().U8(0), Gift(I(firsts[index], "giftID"))).Bytes() : Failed((int)DefaultMessageIDs.ID_CS_CONTINUOUS_WIN_REWARD_RESPONE, 1));
                     return true;
                 }
-                case 13217: // a stamina activity's reward {id}: the seed's "vit_acts" entry's rewards, in its hours, once a day here
+                case (int)DefaultMessageIDs.ID_VITACTGET_REQUEST: // a stamina activity's reward {id}: the seed's "vit_acts" entry's rewards, in its hours, once a day here
                 {
                     JsonNode a = Row(Seed("vit_acts"), "id", I32(b, 0));
                     int hour = DateTimeOffset.FromUnixTimeSeconds(Now).ToLocalTime().Hour;
                     bool ok = a != null && I(a, "begin") <= hour && hour < I(a, "end") && Once("vit " + I32(b, 0));
-                    Reply(c, 13218, ok ? Rewards(new W().I32(0).I32(I32(b, 0)), a["rewards"]).Bytes() : Failed(13218, 1));
+                    Reply(c, (int)DefaultMessageIDs.ID_VITACTGET_RESPONE, ok ? Rewards(new W().I32(0).I32(I32(b, 0)), a["rewards"]).Bytes() : Failed((int)DefaultMessageIDs.ID_VITACTGET_RESPONE, 1));
                     return true;
                 }
-                case 13237: // the daily first recharge's reward (the reply carries the new totals): only after a recharge that day (the
+                case (int)DefaultMessageIDs.ID_CS_DAILY_FIRST_RECHARGE_REWARD_REQUEST: // the daily first recharge's reward (the reply carries the new totals): only after a recharge that day (the
                 {           // character's first-recharge limit 1; the billing stand-in answers unpaid, so none but the seed's): 1,
                             // taken (the limit then 2): 2
                     JsonNode limit = Limit((int)LIMIT_TYPE.LIMIT_FIRST_RECHARGE_TYPE, 0);
@@ -291,28 +291,28 @@ namespace GameServer
                     var w = new W().U8(result);
                     if (result == 0) Rewards(w, Seed("first_recharge"), RewardForm.Total);
                     else w.I16(0);
-                    Reply(c, 13238, w.I32((int)LIMIT_TYPE.LIMIT_FIRST_RECHARGE_TYPE).I32(0).I32(I(limit, "value")).Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_DAILY_FIRST_RECHARGE_REWARD_RESPONE, w.I32((int)LIMIT_TYPE.LIMIT_FIRST_RECHARGE_TYPE).I32(0).I32(I(limit, "value")).Bytes());
                     return true;
                 }
-                case 13243: // a level reward {level i16}: the seed's "level_rewards" row of that level names a config gift (the reply
+                case (int)DefaultMessageIDs.ID_LEVEL_REWARD_REQUEST: // a level reward {level i16}: the seed's "level_rewards" row of that level names a config gift (the reply
                 {           // carries the new totals); the character's level below it: 1, taken: 2
                     int level = b.Length >= 2 ? BitConverter.ToInt16(b, 0) : 0;
                     JsonNode r = Row(Seed("level_rewards"), "level", level);
                     int result = r == null || I(acc, "hero_level") < level ? 1 : !Once("level " + level) ? 2 : 0;
                     var w = result == 0 ? Rewards(new W().U8(0), Gift(I(r, "id")), RewardForm.Total) : new W().U8(result).I16(0);
-                    Reply(c, 13244, w.I32(0).I32(level).I32(result == 0 ? 1 : 0).Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_LEVEL_REWARD_RESPONE, w.I32(0).I32(level).I32(result == 0 ? 1 : 0).Bytes());
                     return true;
                 }
-                case 13259: // a consume gift {type u8, count}: the seed's "consume_gifts" row names a config gift, once the character's
+                case (int)DefaultMessageIDs.ID_GET_CONSUME_GIFT_REQUEST: // a consume gift {type u8, count}: the seed's "consume_gifts" row names a config gift, once the character's
                 {           // diamonds spent reach its count; not reached or taken: 1
                     JsonNode r = null;
                     foreach (JsonNode x in Seed("consume_gifts")) if (b.Length >= 5 && I(x, "type") == b[0] && I(x, "count") == I32(b, 1)) r = x;
                     bool ok = r != null && I(acc, "diamonds_spent") >= I(r, "count") && Once("consume " + b[0] + " " + I32(b, 1));
                     var w = new W().U8(ok ? 0 : 1).U8(b.Length >= 1 ? b[0] : 0);
-                    Reply(c, 13260, (ok ? Rewards(w, Gift(I(r, "gift_id"))) : w.I16(0)).Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_GET_CONSUME_GIFT_RESPONE, (ok ? Rewards(w, Gift(I(r, "gift_id"))) : w.I16(0)).Bytes());
                     return true;
                 }
-                case 13233: // a world-boss damage reward {index}: the boss's damage_rewards row of that index, once the character's
+                case (int)DefaultMessageIDs.ID_GET_DAMAGE_REWARD_REQUEST: // a world-boss damage reward {index}: the boss's damage_rewards row of that index, once the character's
                 {           // best damage reaches it (else, or taken: 1); the taken ones kept as limit 8's bits (WorldBossDamageAward);
                             // the reply carries the new totals
                     JsonNode r = Row(seed["world_boss"]?["damage_rewards"] as JsonArray, "index", I32(b, 0)), taken = Limit(8, 0);
@@ -321,19 +321,19 @@ namespace GameServer
                     if (ok) taken["value"] = I(taken, "value") | bit;
                     var w = ok ? Rewards(new W().U8(0), new JsonArray { new JsonObject { ["type"] = I(r, "type"), ["id"] = I(r, "id"), ["count"] = I(r, "value") } }, RewardForm.Total)
                                : new W().U8(1).I16(0);
-                    Reply(c, 13234, w.I32(8).I32(0).I32(I(taken, "value")).Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_GET_DAMAGE_REWARD_RESPONE, w.I32(8).I32(0).I32(I(taken, "value")).Bytes());
                     return true;
                 }
-                case 13255: // a gift-bag level's bag {pve_id, gift_id}: the config gift's rewards (the reply carries the new totals), once
+                case (int)DefaultMessageIDs.ID_CS_GET_GIFT_BAG_REQUEST: // a gift-bag level's bag {pve_id, gift_id}: the config gift's rewards (the reply carries the new totals), once
                 {           // a level, kept as a record of the level (the list then shows it taken); an unknown gift or one taken: 1
                     int pveId = I32(b, 0), gift = I32(b, 4);
                     bool ok = Gift(gift).Count > 0 && Once("bag " + pveId);
                     if (ok) Pve(pveId);
                     var w = new W().U8(ok ? 0 : 1).I32(pveId);
-                    Reply(c, 13256, (ok ? Rewards(w, Gift(gift), RewardForm.Total) : w.I16(0)).Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_GET_GIFT_BAG_RESPONE, (ok ? Rewards(w, Gift(gift), RewardForm.Total) : w.I16(0)).Bytes());
                     return true;
                 }
-                case 13185: // an instance layer's end {id, layer i16, result u8: 0 won, 1 lost, as PVESettlement and RootScript send
+                case (int)DefaultMessageIDs.ID_INSTANCE_RESULT_REQUEST: // an instance layer's end {id, layer i16, result u8: 0 won, 1 lost, as PVESettlement and RootScript send
                 {           // it}: a win keeps the layer reached (the last one: passed) and adds the layer's reward_gift (a config
                             // gift); a loss changes nothing
                     int iid = I32(b, 0), layer = b.Length >= 6 ? BitConverter.ToInt16(b, 4) : 0;
@@ -347,18 +347,18 @@ namespace GameServer
                         if (layer >= I(inst, "layers")) mine["passed"] = 1;
                     }
                     var w = new W().I32(l == null ? 1 : 0).I32(iid).I16(I(mine, "layer")).I32(0).U8(I(mine, "passed"));
-                    Reply(c, 13186, (won && l != null ? Rewards(w, Gift(I(l, "reward_gift"))) : w.I16(0)).Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_INSTANCE_RESULT_RESPONE, (won && l != null ? Rewards(w, Gift(I(l, "reward_gift"))) : w.I16(0)).Bytes());
                     return true;
                 }
-                case 13273: // an instance's sweep price {instance_id}: its layers' cost_strength and its "farm_credit" diamonds (not passed: 7)
+                case (int)DefaultMessageIDs.ID_INSTANCE_FARM_INFO_REQUEST: // an instance's sweep price {instance_id}: its layers' cost_strength and its "farm_credit" diamonds (not passed: 7)
                 {
                     int iid = I32(b, 0), strength = 0;
                     JsonNode inst = Row(Seed("instances"), "id", iid), mine = Find("instances", "id", iid);
                     foreach (JsonNode x in Seed("instance_layers")) if (I(x, "id") == iid) strength += I(x, "cost_strength");
-                    Reply(c, 13274, new W().U8(I(mine, "passed") == 1 ? 0 : 7).I32(strength).I32(I(inst, "farm_credit")).Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_INSTANCE_FARM_INFO_RESPONE, new W().U8(I(mine, "passed") == 1 ? 0 : 7).I32(strength).I32(I(inst, "farm_credit")).Bytes());
                     return true;
                 }
-                case 13271: // sweep a passed instance {instance_id}: that price paid, each layer's reward_gift added (the reply carries the
+                case (int)DefaultMessageIDs.ID_INSTANCE_FARM_RESULT_REQUEST: // sweep a passed instance {instance_id}: that price paid, each layer's reward_gift added (the reply carries the
                 {           // new totals, the stamina's and diamonds' too), the instance's "cd" seconds of cooldown kept; not passed or
                             // cooling: 7, too little stamina or diamonds: 1
                     int iid = I32(b, 0), strength = 0;
@@ -381,10 +381,10 @@ namespace GameServer
                         gifts.Add(new JsonObject { ["type"] = (int)PRODUCT_TYPE.MONEY_DIAMOND, ["count"] = 0 });
                     }
                     var w = new W().U8(result).I32(iid).I16(I(mine, "layer")).I32(CdTime(mine)).U8(I(mine, "passed")).I32(I(Limit(6, iid), "value"));
-                    Reply(c, 13272, (result == 0 ? Rewards(w, gifts, RewardForm.Total) : w.I16(0)).Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_INSTANCE_FARM_RESULT_RESPONE, (result == 0 ? Rewards(w, gifts, RewardForm.Total) : w.I16(0)).Bytes());
                     return true;
                 }
-                case 13013: // speed up an instance's cooldown {instanceID}: the diamonds the screen shows for the time left
+                case (int)DefaultMessageIDs.ID_CS_SPEEDUP_INSTANCE_REQUEST: // speed up an instance's cooldown {instanceID}: the diamonds the screen shows for the time left
                 {           // (TotemTools.GetCostForClearTiredTime), the cooldown ended; too few diamonds: 1, not cooling: 7
                     int iid = I32(b, 0);
                     JsonNode mine = Find("instances", "id", iid);
@@ -395,10 +395,10 @@ namespace GameServer
                         mine.AsObject().Remove("cd_left");
                         mine["cd_time"] = 0;
                     }
-                    Reply(c, 13014, new W().U8(result).I32(I(acc, "credits")).I32(iid).Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_SPEEDUP_INSTANCE_RESPONE, new W().U8(result).I32(I(acc, "credits")).I32(iid).Bytes());
                     return true;
                 }
-                case 13219: // reset an instance's daily runs {instanceID}: one of its resets left (limit type 14; none: 4) and the server
+                case (int)DefaultMessageIDs.ID_CS_RESET_INSTANCE_TIMES_REQUEST: // reset an instance's daily runs {instanceID}: one of its resets left (limit type 14; none: 4) and the server
                 {           // config's HERO_INSTANCE_TIMES_GEM_CONSUME diamonds; the attempts left (limit type 6) back to the instance's
                             // times_limit, the resets left carried; too few diamonds: 2
                     int iid = I32(b, 0);
@@ -410,10 +410,10 @@ namespace GameServer
                         runs["value"] = I(Row(Seed("instances"), "id", iid), "times_limit");
                         resets["value"] = I(resets, "value") - 1;
                     }
-                    Reply(c, 13220, new W().U8(result).I32(I(acc, "credits")).I32(iid).I32(I(runs, "value")).I32(I(resets, "value")).Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_SC_RESET_INSTANCE_TIMES_RESPONE, new W().U8(result).I32(I(acc, "credits")).I32(iid).I32(I(runs, "value")).I32(I(resets, "value")).Bytes());
                     return true;
                 }
-                case 13074: // PVP against the server's robot {match_type i16}: the seed's "robot" player; no cost here, the stamina kept
+                case (int)DefaultMessageIDs.ID_PVP_MATCH_ROBOT_REQUEST: // PVP against the server's robot {match_type i16}: the seed's "robot" player; no cost here, the stamina kept
                 {
                     JsonNode p = Player(I(seed, "robot"));
                     JsonArray soldiers = p?["soldiers"] as JsonArray ?? new JsonArray(), magics = p?["magic_ids"] as JsonArray ?? new JsonArray();
@@ -421,7 +421,7 @@ namespace GameServer
                     for (int i = 0; i < 3; i++) w.I32(i < magics.Count ? (int)magics[i] : 0);
                     w.I16(soldiers.Count);
                     foreach (JsonNode s in soldiers) w.I32(I(s, "soldier_id")).I16(I(s, "level")).I32(I(s, "skill1")).I32(I(s, "skill2")).I32(0).I32(0).I32(0).I32(0);
-                    Reply(c, 10610, w.I16((int)PRODUCT_TYPE.MONEY_STRENGTH).I32(0).I16(I(acc, "strength")).Bytes());
+                    Reply(c, (int)DefaultMessageIDs.ID_PVP_MATCH_ROBOT_RESPONE, w.I16((int)PRODUCT_TYPE.MONEY_STRENGTH).I32(0).I16(I(acc, "strength")).Bytes());
                     return true;
                 }
             }
