@@ -185,7 +185,7 @@ public class HUD_PveSettlement : MonoBehaviour
 	/// </summary>
 	private short newGetScore()
 	{
-		short num = 0;
+		short stars = 0;
 		NewAILevelTemplate newAILevelByLevelID = GameConf.Instance.GetNewAILevelByLevelID(GameController.Instance.LocalPlayer.CurrentMapId, GameController.Instance.LocalPlayer.CurrentLevelId);
 		if (newAILevelByLevelID != null)
 		{
@@ -201,48 +201,48 @@ public class HUD_PveSettlement : MonoBehaviour
 			// Damage taken as a percent of the pool. For example, a pool of 1000 with a last HP of
 			// 250 gives 75. A heroHP of 0 gives infinity or NaN here, and no star is awarded for
 			// it.
-			float num2 = (float)(heroHP - lastHP) / (float)heroHP * 100f;
+			float damagePercent = (float)(heroHP - lastHP) / (float)heroHP * 100f;
 			HLog.LogError("total = " + heroHP + " cur " + lastHP);
-			if (num2 <= newAILevelByLevelID.arrScoreDefine[0])
+			if (damagePercent <= newAILevelByLevelID.arrScoreDefine[0])
 			{
-				num = (short)(num + 1);
+				stars = (short)(stars + 1);
 			}
-			m_Rate[0] = num2;
+			m_Rate[0] = damagePercent;
 			m_Rate[1] = newAILevelByLevelID.arrScoreDefine[0];
-			float num3 = GameController.Instance.DurationTime;
+			float durationTime = GameController.Instance.DurationTime;
 			if (newAILevelByLevelID.WinCondition == NewAILevelTemplate.eWinCondition.eLimitTimeAlive)
 			{
-				num3 = newAILevelByLevelID.WinValue;
+				durationTime = newAILevelByLevelID.WinValue;
 			}
-			HLog.Log("------- myTime = " + num3 + " tarTime = " + newAILevelByLevelID.arrScoreDefine[1]);
+			HLog.Log("------- myTime = " + durationTime + " tarTime = " + newAILevelByLevelID.arrScoreDefine[1]);
 			// Both sides are cut to whole seconds before comparing. So 90.9 against a limit of 90
 			// still counts as 90 and passes.
-			if ((int)num3 <= (int)newAILevelByLevelID.arrScoreDefine[1])
+			if ((int)durationTime <= (int)newAILevelByLevelID.arrScoreDefine[1])
 			{
-				num = (short)(num + 1);
+				stars = (short)(stars + 1);
 			}
-			m_Rate[2] = num3;
+			m_Rate[2] = durationTime;
 			m_Rate[3] = newAILevelByLevelID.arrScoreDefine[1];
 			if (GameController.Instance.IsSinglePlayer)
 			{
-				int m_iLoseSoldierStars = GameController.Instance.getPlayerBySeat(0).m_iLoseSoldierStars;
+				int ownLostStars = GameController.Instance.getPlayerBySeat(0).m_iLoseSoldierStars;
 				// The enemy's loss count is raised to at least 1 so the division never hits zero.
 				// For example, own losses of 3 against enemy losses of 0 give 300.
-				int num4 = Mathf.Max(GameController.Instance.getPlayerBySeat(1).m_iLoseSoldierStars, 1);
-				float num5 = (float)m_iLoseSoldierStars * 100f / (float)num4;
-				if (num5 <= newAILevelByLevelID.arrScoreDefine[2])
+				int enemyLostStars = Mathf.Max(GameController.Instance.getPlayerBySeat(1).m_iLoseSoldierStars, 1);
+				float lossPercent = (float)ownLostStars * 100f / (float)enemyLostStars;
+				if (lossPercent <= newAILevelByLevelID.arrScoreDefine[2])
 				{
-					num = (short)(num + 1);
+					stars = (short)(stars + 1);
 				}
-				m_Rate[4] = num5;
+				m_Rate[4] = lossPercent;
 				m_Rate[5] = newAILevelByLevelID.arrScoreDefine[2];
 			}
 		}
 		else
 		{
-			num = 0;
+			stars = 0;
 		}
-		return num;
+		return stars;
 	}
 
 	public void InitPveReward(PVEEndInfo pve_end_info)
@@ -274,19 +274,19 @@ public class HUD_PveSettlement : MonoBehaviour
 		StartCoroutine("InitStars");
 		StartCoroutine("initDetail");
 		HiccupPlayer localPlayer = GameController.Instance.GetLocalPlayer();
-		int num = (int)GameController.Instance.DurationTime;
+		int durationTime = (int)GameController.Instance.DurationTime;
 		NewAILevelTemplate newAILevelByLevelID = GameConf.Instance.GetNewAILevelByLevelID(GameController.Instance.LocalPlayer.CurrentMapId, GameController.Instance.LocalPlayer.CurrentLevelId);
 		if (newAILevelByLevelID != null && newAILevelByLevelID.WinCondition == NewAILevelTemplate.eWinCondition.eLimitTimeAlive)
 		{
-			num = newAILevelByLevelID.WinValue;
+			durationTime = newAILevelByLevelID.WinValue;
 		}
 		// Builds an mm:ss string for the same time value used in scoring. For example, 125 gives
 		// "02:05".
-		int num2 = num / 60;
-		int num3 = num % 60;
-		string empty = string.Empty;
-		empty = ((num2 >= 10) ? (string.Empty + num2 + ":") : ("0" + num2 + ":"));
-		empty = ((num3 >= 10) ? (empty + num3) : (empty + "0" + num3));
+		int minutes = durationTime / 60;
+		int seconds = durationTime % 60;
+		string timeText = string.Empty;
+		timeText = ((minutes >= 10) ? (string.Empty + minutes + ":") : ("0" + minutes + ":"));
+		timeText = ((seconds >= 10) ? (timeText + seconds) : (timeText + "0" + seconds));
 		m_detailReward.SetActiveRecursively(true);
 		HLog.Log("547log-----nPveeNDshowlog = " + -1);
 		GameController.Instance.nPVEEndShowLoading = -1;
@@ -300,11 +300,11 @@ public class HUD_PveSettlement : MonoBehaviour
 		{
 			Transform parent = m_detailReward.transform.FindChild("Detail");
 			UILabel lab = m_detailReward.transform.FindChild("exp").GetComponent<UILabel>();
-			string text = m_totalEXP.ToString();
+			string expText = m_totalEXP.ToString();
 			string startNum = string.Empty;
 			// Builds a string of zeros with the same number of digits as the experience total.
 			int i = 0;
-			while (i < text.Length)
+			while (i < expText.Length)
 			{
 				startNum += "0";
 				i++;
@@ -314,15 +314,15 @@ public class HUD_PveSettlement : MonoBehaviour
 				int j = 0;
 				while (j < 3)
 				{
-					GameObject gameObject = parent.FindChild("item" + j).gameObject;
-					if ((bool)gameObject)
+					GameObject detailItem = parent.FindChild("item" + j).gameObject;
+					if ((bool)detailItem)
 					{
-						setItemDetail(gameObject, j);
-						TweenPosition tweenPosition = gameObject.GetComponent<TweenPosition>();
-						if ((bool)tweenPosition)
+						setItemDetail(detailItem, j);
+						TweenPosition detailTween = detailItem.GetComponent<TweenPosition>();
+						if ((bool)detailTween)
 						{
-							tweenPosition.active = true;
-							tweenPosition.Toggle();
+							detailTween.active = true;
+							detailTween.Toggle();
 							// The wait happens only when a tween exists, so rows without one
 							// appear at once with no stagger.
 							yield return (object)new WaitForSeconds(0.3f);
@@ -365,14 +365,14 @@ public class HUD_PveSettlement : MonoBehaviour
 					{
 						break;
 					}
-					GameObject gameObject2 = dailyreward.FindChild("item" + k).gameObject;
-					if ((bool)gameObject2)
+					GameObject rewardItem = dailyreward.FindChild("item" + k).gameObject;
+					if ((bool)rewardItem)
 					{
-						TweenPosition tweenPosition2 = gameObject2.GetComponent<TweenPosition>();
-						if ((bool)tweenPosition2)
+						TweenPosition rewardTween = rewardItem.GetComponent<TweenPosition>();
+						if ((bool)rewardTween)
 						{
-							tweenPosition2.active = true;
-							tweenPosition2.Toggle();
+							rewardTween.active = true;
+							rewardTween.Toggle();
 							yield return (object)new WaitForSeconds(0.3f);
 						}
 					}
@@ -392,10 +392,10 @@ public class HUD_PveSettlement : MonoBehaviour
 
 	private void setItemDetail(GameObject go, int i)
 	{
-		GameObject gameObject = go.transform.FindChild("Value").gameObject;
-		GameObject gameObject2 = go.transform.FindChild("State").gameObject;
-		TotemUILabel component = gameObject.GetComponent<TotemUILabel>();
-		UISprite component2 = gameObject2.GetComponent<UISprite>();
+		GameObject valueObject = go.transform.FindChild("Value").gameObject;
+		GameObject stateObject = go.transform.FindChild("State").gameObject;
+		TotemUILabel valueLabel = valueObject.GetComponent<TotemUILabel>();
+		UISprite stateSprite = stateObject.GetComponent<UISprite>();
 		switch (i)
 		{
 		case 0:
@@ -403,89 +403,89 @@ public class HUD_PveSettlement : MonoBehaviour
 			// The percent is rounded to the nearest whole number and clamped to 0 to 500 before
 			// display. For example, 37.6 shows as 38. The star test in newGetScore uses the
 			// unrounded value, so the tick shown here can disagree with it near the threshold.
-			int num = (int)(m_Rate[0] + 0.5f);
-			int num2 = (int)m_Rate[1];
-			if (num > 500)
+			int damagePercent = (int)(m_Rate[0] + 0.5f);
+			int damageLimit = (int)m_Rate[1];
+			if (damagePercent > 500)
 			{
-				num = 500;
+				damagePercent = 500;
 			}
-			if (num < 0)
+			if (damagePercent < 0)
 			{
-				num = 0;
+				damagePercent = 0;
 			}
-			if (num <= num2)
+			if (damagePercent <= damageLimit)
 			{
-				component2.enabled = true;
-				component.SetText(new TotemString("[00ff00]" + num + "%[-](" + num2 + "%)"));
-				component2.spriteName = "complete";
+				stateSprite.enabled = true;
+				valueLabel.SetText(new TotemString("[00ff00]" + damagePercent + "%[-](" + damageLimit + "%)"));
+				stateSprite.spriteName = "complete";
 			}
 			else
 			{
-				component2.enabled = false;
-				component.SetText(new TotemString("[ff0000]" + num + "%[-](" + num2 + "%)"));
-				component2.spriteName = "fault";
+				stateSprite.enabled = false;
+				valueLabel.SetText(new TotemString("[ff0000]" + damagePercent + "%[-](" + damageLimit + "%)"));
+				stateSprite.spriteName = "fault";
 			}
 			break;
 		}
 		case 1:
 		{
-			int num3 = (int)m_Rate[2];
-			int num4 = (int)m_Rate[3];
+			int durationTime = (int)m_Rate[2];
+			int timeLimit = (int)m_Rate[3];
 			// Times are split into minutes and seconds, each padded to two digits. For example, 75
 			// becomes "01:15".
-			int num5 = num3 / 60;
-			int num6 = num3 % 60;
-			int num7 = num4 / 60;
-			int num8 = num4 % 60;
-			string empty = string.Empty;
-			string empty2 = string.Empty;
-			empty = ((num5 <= 9) ? ("0" + num5) : (string.Empty + num5));
-			empty = ((num6 <= 9) ? (empty + ":0" + num6) : (empty + ":" + num6));
-			empty2 = ((num7 <= 9) ? ("0" + num7) : (string.Empty + num7));
-			empty2 = ((num8 <= 9) ? (empty2 + ":0" + num8) : (empty2 + ":" + num8));
-			if (num3 <= num4)
+			int minutes = durationTime / 60;
+			int seconds = durationTime % 60;
+			int limitMinutes = timeLimit / 60;
+			int limitSeconds = timeLimit % 60;
+			string timeText = string.Empty;
+			string limitText = string.Empty;
+			timeText = ((minutes <= 9) ? ("0" + minutes) : (string.Empty + minutes));
+			timeText = ((seconds <= 9) ? (timeText + ":0" + seconds) : (timeText + ":" + seconds));
+			limitText = ((limitMinutes <= 9) ? ("0" + limitMinutes) : (string.Empty + limitMinutes));
+			limitText = ((limitSeconds <= 9) ? (limitText + ":0" + limitSeconds) : (limitText + ":" + limitSeconds));
+			if (durationTime <= timeLimit)
 			{
-				component2.enabled = true;
-				component.SetText(new TotemString("[00ff00]" + empty + "[-](" + empty2 + ")"));
-				component2.spriteName = "complete";
+				stateSprite.enabled = true;
+				valueLabel.SetText(new TotemString("[00ff00]" + timeText + "[-](" + limitText + ")"));
+				stateSprite.spriteName = "complete";
 			}
 			else
 			{
-				component2.enabled = false;
-				component.SetText(new TotemString("[ff0000]" + empty + "[-](" + empty2 + ")"));
-				component2.spriteName = "fault";
+				stateSprite.enabled = false;
+				valueLabel.SetText(new TotemString("[ff0000]" + timeText + "[-](" + limitText + ")"));
+				stateSprite.spriteName = "fault";
 			}
 			break;
 		}
 		case 2:
 		{
 			// Same rounding and 0 to 500 clamp as the damage row, applied to the loss ratio.
-			int num9 = (int)(m_Rate[4] + 0.5f);
-			int num10 = (int)m_Rate[5];
-			if (num9 > 500)
+			int lossPercent = (int)(m_Rate[4] + 0.5f);
+			int lossLimit = (int)m_Rate[5];
+			if (lossPercent > 500)
 			{
-				num9 = 500;
+				lossPercent = 500;
 			}
-			if (num9 < 0)
+			if (lossPercent < 0)
 			{
-				num9 = 0;
+				lossPercent = 0;
 			}
-			if (num9 <= num10)
+			if (lossPercent <= lossLimit)
 			{
-				component2.enabled = true;
-				component.SetText(new TotemString("[00ff00]" + num9 + "%[-](" + num10 + "%)"));
-				component2.spriteName = "complete";
+				stateSprite.enabled = true;
+				valueLabel.SetText(new TotemString("[00ff00]" + lossPercent + "%[-](" + lossLimit + "%)"));
+				stateSprite.spriteName = "complete";
 			}
 			else
 			{
-				component2.enabled = false;
-				component.SetText(new TotemString("[ff0000]" + num9 + "%[-](" + num10 + "%)"));
-				component2.spriteName = "fault";
+				stateSprite.enabled = false;
+				valueLabel.SetText(new TotemString("[ff0000]" + lossPercent + "%[-](" + lossLimit + "%)"));
+				stateSprite.spriteName = "fault";
 			}
 			break;
 		}
 		}
-		component2.MakePixelPerfect();
+		stateSprite.MakePixelPerfect();
 	}
 
 	private void SetRewardPic(int rewardType, int rewardID, int rewardCount, UISprite targetSprite, TotemUILabel targetNum, TotemUILabel targetName)
@@ -577,19 +577,19 @@ public class HUD_PveSettlement : MonoBehaviour
 
 	private void PlayUISoundFlyStars2()
 	{
-		TotemUISound component = m_Stars.transform.FindChild("parent").GetComponent<TotemUISound>();
-		if (null != component)
+		TotemUISound sound = m_Stars.transform.FindChild("parent").GetComponent<TotemUISound>();
+		if (null != sound)
 		{
-			component.PlaySound();
+			sound.PlaySound();
 		}
 	}
 
 	private void PlayUISoundFlyStars()
 	{
-		TotemUISound component = m_Stars.transform.FindChild("parent/flystar").GetComponent<TotemUISound>();
-		if (null != component)
+		TotemUISound sound = m_Stars.transform.FindChild("parent/flystar").GetComponent<TotemUISound>();
+		if (null != sound)
 		{
-			component.PlaySound();
+			sound.PlaySound();
 		}
 	}
 
@@ -671,9 +671,9 @@ public class HUD_PveSettlement : MonoBehaviour
 		}
 		for (int i = 0; i < m_soldierIDlist.Count; i++)
 		{
-			string text = "Cards/" + i;
-			GameObject gameObject = m_randomReward.transform.FindChild(text).gameObject;
-			InitItem(gameObject, i);
+			string cardPath = "Cards/" + i;
+			GameObject card = m_randomReward.transform.FindChild(cardPath).gameObject;
+			InitItem(card, i);
 		}
 		m_randomReward.SetActiveRecursively(true);
 		UIEventListener.Get(m_randomReward.transform.FindChild("ChouPai").gameObject).onClick = OnFreePickCardClick;
@@ -715,37 +715,37 @@ public class HUD_PveSettlement : MonoBehaviour
 		SoldierBaseAttributeTemplate soldierBaseAttributeTemplateByID = GameConf.Instance.GetSoldierBaseAttributeTemplateByID(soldier_id);
 		if (soldierBaseAttributeTemplateByID != null)
 		{
-			int num = 0;
-			int num2 = 0;
+			int skill1Level = 0;
+			int skill2Level = 0;
 			if (soldierBaseAttributeTemplateByID.skill_id_1 > 0)
 			{
-				num = 1;
+				skill1Level = 1;
 			}
 			if (soldierBaseAttributeTemplateByID.skill_id_2 > 0)
 			{
-				num2 = 1;
+				skill2Level = 1;
 			}
 			// Power is computed at level 1, with each skill counted only if its id is set.
-			int num3 = (int)SoldierAttribute.GetPower(soldierBaseAttributeTemplateByID.ID, 1, num, num2, 0, 0, 0, 0, 0, 0);
-			UISprite component = go.transform.FindChild("Icon/Icon").GetComponent<UISprite>();
-			TotemSpriteHelper.NGUI_SetNormalSpriteInAtlasWithListener(component, soldierBaseAttributeTemplateByID.SoldierHeadIcon, OnAtlasLoaded);
-			component.MakePixelPerfect();
+			int power = (int)SoldierAttribute.GetPower(soldierBaseAttributeTemplateByID.ID, 1, skill1Level, skill2Level, 0, 0, 0, 0, 0, 0);
+			UISprite headIcon = go.transform.FindChild("Icon/Icon").GetComponent<UISprite>();
+			TotemSpriteHelper.NGUI_SetNormalSpriteInAtlasWithListener(headIcon, soldierBaseAttributeTemplateByID.SoldierHeadIcon, OnAtlasLoaded);
+			headIcon.MakePixelPerfect();
 			go.transform.FindChild("NameLab").GetComponent<TotemUILabel>().SetText(new TotemString(soldierBaseAttributeTemplateByID.soldier_name_ID, Color.yellow));
 			go.transform.FindChild("Bkg_Selected").GetComponent<UISprite>().spriteName = "Head_" + (int)soldierBaseAttributeTemplateByID.star_rank;
-			UISprite component2 = go.transform.FindChild("Attack_Type").GetComponent<UISprite>();
-			component2.spriteName = "icon_attack" + soldierBaseAttributeTemplateByID.attack_type.GetHashCode().ToString();
-			component2.MakePixelPerfect();
-			Vector3 localScale = component2.transform.localScale;
+			UISprite attackTypeIcon = go.transform.FindChild("Attack_Type").GetComponent<UISprite>();
+			attackTypeIcon.spriteName = "icon_attack" + soldierBaseAttributeTemplateByID.attack_type.GetHashCode().ToString();
+			attackTypeIcon.MakePixelPerfect();
+			Vector3 localScale = attackTypeIcon.transform.localScale;
 			localScale *= 0.73f;
-			component2.transform.localScale = localScale;
-			TotemUILabel component3 = go.transform.FindChild("Level").GetComponent<TotemUILabel>();
-			component3.SetText(new TotemString(new TotemString(10000738).GetSystemString() + num3));
+			attackTypeIcon.transform.localScale = localScale;
+			TotemUILabel powerLabel = go.transform.FindChild("Level").GetComponent<TotemUILabel>();
+			powerLabel.SetText(new TotemString(new TotemString(10000738).GetSystemString() + power));
 			int star_count = soldierBaseAttributeTemplateByID.star_count;
 			uiAttachment.Instance.ShowFireWindWaterEarthLogo(soldier_id, go.transform.FindChild("EvolutionIcon").GetComponent<UISprite>());
 			for (int i = 0; i < 5; i++)
 			{
-				UISprite component4 = go.transform.FindChild("Icon_StarLevel/Icon_Start" + i).GetComponent<UISprite>();
-				component4.enabled = (i < star_count);
+				UISprite starIcon = go.transform.FindChild("Icon_StarLevel/Icon_Start" + i).GetComponent<UISprite>();
+				starIcon.enabled = (i < star_count);
 			}
 		}
 	}
@@ -760,16 +760,16 @@ public class HUD_PveSettlement : MonoBehaviour
 				GameObject cachedGameObjectInMainAsset = ResManager.Instance.GetCachedGameObjectInMainAsset(item.m_id);
 				if (cachedGameObjectInMainAsset != null)
 				{
-					UIAtlas component = cachedGameObjectInMainAsset.GetComponent<UIAtlas>();
+					UIAtlas atlas = cachedGameObjectInMainAsset.GetComponent<UIAtlas>();
 					// Padding is cleared and the shader replaced on the shared cached atlas, so
 					// every sprite that uses this atlas is affected.
-					component.GetSprite(item.m_id).paddingTop = 0;
-					component.GetSprite(item.m_id).paddingRight = 0;
-					component.spriteMaterial.shader = Shader.Find("Unlit/Transparent Colored");
-					uISprite.atlas = component;
-					if (component.spriteList.Count > 0)
+					atlas.GetSprite(item.m_id).paddingTop = 0;
+					atlas.GetSprite(item.m_id).paddingRight = 0;
+					atlas.spriteMaterial.shader = Shader.Find("Unlit/Transparent Colored");
+					uISprite.atlas = atlas;
+					if (atlas.spriteList.Count > 0)
 					{
-						uISprite.spriteName = component.spriteList[0].name;
+						uISprite.spriteName = atlas.spriteList[0].name;
 					}
 					uISprite.enabled = true;
 				}
@@ -836,9 +836,9 @@ public class HUD_PveSettlement : MonoBehaviour
 
 	private void setEXP()
 	{
-		TotemUILabel component = m_detailReward.transform.FindChild("exp").GetComponent<TotemUILabel>();
-		TotemString text = new TotemString(m_totalEXP.ToString(), Color.white);
-		component.SetText(text);
+		TotemUILabel expLabel = m_detailReward.transform.FindChild("exp").GetComponent<TotemUILabel>();
+		TotemString expText = new TotemString(m_totalEXP.ToString(), Color.white);
+		expLabel.SetText(expText);
 	}
 
 	private void Update()
@@ -852,9 +852,9 @@ public class HUD_PveSettlement : MonoBehaviour
 			{
 				time = 2f;
 			}
-			TotemUILabel component = m_detailReward.transform.FindChild("exp").GetComponent<TotemUILabel>();
-			TotemString text = new TotemString(((int)((float)m_totalEXP * time / 2f + 0.5f)).ToString().ToString(), Color.white);
-			component.SetText(text);
+			TotemUILabel expLabel = m_detailReward.transform.FindChild("exp").GetComponent<TotemUILabel>();
+			TotemString expText = new TotemString(((int)((float)m_totalEXP * time / 2f + 0.5f)).ToString().ToString(), Color.white);
+			expLabel.SetText(expText);
 			if (time == 2f)
 			{
 				time += 1f;
@@ -902,11 +902,11 @@ public class HUD_PveSettlement : MonoBehaviour
 	/// </summary>
 	private void TryFilterSoldierID(int m_index)
 	{
-		int num = 0;
-		bool flag = true;
-		while (flag)
+		int skipped = 0;
+		bool keepSkipping = true;
+		while (keepSkipping)
 		{
-			num = 0;
+			skipped = 0;
 			for (int i = 0; i < picked_soldier_index_list.Count; i++)
 			{
 				// Compares slot numbers modulo divider, because index keeps increasing without
@@ -914,13 +914,13 @@ public class HUD_PveSettlement : MonoBehaviour
 				if (index % divider == picked_soldier_index_list[i])
 				{
 					index++;
-					num++;
+					skipped++;
 					break;
 				}
 			}
-			if (num == 0)
+			if (skipped == 0)
 			{
-				flag = false;
+				keepSkipping = false;
 			}
 		}
 	}
