@@ -737,19 +737,19 @@ public class SoldierDoll
         {
             if ((int)dollData.m_FixedAnimNames[i] != -1)
             {
-                string text = DollData.FixedAnimNameStrings[(int)dollData.m_FixedAnimNames[i]];
-                string text2 = dollData.m_aniResList[i];
-                if (text2.Length != 0)
+                string animName = DollData.FixedAnimNameStrings[(int)dollData.m_FixedAnimNames[i]];
+                string animResName = dollData.m_aniResList[i];
+                if (animResName.Length != 0)
                 {
                     // If a name appears twice, the first mapping wins.
-                    if (animation.GetClip(text) == null)
+                    if (animation.GetClip(animName) == null)
                     {
-                        GameObject gameObject = (GameObject)Resources.LoadAssetAtPath(text2, typeof(GameObject));
-                        if (!(gameObject == null))
+                        GameObject animAsset = (GameObject)Resources.LoadAssetAtPath(animResName, typeof(GameObject));
+                        if (!(animAsset == null))
                         {
-                            GameObject gameObject2 = (GameObject)UnityEngine.Object.Instantiate(gameObject);
-                            animation.AddClip(gameObject2.animation.clip, text);
-                            UnityEngine.Object.DestroyImmediate(gameObject2);
+                            GameObject animInstance = (GameObject)UnityEngine.Object.Instantiate(animAsset);
+                            animation.AddClip(animInstance.animation.clip, animName);
+                            UnityEngine.Object.DestroyImmediate(animInstance);
                         }
                     }
                 }
