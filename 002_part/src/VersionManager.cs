@@ -759,24 +759,24 @@ public class VersionManager
 	{
 		if (this.m_enable_version_check)
 		{
-			string text = TotemFileSystem.GetUserDocumentPath() + "_maintree.tip";
-			if (TotemFileSystem.Exists(text))
+			string listPath = TotemFileSystem.GetUserDocumentPath() + "_maintree.tip";
+			if (TotemFileSystem.Exists(listPath))
 			{
 				try
 				{
-					HLog.Log("[Halden] Create Loader config items in document path [start] " + text);
-					FileStream fileStream = new FileStream(text, FileMode.Open, FileAccess.Read);
+					HLog.Log("[Halden] Create Loader config items in document path [start] " + listPath);
+					FileStream fileStream = new FileStream(listPath, FileMode.Open, FileAccess.Read);
 					StreamReader streamReader = new StreamReader(fileStream);
-					string text2 = streamReader.ReadLine();
-					while (text2 != null)
+					string line = streamReader.ReadLine();
+					while (line != null)
 					{
-						LoaderConfigItem loaderConfigItem = this.CreateResourceListItem(text2, false);
+						LoaderConfigItem loaderConfigItem = this.CreateResourceListItem(line, false);
 						if (loaderConfigItem != null)
 						{
 							if (this.m_local_resource_list.ContainsKey(loaderConfigItem.id))
 							{
-								LoaderConfigItem loaderConfigItem2 = this.m_local_resource_list[loaderConfigItem.id];
-								if (this.VersionCompare(loaderConfigItem2.version, loaderConfigItem.version) < 0)
+								LoaderConfigItem localItem = this.m_local_resource_list[loaderConfigItem.id];
+								if (this.VersionCompare(localItem.version, loaderConfigItem.version) < 0)
 								{
 									loaderConfigItem.is_at_document_path = true;
 									this.m_local_resource_list[loaderConfigItem.id] = loaderConfigItem;
@@ -790,7 +790,7 @@ public class VersionManager
 								this.m_local_resource_list.Add(loaderConfigItem.id, loaderConfigItem);
 							}
 						}
-						text2 = streamReader.ReadLine();
+						line = streamReader.ReadLine();
 					}
 					HLog.Log("[Halden] Create Loader config items in document path [end]");
 					streamReader.Close();
@@ -803,30 +803,30 @@ public class VersionManager
 			}
 			else
 			{
-				HLog.LogError("VersionManager LoadResourceListInDocument fail, not find resource list file at " + text);
+				HLog.LogError("VersionManager LoadResourceListInDocument fail, not find resource list file at " + listPath);
 			}
 		}
 	}
 
 	private LoaderConfigItem CreateResourceListItem(string line, bool fromServer)
 	{
-		string[] array = line.Split(new string[]
+		string[] fields = line.Split(new string[]
 		{
 			"@"
 		}, fromServer ? StringSplitOptions.RemoveEmptyEntries : StringSplitOptions.None);
 		LoaderConfigItem loaderConfigItem = new LoaderConfigItem();
-		if (array.Length < 2)
+		if (fields.Length < 2)
 		{
 			HLog.LogError("VersionManager CreateResourceListItem Error, line is " + line);
 			return null;
 		}
-		loaderConfigItem.url = array[0].Trim();
-		loaderConfigItem.version = array[1].Trim();
+		loaderConfigItem.url = fields[0].Trim();
+		loaderConfigItem.version = fields[1].Trim();
 		if (fromServer)
 		{
-			if (array.Length > 2)
+			if (fields.Length > 2)
 			{
-				loaderConfigItem.m_MD5 = array[2].Trim();
+				loaderConfigItem.m_MD5 = fields[2].Trim();
 				HLog.Log("need update item :" + loaderConfigItem.id + "  md5 is " + loaderConfigItem.m_MD5);
 			}
 			else
@@ -835,14 +835,14 @@ public class VersionManager
 			}
 			loaderConfigItem.upgrade_version = 0;
 		}
-		else if (array.Length > 2)
+		else if (fields.Length > 2)
 		{
-			loaderConfigItem.m_MD5 = array[2].Trim();
-			if (array.Length > 3)
+			loaderConfigItem.m_MD5 = fields[2].Trim();
+			if (fields.Length > 3)
 			{
 				// int.Parse throws on a non-numeric fourth field, and nothing in this method
 				// catches it.
-				loaderConfigItem.upgrade_version = int.Parse(array[3].Trim());
+				loaderConfigItem.upgrade_version = int.Parse(fields[3].Trim());
 			}
 		}
 		else
@@ -851,15 +851,15 @@ public class VersionManager
 			loaderConfigItem.upgrade_version = 0;
 		}
 		// The id is the file name without folder or last extension:
-		// "ui/login/LoginWord.txt.unity3d" becomes "LoginWord.txt". A leading dot (num2 == 0) is
+		// "ui/login/LoginWord.txt.unity3d" becomes "LoginWord.txt". A leading dot (dotIndex == 0) is
 		// kept so ".cfg" stays ".cfg" rather than becoming empty.
 		string url = loaderConfigItem.url;
-		int num = url.LastIndexOf("/");
-		url = url.Substring(num + 1);
-		int num2 = url.LastIndexOf(".");
-		if (num2 > 0)
+		int slashIndex = url.LastIndexOf("/");
+		url = url.Substring(slashIndex + 1);
+		int dotIndex = url.LastIndexOf(".");
+		if (dotIndex > 0)
 		{
-			url = url.Substring(0, num2);
+			url = url.Substring(0, dotIndex);
 		}
 		loaderConfigItem.id = url;
 		loaderConfigItem.autoLoadInMemery = false;
@@ -878,46 +878,46 @@ public class VersionManager
 		try
 		{
 			StringReader stringReader = new StringReader(text);
-			string text2 = stringReader.ReadLine();
-			while (text2 != null)
+			string line = stringReader.ReadLine();
+			while (line != null)
 			{
-				LoaderConfigItem loaderConfigItem = this.CreateResourceListItem(text2, true);
+				LoaderConfigItem loaderConfigItem = this.CreateResourceListItem(line, true);
 				if (loaderConfigItem != null)
 				{
 					if (!this.m_local_resource_list.ContainsKey(loaderConfigItem.id))
 					{
 						this.m_upgrade_resource_list.Add(loaderConfigItem);
 						loaderConfigItem.is_at_document_path = true;
-						string text3 = string.Format("need upgrade resource:{0} ,because it does not exist in local", loaderConfigItem.url);
-						HLog.LogError(text3);
+						string message = string.Format("need upgrade resource:{0} ,because it does not exist in local", loaderConfigItem.url);
+						HLog.LogError(message);
 						if (DetectLeaks.Instance != null)
 						{
-							DetectLeaks.Instance.AddString(text3);
+							DetectLeaks.Instance.AddString(message);
 						}
 					}
 					else
 					{
-						LoaderConfigItem loaderConfigItem2 = this.m_local_resource_list[loaderConfigItem.id];
+						LoaderConfigItem localItem = this.m_local_resource_list[loaderConfigItem.id];
 						// When the local version is the same or newer, the local cache version and
 						// storage location carry over, so the same cached bundle is reused.
-						if (this.VersionCompare(loaderConfigItem2.version, loaderConfigItem.version) >= 0)
+						if (this.VersionCompare(localItem.version, loaderConfigItem.version) >= 0)
 						{
-							loaderConfigItem.upgrade_version = loaderConfigItem2.upgrade_version;
-							loaderConfigItem.is_at_document_path = loaderConfigItem2.is_at_document_path;
+							loaderConfigItem.upgrade_version = localItem.upgrade_version;
+							loaderConfigItem.is_at_document_path = localItem.is_at_document_path;
 						}
 						else
 						{
 							// Bumping upgrade_version by one makes LoadFromCacheOrDownload treat
 							// the pack as a new cache entry and fetch it again instead of
 							// returning the stale cached copy.
-							loaderConfigItem.upgrade_version = loaderConfigItem2.upgrade_version + 1;
+							loaderConfigItem.upgrade_version = localItem.upgrade_version + 1;
 							this.m_upgrade_resource_list.Add(loaderConfigItem);
 							loaderConfigItem.is_at_document_path = true;
-							string text4 = string.Format("need upgrade resource ??{0}, because local res version = {1} , and server res version = {2}", loaderConfigItem.url, loaderConfigItem2.version, loaderConfigItem.version);
-							HLog.LogError(text4);
+							string message = string.Format("need upgrade resource ??{0}, because local res version = {1} , and server res version = {2}", loaderConfigItem.url, localItem.version, loaderConfigItem.version);
+							HLog.LogError(message);
 							if (DetectLeaks.Instance != null)
 							{
-								DetectLeaks.Instance.AddString(text4);
+								DetectLeaks.Instance.AddString(message);
 							}
 						}
 					}
@@ -925,7 +925,7 @@ public class VersionManager
 					// only exception caught, so that would end the parse.
 					this.m_server_resource_list.Add(loaderConfigItem.id, loaderConfigItem);
 				}
-				text2 = stringReader.ReadLine();
+				line = stringReader.ReadLine();
 			}
 		}
 		catch (IOException ev)
