@@ -258,9 +258,9 @@ class ChatMessageList : EventMonoBehavior
             listTemp.AddRange(uiChatBoxMgr.Instance.m_listParagraph);
         }
 
-        for (int index_1 = 0; index_1 < listTemp.Count; ++index_1)
+        for (int paragraphIndex = 0; paragraphIndex < listTemp.Count; ++paragraphIndex)
         {
-            uiChatBoxMgr.Paragraph p = listTemp[index_1];
+            uiChatBoxMgr.Paragraph p = listTemp[paragraphIndex];
             // The first nick seen for an id is kept. A later nick for the same id does not replace
             // it.
             if (!m_playerIDToName.ContainsKey(p.info.player_id))
@@ -269,60 +269,60 @@ class ChatMessageList : EventMonoBehavior
             }
 
             Color msgColor = Color.white;
-            Color Color_2 = Color.yellow;
-            Color color_extra = Color.blue;
+            Color nameColor = Color.yellow;
+            Color timeColor = Color.blue;
             // The local player's own messages are matched by nick, not id, and are always shown
             // all green.
             if (p.info.player_nick.Equals(GameController.Instance.LocalPlayer.PlayerName))
             {
                 msgColor = Color.green;
-                Color_2 = Color.green;
-                color_extra = Color.green;
+                nameColor = Color.green;
+                timeColor = Color.green;
             }
             else if (p.info.chat_type == ChatType.WARNING)
             {
                 msgColor = Color.red;
-                Color_2 = Color.red;
-                color_extra = Color.red;
+                nameColor = Color.red;
+                timeColor = Color.red;
             }
             else if (p.info.chat_type == ChatType.SYSTEM_MSG)
             {
                 msgColor = Color.yellow;
-                Color_2 = Color.yellow;
-                color_extra = Color.yellow;
+                nameColor = Color.yellow;
+                timeColor = Color.yellow;
             }
-            for (int index_1_1 = 0, indexC_1 = p.lines.Length; index_1_1 < indexC_1; ++index_1_1)
+            for (int lineIndex = 0, lineCount = p.lines.Length; lineIndex < lineCount; ++lineIndex)
             {
                 // skip empty message
-                if (p.lines[index_1_1].Trim() == string.Empty)
+                if (p.lines[lineIndex].Trim() == string.Empty)
                 {
                     continue;
                 }
-                GameObject text0 = Instantiate(m_demoChat) as GameObject;
-                text0.transform.FindChild("Me").gameObject.SetActive(false);
-                text0.transform.FindChild("Player").gameObject.SetActive(false);
-                text0.transform.FindChild("System").gameObject.SetActive(false);
+                GameObject row = Instantiate(m_demoChat) as GameObject;
+                row.transform.FindChild("Me").gameObject.SetActive(false);
+                row.transform.FindChild("Player").gameObject.SetActive(false);
+                row.transform.FindChild("System").gameObject.SetActive(false);
 
-                text0.transform.parent = textList;
+                row.transform.parent = textList;
                 // Row name format is msg_<time>_<line index>_<player id>. OnPlayerNameClick parses
                 // this name, so the order of the parts must stay as it is.
-                text0.name = "msg_" + p.info.time + "_" + index_1_1 + "_" + p.info.player_id;
-                text0.transform.localScale = Vector3.one;
+                row.name = "msg_" + p.info.time + "_" + lineIndex + "_" + p.info.player_id;
+                row.transform.localScale = Vector3.one;
 
-                Transform t_player = text0.transform.FindChild("LAB_name");
-                Transform t_time = text0.transform.FindChild("LAB_time");
-                Transform t_colon = text0.transform.FindChild("LAB_chat");
-                Transform t_Colon = text0.transform.FindChild("Label");
+                Transform t_player = row.transform.FindChild("LAB_name");
+                Transform t_time = row.transform.FindChild("LAB_time");
+                Transform t_content = row.transform.FindChild("LAB_chat");
+                Transform t_Colon = row.transform.FindChild("Label");
 
                 string name = string.Empty;
                 string time = string.Empty;
                 string Colon = string.Empty;
-                string content = p.lines[index_1_1];
+                string content = p.lines[lineIndex];
 
                 content = content.TrimStart();
                 if (p.info.chat_type == ChatType.USER_MSG)
                 {
-                    if (index_1_1 == 0)
+                    if (lineIndex == 0)
                     {
                         name = p.info.player_nick;
                         time = " (" + getMsgTime(p.info.time) + ")";
@@ -330,15 +330,15 @@ class ChatMessageList : EventMonoBehavior
 
                         if (p.info.player_nick.Equals(GameController.Instance.LocalPlayer.PlayerName))
                         {
-                            text0.transform.FindChild("Me").gameObject.SetActive(true);
-                            text0.transform.FindChild("Player").gameObject.SetActive(false);
-                            text0.transform.FindChild("System").gameObject.SetActive(false);
+                            row.transform.FindChild("Me").gameObject.SetActive(true);
+                            row.transform.FindChild("Player").gameObject.SetActive(false);
+                            row.transform.FindChild("System").gameObject.SetActive(false);
                         }
                         else
                         {
-                            text0.transform.FindChild("Me").gameObject.SetActive(false);
-                            text0.transform.FindChild("Player").gameObject.SetActive(true);
-                            text0.transform.FindChild("System").gameObject.SetActive(false);
+                            row.transform.FindChild("Me").gameObject.SetActive(false);
+                            row.transform.FindChild("Player").gameObject.SetActive(true);
+                            row.transform.FindChild("System").gameObject.SetActive(false);
                         }
                     }
                     else
@@ -347,26 +347,26 @@ class ChatMessageList : EventMonoBehavior
                         time = string.Empty;
                         Colon = string.Empty;
 
-                        text0.transform.FindChild("Me").gameObject.SetActive(false);
-                        text0.transform.FindChild("Player").gameObject.SetActive(false);
-                        text0.transform.FindChild("System").gameObject.SetActive(false);
+                        row.transform.FindChild("Me").gameObject.SetActive(false);
+                        row.transform.FindChild("Player").gameObject.SetActive(false);
+                        row.transform.FindChild("System").gameObject.SetActive(false);
                     }
                 }
                 else if (p.info.chat_type == ChatType.WARNING)
                 {
                     // Warnings have no name or time, so the text is moved to x = 0.
-                    t_colon.localPosition = new Vector3(0,t_colon.localPosition.y,t_colon.localPosition.z);
+                    t_content.localPosition = new Vector3(0,t_content.localPosition.y,t_content.localPosition.z);
                 }
                 else if (p.info.chat_type == ChatType.SYSTEM_MSG)
                 {
-                    if (index_1_1 == 0)
+                    if (lineIndex == 0)
                     {
                         name = p.info.player_nick;
                         time = " (" + getMsgTime(p.info.time) + ")";
                         Colon = ":";
-                        text0.transform.FindChild("Me").gameObject.SetActive(false);
-                        text0.transform.FindChild("Player").gameObject.SetActive(false);
-                        text0.transform.FindChild("System").gameObject.SetActive(true);
+                        row.transform.FindChild("Me").gameObject.SetActive(false);
+                        row.transform.FindChild("Player").gameObject.SetActive(false);
+                        row.transform.FindChild("System").gameObject.SetActive(true);
                     }
                     else
                     {
@@ -374,26 +374,26 @@ class ChatMessageList : EventMonoBehavior
                         time = string.Empty;
                         Colon = string.Empty;
 
-                        text0.transform.FindChild("Me").gameObject.SetActive(false);
-                        text0.transform.FindChild("Player").gameObject.SetActive(false);
-                        text0.transform.FindChild("System").gameObject.SetActive(false);
+                        row.transform.FindChild("Me").gameObject.SetActive(false);
+                        row.transform.FindChild("Player").gameObject.SetActive(false);
+                        row.transform.FindChild("System").gameObject.SetActive(false);
                     }             
                 }
 
                 // The divider shows above the first row of each paragraph, except the very first
                 // one in the list.
-                if (index_1_1 == 0 && index_1 != 0)
+                if (lineIndex == 0 && paragraphIndex != 0)
                 {
-                    text0.transform.FindChild("Line").gameObject.SetActive(true);
+                    row.transform.FindChild("Line").gameObject.SetActive(true);
                 }
                 else 
                 {
-                    text0.transform.FindChild("Line").gameObject.SetActive(false);
+                    row.transform.FindChild("Line").gameObject.SetActive(false);
                 }
 
-                t_player.GetComponent<TotemUILabel>().SetText(new TotemString(name,Color_2));
-                t_colon.GetComponent<TotemUILabel>().SetText(new TotemString(content,msgColor));
-                t_time.GetComponent<TotemUILabel>().SetText(new TotemString(time,color_extra));
+                t_player.GetComponent<TotemUILabel>().SetText(new TotemString(name,nameColor));
+                t_content.GetComponent<TotemUILabel>().SetText(new TotemString(content,msgColor));
+                t_time.GetComponent<TotemUILabel>().SetText(new TotemString(time,timeColor));
                 t_Colon.GetComponent<TotemUILabel>().SetText(new TotemString(Colon, msgColor));
                 float InfoLength = name.Length;
                 // The printed width of the name replaces the character count. The time label is
@@ -404,7 +404,7 @@ class ChatMessageList : EventMonoBehavior
                 t_time.localPosition = new Vector3(InfoLength + 10, t_time.localPosition.y, t_time.localPosition.z);           
                 t_player.localPosition = new Vector3(t_player.localPosition.x + 13, t_player.localPosition.y, t_player.localPosition.z);
 
-                if (index_1_1 == 0)
+                if (lineIndex == 0)
                 {
                     pos_y -= m_lineHeight;
                     m_totalLine += 1;
@@ -415,7 +415,7 @@ class ChatMessageList : EventMonoBehavior
                     lineChat += 1;
                 }
                 
-                text0.transform.localPosition = new Vector3(0, pos_y, 0f);
+                row.transform.localPosition = new Vector3(0, pos_y, 0f);
             }
         }
 
