@@ -27,41 +27,41 @@ namespace PNet
 			List<quest_info> listQuest = new List<quest_info>();
 			for (int i=0; i<quest_array_length; ++i)
 			{
-				quest_info tmp = new quest_info();
+				quest_info questInfo = new quest_info();
 
-				tmp.quest_id = BitConverter.ToInt32 (data, index);
+				questInfo.quest_id = BitConverter.ToInt32 (data, index);
 				index += 4;
-				tmp.quest_state = data[index];
+				questInfo.quest_state = data[index];
 				index++;
-				NetLog.Log("----------..... qust id = " + tmp.quest_id);
+				NetLog.Log("----------..... qust id = " + questInfo.quest_id);
 
-				Int16 num1 = BitConverter.ToInt16(data, index);
+				Int16 typeLength = BitConverter.ToInt16(data, index);
 				index += 2;
-				NetLog.Log("-------- num1 = " + num1);
+				NetLog.Log("-------- num1 = " + typeLength);
 				// Each string is read using its own 16-bit length; index must advance by that
 				// length to stay aligned.
-				tmp.str_quest_complete_type = Tools.ParseString(data, index, num1);
-				index += num1;
-				NetLog.Log("--------    ,,,, type = " + tmp.str_quest_complete_type);
+				questInfo.str_quest_complete_type = Tools.ParseString(data, index, typeLength);
+				index += typeLength;
+				NetLog.Log("--------    ,,,, type = " + questInfo.str_quest_complete_type);
 
-				Int16 num2 = BitConverter.ToInt16(data, index);
+				Int16 objIdLength = BitConverter.ToInt16(data, index);
 				index += 2;
-				tmp.str_quest_complete_objID = Tools.ParseString(data, index, num2);
-				index += num2;
+				questInfo.str_quest_complete_objID = Tools.ParseString(data, index, objIdLength);
+				index += objIdLength;
 
-				Int16 num3 = BitConverter.ToInt16(data, index);
+				Int16 valueLength = BitConverter.ToInt16(data, index);
 				index += 2;
-				tmp.str_quest_complete_value = Tools.ParseString(data, index, num3);
-				index += num3;
-				NetLog.Log("-------------,,,,, value = " + tmp.str_quest_complete_value);
+				questInfo.str_quest_complete_value = Tools.ParseString(data, index, valueLength);
+				index += valueLength;
+				NetLog.Log("-------------,,,,, value = " + questInfo.str_quest_complete_value);
 
-				NetLog.Log("----------..... qust id = " + tmp.quest_id + " type = " + tmp.str_quest_complete_type + " value = " + tmp.str_quest_complete_value);
+				NetLog.Log("----------..... qust id = " + questInfo.quest_id + " type = " + questInfo.str_quest_complete_type + " value = " + questInfo.str_quest_complete_value);
 
 
 				// Fills the array form of the quest from the three strings just parsed.
-				tmp.GetArrayFromString();
+				questInfo.GetArrayFromString();
 
-				listQuest.Add(tmp);
+				listQuest.Add(questInfo);
 			}
 			arr_quests = listQuest.ToArray();
 		}
