@@ -318,7 +318,7 @@ public class GlobalDef
     public static string TWUIDShow = ("正在获取平台 ID");
     public static string ConfigDownloadShow = ("正在下载新的配置文件");
     public static string GameServerConnectShow = ("正在连接游戏服务器");
-    public static string URL = "http://member.portal.example/";
+    public static string URL = "https://member.portal.example/";
     /// <summary>
     /// These URLs are built once during static initialization, in field order, so URL must stay
     /// declared above them. If it moved below, they would hold only the path, because URL would
