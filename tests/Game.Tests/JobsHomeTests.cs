@@ -712,6 +712,11 @@ namespace Game.Tests
                 root = MainScene();
                 IPNetPlayer me = pNet.Instance.GetLocalPlayer();
                 Assert.Equal(1, me.GetEquipmentInfoByPos(1).user_soldier_id);
+                // an equipment update (13098) that keeps soldier 1's sword in its slot: the sword stays worn
+                byte[] update = new byte[29];
+                BitConverter.GetBytes(1).CopyTo(update, 1); BitConverter.GetBytes(1).CopyTo(update, 5); BitConverter.GetBytes(1).CopyTo(update, 17);
+                pNet.Instance.NotifyDataRecieved(PayloadTests.Reply(13098, update));
+                Assert.Equal(1, me.GetEquipmentInfoByPos(1).user_soldier_id);
                 screen = SoldierDetail(1);
                 Set(screen, "LastSelectEquipId", 1);
 

@@ -7,8 +7,8 @@ namespace PNet
 	{
 		/// <summary>
 		/// Applies a server-confirmed equipment change to the local copy: the soldier gets its
-		/// three new slot references, the three newly equipped pieces are bound to the soldier, and
-		/// the three previously equipped pieces are unbound. The action is always reported,
+		/// three new slot references, the three previously equipped pieces are unbound, and then the
+		/// three newly equipped pieces are bound to the soldier. The action is always reported,
 		/// carrying the raw result code and the soldier id, even when the update failed.
 		/// </summary>
 		private void OnUpdateEquipmentRespone(Packet pack)
@@ -33,6 +33,20 @@ namespace PNet
 				sinfo.ornamentuId = msg.ornament_pos;
 				m_curLocalPlayer.ModifySoldierBaseInfo(sinfo);
 
+				// The old positions are released before the new ones are bound, so a piece whose
+				// old position equals its new one (a slot left unchanged) stays bound to the soldier.
+				var eInfo4 = m_curLocalPlayer.GetEquipmentInfoByPos(msg.old_weapon_pos);
+				eInfo4.user_soldier_id = 0;
+				m_curLocalPlayer.ModifyUserEquipmentInfo(eInfo4);
+
+				var eInfo5 = m_curLocalPlayer.GetEquipmentInfoByPos(msg.old_armor_pos);
+				eInfo5.user_soldier_id = 0;
+				m_curLocalPlayer.ModifyUserEquipmentInfo(eInfo5);
+
+				var eInfo6 = m_curLocalPlayer.GetEquipmentInfoByPos(msg.old_ornament_pos);
+				eInfo6.user_soldier_id = 0;
+				m_curLocalPlayer.ModifyUserEquipmentInfo(eInfo6);
+
 				//swap equipment pos
 				var eInfo = m_curLocalPlayer.GetEquipmentInfoByPos(msg.weapon_pos);
 				eInfo.user_soldier_id = msg.user_solider_id;
@@ -45,21 +59,6 @@ namespace PNet
 				var eInfo3 = m_curLocalPlayer.GetEquipmentInfoByPos(msg.ornament_pos);
 				eInfo3.user_soldier_id = msg.user_solider_id;
 				m_curLocalPlayer.ModifyUserEquipmentInfo(eInfo3);
-
-				// The old positions are released after the new ones are bound. If an old position
-				// equals a new one (a slot left unchanged), this later write resets that piece's
-				// owner to 0, so with the present order an unchanged slot ends up unbound locally.
-				var eInfo4 = m_curLocalPlayer.GetEquipmentInfoByPos(msg.old_weapon_pos);
-				eInfo4.user_soldier_id = 0;
-				m_curLocalPlayer.ModifyUserEquipmentInfo(eInfo4);
-
-				var eInfo5 = m_curLocalPlayer.GetEquipmentInfoByPos(msg.old_armor_pos);
-				eInfo5.user_soldier_id = 0;
-				m_curLocalPlayer.ModifyUserEquipmentInfo(eInfo5);
-
-				var eInfo6 = m_curLocalPlayer.GetEquipmentInfoByPos(msg.old_ornament_pos);
-				eInfo6.user_soldier_id = 0;
-				m_curLocalPlayer.ModifyUserEquipmentInfo(eInfo6);
 			}
 			// Set outside the success branch so the interface can tell which soldier a failed
 			// update was for.
