@@ -108,5 +108,35 @@ namespace Game.Tests
             Assert.Equal(3, BitConverter.ToInt16(data, 6));
             Assert.Equal(23, BitConverter.ToInt32(data, 16));
         }
+
+        // 13166's weekly windows (wire days 0 = Monday .. 6 = Sunday), read on a Friday past their end day: the next ones
+        [Fact]
+        public void WeeklyActivities_AfterTheEndDay_ReadAsTheNextWindow()
+        {
+            DateTime friday = new DateTime(2024, 1, 5, 12, 0, 0);
+            int offset = Tools.GatewayServerLocalOffsetTime;
+            try
+            {
+                int fridayStamp = (int)(friday - TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1))).TotalSeconds;
+                Tools.GatewayServerLocalOffsetTime = Tools.GetCurrentLocalTimeStamp() - fridayStamp;
+                MemoryStream ms = new MemoryStream();
+                BinaryWriter w = new BinaryWriter(ms);
+                w.Write((ushort)2);
+                foreach (uint[] days in new[] { new uint[] { 0, 2 }, new uint[] { 5, 0 } })     // Monday-Wednesday; Saturday-Monday
+                {
+                    w.Write((byte)1); w.Write((byte)2); w.Write(days[0]); w.Write(days[1]);
+                    w.Write((ushort)1); w.Write((ushort)0); w.Write((ushort)0);
+                }
+                pNetOutputActivitiesRespone msg = Assert.IsType<pNetOutputActivitiesRespone>(Packet.GetMessage(Frame(13166, ms.ToArray())));
+                Assert.Equal(new DateTime(2024, 1, 8), msg.m_list[0].start);
+                Assert.Equal(new DateTime(2024, 1, 11), msg.m_list[0].end);
+                Assert.Equal(new DateTime(2024, 1, 6), msg.m_list[1].start);
+                Assert.Equal(new DateTime(2024, 1, 9), msg.m_list[1].end);
+            }
+            finally
+            {
+                Tools.GatewayServerLocalOffsetTime = offset;
+            }
+        }
     }
 }

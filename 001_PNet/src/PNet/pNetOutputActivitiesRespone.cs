@@ -73,10 +73,10 @@ namespace PNet
 							// offsets.
 							if (currentDay > dew) {
 								if (dew >= dsw) {
-									deltaDayStart = (int)dsw - (int)currentDay;
+									deltaDayStart = (int)dsw - (int)currentDay + 7;
 									deltaDayEnd = (int)dew - (int)currentDay + 7;
 								} else {
-									deltaDayStart = (int)dsw - (int)currentDay + 7;
+									deltaDayStart = (int)dsw - (int)currentDay;
 									deltaDayEnd = (int)dew - (int)currentDay + 7;
 								}
 							} else {
