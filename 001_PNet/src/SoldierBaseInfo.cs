@@ -19,14 +19,15 @@ public struct SoldierBaseInfo
 
 	/// <summary>
 	/// The level is stored twice, once plain and once XOR-masked; a mismatch means the plain field
-	/// was changed directly, and the masked copy wins.
+	/// was changed directly, and the masked copy wins. A masked copy of 0 was never written (a
+	/// default struct), so the plain field stands.
 	/// </summary>
 	public short SoldierLevel
 	{
 		get{
 				// The constant does not fit in a short, so only its low 16 bits affect the masked
 				// value.
-				if (soldier_level.Equals((short)(encryptSoldierLevel ^ 140313))){
+				if (encryptSoldierLevel == 0 || soldier_level.Equals((short)(encryptSoldierLevel ^ 140313))){
 				return soldier_level;
 			}
 			else{
@@ -39,7 +40,7 @@ public struct SoldierBaseInfo
 		{
 			soldier_level = value;
 			// Writing through this setter keeps both copies in step; assigning soldier_level
-			// directly leaves them out of step and triggers the error log.
+			// directly afterwards leaves them out of step and triggers the error log.
 			encryptSoldierLevel = (short)(value ^ 140313);
 		}
 	}

@@ -189,6 +189,7 @@ namespace Game.Tests
                     a => ((IPNetAction)a[0]).GetActionType() == pNetActionType.PNET_ACTION_GET_SOLDIER_LIST) != null));
                 Assert.Equal(1, net.GetLocalPlayer().GetSoldierCount());
                 Assert.Equal(4, net.GetLocalPlayer().GetSoldierInfoById(501).SoldierLevel);
+                Assert.Equal(0, net.GetLocalPlayer().GetSoldierInfoById(502).SoldierLevel);     // no such soldier: a blank one
                 accept.Result.Close();
             }
             finally
