@@ -89,6 +89,7 @@ namespace Game.Tests
             try
             {
                 int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+                Assert.Equal(port, SocketLayer.Instance.GetLocalPort(listener.Server));    // an ephemeral port, above 32767 here
                 IPNetCallback callback = DispatchProxy.Create<IPNetCallback, CallbackRecorder>();
                 CallbackRecorder rec = (CallbackRecorder)(object)callback;
                 IPNet net = pNet.Instance;

@@ -277,10 +277,9 @@ namespace PNet
 			}
 		}
 		
-		public short GetLocalPort(Socket sock)
+		public ushort GetLocalPort(Socket sock)
 		{
-			// Ports above 32767 turn negative when cast to short.
-			return (short)((IPEndPoint)sock.LocalEndPoint).Port;
+			return (ushort)((IPEndPoint)sock.LocalEndPoint).Port;
 		}
 		
 		public bool IsPortUsed(short port)
