@@ -34,15 +34,18 @@ public class DisComparer : IComparer<SoldierController>
             }
             else
             {
-                // Equal distances break ties by ActorID. Equal ids return 1 rather than 0, so a
-                // unit compared with itself is never reported equal.
+                // Equal distances break ties by ActorID; equal ids compare as 0.
                 if (a.ActorID < b.ActorID)
                 {
                     return -1;
                 }
-                else
+                else if (a.ActorID > b.ActorID)
                 {
                     return 1;
+                }
+                else
+                {
+                    return 0;
                 }
             }
         }
