@@ -481,9 +481,10 @@ public class Factory : MonoBehaviour {
 		}
 		
 		
-		// Here the zeroing changes whatever object was chosen above, which may be the instance
-		// held in hiccup_player.Soldiers.
+		// The zeroing works on a copy, so the instance held in hiccup_player.Soldiers keeps its
+		// skills.
 		if (!hasJn) {			
+			soldierAttribute = new SoldierAttribute(soldierAttribute);
 			soldierAttribute.skill_ID_1 = 0;
 			soldierAttribute.skill_ID_2 = 0;
 			soldier_controller.m_isFenshen = true;
