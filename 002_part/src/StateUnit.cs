@@ -252,11 +252,14 @@ public class StateUnit
 						{
 							m_iCurrentActionIdx++;   //取下一个动作
 							
-							// Only the last action is reset before wrapping, so earlier actions
-							// keep isStarted and are not run again on later passes.
+							// Every action is reset before wrapping, so each one runs again on
+							// the next pass.
 							if(m_iCurrentActionIdx >= m_arrActionList.Count)
 							{
-								action.Reset(this);
+								foreach(StateAction a in m_arrActionList)
+								{
+									a.Reset(this);
+								}
 								m_iCurrentActionIdx = 0;   //如果此时没有finish，循环动作列表
 							}
 						}

@@ -126,6 +126,21 @@ namespace Game.Tests
             killed.ID = SEvent.KillDie;
             machine.pushEvent(killed);
             Assert.Equal("DIE", machine.getCurrentState().m_strStateName);
+
+            // A looping state with two actions runs both again on each pass.
+            StateUnit loop = new StateUnit(new string[] { "NAME = LOOP", "DURATION = -1" });
+            StateAction first = new StateAction(new string[] { "TYPE = A", "DURATION = 0" });
+            StateAction second = new StateAction(new string[] { "TYPE = B", "DURATION = 0" });
+            loop.AddStateAction(first);
+            loop.AddStateAction(second);
+            loop.Start(null, null);
+            for (int i = 0; i < 4; i++)
+            {
+                loop.Update(0.1);                            // start first, next, start second, wrap
+            }
+            Assert.False(first.isStarted);
+            loop.Update(0.1);
+            Assert.True(first.isStarted);
         }
 
         [Fact]
