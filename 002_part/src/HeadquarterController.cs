@@ -1979,9 +1979,8 @@ public class HeadquarterController : LordarixBehaviour
             ev.m_iSoldierID = iSoldierIdx;
         }
         ev.m_iButtonID = iButtonID;
-        // The serial id is SeriNumGen * 2 + seat, so with seats 0 and 1 the two seats never
-        // produce the same id for the same counter value.
-        ev.m_SeriId = SoldierController.SeriNumGen * 2 + m_iSeat;
+        // The serial id is SeriNumGen * 4 + seat, so the four seats never produce the same id.
+        ev.m_SeriId = SoldierController.SeriNumGen * 4 + m_iSeat;
 
         NetEventManager.Instance.SendNetEvent(ev, null, isRobot);
 
@@ -3863,9 +3862,9 @@ public class HeadquarterController : LordarixBehaviour
                 Ev.BornX = child.x;
                 Ev.BornY = child.y;
                 Ev.Dir = param;
-                // The serial id interleaves seats: SeriNumGen 7 with seat 1 gives 15, and with
-                // seat 0 gives 14.
-                Ev.m_SeriId = SoldierController.SeriNumGen * 2 + m_iSeat;
+                // The serial id interleaves seats: SeriNumGen 7 with seat 1 gives 29, and with
+                // seat 0 gives 28.
+                Ev.m_SeriId = SoldierController.SeriNumGen * 4 + m_iSeat;
 
                 NetEventManager.Instance.SendNetEvent(Ev, null, false);
             }
