@@ -162,10 +162,8 @@ public class MailBoxScreen : EventMonoBehavior {
 	}
 	private void OnRefuseClick(GameObject go) {
 		string hash = getHashFromObjName(go.transform.parent.name);
-		HiccupMailInfo mail = uiMailMgr.Instance.getMailByHash(hash);		
-		// Sends the same request as accept. Whether the request is accepted or refused is not told
-		// apart here.
-		PNet.pNet.Instance.HandleSocialApply(mail.fromPlayerID);		
+		// Refusing sends no accept: the request's mail is deleted, so no friend is added.
+		uiMailMgr.Instance.sendDeleteMail(hash);
 	}
 	
 	private void OnDeleteClick(GameObject go) {		

@@ -328,6 +328,16 @@ namespace Game.Tests
                 Await(rec, pNetActionType.PNET_ACTION_PROCESSMAILRESULT);
                 Assert.DoesNotContain(Me.GetMailList(), m => m.mailHash == "mail0001");
                 Assert.Equal(count - 1, Me.GetMailList().Count);
+
+                // refusing Ranger's friend request (a request row's btn_refuse): its mail goes, and he is no friend
+                GameObject screen = new GameObject("MailScreen"), row = new GameObject("mail_mail0002"), refuse = new GameObject("btn_refuse");
+                screen.SetActive(false);
+                row.transform.parent = screen.transform;
+                refuse.transform.parent = row.transform;
+                Call(screen.AddComponent(GameType("MailBoxScreen")), "OnRefuseClick", refuse);
+                Assert.True(Pump(() => !Me.GetMailList().Exists(m => m.mailHash == "mail0002")));
+                Assert.Equal(0, Me.GetSocialHumanInfo(100010, SOCIAL_RELATION_TYPE.SOCIAL_FRIEND).user_id);
+                UnityEngine.Object.Destroy(screen);
             }
             finally { LogOut(); }
         }
