@@ -845,7 +845,7 @@ class PageLabel : EventMonoBehavior
             UIScrollView m_pScrollPanel = transform.FindChild("Panel").GetComponent<UIScrollView>();
             if (m_pScrollPanel == null)
             {
-                transform.FindChild("Panel").gameObject.AddComponent<UIScrollView>();
+                m_pScrollPanel = transform.FindChild("Panel").gameObject.AddComponent<UIScrollView>();
                 Vector3 temp = Vector3.zero;
                 temp.y = 1f;
                 m_pScrollPanel.currentMomentum = temp;
@@ -1693,13 +1693,13 @@ class PageLabel : EventMonoBehavior
     //解锁合成材料按钮
     void ItemUnLock(Transform ItemTrans)
     {
-        // For Item5, an already active slot is left unchanged. Otherwise it is activated with the
-        // lock overlay hidden.
+        // For Item5, a slot whose lock overlay is already hidden is left unchanged. Otherwise it is
+        // activated with the lock overlay hidden.
         ItemTrans.GetComponent<BoxCollider>().enabled = true;
         //特殊处理
         if (ItemTrans.gameObject.name == "Item5")
         {
-            if (ItemTrans.gameObject.active == true)
+            if (ItemTrans.FindChild("Bkg_MatItemsLock").gameObject.activeSelf == false)
             {
                 return;
             }

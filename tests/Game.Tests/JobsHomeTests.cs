@@ -1002,11 +1002,14 @@ namespace Game.Tests
         // The login's recipe list readies the crafting data (PNetCallback, on 13066); crafting the sword (CompoundMgr.
         // StartCompoundItem, as the compound menu's start sends it; 13059) makes it at once: the config's level-1 enhance id of
         // class 3001 joins the equipment list, and the recipe's three iron ores are used. Two swords, six ores of the four
-        // held, are refused before anything is sent.
+        // held, are refused before anything is sent. The compound screen (CompoundUI as the Player's prefab table holds it,
+        // its list's panel without a scroll view) then lists the sword on the equipment page; a recipe whose last material
+        // is the special one puts it in slot 5, which the earlier pick had locked: the slot shows its count, not the lock.
         [Fact]
         public void Compound_MakesTheSwordAtOnce_UsingItsOre()
         {
             GameObject root = null;
+            RecipeInfoTemplate recipe = null;
             try
             {
                 LoggedIn();
@@ -1018,9 +1021,42 @@ namespace Game.Tests
                 Assert.True(CompoundMgr.Instance.StartCompoundItem(3001, 1, new System.Collections.Generic.List<material_info>(), new System.Collections.Generic.List<material_info>()));
                 Assert.True(Pump(() => me.GetUserEquipmentList().Exists(e => e.equip_id == 300101 && e.pos == 3)));
                 Assert.Equal(1, me.GetUserItemById(2002).itemCount);
+
+                Child(Child(root, "AudioClipUIRes", true), "menu_Select", true, "TotemUISound");   // the main scene's pick sound
+                GameObject ui = Child(root, "CompoundUI", false, "CompoundScreen");
+                Component compound = ui.GetComponent(EngineLoop.FindType("CompoundScreen"));
+                EngineLoop.FillBlank(compound);
+                Set(compound, "CurPageIndex", ITEM_TYPE.IIT_Equipment);
+                foreach (int n in new[] { 3, 4 })
+                {
+                    Transform pageTrans = ui.transform.Find("Center/Left/PageLabels/PageLabel_" + n);
+                    Component page = pageTrans.gameObject.AddComponent(EngineLoop.FindType("PageLabel"));
+                    Set(page, "m_Item", ui.transform.Find("Demo_Item").gameObject);
+                    Set(page, "m_Minterm", ui.transform.Find("Demo_Minterm").gameObject);
+                    Set(page, "m_Right", ui.transform.Find("Center/Right").gameObject);
+                    EngineLoop.MarkPlaceholder(pageTrans.Find("Panel").gameObject, true);
+                    pageTrans.Find("Panel").gameObject.AddComponent<UIPanel>();
+                    pageTrans.Find("Panel/Table0").gameObject.AddComponent<UITable>();
+                    pageTrans.Find("Panel/Table1").gameObject.AddComponent<UITable>();
+                }
+                ui.SetActive(true);
+                Component equipment = ui.transform.Find("Center/Left/PageLabels/PageLabel_3").GetComponent(EngineLoop.FindType("PageLabel"));
+                Assert.True(Pump(() => (bool)Get(equipment, "AddOK"), 2f));     // its rows all made
+
+                Transform slot5 = ui.transform.Find("Center/Right/Items/Item5");
+                Assert.True(slot5.Find("Bkg_MatItemsLock").gameObject.activeSelf);
+                recipe = ((System.Collections.Generic.List<CompoundItem>)Get(equipment, "lst_compounditems"))[0].m_RecipeInfo;
+                recipe.m_HasSperialMaterial = true;
+                Call(equipment, "OnItemClick");                               // the first row again
+                Assert.False(slot5.Find("Bkg_MatItemsLock").gameObject.activeSelf);
+                Assert.True(slot5.Find("Label_Count").gameObject.activeSelf);
             }
             finally
             {
+                if (recipe != null)
+                {
+                    recipe.m_HasSperialMaterial = false;
+                }
                 Close(root, null);
                 StopAll();
             }
