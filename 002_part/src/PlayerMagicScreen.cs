@@ -274,8 +274,8 @@ public class PlayerMagicScreen : EventMonoBehavior
 			if(btnUpdateSpr != null)
 			{
 				// When the energy jump module is unlocked the button stays enabled even without
-				// enough currency, so the click can open the jump popup instead; the level
-				// requirement is always enforced.
+				// enough currency, so the click can open the way to get it instead (see
+				// OnItemClick); the level requirement is always enforced.
 				bool bLevelNotEnough = JumpScreenPop.Instance.CheckCurrentMoudleUnlcok(JumpScreenPop.JUMP_TYPE.ENERGY_NOT_ENYOUGH);
 				if(m_isLevelEnough && (bLevelNotEnough || (!bLevelNotEnough && m_isCostEnough)))
 				{
@@ -296,11 +296,23 @@ public class PlayerMagicScreen : EventMonoBehavior
 
 	void OnItemClick(GameObject go)
 	{
-		// Short on currency opens the jump popup, passing the barracks screen and this popup as
-		// the screens it works with, rather than sending a request.
+		// Short on currency opens the way to get the currency the upgrade costs, rather than
+		// sending a request: the gold quick-buy, the recharge page for diamonds, else the energy
+		// jump popup, passing the barracks screen and this popup as the screens it works with.
 		if(!m_isCostEnough)
 		{
-			JumpScreenPop.Instance.ShowJumpScreenPop(JumpScreenPop.JUMP_TYPE.ENERGY_NOT_ENYOUGH,new System.Collections.Generic.List<GameObject>(){RootScript.Instance.BarrackScreen,gameObject});
+			switch ((int)m_curMagic.money_type_levelup_needed)
+			{
+				case 0:
+					RootScript.Instance.FastBuyGold.SetActive(true);
+					break;
+				case 1:
+					uiAttachment.Instance.ToMall();
+					break;
+				default:
+					JumpScreenPop.Instance.ShowJumpScreenPop(JumpScreenPop.JUMP_TYPE.ENERGY_NOT_ENYOUGH,new System.Collections.Generic.List<GameObject>(){RootScript.Instance.BarrackScreen,gameObject});
+					break;
+			}
 		}
 		else
 		{

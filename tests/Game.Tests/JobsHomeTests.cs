@@ -747,7 +747,7 @@ namespace Game.Tests
 
         // The login unlocks the magics the player's level allows (LoginCallback.CheckDataIntegrity, 10365); the
         // magic screen's upgrade (PlayerMagicScreen.OnItemClick, 10361) turns magic 210101 into its next level, 210102, and
-        // takes the gold total its reply names.
+        // takes the gold total its reply names. Short of the next level's gold, the upgrade opens the gold quick-buy.
         [Fact]
         public void MagicUnlockAtLogin_AndMagicUpgrade()
         {
@@ -776,6 +776,11 @@ namespace Game.Tests
                 Assert.Equal(210102, GameController.Instance.LocalPlayer.PlayerMagicList[2101].ID);
                 GameController.Instance.LocalPlayer.OnPlayerLevelUp();             // the next level-up (PNET_ACTION_LEVEL_UP) saves the
                 Assert.True(Pump(() => me.GetBattleConfDict()[1].jineng2 == 210102));   // squad with the upgraded magic
+
+                me.SetGolds(100, false);                                            // 600 gold needed
+                ((PlayerMagicScreen)screen).setCurMagic(GameConf.Instance.GetPlayerJinengByID(210102), false);
+                Call(screen, "OnItemClick");
+                Assert.NotNull(GameObject.Find("FastBuyGold"));                     // RootScript.FastBuyGold, shown
             }
             finally
             {
