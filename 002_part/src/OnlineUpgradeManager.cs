@@ -332,9 +332,13 @@ public class OnlineUpgradeManager : MonoBehaviour
                 VersionManager.Instance.OnLoginWordsLoaded(www.text);
             }
 
+            if (!SaveAssets(www, resource_item.url))
+            {
+                OnTimeOut(LoginTimeOutEnum.GameConfigDownload);
+                yield break;
+            }
+
             m_downloaded_count++;
-            
-            SaveAssets(www, resource_item.url);
 
             VersionManager.Instance.UpdateMaintreetipItem(resource_item);
 
@@ -385,7 +389,8 @@ public class OnlineUpgradeManager : MonoBehaviour
     /// 保存assets到本地
     /// </summary>
     /// <param name="www"></param>
-    void SaveAssets(WWW www, string url)	
+    /// <returns>false when the file was not written</returns>
+    bool SaveAssets(WWW www, string url)	
     {
         // 写入 PersistentData 目录
         string fileName = Application.persistentDataPath + "/" + url;
@@ -401,7 +406,7 @@ public class OnlineUpgradeManager : MonoBehaviour
             if (!fullPath.StartsWith(basePath, System.StringComparison.Ordinal))
             {
                 HLog.LogError("save file error : path outside persistent data folder : " + url);
-                return;
+                return false;
             }
 
             string[] temp = url.Split(new char[] { '/' }, System.StringSplitOptions.RemoveEmptyEntries);
@@ -429,8 +434,9 @@ public class OnlineUpgradeManager : MonoBehaviour
         catch (System.Exception e) 
         {
             HLog.LogError("save file error : " + e.ToString());
+            return false;
         }
-
+        return true;
     }
 
     //加载游戏到本地

@@ -571,6 +571,55 @@ namespace Game.Tests
             }
         }
 
+        // A patch pack (OnlineUpgradeManager.DownloadUpgradeResources → DownloadAndCache) whose file can't be written (a
+        // folder stands where it goes) stops the start: the pack is neither counted nor kept as upgraded, so the next start
+        // fetches it again.
+        [Fact]
+        public void PatchDownload_AFileNotWritten_IsNotKeptAsUpgraded()
+        {
+            LoadConfig();
+            if (GameObject.Find("OnlineUpgrade") == null)
+            {
+                new GameObject("OnlineUpgrade").AddComponent<OnlineUpgradeManager>();
+            }
+            VersionManager versions = VersionManager.Instance;
+            var local = new System.Collections.Generic.Dictionary<string, LoaderConfigItem>(versions.LocalResourceList);
+            string appVersion = versions.LocalAppVersion, resourceVersion = versions.LocalResourceVersion;
+            string tip = Application.persistentDataPath + "/_maintree.tip";
+            string oldTip = System.IO.File.Exists(tip) ? System.IO.File.ReadAllText(tip) : null;
+            string pack = Application.persistentDataPath + "/boss_sign_00.unity3d";
+            System.IO.Directory.CreateDirectory(pack);
+            try
+            {
+                versions.ServerResourceURL = "jar:file://" + Application.dataPath + "!/assets/assetbundles_android/_maintree.tip";
+                versions.ParseServerResourceList("boss_sign_00.unity3d@1.3");
+                OnlineUpgradeManager.Instance.DownloadUpgradeResources();
+                Pump(() => OnlineUpgradeManager.Instance.GetUpgradeProcess() > 0, 2f);
+                Assert.Equal(0f, OnlineUpgradeManager.Instance.GetUpgradeProcess());
+                Assert.Equal("1.2", versions.LocalResourceList["boss_sign_00"].version);
+            }
+            finally
+            {
+                System.IO.Directory.Delete(pack, true);
+                versions.UpgradeResourceList.Clear();
+                versions.LocalResourceList.Clear();
+                foreach (var item in local)
+                {
+                    versions.LocalResourceList.Add(item.Key, item.Value);
+                }
+                versions.LocalAppVersion = appVersion;
+                versions.LocalResourceVersion = resourceVersion;
+                if (oldTip == null)
+                {
+                    System.IO.File.Delete(tip);
+                }
+                else
+                {
+                    System.IO.File.WriteAllText(tip, oldTip);
+                }
+            }
+        }
+
         static object Get(object o, string name)
         {
             return o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(o);
