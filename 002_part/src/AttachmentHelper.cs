@@ -462,7 +462,7 @@ public class ChatMsgContaimer
 				bAddExisting = false;
 			}
 			//插入列表滚动
-			uiInGameMsgsMgr.Instance.AddTrotMessage (postName, 60, 16, Color.yellow, bAddExisting);
+			uiInGameMsgsMgr.Instance.AddTrotMessage (postName + msgele.strMsg, 60, 16, Color.yellow, bAddExisting);
 			return;
 		}
 
